@@ -1,0 +1,93 @@
+using UnityEngine;
+
+/// <summary>
+/// タコ バビル２世：杭下げ
+/// </summary>
+public class Boss004_StickDownTask : BossStateTask {
+
+	//=============================================
+	// ステータス
+	//=============================================
+	public enum State {
+		Start,
+		Drop,
+		Land,
+		End
+	}
+
+	//=============================================
+	// 変数
+	//=============================================
+	private boss04Control m_control;			// タコ
+	private State m_Status = State.Start;      // ステータス
+	private float m_time;						// 経過時間
+	private float m_downtime = 3f;				// 維持時間
+
+	//=============================================
+	// メソッド
+	//=============================================
+	/// <summary>
+	/// コンストラクタ
+	/// </summary>
+	/// <param name="_motion"></param>
+	public Boss004_StickDownTask(BossMotion _motion) : base(_motion) { }
+
+	/// <summary>
+	/// 維持時間
+	/// </summary>
+	public float DownTime { set { m_downtime = value; } }
+
+	/// <summary>
+	/// タコのコントロール
+	/// </summary>
+	public boss04Control BossControl { set { m_control = value; } }
+
+
+	/// <summary>
+	/// 初期化
+	/// </summary>
+	public override void onInit() {
+		m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION12, 0.3f);
+	}
+
+	/// <summary>
+	/// 攻撃処理
+	/// </summary>
+	/// <returns></returns>
+	public override bool Run() {
+		switch (m_Status) {
+			case State.Start:		// 開始
+				MoveControl.Flying = false;
+				m_Status = State.Drop;
+				break;
+			case State.Drop:		// 落下中
+				if (MoveControl.isGround) {
+					if (m_control != null) { m_control.InitLockObjectPos(); }
+					BossUtil.CameraShake(1f);
+					m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION13, 0.3f);
+					m_Status = State.Land;
+				}
+				break;
+			case State.Land:		// 着地
+				m_time += Time.deltaTime;
+				if (m_time > m_downtime) {
+					m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION1, 0.3f);
+					m_Status = State.End;
+				}
+				break;
+			case State.End:			// 終了
+				if( m_Motion.isLoopConnectAnimation && m_Motion.NowMotion.time > m_Motion.NowMotion.length){
+					return true;
+				}
+				break;
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// 攻撃終了
+	/// </summary>
+	public override void onFinish() {
+		if (m_control != null) { m_control.InitLockObjectPos(); }
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class TestMonoTouch
+{
+  void TestFunction()
+  {
+  }
+}

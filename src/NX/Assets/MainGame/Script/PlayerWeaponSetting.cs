@@ -1,0 +1,12 @@
+using System;
+using UnityEngine;
+using UnityEngineEx;
+
+[System.Serializable]
+public class PlayerWeaponSetting
+{
+    public const int        INVALID_WEAPON_NO = 0;
+
+    public ItemBoxWeaponSingle itemBoxWeapon;
+    public int[]            uniqueNo = new int[(int)WeaponData.ActionType.NUM];    
+}

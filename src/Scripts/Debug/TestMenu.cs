@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public sealed class TestMenu : MonoBehaviour
+{
+	public void Start()
+	{
+	}
+	private void Update()
+	{
+	}
+}
