@@ -1,5 +1,4 @@
 using UnityEngine;
-using MissionWait.Packet;
 
 public sealed class MissionCountDown : MonoBehaviour {
 

@@ -4,7 +4,6 @@ using UnityEngine;
  * BossItemCatch.cs
  * 
  */
-using Bbr;
 
 public sealed class BossItemCatch : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 /*
  * CommController.cs
  */
-using Bbr;
 
 public sealed class CommController : MonoBehaviour
 {

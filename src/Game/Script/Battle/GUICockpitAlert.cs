@@ -3,7 +3,6 @@ using UnityEngine;
 /*
  * GUICockpitAlert.cs
  */
-using Bbr;
 
 public sealed class GUICockpitAlert : MonoBehaviour
 {

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 
-using Bbr;
 
 //コンソールテクスチャ表示用
 public class GUIConsole : MonoBehaviour {

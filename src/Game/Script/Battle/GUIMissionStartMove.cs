@@ -3,7 +3,6 @@ using UnityEngine;
 /*
  * GUIMissionStartMove.cs
  */
-using Bbr;
 
 public class GUIMissionStartMove : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using UnityEngine;
 /*
  * GUIMissionTime.cs 
  */
-using Bbr;
 
 public sealed class GUIMissionTime : MonoBehaviour
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 /*
  * OperationDataCollection.cs
  */
-using Bbr;
 
 public class OperationDataCollection
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Text;
-using com.minonia.mowa.net;
 using UnityEngine;
 
 [System.Serializable]

@@ -1,5 +1,4 @@
 using UnityEngine;
-using DebugExtension;
 
 // リザルト画面のシーン
 public sealed class ResultScene : MonoBehaviour

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngineEx;
 
 [System.Serializable]
 public class PlayerWeaponSetting

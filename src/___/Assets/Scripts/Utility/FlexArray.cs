@@ -70,7 +70,7 @@ public sealed class FlexArray<Type>
 		}
 	}
 
-	public System.Collections.IEnumerator GetEnumerator()
+	public System.Collections.Generic.IEnumerator<Type> GetEnumerator()
 	{
 		int _i = 0;
 		while( _i < m_useSize )

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SoundPlayManage;
 
 [AddComponentMenu("Script/BossState/Boss008_AttackTask")]
 /*==============================================================================*/

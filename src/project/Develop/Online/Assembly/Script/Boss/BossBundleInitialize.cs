@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using C_Assist;
 
 public class BossBundleInitialize : MonoBehaviour {
 	public GameObject m_BossPrefab;
