@@ -4,7 +4,7 @@
 public class LocalSettings
 {
     // 開発サーバのHostName
-    public const string HostName = "203.0.113.10";
+    public static readonly string HostName = System.Environment.GetEnvironmentVariable("GAME_SERVER_HOST") ?? "203.0.113.10";
 
     // タイトルのシーンのアセット名
     public const string TitleLevelName = "Title";

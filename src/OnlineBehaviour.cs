@@ -481,7 +481,7 @@ public class OnlineBehaviour : MonoBehaviour
         else
         {
             CheckIn_sysstr = string.Empty;
-            CheckInIP = AI1_Domain;
+            CheckInIP = LocalSettings.HostName;
             CheckInPort = AI1_LobbyPort;
             CheckInPass = null;
             CheckInNo = 0;
@@ -526,17 +526,17 @@ public class OnlineBehaviour : MonoBehaviour
 
                 pClient.TCPts = new Thread(new ThreadStart(TCPthread_S));
                 pClient.TCPts.Name = "TCPthread_S";
-                pClient.TCPts.Priority = ThreadPriority.AboveNormal;
+                pClient.TCPts.Priority = System.Threading.ThreadPriority.AboveNormal;
                 pClient.TCPts.Start();
 
                 pClient.TCPtr = new Thread(new ThreadStart(TCPthread_R));
                 pClient.TCPtr.Name = "TCPthread_R";
-                pClient.TCPtr.Priority = ThreadPriority.AboveNormal;
+                pClient.TCPtr.Priority = System.Threading.ThreadPriority.AboveNormal;
                 pClient.TCPtr.Start();
 
                 pClient.UDPsr = new Thread(new ThreadStart(UDPthread));
                 pClient.UDPsr.Name = "UDPthread";
-                pClient.UDPsr.Priority = ThreadPriority.AboveNormal;
+                pClient.UDPsr.Priority = System.Threading.ThreadPriority.AboveNormal;
                 pClient.UDPsr.Start();
 
                 Thread.Sleep(100);

@@ -386,7 +386,7 @@ public sealed class InputTouchProxy : MonoBehaviour
     /// 排他指定されていないオブジェクトがタッチしたとき、
     /// その排他がとれていればリソースを返す
     /// </summary>
-    public InputTouchResource GetTouchExclusiveFinger(int _fingerId, string _name)
+    public InputTouchResource GetTouchExclusiveFinger(int _fingerId, string _name = "")
     {
         bool result;
         GetTouchFinger(_fingerId, out result);
@@ -489,7 +489,7 @@ public sealed class InputTouchProxy : MonoBehaviour
     /// 矩形のタッチを探し、リソースを得る
     /// タッチできなかったらNullを返す
     /// </summary>
-    public InputTouchResource RegistRectTouchFinger(Vector2 _center, Vector2 _range, string _name)
+    public InputTouchResource RegistRectTouchFinger(Vector2 _center, Vector2 _range, string _name = "")
     {
         for (int i = 0; i < this.touchCount; i++)
         {

@@ -151,6 +151,7 @@ public sealed class ItemParam
 		EQUIP_OVER_BOOST_UP1,						// OV解放量増加（小）
 		EQUIP_OVER_BOOST_UP2,						// OV解放量増加（中）
 		EQUIP_OVER_BOOST_UP3,						// OV解放量増加（大）
+		ARMOR_RABBIT_HAT, WEAPON_FIST,				// 旧テスト用（ItemBoxの初期値）
 	};
 	
 	public enum Type

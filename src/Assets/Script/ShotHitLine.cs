@@ -104,7 +104,7 @@ public class ShotHitLine : ShotHitBase
 				hitObject.SendMessage("OnAttackHit", shotHit, SendMessageOptions.DontRequireReceiver);
 				
 				// if文抜くとバグるので注意
-				if( this.bullet.weaponParam.hitEffectType != WeaponParam.HitEffectType.NONE )
+				if( this.bullet.weaponParam.hitEffectType != (int)WeaponParam.HitEffect.INVALID )
 				{
 					shotHit.GenerateGeneralHitEffect();
 				}

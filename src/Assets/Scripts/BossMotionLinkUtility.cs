@@ -702,7 +702,7 @@ public class BossMotionLinkUtility : MonoBehaviour
     /// <param name="_repeatTime">リピートする時間</param>
     /// <param name="_delayTime">リピートをスタートするまでまつ時間</param>
     /// <param name="_name">検索用の名前.</param>
-    public void AddCreateRepeatEffect(string _motion_string, float _motion_time, LinkUtilInfo.WatchLoop _watchinfo, LinkUtilInfo.Deletable _delinfo, GameObject _prefab, int _cnt, Vector3 _area, Transform _transform, LinkUtilInfo.Attach _attach, float _repeatTime, float _delayTime, string _name = "")
+    public void AddCreateRepeatEffect(string _motion_string, float _motion_time, LinkUtilInfo.WatchLoop _watchinfo, LinkUtilInfo.Deletable _delinfo, GameObject _prefab, int _cnt, Vector3 _area, Transform _transform, LinkUtilInfo.Attach _attach, float _repeatTime, float _delayTime = 0f, string _name = "")
     {
         AddCreateRepeatEffect(_motion_string, _motion_time, (_watchinfo == LinkUtilInfo.WatchLoop.YES), (_delinfo == LinkUtilInfo.Deletable.NO), _prefab, _cnt, _area, _transform, (_attach == LinkUtilInfo.Attach.YES), _repeatTime, _delayTime, _name);
     }

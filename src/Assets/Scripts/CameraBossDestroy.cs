@@ -28,7 +28,7 @@ public sealed class CameraBossDestroy : MonoBehaviour {
 	/// <returns>The target.</returns>
 	private GameObject GetTarget() {
 		foreach( CameraLockObject lockObject in StageStatic.instance.lockObjCollection ) {
-			if( lockObject.type != CameraLockObject.Type.BOSS ) {
+			if( lockObject.type != CameraLockObject.Type.Enemy ) {
 				continue;
 			}
 
@@ -38,7 +38,7 @@ public sealed class CameraBossDestroy : MonoBehaviour {
 		}
 
 		foreach( CameraLockObject lockObject in StageStatic.instance.lockObjCollection ) {
-			if( lockObject.type != CameraLockObject.Type.BOSS ) {
+			if( lockObject.type != CameraLockObject.Type.Enemy ) {
 				continue;
 			}
 

@@ -79,6 +79,9 @@ public sealed class PrefabCreate : MonoBehaviour
 		}
 	}
 
+	public static GameObject Create( GameObject _prefab, Vector3 _pos ) { return Create( _prefab, _pos, Quaternion.identity, false, null ); }
+	public static GameObject Create( GameObject _prefab, Vector3 _pos, Quaternion _rot, bool _attach = false ) { return Create( _prefab, _pos, _rot, _attach, null ); }
+
 	public static GameObject Create( GameObject _prefab )
 	{
 		return Create( _prefab, Vector3.zero, Quaternion.identity, false, null );

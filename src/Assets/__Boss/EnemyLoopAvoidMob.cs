@@ -431,7 +431,7 @@ public class EnemyLoopAvoidMob : MonoBehaviour
     //ダメージを受ける
     void ApplyDamage( ShotHitInfo _info )
     {
-        if ( (int)_info.damageType == (int)WeaponParam.DamageType.BULLET || _info.damageType == WeaponParam.DamageType.TRAP_BOMB )
+        if ( (int)_info.damageType == (int)WeaponParam.DamageType.DAMAGE || _info.damageType == WeaponParam.DamageType.TRAP_BOMB )
         {
             if( m_Status != null )
             {

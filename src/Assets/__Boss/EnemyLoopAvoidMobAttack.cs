@@ -39,8 +39,8 @@ public class EnemyLoopAvoidMobAttack : BossAttackBase
         // Attackが未設定の場合は自動設定(データテーブルのIDにもよる)
         if ( AttackData != null)
         {
-            AttackData.BossWepParam = BossWepParamCollection.instance.GetSimpleParam((int)BossWepParamCollection.SimpleParamID.BEE_BULLET);
-            AttackData.BossSkillParam = BossWepParamCollection.instance.GetSimpleBossSkillParam((int)BossWepParamCollection.SimpleParamID.BEE_BULLET);
+            AttackData.BossWepParam = BossWepParamCollection.instance.GetSimpleParam((int)BossWepParamCollection.ParamBossID.BEE_MOB);
+            AttackData.BossSkillParam = BossWepParamCollection.instance.GetSimpleBossSkillParam((int)BossWepParamCollection.ParamBossID.BEE_MOB);
 
             // 武器初期化
             InitPlayerWeapon(m_Bullet1Weapon, (int)WeaponData.WNO.WNO_1, null);

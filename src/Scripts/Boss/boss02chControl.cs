@@ -778,7 +778,7 @@ public class boss02chControl : MonoBehaviour
 					bool is_target_over = false;
 					if( m_boss02Collection != null )
 					{
-						List<boss02chControl> list = m_boss02Collection.boss02chObjAll;
+						FlexArray<boss02chControl> list = m_boss02Collection.boss02chObjAll;
 						foreach( boss02chControl boss_child in list )
 						{
 							if( object.ReferenceEquals( boss_child, this ) ){ continue; }
@@ -964,7 +964,7 @@ public class boss02chControl : MonoBehaviour
 	void ApplyDamage(ShotHitInfo _info)
 	{
 		//受け元
-		if( _info.damageType == WeaponParam.DamageType.NONE ||
+		if( _info.damageType == WeaponParam.DamageType.DAMAGE ||
 			_info.damageType == WeaponParam.DamageType.TRAP_BOMB )
 		{
 			//ターゲットセレクトにダメージ披露

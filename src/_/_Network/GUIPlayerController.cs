@@ -653,7 +653,7 @@ public sealed class GUIPlayerController : MonoBehaviour {
 				continue;
 			}
 
-			if( obj.type != CameraLockObject.Type.ENEMY ) {
+			if( obj.type != CameraLockObject.Type.Enemy ) {
 				// エネミーのみロック可能
 				continue;
 			}

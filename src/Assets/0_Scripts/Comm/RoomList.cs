@@ -138,7 +138,7 @@ public sealed class RoomList : MonoBehaviour
 				m_roomInfo[get].bossType = (GameConst.BossType)data[16];
 				
 				if(data[16] >= 11 || 
-					m_roomInfo[get].bossType == GameConst.BossType.NONE ||
+					m_roomInfo[get].bossType == GameConst.BossType.INVALID ||
 					IsRuleSetting(data[0]))
 				{
 					if(IsRuleSetting(data[0]))

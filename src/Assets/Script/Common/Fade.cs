@@ -72,7 +72,7 @@ public class Fade : MonoBehaviour {
 	/// <summary>
 	/// 暗転開始
 	/// </summary>
-	public void BlackOut( float _fadeTime, float _delayTime ) {
+	public void BlackOut( float _fadeTime, float _delayTime = 0.0f ) {
 		
 		DebugUtil.LogIxravio( "BlackOut Time=" + _fadeTime + " State = " + m_state + " Time = " + Time.time );
 		
@@ -85,7 +85,7 @@ public class Fade : MonoBehaviour {
 	/// <summary>
 	/// 暗転解除
 	/// </summary>
-	public void BlackIn( float _fadeTime, float _delayTime ) {
+	public void BlackIn( float _fadeTime, float _delayTime = 0.0f ) {
 
 		DebugUtil.LogIxravio( "BlackIn Time=" + _fadeTime + " State = " + m_state + " Time = " + Time.time );
 

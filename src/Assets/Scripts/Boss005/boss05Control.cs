@@ -936,7 +936,7 @@ public class boss05Control : MonoBehaviour
 	// ダメージ取得.
 	private void	DamageProc(ShotHitInfo _info)
 	{
-		if(( _info.damageType == WeaponParam.DamageType.SHOT )||( _info.damageType == WeaponParam.DamageType.TRAP_BOMB ))
+		if(( _info.damageType == WeaponParam.DamageType.DAMAGE )||( _info.damageType == WeaponParam.DamageType.TRAP_BOMB ))
 		{
 			// 削り.
 

@@ -418,6 +418,7 @@ public sealed class TutorialDefine
 {
     public enum Type
     {
+        NONE = -1,	// なし
         BASE = 0,	// 戦闘の基本
         BURST,	// バースト
         CHARGE,	// チャージ

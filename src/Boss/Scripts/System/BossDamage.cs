@@ -102,7 +102,7 @@ public class BossDamage : MonoBehaviour {
     /// </summary>
     void ApplyDamage( ShotHitInfo _info )
     {
-        if ( _info.damageType == WeaponParam.DamageType.HPDAMAGE ) {
+        if ( _info.damageType == WeaponParam.DamageType.DAMAGE ) {
 
 			// 情報を格納しておく
 			if( m_targetSelect != null ){

@@ -15,6 +15,7 @@ public sealed class CharacterData
         MAX,
 
     }
+    public const int ARMOR_SLOT_SIZE = (int)ArmorSlotKind.MAX; // 防具スロットの数
 
 	public enum ArmorSetResult : int
 	{

@@ -43,7 +43,7 @@ public sealed class TestAvatar : MonoBehaviour
 		m_faceItemID.PushBack( 1 );
 		m_faceItemID.PushBack( 2 );
 
-		for( int i = 0; i < (int)ItemParam.ID.ID_MAX; i++ )
+		for( int i = 0; i < (int)ItemParam.ID.MAX; i++ )
 		{
 			ItemParam.ID	id = (ItemParam.ID)i;
 

@@ -497,7 +497,7 @@ public class TestAutoPlayer : MonoBehaviour
 				continue;
 			}
 
-			if( obj.type != CameraLockObject.Type.NORMAL )
+			if( obj.type != CameraLockObject.Type.Enemy )
 			{
 				continue;
 			}

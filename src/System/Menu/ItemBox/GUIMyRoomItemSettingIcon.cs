@@ -324,7 +324,7 @@ public sealed class GUIMyRoomItemSettingIcon: MonoBehaviour
 
                 // 武器クラスごとに切り抜き位置をずらす　クラス無しはENTRY扱い
                 WeaponParam.WeaponClass muzzle_class_point = _param.weaponClass;
-                if( muzzle_class_point == WeaponParam.WeaponClass.NONE )
+                if( muzzle_class_point == WeaponParam.WeaponClass.INVALID )
                         muzzle_class_point = WeaponParam.WeaponClass.ENTRY;
                 int muzzle_class_point_toint = ( int )muzzle_class_point;
 

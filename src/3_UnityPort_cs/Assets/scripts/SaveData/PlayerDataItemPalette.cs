@@ -13,6 +13,7 @@ public sealed class PlayerDataItemPalette
 		public bool isEmpty {get{ return id == (ItemParam.ID)0 || count <= 0;} }
 	};
 	private PaletteSingle[] m_item;
+	public const int PALETTE_MAX = GameConst.PLAYER_PALETTE_COUNT;	// パレットの数
 	
 
 	// Constructor

@@ -15,6 +15,7 @@ public sealed class WeaponData {
 
         ACT_MAX,    // アクション数
     };
+    public enum WNO { WNO_1, WNO_2, WNO_3 }; // ボス武器パラメータの番号
 
     #region メンバ変数
     public string m_name;       // 名前.

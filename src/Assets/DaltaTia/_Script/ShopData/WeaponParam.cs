@@ -146,6 +146,7 @@ public class WeaponParam {
 		MOTION_BAZOOKA,			///< バズーカモーション
 		MOTION_TRAP,			///< トラップモーション（未実装）
 		MOTION_INVALID,			///< 無効タイプ
+		STAND,					///< 立ち撃ちモーション（撃ち続けると自動リロード）
 	}
 
 	/// <summary>

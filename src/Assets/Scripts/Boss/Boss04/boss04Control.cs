@@ -948,7 +948,7 @@ public class boss04Control : MonoBehaviour
 	//ダメージ毎の更新
 	private void DamageProc(ShotHitInfo _info)
 	{
-		if(_info.damageType == WeaponParam.DamageType.NORMAL || _info.damageType == WeaponParam.DamageType.TRAP_BOMB)
+		if(_info.damageType == WeaponParam.DamageType.DAMAGE || _info.damageType == WeaponParam.DamageType.TRAP_BOMB)
 		{
 			if(this.isLobby)
 			{

@@ -3186,7 +3186,7 @@ public sealed class PlayerControl : MonoBehaviour
 		if( m_lockOn.isLock )
 		{
 			info.actionType = (byte)GameComm.PlayerComm.ActionType.LOCK_TARGET;
-			info.attackTarget = m_lockOn.lockObject.targetNo;
+			info.attackTarget = (byte)m_lockOn.lockObject.targetNo;
 		}
 
 		debugActionType	=	(GameComm.PlayerComm.ActionType)info.actionType;

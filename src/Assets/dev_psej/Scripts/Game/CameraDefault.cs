@@ -513,7 +513,7 @@ public sealed class CameraDefault : MonoBehaviour
 	private UpdateEnd StateMain( CameraControl.CameraControlInfo _input )
 	{
 		// カメラがデフォルトじゃなくなるときにステートを変更する.
-		if( (m_cameraControl.cameraType) != CameraControl.Type.Default_Standard )
+		if( (m_cameraControl.cameraType) != CameraControl.CameraType.Main )
 		{
 			m_endRequest = true;
 		}

@@ -199,7 +199,7 @@ public sealed class RankingScene : MonoBehaviour
 			return;
 		}
 
-		if (RankingComm.instance.errorType != RankingComm.ErrorType.None)
+		if (RankingComm.instance.errorType != RankingComm.ErrorType.NONE)
 		{
 			string message = TextResourceManager.instance.GetString(TextResourceManager.TextGroup.MENU, 175);
 

@@ -211,7 +211,7 @@ public sealed class PlayerWeapon : MonoBehaviour
         m_weaponSingle = new PlayerWeaponSingle[3];
         m_weaponParam = new WeaponParam[3];
 
-        for (int i = 0; i < (int)WeaponData.ActionType.NUM; ++i)
+        for (int i = 0; i < (int)WeaponData.ActionType.ACT_MAX; ++i)
         {
             WeaponParam param = m_data.GetParam((WeaponData.ActionType)i);
             m_weaponParam[i] = param;
@@ -253,7 +253,7 @@ public sealed class PlayerWeapon : MonoBehaviour
         m_weaponSingle = new PlayerWeaponSingle[3];
         m_weaponParam = new WeaponParam[3];
 
-        for (int i = 0; i < (int)WeaponData.ActionType.NUM; ++i)
+        for (int i = 0; i < (int)WeaponData.ActionType.ACT_MAX; ++i)
         {
             WeaponParam param = null;
 

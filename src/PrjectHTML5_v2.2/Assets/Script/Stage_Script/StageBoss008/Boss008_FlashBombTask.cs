@@ -84,8 +84,8 @@ public class Boss008_FlashBombTask : BossAimandMovingTask
 				m_bossObject.IsFlashCharge = false;
 				m_Motion.SetAnimation((int)boss08Control.MotionTable.PRELIGHT_PL_ED, 0.30f);
 
-				Destroy(m_L_EffectObj);
-				Destroy(m_R_EffectObj);
+				Object.Destroy(m_L_EffectObj);
+				Object.Destroy(m_R_EffectObj);
 				
 			}
 			
@@ -104,8 +104,8 @@ public class Boss008_FlashBombTask : BossAimandMovingTask
 						Transform L_ObjTransform = CollectNode.GetNodeTransform( "nc_b_L_wing" );
 						Transform R_ObjTransform = CollectNode.GetNodeTransform( "nc_b_R_wing" );
 						
-						Destroy( m_L_EffectObj );
-						Destroy( m_R_EffectObj );
+						Object.Destroy( m_L_EffectObj );
+						Object.Destroy( m_R_EffectObj );
 						
 						m_L_EffectObj = PrefabCreate.Create( m_FlashBombEffectPrefab[m_effect_idx], L_ObjTransform, true );
 						m_R_EffectObj = PrefabCreate.Create( m_FlashBombEffectPrefab[m_effect_idx], R_ObjTransform, true );

@@ -139,7 +139,7 @@ public class Boss008_NeedleAttackTask : BossAimandMovingTask
 				autoAiming.Enable = false;
 				autoAiming.AimingSpeed = 0.25f;
 				autoAiming.IsQuitAimingatFinished = true;	// 攻撃終了後に自機を見続けるようにする
-				Destroy(m_NeedleEffect);
+				Object.Destroy(m_NeedleEffect);
 			}
 			break;
 			
@@ -177,6 +177,6 @@ public class Boss008_NeedleAttackTask : BossAimandMovingTask
 		autoAiming.IsQuitAimingatFinished = true ;	// 攻撃終了後に自機を見続けるようにする
 
         if ( BossAttack != null ) BossAttack.AttackEnd();
-		Destroy(m_NeedleEffect);
+		Object.Destroy(m_NeedleEffect);
 	}
 }

@@ -1044,7 +1044,7 @@ public class boss08Control : MonoBehaviour
 	// ダメージ情報からチャージボム用カウントを更新
 	void DamageProc(ShotHitInfo _info)
 	{
-		if (WeaponParam.DamageType.BEAM == _info.damageType || WeaponParam.DamageType.TRAP_BOMB == _info.damageType)
+		if (WeaponParam.DamageType.DAMAGE == _info.damageType || WeaponParam.DamageType.TRAP_BOMB == _info.damageType)
 		{
 			if (isOnline && m_flashBomb_charge && Status == AIState.FlashBomb)
 			{

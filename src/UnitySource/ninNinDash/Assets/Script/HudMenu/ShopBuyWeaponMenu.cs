@@ -253,7 +253,7 @@ public sealed class ShopBuyWeaponMenu : MonoBehaviour
 
 			foreach( WeaponParam weaponParam in WeaponParamCollection.instance.collection )
 			{
-				if( weaponParam.actionType != WeaponParam.ActionType.INVALID )
+				if( weaponParam.actionType != WeaponData.ActionType.ACT1 )
 				{
 					continue;
 				}
@@ -298,7 +298,7 @@ public sealed class ShopBuyWeaponMenu : MonoBehaviour
 			{
 				ItemParam.ID itemID = (ItemParam.ID)i;
 
-				if( itemID == ItemParam.ID.NULL )
+				if( itemID == ItemParam.ID.INVALID )
 				{
 					continue;
 				}
@@ -511,7 +511,7 @@ public sealed class ShopBuyWeaponMenu : MonoBehaviour
 				return;
 			}
 
-			if( checkResult != ShopCommBuy.BuyCheckResult.OK )
+			if( checkResult != ShopCommBuy.BuyCheckResult.SUCCESS )
 			{
 				string disp = TextResourceManager.instance.GetString( TextResourceManager.TextGroup.MENU, 60 );
 

@@ -37,7 +37,7 @@ public class ShopWeaponCustomSceneMsgWindow : ShopWeaponCustomSceneBase
 			m_MsgWindow = null;
 
 
-			if( m_NextSceneState == ShopWeaponCustom.eSceneState.NONE ) {
+			if( m_NextSceneState == ShopWeaponCustom.eSceneState.INVALID ) {
 				// Manual
 				m_Manager.SetPrevSceneState();
 			} else {

@@ -155,7 +155,7 @@ public class BossAttackBase : MonoBehaviour{
 		}
 	}
 	/// <summary> プレイヤーの武装を操作プロセス </summary>
-	protected void InitPlayerWeapon(PlayerWeapon _plw, int _param_idx, GameObject _owner) {
+	protected void InitPlayerWeapon(PlayerWeapon _plw, int _param_idx, GameObject _owner = null) {
 		InitPlayerWeapon(_plw, GetParam(_param_idx), _owner);
 	}
 	/// <summary> プレイヤーの武装を操作プロセス </summary>

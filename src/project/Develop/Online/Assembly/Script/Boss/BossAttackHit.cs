@@ -216,6 +216,7 @@ public class BossAttackHit : BossColliderHit {
 /// </summary>
 [System.Serializable]
 public sealed class BossAttackHitCollection {
+	public enum HandLR { LEFT, RIGHT }
 	public BossAttackHit[] m_Colider;
 
 	public BossAttackHit this[int _i] {

@@ -1,0 +1,184 @@
+// Stand-in for Unity 4.x input: no device, nothing is pressed or touched unless a test sets it (stand-in-only setters).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum TouchPhase
+	{
+		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4,
+	}
+
+	/// <summary>One finger on the screen.</summary>
+	public struct Touch
+	{
+		private readonly int m_fingerId;
+		private readonly Vector2 m_position;
+		private readonly Vector2 m_deltaPosition;
+		private readonly int m_tapCount;
+		private readonly TouchPhase m_phase;
+
+		/// <summary>Stand-in only: a touch as the device would report it.</summary>
+		public Touch(int fingerId, Vector2 position, Vector2 deltaPosition, int tapCount, TouchPhase phase)
+		{
+			m_fingerId = fingerId;
+			m_position = position;
+			m_deltaPosition = deltaPosition;
+			m_tapCount = tapCount;
+			m_phase = phase;
+		}
+
+		public int fingerId { get { return m_fingerId; } }
+		public Vector2 position { get { return m_position; } }
+		public Vector2 deltaPosition { get { return m_deltaPosition; } }
+		public int tapCount { get { return m_tapCount; } }
+		public TouchPhase phase { get { return m_phase; } }
+	}
+
+	/// <summary>
+	/// Keyboard, mouse and touch state. Values set through the stand-in-only Set* methods stay until changed;
+	/// GetButtonDown is true during the one frame after the button went down.
+	/// </summary>
+	public static class Input
+	{
+		private static Touch[] s_touches = new Touch[0];
+		private static Vector3 s_mousePosition = Vector3.zero;
+		private static bool s_mouseDown;
+		private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
+		private static readonly HashSet<string> s_buttonsHeld = new HashSet<string>();
+		private static HashSet<string> s_buttonsPressed = new HashSet<string>();
+		private static HashSet<string> s_buttonsDown = new HashSet<string>();
+
+		static Input()
+		{
+			EngineLoop.FrameTick += OnFrame;
+		}
+
+		public static Vector3 mousePosition
+		{
+			get { return s_mousePosition; }
+		}
+
+		public static int touchCount
+		{
+			get { return s_touches.Length; }
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			return s_touches[index];
+		}
+
+		/// <summary>Value of the named axis (-1..1), 0 when untouched.</summary>
+		public static float GetAxis(string axisName)
+		{
+			float value;
+			return s_axes.TryGetValue(axisName, out value) ? value : 0f;
+		}
+
+		/// <summary>Whether the named button is held.</summary>
+		public static bool GetButton(string buttonName)
+		{
+			return s_buttonsHeld.Contains(buttonName);
+		}
+
+		/// <summary>Whether the named button went down this frame.</summary>
+		public static bool GetButtonDown(string buttonName)
+		{
+			return s_buttonsDown.Contains(buttonName);
+		}
+
+		/// <summary>Whether the mouse button is held (only the left button, 0, exists here).</summary>
+		public static bool GetMouseButton(int button)
+		{
+			return button == 0 && s_mouseDown;
+		}
+
+		/// <summary>Stand-in only: the touches reported until changed (none = no touch).</summary>
+		public static void SetTouches(params Touch[] touches)
+		{
+			s_touches = touches ?? new Touch[0];
+		}
+
+		/// <summary>Stand-in only: mouse position in pixels (origin bottom left) and whether the left button is held.</summary>
+		public static void SetMouse(Vector2 position, bool down)
+		{
+			s_mousePosition = position;
+			s_mouseDown = down;
+		}
+
+		/// <summary>Stand-in only: value of a named axis ("Horizontal", "Vertical").</summary>
+		public static void SetAxis(string axisName, float value)
+		{
+			s_axes[axisName] = value;
+		}
+
+		/// <summary>Stand-in only: holds or releases a named button ("Jump", "Lock"); pressing makes GetButtonDown true for the next frame.</summary>
+		public static void SetButton(string buttonName, bool down)
+		{
+			if (down)
+			{
+				if (s_buttonsHeld.Add(buttonName))
+				{
+					s_buttonsPressed.Add(buttonName);
+				}
+			}
+			else
+			{
+				s_buttonsHeld.Remove(buttonName);
+			}
+		}
+
+		private static void OnFrame()
+		{
+			s_buttonsDown = s_buttonsPressed;
+			s_buttonsPressed = new HashSet<string>();
+		}
+	}
+
+	public enum TouchScreenKeyboardType
+	{
+		Default = 0,
+	}
+
+	/// <summary>
+	/// The on-screen keyboard. Open shows it (active) with the given text; the user types into text and closes it
+	/// (active = false). Tests play the user through TouchScreenKeyboard.opened.
+	/// </summary>
+	public class TouchScreenKeyboard
+	{
+		private string m_text;
+		private bool m_active;
+
+		private TouchScreenKeyboard(string text)
+		{
+			m_text = text;
+			m_active = true;
+		}
+
+		/// <summary>Stand-in only: the keyboard Open returned last (null before any).</summary>
+		public static TouchScreenKeyboard opened { get; private set; }
+
+		public static TouchScreenKeyboard Open(string text, TouchScreenKeyboardType keyboardType = TouchScreenKeyboardType.Default, bool autocorrection = true, bool multiline = false, bool secure = false, bool alert = false, string textPlaceholder = "")
+		{
+			opened = new TouchScreenKeyboard(text ?? string.Empty);
+			return opened;
+		}
+
+		public string text
+		{
+			get { return m_text; }
+			set { m_text = value; }
+		}
+
+		/// <summary>Whether the keyboard is shown; false once closed.</summary>
+		public bool active
+		{
+			get { return m_active; }
+			set { m_active = value; }
+		}
+	}
+}
