@@ -641,7 +641,7 @@ public sealed class StageStatic : MonoBehaviour {
 			missionMaxTime  	= 0;
 			bossHealTotal		= 0;
 			bossLifeMax			= 0;
-			missionInfo.Clear();
+			if(missionInfo != null) missionInfo.Clear();
 			result.Clear();
 			
 			//==============================================================================

@@ -137,6 +137,19 @@ public class boss07Control : MonoBehaviour
 		ATK_LAST,
 	}
 
+	// モーション番号(boss07Motion.AnimeRequestState).
+	public enum MotionNo
+	{
+		BST07_0001_IDLE				= (int)boss07Motion.AnimeRequestState.Idle,
+		BST07_0003_FLY				= (int)boss07Motion.AnimeRequestState.Walk,
+		BST07_0100_DOWN_START		= (int)boss07Motion.AnimeRequestState.Rise_St,
+		BST07_0200_DOWN_LOOP		= (int)boss07Motion.AnimeRequestState.Rise_St01,
+		BST07_0400_DOWN_END_FLY		= (int)boss07Motion.AnimeRequestState.Rise_Down,
+		BST07_0500_DOWN_GROUND		= (int)boss07Motion.AnimeRequestState.Down_St,
+		BST07_0600_DOWN_WAKEUP		= (int)boss07Motion.AnimeRequestState.Wakeup_St,
+		BST07_0700_DOWN_WAKEUP_END	= (int)boss07Motion.AnimeRequestState.Wakeup_Ed,
+	}
+
 	public class ActionStateExecParam
 	{
 		public ActionState state;

@@ -229,6 +229,8 @@ namespace UnityEngine
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
 		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
+		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
+
 		public static void DestroyImmediate(Object obj)
 		{
 			if (obj == null) return;

@@ -11,6 +11,7 @@ public sealed class DebugEnvironment
 	public static	bool	menu;
 	public static   bool	qualenix;
 	public static   bool	boss;
+	public static   bool	okabe;
 }
 
 public sealed class DebugUtil
@@ -244,6 +245,22 @@ public sealed class DebugUtil
 		if (DebugEnvironment.boss)
 		{
 			Debug.LogError(_message);
+		}
+	}
+
+	[System.Diagnostics.Conditional("DEBUG_ENABLE")]
+		public static void	LogOkabe(string _message)
+	{
+		if (DebugEnvironment.okabe){
+			Debug.Log(_message);
+		}
+	}
+
+	[System.Diagnostics.Conditional("DEBUG_ENABLE")]
+		public static void	DalteVio(string _message)
+	{
+		if (DebugEnvironment.boss){
+			Debug.Log(_message);
 		}
 	}
 }

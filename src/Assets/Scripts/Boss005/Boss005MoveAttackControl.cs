@@ -20,9 +20,9 @@ public class Boss005MoveAttackControl {
 			m_attackflg = true;
 			if ( m_attack != null ) {
 				// 攻撃開始
-				m_attack.AttackStart( (int)boss05MoveAttack.AttackType.DinoMoveAttack1 , 0.0f , -1 );
+				m_attack.AttackStart( (int)boss05Attack.WEAPON_NAME_INDEX.SEARCH_MAIN_B , 0.0f , -1 );
 				// ２秒後に次の攻撃開始
-				m_attack.AttackStart( (int)boss05MoveAttack.AttackType.DinoMoveAttack2 , 2.0f , -1 );
+				m_attack.AttackStart( (int)boss05Attack.WEAPON_NAME_INDEX.SEARCH_MAIN_MD , 2.0f , -1 );
 			}
 		}
 	}

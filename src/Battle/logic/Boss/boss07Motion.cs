@@ -77,6 +77,15 @@ public class boss07Motion : BossMotion
 		Dive_Ed,			/// 超急降下.
 	}
 	
+	// boss07Control が使うモーション番号(IDOL は AnimeRequestState, 他は MotionStr に渡す AnimeState).
+	public const int BS007MOT_IDOL		= (int)AnimeState.Idle;
+	public const int BS007MOT_FLY01		= (int)AnimeState.Walk;
+	public const int BS007MOT_FLY02		= (int)AnimeState.Rise_Lp02;
+	public const int BS007MOT_FLY01_ATK	= (int)AnimeState.Blast_Lp;
+	public const int BS007MOT_FLY_ATK	= (int)AnimeState.Dive_Lp01;
+	public const int BS007MOT_DOWN		= (int)AnimeState.Down_St;
+	public const int BS007MOT_UP		= (int)AnimeState.Rise_St;
+
 	private struct MotionStringTableData
 	{
 		public int anmState;

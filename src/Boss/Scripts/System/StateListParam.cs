@@ -22,4 +22,7 @@ public class StateListParam
 		state_no		= _state_no;
 		weapon_grp		= _weapon_grp;
 	}
+
+	public StateListParam( Boss007StateList _p ) : this( _p.boss_rank, _p.state_pattern, _p.life_state, _p.range, _p.state_no, _p.weapon_grp ) {}
+	public StateListParam( Boss005StateList _p ) : this( _p.boss_rank, _p.state_pattern, _p.life_state, _p.range, _p.state_no, _p.weapon_grp ) {}
 }

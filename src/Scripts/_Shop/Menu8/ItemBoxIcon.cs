@@ -37,7 +37,7 @@ public sealed class ItemBoxIcon : MonoBehaviour
 	ItemBoxContainer m_container = null;		// 親
 	ItemBoxWeaponSingle m_weaponSingle = null;	// 現在の武器
 	ItemBoxSingle		m_itemSingle = null;	// 現在のアイテム
-	PlayerDataItemPalette.PaletteSingle m_bagSingle = null;
+	PlayerDataItemPalette.PaletteSingle m_bagSingle;
 
 	public ItemParam.ID m_debugItemID = ItemParam.ID.INVALID;	// デバッグ用
 	short m_oldWeaponID;

@@ -24,7 +24,7 @@ public class ItemBoxWeaponSingle
 	private short m_idPartsB;
 	private short m_idPartsC;
 
-	private Arms_Palette armsReinforceParam = null;
+	private Arms_Palette armsReinforceParam;
 
 	// コンテナ番号
 	private int m_containerNo;

@@ -1,7 +1,9 @@
 using UnityEngine;
 
-namespace LinkUtilInfo
+public static class LinkUtilInfo
 {
+	public const float FADE_TIMER = 0.3f;	// モーションのつなぎ(クロスフェード秒)
+
 	public enum WatchLoop
 	{
 		YES,

@@ -373,9 +373,9 @@ public class boss04Control : MonoBehaviour
 		
 		//各モーションの速度調整
 		//口をつけている時の待機モーションが早すぎるので遅く
-		this.m_Motion.GetMotionState((int)boss04Motion.Motion.MOT_STICKIDLE).speed = 0.5f;
+		this.m_Motion.GetMotionState((int)boss04Motion.AnimeState.Stick_Idle).speed = 0.5f;
 		//バウンドジャンプのモーション速度調整
-		this.m_Motion.GetMotionState((int)boss04Motion.Motion.MOT_ROLLBOUNDJUMP_L).speed				= 1f;
+		this.m_Motion.GetMotionState((int)boss04Motion.AnimeState.Stick_Jump_St).speed				= 1f;
 		
 		//ボスのスキルエフェクトの準備
 		this.m_BindEffectPrefab = ResourceLoadUtil.Load(BIND_EFFECT_PATH);
@@ -886,6 +886,12 @@ public class boss04Control : MonoBehaviour
 		this.m_run_nextState = _state;
 	}
 	
+
+	//ロックオン位置を胴体に戻す
+	public void InitLockObjectPos()
+	{
+		BossUtil.SetAttachGameObject(this.m_LockObject, this.m_BossModelNode, "nb_lowbody01");
+	}
 
 	//ターゲットをセットする
 	public void SetTarget(Transform _target)

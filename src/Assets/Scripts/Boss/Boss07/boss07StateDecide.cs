@@ -14,6 +14,18 @@ public class boss07StateDecide : MonoBehaviour {
 		ATK_DIVE,
 	}
 
+	// 武器グループ番号(boss07Attack.WeaponGroupNo).
+	public enum STATE_NO
+	{
+		AFFINITY_VALCAN				= (int)boss07Attack.WeaponGroupNo.VALCAN,
+		AFFINITY_BLAST				= (int)boss07Attack.WeaponGroupNo.BLAST,
+		AFFINITY_TORNADO			= (int)boss07Attack.WeaponGroupNo.TORNADO,
+		CYCLONE						= (int)boss07Attack.WeaponGroupNo.SP_CYCLONE,
+		AFFINITY_BLAST_AND_VALCAN	= (int)boss07Attack.WeaponGroupNo.BLAST_VALCAN,
+		DIVE						= (int)boss07Attack.WeaponGroupNo.DIVE,
+		LAST						= (int)boss07Attack.WeaponGroupNo.LAST_ATTACK,
+	}
+
 	struct ConvertActionStateData
 	{
 		public int state;

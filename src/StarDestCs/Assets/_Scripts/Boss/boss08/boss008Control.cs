@@ -34,6 +34,32 @@ public class boss08Control : MonoBehaviour
 		CollectAfter,			// ゲネレータ回収完了後待機
 	}
 
+	// タスクが使うモーション番号(SetAnimation には boss08Motion.AnimeRequestState, MotionStr には boss08Motion.AnimeState)
+	public enum MotionTable
+	{
+		ST_STAY				= (int)boss08Motion.AnimeRequestState.Idle,
+		FLY_ST				= (int)boss08Motion.AnimeRequestState.Down_End,
+		DIE_ST				= (int)boss08Motion.AnimeRequestState.Die_St,
+		ATK_BEAM_ST			= (int)boss08Motion.AnimeRequestState.Shot_Cannon_Start,
+		ATK_BEAM_LP			= (int)boss08Motion.AnimeRequestState.Shot_Cannon_Loop,
+		ATK_BEAM_ED			= (int)boss08Motion.AnimeRequestState.Shot_Cannon_End,
+		ATK_MISSILE_ST		= (int)boss08Motion.AnimeRequestState.Shot_Missile_Start,
+		ATK_MISSILE_LP		= (int)boss08Motion.AnimeRequestState.Shot_Missile_Loop,
+		ATK_MISSILE_ED		= (int)boss08Motion.AnimeRequestState.Shot_Missile_End,
+		ATK_NEEDLE_ST		= (int)boss08Motion.AnimeRequestState.Attack_Needle_Start,
+		ATK_NEEDLE_ING		= (int)boss08Motion.AnimeRequestState.Attack_Needle_Loop,
+		ATK_NEEDLE_ED		= (int)boss08Motion.AnimeRequestState.Attack_Needle_End,
+		PRELIGHT_PL_ST		= (int)boss08Motion.AnimeRequestState.Attack_FlashBomb_Chg_Start,
+		PRELIGHT_PL_ED		= (int)boss08Motion.AnimeRequestState.Attack_FlashBomb_Start,
+		PRELIGHT_PL_LP		= (int)boss08Motion.AnimeRequestState.Attack_FlashBomb_End,
+		LAST_ATK			= (int)boss08Motion.AnimeRequestState.LastAttack_St,
+		GET_GENERATOR		= (int)boss08Motion.AnimeRequestState.SetGenerator_St,
+		DIE_LP				= (int)boss08Motion.AnimeState.Die_St,
+		WAKEUP_LP			= (int)boss08Motion.AnimeState.Down_End,
+		FLASH_BOMB_ED		= (int)boss08Motion.AnimeState.Attack_FlashBomb_Loop,
+		SETUP_GENERATOR		= (int)boss08Motion.AnimeState.SetGenerator_St,
+	}
+
 	//---------------
 	// const
 	//---------------

@@ -86,7 +86,7 @@ public class Boss004_DownTask : BossStateTask
 		autoAiming.Enable = false;
 		autoMoving.Enable = false;
 
-		m_Motion.SetAnimation( (int)boss004.ANIME.DOWN_START, 0.3f );
+		m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Down_St, 0.3f );
 	}
 
 	public override bool Run()
@@ -105,7 +105,7 @@ public class Boss004_DownTask : BossStateTask
 			if( m_time >= m_downtime )
 			{
 				m_State = State.DownEnd;
-				m_Motion.SetAnimation( (int)boss004.ANIME.DOWN_END, 0.3f );
+				m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Down_Ed, 0.3f );
 			}
 			break;
 
@@ -129,7 +129,7 @@ public class Boss004_DownTask : BossStateTask
 			MotionLinkUtil.ListClear();
 		}
 
-		m_Motion.SetAnimation( (int)boss004.ANIME.IDLE01, 0.3f );
+		m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Idle, 0.3f );
 	}
 	
 	private enum State
@@ -179,7 +179,7 @@ public class Boss004_BindTask : BossStateTask
 		autoAiming.Enable = false;
 		autoMoving.Enable = false;
 		
-		m_Motion.SetAnimation( (int)boss004.ANIME.BIND_START, 0.3f );
+		m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Bind_St, 0.3f );
 
 		BossUtil.CreateEffect( m_NodeChildlen, m_BindEffectPrefab, 4, out m_BindEffect );
 	}
@@ -202,7 +202,7 @@ public class Boss004_BindTask : BossStateTask
 				m_State = State.BindEnd;
 
 				BossUtil.DeleteEffect( m_BindEffect );
-				m_Motion.SetAnimation( (int)boss004.ANIME.BIND_END, 0.3f );
+				m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Bind_Ed, 0.3f );
 			}
 			break;
 			

@@ -47,7 +47,7 @@ public class Boss004_StickDownTask : BossStateTask {
 	/// 初期化
 	/// </summary>
 	public override void onInit() {
-		m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION12, 0.3f);
+		m_Motion.SetAnimation((int)boss04Motion.AnimeRequestState.Stick_Jump_St, 0.3f);
 	}
 
 	/// <summary>
@@ -64,14 +64,14 @@ public class Boss004_StickDownTask : BossStateTask {
 				if (MoveControl.isGround) {
 					if (m_control != null) { m_control.InitLockObjectPos(); }
 					BossUtil.CameraShake(1f);
-					m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION13, 0.3f);
+					m_Motion.SetAnimation((int)boss04Motion.AnimeRequestState.Down_St, 0.3f);
 					m_Status = State.Land;
 				}
 				break;
 			case State.Land:		// 着地
 				m_time += Time.deltaTime;
 				if (m_time > m_downtime) {
-					m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION1, 0.3f);
+					m_Motion.SetAnimation((int)boss04Motion.AnimeRequestState.Idle, 0.3f);
 					m_Status = State.End;
 				}
 				break;

@@ -42,7 +42,7 @@ public class Boss004_StickDropTask : BossStateTask {
 	/// 初期化
 	/// </summary>
 	public override void onInit() {
-		m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION10, 0.3f);
+		m_Motion.SetAnimation((int)boss04Motion.AnimeRequestState.Down_St, 0.3f);
 	}
 
 	/// <summary>
@@ -59,7 +59,7 @@ public class Boss004_StickDropTask : BossStateTask {
 				if (MoveControl.isGround) {
 					if (m_control != null) { m_control.InitLockObjectPos(); }
 					BossUtil.CameraShake(1f);
-					m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION11, 0.3f);
+					m_Motion.SetAnimation((int)boss04Motion.AnimeRequestState.Down_Ed, 0.3f);
 					m_Status = State.Land;
 				}
 				break;
@@ -67,7 +67,7 @@ public class Boss004_StickDropTask : BossStateTask {
 				m_time += Time.deltaTime;
 				if (m_time > 2f) {
 					m_Status = State.Finish;
-					m_Motion.SetAnimation((int)boss004_motions.BOSS4_MOTION_IDLE1, 0.3f);
+					m_Motion.SetAnimation((int)boss04Motion.AnimeRequestState.Idle, 0.3f);
 				}
 				break;
 			case State.Finish:		// 終了

@@ -615,7 +615,7 @@ public sealed class MenuDragButton : MonoBehaviour
 		}
 		
 		// ボタンタッチステータスでない場所は動かせない
-		if (touch.touchPhase != TouchPhase.Began) {
+		if (touch.touchPhase != (int)TouchPhase.Began) {
 			ReleaseInput();
 			return;
 		}

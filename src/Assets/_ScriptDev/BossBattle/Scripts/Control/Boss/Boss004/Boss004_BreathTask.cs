@@ -37,13 +37,13 @@ public class Boss004_BreathTask : BossAimandMovingTask
 
 		autoAiming.Enable = false;
 		autoMoving.Enable = false;
-		m_Motion.SetAnimation( (int)boss004EventController.Motion.Idle, boss004Param.ATTACK1_CONNECT_TIME );
+		m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Idle, boss004Param.ATTACK1_CONNECT_TIME );
 		
 		m_RotateCtrl = new RotateAimCtrl( m_control.transform, m_control.Target, m_Motion, autoAiming );
-		m_RotateCtrl.RightTurnMotionRequest = (int)Boss004Control.Motion.StarSaberTurnRight;
-		m_RotateCtrl.LeftTurnMotionRequest = (int)Boss004Control.Motion.StarSaberTurnLeft;
-		m_RotateCtrl.IdleMotionRequest = (int)boss004EventController.Motion.Idle;
-		m_RotateCtrl.TurnEndMotionNo = (int)boss004EventController.Motion.Idle;
+		m_RotateCtrl.RightTurnMotionRequest = (int)boss04Motion.AnimeRequestState.Turn_R;
+		m_RotateCtrl.LeftTurnMotionRequest = (int)boss04Motion.AnimeRequestState.Turn_L;
+		m_RotateCtrl.IdleMotionRequest = (int)boss04Motion.AnimeRequestState.Idle;
+		m_RotateCtrl.TurnEndMotionNo = (int)boss04Motion.AnimeState.Idle;
 		m_RotateCtrl.TurnStartAngle = SkillAngle;
 		m_RotateCtrl.TurnStartTime = 0.8f;
 		m_RotateCtrl.TurnEndTime = 1.9f;
@@ -68,7 +68,7 @@ public class Boss004_BreathTask : BossAimandMovingTask
 			break;
 		
 		case State.Start:
-			m_Motion.SetAnimation( (int)Boss004Control.Motion.BreathReady, boss004Param.ATTACK_CONNECT_TIME );
+			m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Breath_St, boss004Param.ATTACK_CONNECT_TIME );
 			m_Status = State.Ready;
 			break;
 		
@@ -77,7 +77,7 @@ public class Boss004_BreathTask : BossAimandMovingTask
 			{
 				if( m_Motion.isPlaying == false )
 				{
-					m_Motion.SetAnimation( (int)Boss004Control.Motion.BreathLoop, boss004Param.ATTACK_CONNECT_TIME );
+					m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Breath_Fire, boss004Param.ATTACK_CONNECT_TIME );
 					m_Status = State.Loop;
 				}
 			}
@@ -92,14 +92,14 @@ public class Boss004_BreathTask : BossAimandMovingTask
 					if( BossAttack.isAttack == false )
 					{
 						m_BreathEffectObj = PrefabCreate.Create( m_BreathEffectPrefab, m_BreathEffectPos, true );
-						BossAttack.AttackStart( (int)boss004EventController.AttackType.Breath, WeaponGroupNo );
+						BossAttack.AttackStart( (int)boss04Attack.AttackType.Breath, WeaponGroupNo );
 					}
 				}
 				if(( m_Motion.isPlaying == false ) )
 				{
 					m_Status = State.End;
 					
-					m_Motion.SetAnimation( (int)Boss004Control.Motion.BreathLoopEnd, boss004Param.ATTACK_CONNECT_TIME );
+					m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Breath_Ed, boss004Param.ATTACK_CONNECT_TIME );
 					
 					Object.Destroy( m_BreathEffectObj );
 					

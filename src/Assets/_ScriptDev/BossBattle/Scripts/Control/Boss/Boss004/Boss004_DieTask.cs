@@ -21,7 +21,7 @@ public class Boss004_DieTask : BossStateTask
 			string path;
 			Vector3 posOffset = Vector3.zero;
 			Transform tr;
-			path = _Motion.MotionStr( (int)Boss004Control.Motion.Die );
+			path = _Motion.MotionStr( (int)boss04Motion.AnimeState.Die_St );
 			tr = _CollectNode.GetNodeTransform( "nb_head" );
 			_MotionLinkUtil.AddCreateRepeatEffect(
 				path,
@@ -134,7 +134,7 @@ public class Boss004_DieTask : BossStateTask
 			StageStatic.instance.OnBossDeadMotionStart();
         }
 
-		m_Motion.SetAnimation((int)Boss004Control.Motion.DieStart, boss004Param.ATTACK_CONNECT_TIME);
+		m_Motion.SetAnimation((int)boss04Motion.AnimeRequestState.Die_St, boss004Param.ATTACK_CONNECT_TIME);
 		LinkUtilInit( m_Motion, MotionLinkUtil, this.CollectNode, m_FinishEffectPrefab );
 	}
 

@@ -47,7 +47,7 @@ public class Boss004_StickBeamTask : BossAimandMovingTask
 		switch( m_Status )
 		{
 		case State.Start:
-			m_Motion.SetAnimation( (int)Boss004Control.Motion.StarSaberAttackStart, boss004Param.ATTACK1_CONNECT_TIME );
+			m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Laser_St, boss004Param.ATTACK1_CONNECT_TIME );
 			m_Status = State.Loop;
 			break;
 		
@@ -59,8 +59,8 @@ public class Boss004_StickBeamTask : BossAimandMovingTask
 				{
 					if( BossAttack.isAttack == false )
 					{
-						BossAttack.AttackStart( (int)boss004EventController.AttackType.StarSaberLeft, WeaponGroupNo );
-						BossAttack.AttackStart( (int)boss004EventController.AttackType.StarSaberRight, WeaponGroupNo );
+						BossAttack.AttackStart( (int)boss04Attack.AttackType.StarSaberLeft, WeaponGroupNo );
+						BossAttack.AttackStart( (int)boss04Attack.AttackType.StarSaberRight, WeaponGroupNo );
 					}
 				}
 
@@ -104,7 +104,7 @@ public class Boss004_StickBeamTask : BossAimandMovingTask
 
 			if( m_Motion.isLoopConnectAnimation == true )
 			{
-				m_Motion.SetAnimation( (int)Boss004Control.Motion.StarSaberAttackEnd, boss004Param.ATTACK_CONNECT_TIME );
+				m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Stick_Idle, boss004Param.ATTACK_CONNECT_TIME );
 				m_Status = State.End;
 			}
 			break;

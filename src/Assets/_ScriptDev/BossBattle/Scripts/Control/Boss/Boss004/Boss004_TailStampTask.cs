@@ -25,11 +25,11 @@ public class Boss004_TailStampTask : BossAimandMovingTask
 	{
 		base.onInit();
 
-		m_Motion.SetAnimation( (int)boss004EventController.Motion.Idle, boss004Param.ATTACK_CONNECT_TIME );
+		m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Idle, boss004Param.ATTACK_CONNECT_TIME );
 		
 		if( MotionLinkUtil != null && CollectNode != null )
 		{
-			string path = m_Motion.MotionStr( (int)Boss004Control.Motion.TailHit );
+			string path = m_Motion.MotionStr( (int)boss04Motion.AnimeState.TailStamp );
 			
 			MotionLinkUtil.AddCameraShake(
 				path,
@@ -56,7 +56,7 @@ public class Boss004_TailStampTask : BossAimandMovingTask
 			break;
 		
 		case State.Start:
-			m_Motion.SetAnimation( (int)Boss004Control.Motion.TailStampAttack, boss004Param.ATTACK_CONNECT_TIME );
+			m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.TailStamp, boss004Param.ATTACK_CONNECT_TIME );
 			m_Status = State.Loop;
 			break;
 		
@@ -68,14 +68,14 @@ public class Boss004_TailStampTask : BossAimandMovingTask
 				
 				PrefabCreate.Create( m_StampEffectPrefab, Pos );
 
-				BossAttack.AttackStart( (int)boss004EventController.AttackType.TailStamp, WeaponGroupNo );
-				BossAttack.AttackStart( (int)boss004EventController.AttackType.BreakShelter, WeaponGroupNo );
+				BossAttack.AttackStart( (int)boss04Attack.AttackType.TailStamp, WeaponGroupNo );
+				BossAttack.AttackStart( (int)boss04Attack.AttackType.BreakShelter, WeaponGroupNo );
 			}
 
 			if( m_Motion.isPlaying == false )
 			{
 				m_Status = State.End;
-				m_Motion.SetAnimation( (int)boss004EventController.Motion.Idle, boss004Param.ATTACK_CONNECT_TIME );
+				m_Motion.SetAnimation( (int)boss04Motion.AnimeRequestState.Idle, boss004Param.ATTACK_CONNECT_TIME );
 			}
 			break;
 		

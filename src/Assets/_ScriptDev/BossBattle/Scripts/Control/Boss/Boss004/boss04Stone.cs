@@ -40,7 +40,7 @@ public class boss04Stone : MonoBehaviour
 
 	void Start()
 	{
-		m_AttackData.BossWepParam = BossWepParamCollection.instance.GetSimpleParam((int)WeaponParamCollection.boss04Stone.StoneParam);
+		m_AttackData.BossWepParam = BossWepParamCollection.instance.GetSimpleParam((int)BossWepParamCollection.ParamBossID.IGUANA_STONE_BLT);
 		
 		m_Transform = transform;
 	}
@@ -70,7 +70,7 @@ public class boss04Stone : MonoBehaviour
 		{
 			m_time = 0;
 
-			m_Blt_param = m_AttackData.GetWeaponParam( (int)boss004EventController.AttackType.lizardmanRockBlt );
+			m_Blt_param = m_AttackData.GetWeaponParam( (int)boss04Attack.AttackType.lizardmanRockBlt );
 			if( m_Blt_param != null )
 			{
 				SetPos();
