@@ -12,6 +12,12 @@ public static partial class SceneBuilders
 	/// </summary>
 	public static void Register()
 	{
+		RegisterStart();
+		RegisterFlow();
+		RegisterShop();
+		RegisterBoss01();
+		RegisterBoss0203();
+		RegisterBoss0405();
 	}
 
 	/// <summary>

@@ -18,7 +18,22 @@ public abstract class EngineTest : IDisposable
 	protected EngineTest()
 	{
 		EngineLoop.Reset();
+		ResetSingletons();
 		SceneBuilders.Register();
+	}
+
+	/// <summary>
+	/// The game's singletons mark themselves gone for good in OnDestroy (as at the application's end in Unity);
+	/// a new test is a new run of the program, so they may be created again.
+	/// </summary>
+	static void ResetSingletons()
+	{
+		foreach ( System.Type _type in typeof( SceneManager ).Assembly.GetTypes() ) {
+			System.Reflection.FieldInfo _field = _type.GetField( "s_destroy", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public );
+			if ( _field != null && _field.FieldType == typeof( bool ) && !_type.ContainsGenericParameters ) {
+				_field.SetValue( null, false );
+			}
+		}
 	}
 
 	public void Dispose()

@@ -30,7 +30,7 @@ public struct RoomInfo
 			setting != _old.setting ||
 			ownerName != _old.ownerName ||
 			currentCount != _old.currentCount ||
-			missionInfo.missionNo != _old.missionInfo.missionNo ||
+			(missionInfo == null ? 0 : missionInfo.missionNo) != (_old.missionInfo == null ? 0 : _old.missionInfo.missionNo) ||
 			password != _old.password ||
 			passwordEmpty != _old.passwordEmpty)
 		{

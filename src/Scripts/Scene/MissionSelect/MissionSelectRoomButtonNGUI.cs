@@ -98,6 +98,7 @@ public sealed class MissionSelectRoomButtonNGUI : MonoBehaviour {
 			m_roomNo_10.spriteName = "room_num_0";
 		}
 
+		if( _roomInfo.missionInfo != null ) {
 		m_phaseNo_1.spriteName  = "phase_num_" + (_roomInfo.missionInfo.phase % 10 ).ToString();
 		m_phaseNo_10.spriteName = "phase_num_" + (_roomInfo.missionInfo.phase / 10 ).ToString();
 
@@ -107,6 +108,7 @@ public sealed class MissionSelectRoomButtonNGUI : MonoBehaviour {
 		int operationSubNo = MissionList.GetMissionIndexInOperation( _roomInfo.missionInfo ) + 1;
 		m_operationSubNo_1.spriteName = "phase_num_" + (operationSubNo % 10).ToString();
 		m_operationSubNo_10.spriteName= "phase_num_" + (operationSubNo / 10).ToString();
+		}
 
 		// データ受信終了前
 		if( _roomInfo.receiveEnd == false ) {

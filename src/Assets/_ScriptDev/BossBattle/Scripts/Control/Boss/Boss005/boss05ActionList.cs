@@ -19,6 +19,6 @@ public class boss05ActionList : BossActionList
 		    param[i] = paramList[i];
 	    }
 
-        AnalizeBaseList(param, (int)boss05Motion.AnimeRequestState.Idle);
+        AnalizeBaseList(param, (int)GameConst.BossType.DINOSAUR);
     }
 }

@@ -33,11 +33,13 @@ public static partial class SceneBuilders
 
 	/// <summary>
 	/// TitleScene with the children its Awake looks up, the global fonts and sprites it finds by name,
-	/// its prefab fields and ResourceUpdate, and the LoadingDisp object (created by no code).
+	/// its prefab fields and ResourceUpdate, the LoadingDisp object and the weapon table PlayerData reads
+	/// (scene objects no code creates).
 	/// </summary>
 	static void BuildTitle()
 	{
 		GameObject loading = BuildStartLoadingDisp();
+		GameObject weapons = Node( "WeaponParamCollection", null, typeof( WeaponParamCollection ) );
 
 		GameObject[] globals = {
 			Node( "FontGameStart", null, typeof( TextMesh ), typeof( MeshRenderer ) ),
@@ -71,6 +73,7 @@ public static partial class SceneBuilders
 		title.m_resourceUpdate = update.GetComponent<ResourceUpdate>();
 
 		loading.active = true;
+		weapons.active = true;
 		foreach ( GameObject obj in globals ) {
 			obj.active = true;
 		}
@@ -78,11 +81,13 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>
-	/// CharaSelectScene with its message box prefab, avatar (with the hand bone it attaches the weapon to),
+	/// CharaSelectScene (and the weapon and item tables it and the avatar read) with its message box prefab, avatar (with the hand bone it attaches the weapon to),
 	/// base model prefab, weapon model, the root objects it switches and the labels it writes.
 	/// </summary>
 	static void BuildCharaSelect()
 	{
+		Node( "WeaponParamCollection", null, typeof( WeaponParamCollection ) ).active = true;
+		Node( "ItemParamCollection", null, typeof( ItemParamCollection ) ).active = true;
 		GameObject root = Node( "CharaSelectScene", null, typeof( CharaSelectScene ) );
 		CharaSelectScene scene = root.GetComponent<CharaSelectScene>();
 
@@ -188,10 +193,11 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>
-	/// PlayerStatusSceneNGUI with its base model prefab, avatar and one job graph sprite per job number.
+	/// PlayerStatusSceneNGUI (and the item table the avatar reads) with its base model prefab, avatar and one job graph sprite per job number.
 	/// </summary>
 	static void BuildPlayerStatus()
 	{
+		Node( "ItemParamCollection", null, typeof( ItemParamCollection ) ).active = true;
 		GameObject root = Node( "PlayerStatusSceneNGUI", null, typeof( PlayerStatusSceneNGUI ) );
 		PlayerStatusSceneNGUI scene = root.GetComponent<PlayerStatusSceneNGUI>();
 		scene.m_baseModelPrefab = EngineLoop.CreatePrefab( "BaseModel" );
@@ -323,6 +329,7 @@ public static partial class SceneBuilders
 		GameObject obj = Node( _name, _parent, typeof( SystemFontTexture ), typeof( SystemFont ) );
 		SystemFont font = obj.GetComponent<SystemFont>();
 		font.m_fontTexture = obj.GetComponent<SystemFontTexture>();
+		font.m_text = string.Empty;
 		return font;
 	}
 }

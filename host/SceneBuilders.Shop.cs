@@ -75,8 +75,16 @@ public static partial class SceneBuilders
 		root.active = true;
 	}
 
+	/// <summary>The item and weapon tables (scene objects the screens read; no code creates them).</summary>
+	static void ShopTables()
+	{
+		Node( "WeaponParamCollection", null, typeof( WeaponParamCollection ) ).active = true;
+		Node( "ItemParamCollection", null, typeof( ItemParamCollection ) ).active = true;
+	}
+
 	static void BuildMyRoomItem()
 	{
+		ShopTables();
 		GameObject root = Node( "MyRoomRootSceneItem", null, typeof( MyRoomRootSceneItem ) );
 		MyRoomRootSceneItem scene = root.GetComponent<MyRoomRootSceneItem>();
 		scene.m_messageBoxPrefab = ShopMessageWindowPrefab();
@@ -94,7 +102,7 @@ public static partial class SceneBuilders
 		GameObject root = Node( "MyRoomParamScene", null, typeof( MyRoomParamScene ) );
 		MyRoomParamScene scene = root.GetComponent<MyRoomParamScene>();
 		MyRoomParamUpConnect connect = ShopPrefab<MyRoomParamUpConnect>( "MyRoomParamUpConnect" );
-		connect.m_messageWindowPrefab = ShopMessageWindowPrefab();
+		ShopFill( connect, 0 );
 		scene.m_paramUpConnectPrefab = connect;
 		scene.m_MessageWindowNGUIPrefab = ShopMessageWindowPrefab().gameObject;
 		scene.m_fontBefore = ShopLabels( "Before", root, 4 );
@@ -106,6 +114,7 @@ public static partial class SceneBuilders
 
 	static void BuildMyRoomWeapon()
 	{
+		ShopTables();
 		GameObject root = Node( "MyRoomWeaponScene", null, typeof( MyRoomWeaponScene ) );
 		MyRoomWeaponScene scene = root.GetComponent<MyRoomWeaponScene>();
 		scene.m_weaponCamera = ShopNode<Camera>( "WeaponCamera", root );
@@ -118,12 +127,14 @@ public static partial class SceneBuilders
 		for ( int i = 0; i < scene.m_weaponSlot.Length; ++i ) {
 			scene.m_weaponSlot[i] = ShopNode<MyRoomWeaponSlotIcon>( "WeaponSlot" + i, root );
 			scene.m_weaponSlot[i].m_slotNo = i;
+			ShopFill( scene.m_weaponSlot[i], 0 );
 		}
 		root.active = true;
 	}
 
 	static void BuildMyRoomArmor()
 	{
+		ShopTables();
 		GameObject root = Node( "MyRoomArmor", null, typeof( MyRoomArmor ) );
 		MyRoomArmor scene = root.GetComponent<MyRoomArmor>();
 		foreach ( string name in new string[] { "ButtonHead", "ButtonBody", "ButtonLeg", "ButtonBlank" } ) {
@@ -132,13 +143,56 @@ public static partial class SceneBuilders
 		foreach ( string name in new string[] { "SpriteArmorIconHead", "SpriteArmorIconBody", "SpriteArmorIconLeg" } ) {
 			Node( name, root, typeof( SpriteObject ) );
 		}
-		scene.m_guiItemBox = ShopNode<GUIMyRoomItemSetting>( "ItemBox", root );
+		scene.m_guiItemBox = ShopArmorItemBox( root );
 		scene.m_iconTexture = ShopNode<GUIMyRoomItemSettingIconTexture>( "IconTexture", root );
-		scene.m_armorSpecWindow = ShopNode<GUIMyRoomArmorSpecWindow>( "ArmorSpecWindow", root );
+		scene.m_armorSpecWindow = ShopArmorSpecWindow( root );
 		scene.m_statusChange = ShopNode<GUIMYRoomPlayerStatucChange>( "StatusChange", root );
+		foreach ( string name in new string[] { "MaxHP", "Heal", "Reload", "Critical", "OverBoost" } ) {
+			Node( "FontCurrent" + name, scene.m_statusChange.gameObject, typeof( TextMesh ), typeof( MeshRenderer ) );
+			Node( "FontNew" + name, scene.m_statusChange.gameObject, typeof( TextMesh ), typeof( MeshRenderer ) );
+		}
+		Node( "SpriteBase", scene.m_statusChange.gameObject, typeof( SpriteObject ) );
 		scene.m_backButton = ShopNode<MenuDragButton>( "ButtonBack", root );
 		scene.m_messageWindowPrefab = ShopPrefab<MessageWindow>( "MessageWindow" ).gameObject;
 		root.active = true;
+	}
+
+	/// <summary>The old warehouse box of the armor screen with the textures, sprites and page buttons its Awake/Start look up.</summary>
+	static GUIMyRoomItemSetting ShopArmorItemBox( GameObject _root )
+	{
+		GUIMyRoomItemSetting box = ShopNode<GUIMyRoomItemSetting>( "ItemBox", _root );
+		GameObject go = box.gameObject;
+		Node( "TextureWeaponSetting", go, typeof( SpriteManager ) );
+		Node( "TextureMenuCommon", go, typeof( SpriteManager ) );
+		Node( "SpriteBase", go, typeof( SpriteObject ) );
+		Node( "SpriteSelectIcon", go, typeof( SpriteObject ) );
+		for ( int i = 1; i <= 5; ++i ) {
+			Node( "SpritePageIcon" + i, go, typeof( SpriteObject ) );
+			Node( "SpritePageSelect" + i + "Base", go, typeof( SpriteObject ) );
+		}
+		foreach ( string page in new string[] { "A", "B", "C", "D" } ) {
+			Node( "SpritePageIcon" + page, go, typeof( SpriteObject ) );
+			Node( "ButtonPageSelect" + page, go, typeof( MenuDragButton ) );
+		}
+		box.m_iconTextureHolder = ShopNode<GUIMyRoomItemSettingIconTexture>( "IconTextureHolder", go );
+		return box;
+	}
+
+	/// <summary>The armor spec window: the avatar prefab it instantiates (with the animation it plays) and its named sprites and fonts.</summary>
+	static GUIMyRoomArmorSpecWindow ShopArmorSpecWindow( GameObject _root )
+	{
+		GUIMyRoomArmorSpecWindow window = ShopNode<GUIMyRoomArmorSpecWindow>( "ArmorSpecWindow", _root );
+		GameObject go = window.gameObject;
+		GameObject avatar = EngineLoop.CreatePrefab( "Avatar", typeof( PlayerAvatar ) );
+		Node( "Model", avatar, typeof( Animation ) );
+		window.m_avatarPrefab = avatar;
+		window.m_baseModelPrefab = EngineLoop.CreatePrefab( "BaseModel" );
+		Node( "SpriteArmorSpecBase", go, typeof( SpriteObject ) );
+		Node( "Param", go );
+		foreach ( string name in new string[] { "Name", "Position", "MaxHP", "Heal", "Critical", "Reload", "OverBoost" } ) {
+			Node( "FontArmor" + name, go, typeof( TextMesh ), typeof( MeshRenderer ) );
+		}
+		return window;
 	}
 
 	// ---- shop ----
@@ -182,6 +236,7 @@ public static partial class SceneBuilders
 
 	static void BuildMenuShop()
 	{
+		ShopTables();
 		GameObject root = Node( "ShopScene", null, typeof( ShopScene ) );
 		ShopScene scene = root.GetComponent<ShopScene>();
 		scene.m_buyWeaponMenu = ShopBuyMenu( root );
@@ -205,6 +260,7 @@ public static partial class SceneBuilders
 		ShopFill( buy.m_buttonTemplate.GetComponent<ShopBuyWeaponButton>(), 0 );
 		ShopFill( buy.m_buttonTemplateItem.GetComponent<ShopBuyWeaponButton>(), 0 );
 		ShopFill( buy, 2 );
+		buy.gameObject.active = false;	// StartSelect shows it
 		return buy;
 	}
 
@@ -214,6 +270,8 @@ public static partial class SceneBuilders
 		sell.m_guiItemBoxRoot = Node( "SellItemBoxRoot", sell.gameObject );
 		sell.m_guiItemBox = ShopItemBox( "SellItemBox", sell.m_guiItemBoxRoot, SHOP_BOX_ICONS );
 		ShopFill( sell, 2 );
+		sell.gameObject.active = false;	// StartItem/StartWeapon show it
+		sell.m_guiItemBoxRoot.active = false;
 		return sell;
 	}
 
@@ -222,6 +280,7 @@ public static partial class SceneBuilders
 		ShopReinforce reinforce = ShopNode<ShopReinforce>( "UpgradeMenu", _root );
 		GameObject go = reinforce.gameObject;
 		reinforce.m_itemBoxRoot = Node( "UpgradeItemBoxRoot", go );
+		reinforce.m_itemBoxRoot.active = false;	// StartSelect shows it
 		reinforce.m_itemBox = ShopItemBox( "UpgradeItemBox", reinforce.m_itemBoxRoot, SHOP_BOX_ICONS );
 		reinforce.m_reinforceConnectPrefab = EngineLoop.CreatePrefab( "ShopWeaponReinforceConnect", typeof( ShopWeaponReinforceConnect ) );
 		reinforce.m_upgradeParamButton = new ShopUpgradeParamButton[3];
@@ -239,9 +298,27 @@ public static partial class SceneBuilders
 		return reinforce;
 	}
 
+	/// <summary>
+	/// A recipe list: the scroll set it clones per phase (a tween and its "list" child, under the scroll parent)
+	/// and the label prefab it clones per recipe.
+	/// </summary>
+	static ShopRecipeList ShopRecipeListNode( string _name, GameObject _parent )
+	{
+		ShopRecipeList list = ShopNode<ShopRecipeList>( _name, _parent );
+		GameObject scrollParent = Node( "ScrollParent", list.gameObject );
+		list.m_scrollSet = Node( "ScrollSet", scrollParent, typeof( UITweener ) );
+		Node( "list", list.m_scrollSet );
+		GameObject label = EngineLoop.CreatePrefab( "RecipeLabel" );
+		ShopFill( Node( "Label", label, typeof( ShopRecipeLabel ) ).GetComponent<ShopRecipeLabel>(), 0 );
+		list.m_labelPrefab = label;
+		ShopFill( list, 0 );
+		return list;
+	}
+
 	static ShopCreate ShopCreateMenu( GameObject _root )
 	{
 		ShopCreate create = ShopNode<ShopCreate>( "CreateMenu", _root );
+		create.m_recipeList = ShopRecipeListNode( "RecipeList", create.gameObject );
 		create.m_weaponChoiceRoot = Node( "WeaponChoiceRoot", create.gameObject );
 		create.m_weaponChoiceTemplate = Node( "WeaponChoiceTemplate", create.m_weaponChoiceRoot );
 		ShopFill( create, 2 );
@@ -251,6 +328,7 @@ public static partial class SceneBuilders
 	static ShopRecipeScene ShopRecipeMenu( GameObject _root )
 	{
 		ShopRecipeScene recipe = ShopNode<ShopRecipeScene>( "RecipeShop", _root );
+		recipe.m_recipeList = ShopRecipeListNode( "RecipeList", recipe.gameObject );
 		ShopFill( recipe, 2 );
 		return recipe;
 	}
@@ -260,6 +338,7 @@ public static partial class SceneBuilders
 	{
 		ShopWeaponCustom custom = ShopNode<ShopWeaponCustom>( _name, _root );
 		custom.m_ItemBox = Node( "ItemBoxPanel", custom.gameObject );
+		custom.m_ItemBox.active = false;	// SetPanelEnable shows it
 		custom.m_ItemBoxContainer = ShopItemBox( "CustomItemBox", custom.m_ItemBox, SHOP_BOX_ICONS );
 		custom.m_PrefabMessageWindow = ShopMessageWindowPrefab().gameObject;
 		custom.m_PrefabTipsWIndow = ShopMessageWindowPrefab().gameObject;
@@ -269,6 +348,7 @@ public static partial class SceneBuilders
 
 	static void BuildMenuWeaponCustom()
 	{
+		ShopTables();
 		ShopWeaponCustom custom = ShopCustomMenu( "ShopWeaponCustom", null );
 		custom.gameObject.active = true;
 	}

@@ -12,11 +12,11 @@ public static partial class SceneBuilders
 	/// <summary>
 	/// Map scene names (SceneManager.CreateMission) and tutorial scene names (SceneManager.CreateTutorial).
 	/// </summary>
-	static readonly string[] MISSION_LEVELS = {
+	static readonly string[] FLOW_MISSION_LEVELS = {
 		"map001_dome_gorilla", "map005_desert", "map001_dome_tiger", "map002_savanna_lizard",
 		"map003_mountain_eagle", "map007_cave_lizard", "map005_desert_dino", "map003_ruincity_bee",
 	};
-	const int TUTORIAL_COUNT = 6;
+	const int FLOW_TUTORIAL_COUNT = 6;
 
 	/// <summary>
 	/// Mission buttons per operation in the create-room window (MissionList has at most this many per operation).
@@ -38,11 +38,11 @@ public static partial class SceneBuilders
 		EngineLoop.RegisterLevel( "tutorial_list", BuildTutorialList );
 		EngineLoop.RegisterLevel( "ranking", BuildRanking );
 		EngineLoop.RegisterLevel( "serverError", BuildServerError );
-		foreach ( string level in MISSION_LEVELS ) {
+		foreach ( string level in FLOW_MISSION_LEVELS ) {
 			string name = level;
 			EngineLoop.RegisterLevel( name, () => BuildMission( name, false, null ) );
 		}
-		for ( int i = 1; i <= TUTORIAL_COUNT; ++i ) {
+		for ( int i = 1; i <= FLOW_TUTORIAL_COUNT; ++i ) {
 			string name = "tutorial_00" + i;
 			EngineLoop.RegisterLevel( name, () => BuildMission( name, true, null ) );
 		}
@@ -56,7 +56,7 @@ public static partial class SceneBuilders
 	/// Fills the named inspector fields of _owner with blank children carrying the field's component type.
 	/// "m_name[4]" fills an array of 4.
 	/// </summary>
-	static void Place( Component _owner, params string[] _fields )
+	static void FlowPlace( Component _owner, params string[] _fields )
 	{
 		foreach ( string spec in _fields ) {
 			string name = spec;
@@ -66,29 +66,21 @@ public static partial class SceneBuilders
 				name = spec.Substring( 0, bracket );
 				count = int.Parse( spec.Substring( bracket + 1, spec.Length - bracket - 2 ) );
 			}
-			FieldInfo field = FindField( _owner.GetType(), name );
+			FieldInfo field = FlowField( _owner.GetType(), name );
 			if ( count < 0 ) {
-				field.SetValue( _owner, Placeholder( name, _owner.gameObject, field.FieldType ) );
+				field.SetValue( _owner, FlowPlaceholder( name, _owner.gameObject, field.FieldType ) );
 			} else {
 				Type element = field.FieldType.GetElementType();
 				Array array = Array.CreateInstance( element, count );
 				for ( int i = 0; i < count; ++i ) {
-					array.SetValue( Placeholder( name + i, _owner.gameObject, element ), i );
+					array.SetValue( FlowPlaceholder( name + i, _owner.gameObject, element ), i );
 				}
 				field.SetValue( _owner, array );
 			}
 		}
 	}
 
-	/// <summary>
-	/// Sets an inspector field (public or serialized) by name.
-	/// </summary>
-	static void SetField( object _owner, string _name, object _value )
-	{
-		FindField( _owner.GetType(), _name ).SetValue( _owner, _value );
-	}
-
-	static FieldInfo FindField( Type _type, string _name )
+	static FieldInfo FlowField( Type _type, string _name )
 	{
 		for ( Type t = _type; t != null; t = t.BaseType ) {
 			FieldInfo field = t.GetField( _name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic );
@@ -99,7 +91,7 @@ public static partial class SceneBuilders
 		throw new MissingFieldException( _type.Name, _name );
 	}
 
-	static object Placeholder( string _name, GameObject _parent, Type _type )
+	static object FlowPlaceholder( string _name, GameObject _parent, Type _type )
 	{
 		if ( _type == typeof( GameObject ) ) {
 			return Node( _name, _parent );
@@ -116,7 +108,7 @@ public static partial class SceneBuilders
 	/// <summary>
 	/// A blank prefab carrying _type, returned as that component.
 	/// </summary>
-	static T Prefab<T>( string _name ) where T : Component
+	static T FlowPrefab<T>( string _name ) where T : Component
 	{
 		return EngineLoop.CreatePrefab( _name, typeof( T ) ).GetComponent<T>();
 	}
@@ -127,7 +119,10 @@ public static partial class SceneBuilders
 	static MenuScrollBar FlowScrollBar( string _name, GameObject _parent )
 	{
 		GameObject bar = Node( _name, _parent );
-		StartButton( "ScrollButton", bar );
+		MenuDragButton button = StartButton( "ScrollButton", bar );
+		// the area the scroll button drags in (screen pixels): scrollRate is its position in it
+		button.m_enableMoveRect = true;
+		button.m_moveRect = new Rect( 0f, 0f, 16f, 256f );
 		Node( "SpriteScrollBar", bar, typeof( SpriteObject ) );
 		return bar.AddComponent<MenuScrollBar>();
 	}
@@ -158,52 +153,52 @@ public static partial class SceneBuilders
 		GameObject root = Node( "MissionSelectScene", null, typeof( MissionSelectScene ) );
 		MissionSelectScene scene = root.GetComponent<MissionSelectScene>();
 		scene.m_messageWindowPrefab = StartMessageWindowPrefab();
-		Place( scene, "m_allScreenButton" );
+		FlowPlace( scene, "m_allScreenButton" );
 
 		MissionRoomSelect select = Node( "roomSelect", root, typeof( MissionRoomSelect ) ).GetComponent<MissionRoomSelect>();
-		Place( select, "m_tween" );
+		FlowPlace( select, "m_tween" );
 		MissionSelectRoomButtonNGUI button = Node( "roomButton", select.gameObject, typeof( MissionSelectRoomButtonNGUI ) ).GetComponent<MissionSelectRoomButtonNGUI>();
-		Place( button, "m_passwordIcon", "m_buttonBase", "m_roomNo_1", "m_roomNo_10", "m_phaseNo_1", "m_phaseNo_10",
+		FlowPlace( button, "m_passwordIcon", "m_buttonBase", "m_roomNo_1", "m_roomNo_10", "m_phaseNo_1", "m_phaseNo_10",
 			"m_operationNo_1", "m_operationNo_10", "m_operationSubNo_1", "m_operationSubNo_10", "m_ownerName", "m_memberCount" );
 		select.m_roomButtonTemplate = button.gameObject;
 
 		MissionRoomJoin join = Node( "RoomJoin", root, typeof( MissionRoomJoin ) ).GetComponent<MissionRoomJoin>();
-		Place( join, "m_achievementManager", "m_roomWindowTween", "m_windowRoot", "m_memberInfoRoot", "m_missionInfoRoot",
+		FlowPlace( join, "m_achievementManager", "m_roomWindowTween", "m_windowRoot", "m_memberInfoRoot", "m_missionInfoRoot",
 			"m_memberName[4]", "m_operationTitle", "m_missionTitle",
 			"m_spriteRoom_1", "m_spriteRoom_10", "m_spritePhase_1", "m_spritePhase_10",
 			"m_spriteOperation_1", "m_spriteOperation_10", "m_spriteMission_1", "m_spriteMission_10",
 			"m_labelTarget", "m_labelStage", "m_labelSubject", "m_labelReward" );
 		join.m_bossModel = FlowBossModel( join.gameObject );
 		join.m_messageBoxPrefab = StartMessageWindowNGUIPrefab().GetComponent<MessageWindowNGUI>();
-		join.m_stringInputPrefab = Prefab<StringInput>( "StringInput" ).gameObject;
+		join.m_stringInputPrefab = FlowPrefab<StringInput>( "StringInput" ).gameObject;
 
 		MissionRoomCreate create = Node( "RoomCreate", root, typeof( MissionRoomCreate ) ).GetComponent<MissionRoomCreate>();
-		Place( create, "m_achievementManager", "m_tweenOperationList", "m_rootObjectOperationList",
+		FlowPlace( create, "m_achievementManager", "m_tweenOperationList", "m_rootObjectOperationList",
 			"m_tweenDetailSetting", "m_rootObjectDetailSetting", "m_phaseLabel" );
 		create.m_messageWindowPrefab = StartMessageWindowPrefab().GetComponent<MessageWindow>();
 		GameObject listSet = Node( "ListSet", create.gameObject, typeof( UIDraggablePanel ), typeof( UITweener ) );
 		Node( "Button_operation", Node( "list", listSet ) );
 		create.m_listSet = listSet;
 		MissionSelectOperationButton operation = Node( "operationButton", create.gameObject, typeof( MissionSelectOperationButton ) ).GetComponent<MissionSelectOperationButton>();
-		Place( operation, "m_spriteOperationNo_1", "m_spriteOperationNo_10", "m_spriteClearMission[" + FLOW_MISSIONS_PER_OPERATION + "]",
+		FlowPlace( operation, "m_title", "m_spriteOperationNo_1", "m_spriteOperationNo_10", "m_spriteClearMission[" + FLOW_MISSIONS_PER_OPERATION + "]",
 			"m_spriteMissionEnd[" + FLOW_MISSIONS_PER_OPERATION + "]" );
 		create.m_operationButtonTemplate = operation;
 
 		MissionSelectWindow window = Node( "MissionSelectWindow", create.gameObject, typeof( MissionSelectWindow ) ).GetComponent<MissionSelectWindow>();
-		Place( window, "m_tween", "m_rootObject", "m_needPassword",
+		FlowPlace( window, "m_tween", "m_rootObject", "m_needPassword",
 			"m_missionSelectButtonOnRoot[" + FLOW_MISSIONS_PER_OPERATION + "]", "m_missionSelectButtonOffRoot[" + FLOW_MISSIONS_PER_OPERATION + "]",
 			"m_roomNo_1", "m_roomNo_10", "m_phaseNo_1", "m_phaseNo_10", "m_operationNo_1", "m_operationNo_10", "m_missionNo_1", "m_missionNo_10",
 			"m_labelTarget", "m_labelStage", "m_labelSubject", "m_labelReward", "m_labelOperationTitle", "m_missionInfoRoot" );
 		window.m_messageWindowPrefab = StartMessageWindowNGUIPrefab().GetComponent<MessageWindowNGUI>();
-		window.m_stringInputPrefab = Prefab<StringInput>( "StringInput" );
+		window.m_stringInputPrefab = FlowPrefab<StringInput>( "StringInput" );
 		window.m_bossModel = FlowBossModel( window.gameObject );
 		create.m_missionSelect = window;
 
 		MissionDetailSettingNGUI detail = Node( "DetailSetting", create.gameObject, typeof( MissionDetailSettingNGUI ) ).GetComponent<MissionDetailSettingNGUI>();
-		Place( detail, "m_fontOperationDetail", "m_fontOperationTitle", "m_spriteRoomNo_1", "m_spriteRoomNo_10",
+		FlowPlace( detail, "m_fontOperationDetail", "m_fontOperationTitle", "m_spriteRoomNo_1", "m_spriteRoomNo_10",
 			"m_spritePhase_1", "m_spritePhase_10", "m_spriteOperationNo_1", "m_spriteOperationNo_10",
 			"m_spriteMissionComplete[" + FLOW_MISSIONS_PER_OPERATION + "]", "m_tweenDetail" );
-		detail.m_stringInputPrefab = Prefab<StringInput>( "StringInput" ).gameObject;
+		detail.m_stringInputPrefab = FlowPrefab<StringInput>( "StringInput" ).gameObject;
 		detail.m_messageWindowPrefab = StartMessageWindowPrefab().GetComponent<MessageWindow>();
 		detail.m_missionSelect = window;
 		create.m_detailDialog = detail;
@@ -221,7 +216,7 @@ public static partial class SceneBuilders
 		GameObject root = Node( "MissionRoomScene", null, typeof( MissionRoomScene ) );
 		MissionRoomScene scene = root.GetComponent<MissionRoomScene>();
 		scene.m_messageWindowPrefab = StartMessageWindowPrefab().GetComponent<MessageWindow>();
-		Place( scene, "m_charaName[4]", "m_spriteEmpty[4]", "m_spriteStatus[4]" );
+		FlowPlace( scene, "m_charaName[4]", "m_spriteEmpty[4]", "m_spriteStatus[4]" );
 		root.active = true;
 	}
 
@@ -251,7 +246,7 @@ public static partial class SceneBuilders
 		GameObject root = Node( "ResultScene", null, typeof( ResultScene ) );
 		ResultScene scene = root.GetComponent<ResultScene>();
 		scene.m_messageWindowPrefab = StartMessageWindowNGUIPrefab().GetComponent<MessageWindowNGUI>();
-		Place( scene, "m_spriteRank", "m_resultScoreDispTime", "m_resultScoreDispSpeed", "m_resultScoreDispAttack",
+		FlowPlace( scene, "m_spriteRank", "m_resultScoreDispTime", "m_resultScoreDispSpeed", "m_resultScoreDispAttack",
 			"m_resultScoreDispSkill", "m_resultScoreDispTotal", "m_rankingName[4]",
 			"m_scoreTweener", "m_rankingTweener", "m_materialTweener", "m_scoreOtherTweener",
 			"m_materialRootObject", "m_missionCompleteTweener", "m_missionCompleteRoot", "m_missionCompleteIE[3]",
@@ -259,7 +254,7 @@ public static partial class SceneBuilders
 			"m_spriteTimeMinute_10", "m_spriteTimeMinute_1", "m_spriteTimeSecond_10", "m_spriteTimeSecond_1" );
 		foreach ( ResultScoreNGUI score in new ResultScoreNGUI[] { scene.m_resultScoreDispTime, scene.m_resultScoreDispSpeed,
 			scene.m_resultScoreDispAttack, scene.m_resultScoreDispSkill, scene.m_resultScoreDispTotal } ) {
-			Place( score, "m_socre[8]" );
+			FlowPlace( score, "m_socre[8]" );
 		}
 		root.active = true;
 	}
@@ -286,11 +281,36 @@ public static partial class SceneBuilders
 			StartButton( "DetailNextList" + i + "Button", window );
 		}
 		TutorialDetailWindow detail = window.AddComponent<TutorialDetailWindow>();
-		Place( detail, "m_spriteGroup", "m_buttonBack" );
+		FlowPlace( detail, "m_spriteGroup", "m_buttonBack" );
+		// one text action per line of each tutorial's explanation (MENU text, from TutorialSelectScene's detailStartID
+		// up to the next tutorial's)
+		detail.m_basic = FlowTutorialText( 5 );
+		detail.m_burst = FlowTutorialText( 4 );
+		detail.m_charge = FlowTutorialText( 4 );
+		detail.m_weaponChange = FlowTutorialText( 3 );
+		detail.m_step = FlowTutorialText( 3 );
+		detail.m_overBoost = FlowTutorialText( 6 );
+		detail.m_job = FlowTutorialText( 1 );
+		detail.m_statusUp = FlowTutorialText( 4 );
+		detail.m_weaponLevelUP = FlowTutorialText( 1 );
+		detail.m_result = FlowTutorialText( 2 );
+		detail.m_ranking = FlowTutorialText( 1 );
+		detail.m_itemElement = FlowTutorialText( 1 );
 
 		TutorialSelectScene scene = root.AddComponent<TutorialSelectScene>();
 		scene.m_scroll = FlowScrollBar( "ScrollBar", root );
 		root.active = true;
+	}
+
+	static TutorialDetailWindow.DeatilAction[] FlowTutorialText( int _lines )
+	{
+		TutorialDetailWindow.DeatilAction[] actions = new TutorialDetailWindow.DeatilAction[_lines];
+		for ( int i = 0; i < _lines; ++i ) {
+			actions[i] = new TutorialDetailWindow.DeatilAction();
+			actions[i].detailType = TutorialDetailWindow.DetailType.TEXT;
+			actions[i].param1 = i;
+		}
+		return actions;
 	}
 
 	/// <summary>
@@ -309,13 +329,14 @@ public static partial class SceneBuilders
 			Node( "spriteTitleJob" + job, myRank, typeof( SpriteObject ) );
 		}
 		RankingScene scene = root.AddComponent<RankingScene>();
-		scene.m_labelPrefab = Prefab<RankingLabel>( "RankingLabel" );
+		scene.m_labelPrefab = FlowPrefab<RankingLabel>( "RankingLabel" );
+		FlowPlace( scene.m_labelPrefab, "m_spriteBase", "m_spriteRank", "m_spriteLoading", "m_spriteJob", "m_fontName", "m_fontRank", "m_fontScore" );
 		scene.m_messageWindowPrefab = StartMessageWindowPrefab().GetComponent<MessageWindow>();
 		scene.m_rankTypeSelect = StartRadio( root );
 		scene.m_jobSelect = StartRadio( root );
 		scene.m_jobSelectMyRank = StartRadio( root );
 		scene.m_scrollBar = FlowScrollBar( "ScrollBar", root );
-		Place( scene, "m_buttonBack" );
+		FlowPlace( scene, "m_buttonBack" );
 		root.active = true;
 	}
 
@@ -339,6 +360,10 @@ public static partial class SceneBuilders
 		GameObject root = Node( "MissionScene", null, typeof( StageStatic ) );
 		MissionScene scene = root.AddComponent<MissionScene>();
 		scene.m_isTutorial = _tutorial;
+		scene.m_successFactor1 = new MissionFactor[0];
+		scene.m_failedFactor1 = new MissionFactor[0];
+		scene.m_failedFactor2 = new MissionFactor[0];
+		scene.m_failedFactor3 = new MissionFactor[0];
 		if ( _level == "tutorial_004" ) {
 			root.AddComponent<TutorialFlowWeaponChange>();
 			scene.m_successFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.TUTORIAL_CLEAR, 0f ) };

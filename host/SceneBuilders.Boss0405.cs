@@ -14,6 +14,9 @@ public static partial class SceneBuilders
 	/// <summary>The bullet prefabs the attacks instantiate: the falling stones and the mortar.</summary>
 	const string BOSS04_STONE_PATH = "Effect/Boss/BossWeapon/Bullet/Boss004Stone";
 	const string BOSS05_MORTAR_PATH = "Effect/Boss/BossWeapon/Bullet/Boss005Mortar";
+	/// <summary>The beam bullets the stick beam and the lasers fire (weapons fire only bullets that carry ShotBullet).</summary>
+	const string BOSS04_BEAM_PATH = "Effect/Boss/BossWeapon/Bullet/Boss004BeamBlt";
+	const string BOSS05_BEAM_PATH = "Effect/Boss/BossWeapon/Bullet/Boss005Beam";
 
 	/// <summary>
 	/// The four corners of the cave's roll course: every route of RollMoveNodeCheck joins two of them
@@ -70,6 +73,8 @@ public static partial class SceneBuilders
 		}
 		course.AddComponent<BossMoveNodeCollection>().m_NodeArray = routes;
 
+		BossBullet( BOSS04_BEAM_PATH );
+
 		// the falling stones BreakShelter drops
 		GameObject stone = ResourceLoadUtil.Load( BOSS04_STONE_PATH );
 		if ( stone.GetComponent<boss04Stone>() == null ) {
@@ -78,14 +83,14 @@ public static partial class SceneBuilders
 		}
 
 		BossModel( BOSS04_MODEL_PATH );
-		GameObject boss = BossNode( "boss004", _root );
-		boss04Control control = boss.AddComponent<boss04Control>();
+		GameObject boss = BossNode( "boss004", _root, typeof( boss04Control ) );
+		boss04Control control = boss.GetComponent<boss04Control>();
 		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
 		control.m_Status = boss.GetComponent<BossStatus>();
 		control.m_BossDamage = boss.GetComponent<BossDamage>();
 		control.m_bossAttackData = boss.GetComponent<BossAttackData>();
 		control.m_stateBlock = boss.GetComponent<BossStateBlock>();
-		Place( control, "m_LockObject", "m_ShotTarget[8]", "m_NoEnter[12]" );
+		FlowPlace( control, "m_LockObject", "m_ShotTarget[8]", "m_NoEnter[12]" );
 
 		boss04StateDecide decide = boss.AddComponent<boss04StateDecide>();
 		decide.m_control = control;
@@ -96,6 +101,7 @@ public static partial class SceneBuilders
 		boss04Attack attack = boss.AddComponent<boss04Attack>();
 		attack.m_control = control;
 		attack.m_attackColider = BossHits( boss, "AttackHitBody", "AttackHitTail" );
+		BossLockOn( attack, boss );
 		attack.m_BreathWeapon = BossWeapon( "BreathWeapon", boss );
 		attack.m_LaserLWeapon = BossWeapon( "LaserLWeapon", boss );
 		attack.m_LaserRWeapon = BossWeapon( "LaserRWeapon", boss );
@@ -127,6 +133,8 @@ public static partial class SceneBuilders
 		}
 		Node( "boss05Collection", _root, typeof( boss05Collection ) ).GetComponent<boss05Collection>().GimmickArray = gimmicks;
 
+		BossBullet( BOSS05_BEAM_PATH );
+
 		// the mortar the cannon puts over the target; it drops its bombs with its own attack
 		GameObject mortar = ResourceLoadUtil.Load( BOSS05_MORTAR_PATH );
 		if ( mortar.GetComponent<boss05Mortar>() == null ) {
@@ -138,14 +146,14 @@ public static partial class SceneBuilders
 		}
 
 		BossModel( BOSS05_MODEL_PATH );
-		GameObject boss = BossNode( "boss005", _root );
-		boss05Control control = boss.AddComponent<boss05Control>();
+		GameObject boss = BossNode( "boss005", _root, typeof( boss05Control ) );
+		boss05Control control = boss.GetComponent<boss05Control>();
 		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
 		control.m_Status = boss.GetComponent<BossStatus>();
 		control.m_BossDamage = boss.GetComponent<BossDamage>();
 		control.m_bossAttackData = boss.GetComponent<BossAttackData>();
 		control.m_stateBlock = boss.GetComponent<BossStateBlock>();
-		Place( control, "m_LockObject", "m_ShotTarget[5]", "m_NoEnter[2]" );
+		FlowPlace( control, "m_LockObject", "m_ShotTarget[5]", "m_NoEnter[2]" );
 
 		boss05StateDecide decide = boss.AddComponent<boss05StateDecide>();
 		decide.m_control = control;
@@ -156,6 +164,7 @@ public static partial class SceneBuilders
 		boss05Attack attack = boss.AddComponent<boss05Attack>();
 		attack.m_control = control;
 		attack.m_attackColider = BossHits( boss, "AttackHitBody", "AttackHitTail" );
+		BossLockOn( attack, boss );
 		attack.m_LaserWeaponL = BossWeapon( "LaserWeaponL", boss );
 		attack.m_LaserWeaponR = BossWeapon( "LaserWeaponR", boss );
 		attack.m_FlameWeapon = BossWeapon( "FlameWeapon", boss );
@@ -174,15 +183,35 @@ public static partial class SceneBuilders
 		}
 	}
 
-	/// <summary>The boss object with the common boss components, linked as the inspector links them.</summary>
-	static GameObject BossNode( string _name, GameObject _root )
+	/// <summary>
+	/// The boss object with its controller first (its Awake names the boss whose weapon table BossAttackData reads)
+	/// and the common boss components, linked as the inspector links them.
+	/// </summary>
+	static GameObject BossNode( string _name, GameObject _root, System.Type _control )
 	{
-		GameObject boss = Node( _name, _root, typeof( CharacterController ), typeof( BossStatus ), typeof( BossTargetSelect ),
+		GameObject boss = Node( _name, _root, _control, typeof( CharacterController ), typeof( BossStatus ), typeof( BossTargetSelect ),
 			typeof( BossDamage ), typeof( BossAttackData ), typeof( BossStateBlock ) );
 		BossDamage damage = boss.GetComponent<BossDamage>();
 		damage.m_Status = boss.GetComponent<BossStatus>();
 		damage.m_targetSelect = boss.GetComponent<BossTargetSelect>();
 		return boss;
+	}
+
+	/// <summary>A bullet prefab the boss weapons fire.</summary>
+	static void BossBullet( string _path )
+	{
+		GameObject bullet = ResourceLoadUtil.Load( _path );
+		if ( bullet.GetComponent<ShotBullet>() == null ) {
+			bullet.AddComponent<ShotBullet>();
+		}
+	}
+
+	/// <summary>The lock-on the boss weapons aim with: the players are its targets, the boss its owner.</summary>
+	static void BossLockOn( BossAttackBase _attack, GameObject _boss )
+	{
+		_attack.m_lockOnOwner = _boss.AddComponent<LockOnOwner>();
+		_attack.m_lockOnSystem = Node( "LockOn", _boss, typeof( PlayerLockOn ) ).GetComponent<PlayerLockOn>();
+		_attack.m_lockOnSystem.m_lockType = CameraLockObject.Type.Player;
 	}
 
 	static BossAttackHitCollection BossHits( GameObject _boss, params string[] _names )

@@ -1,0 +1,161 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[Collection( "Engine" )]
+public sealed class Boss0203Tests : EngineTest
+{
+	/// <summary>
+	/// Loads a boss map through the host's builder and runs until the local player is on the stage.
+	/// The SoundManager the title scene leaves behind (DontDestroyOnLoad) is made first, as the game starts there.
+	/// PlayerControl.Start puts the player on the stage (StageStatic.AddPlayer) once the player prefab carries all
+	/// the parts it looks up; while it does not, the test puts it there the same way.
+	/// </summary>
+	static T StartMap<T>( string _level ) where T : Component
+	{
+		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
+		Application.LoadLevel( _level );
+		EngineLoop.Run( 3 );
+		if ( StageStatic.instance.playerCollection.length == 0 ) {
+			StageStatic.instance.AddPlayer( EngineLoop.FindAll<PlayerControl>().First() );
+		}
+		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.playerCollection.length > 0, 300 ) );
+		T control = (T)Object.FindObjectOfType( typeof( T ) );
+		Assert.NotNull( control );
+		return control;
+	}
+
+	/// <summary>
+	/// Hits the boss the way a bullet does (SendMessage ApplyDamage) with one of the boss weapon parameters.
+	/// </summary>
+	static void Hit( Component _boss, PlayerControl _player )
+	{
+		WeaponParam param = null;
+		foreach ( WeaponParam p in BossWepParamCollection.instance.m_param ) {
+			if ( param == null && p.damageType == WeaponParam.DamageType.DAMAGE && p.attackPower > 0 ) {
+				param = p;
+			}
+		}
+		ShotHitInfo info = new ShotHitInfo( new AttackInfo( _player, null, param ), _boss.transform.position, 0.0f, false );
+		_boss.gameObject.SendMessage( "ApplyDamage", info );
+	}
+
+	static List<boss02chControl> Children()
+	{
+		List<boss02chControl> list = new List<boss02chControl>();
+		foreach ( boss02chControl child in boss02chCollection.instance.boss02chObjAll ) {
+			list.Add( child );
+		}
+		return list;
+	}
+
+	static bool Playing( Component _boss, params string[] _clips )
+	{
+		Animation animation = _boss.GetComponentInChildren<Animation>();
+		return _clips.Any( clip => animation[clip].enabled );
+	}
+
+	[Fact]
+	public void WormSetsItsChildUnitsAndBothPickAndRunStates()
+	{
+		boss02Control worm = StartMap<boss02Control>( "map005_desert" );
+		PlayerControl player = StageStatic.instance.playerCollection[0];
+		boss02chCollection children = boss02chCollection.instance;
+
+		// no child is out yet: the worm sets its three child units first
+		Assert.True( EngineLoop.RunUntil( () => children.boss02ChildCount == 3, 300 ) );
+
+		// then it picks its target and attacks it (tackle, gatling or beam)
+		Assert.True( EngineLoop.RunUntil( () => worm.Target == player.transform, 600 ) );
+		Assert.True( EngineLoop.RunUntil( () => Playing( worm, "bs002_atk_press", "bs002_atk_gatling_st", "bs002_atk_beam_st" ), 1800 ) );
+
+		// a child unit finds the player on its search path and shoots at it
+		boss02chControl child = Children()[0];
+		player.transform.position = child.transform.position + child.transform.forward * 100.0f;
+		Assert.True( EngineLoop.RunUntil( () => Children().Any( c => c.TargetPlayer == player && c.GetComponent<boss02chAttack>().isAttack ), 3600 ) );
+	}
+
+	[Fact]
+	public void DamageMovesTheWormOnAndDropsItsCoreBombAndTheHeadCanBeLocked()
+	{
+		boss02Control worm = StartMap<boss02Control>( "map005_desert" );
+		PlayerControl player = StageStatic.instance.playerCollection[0];
+
+		while ( worm.LifeState == BossStatus.LifeState.First ) {
+			Hit( worm, player );
+		}
+		Assert.Equal( BossStatus.LifeState.Middle, worm.LifeState );
+		Assert.True( EngineLoop.RunUntil( () => EngineLoop.FindAll<boss02CoreBomb>().Any(), 10 ) );
+		EngineLoop.Run( 2 );
+		Assert.True( Playing( worm, "bs002_down_st", "bs002_down_lp" ) );
+
+		// the head above the ground carries a lock object, back under it loses it
+		Transform head = worm.transform.Find( "boss002" ).GetComponentsInChildren<Transform>().First( t => t.name == "nc_b_head" );
+		head.position = new Vector3( head.position.x, 100.0f, head.position.z );
+		EngineLoop.Run( 2 );
+		Assert.NotNull( head.GetComponentInChildren<CameraLockObject>() );
+		head.position = new Vector3( head.position.x, -100.0f, head.position.z );
+		EngineLoop.Run( 2 );
+		Assert.Null( head.GetComponentInChildren<CameraLockObject>() );
+	}
+
+	[Fact]
+	public void WormDeathMakesItsChildUnitsDropTheirLastCoreBombsAndEndsTheBoss()
+	{
+		boss02Control worm = StartMap<boss02Control>( "map005_desert" );
+		PlayerControl player = StageStatic.instance.playerCollection[0];
+		BossStatus status = worm.GetComponent<BossStatus>();
+
+		Assert.True( EngineLoop.RunUntil( () => boss02chCollection.instance.boss02ChildCount == 3, 300 ) );
+		while ( status.NowLife > 0 ) {
+			Hit( worm, player );
+		}
+		EngineLoop.Run( 2 );
+		Assert.True( EngineLoop.FindAll<boss02CoreBomb>().Count() >= 3 );
+		Assert.All( Children(), c => Assert.True( c.isDead ) );
+		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.isBossDestroy, 600 ) );
+	}
+
+	[Fact]
+	public void TigerPicksItsActionsAndThundersAtThePlayer()
+	{
+		boss03Control tiger = StartMap<boss03Control>( "map001_dome_tiger" );
+		PlayerControl player = StageStatic.instance.playerCollection[0];
+
+		Assert.True( EngineLoop.RunUntil( () => tiger.Target == player.transform, 600 ) );
+		Assert.True( EngineLoop.RunUntil( () => EngineLoop.FindAll<boss03Thunder>().Any(), 3600 ) );
+		boss03Thunder thunder = EngineLoop.FindAll<boss03Thunder>().First();
+		Assert.True( MathUtil.GetCircleDistance( thunder.transform.position, player.transform.position ) < 1.0f );
+
+		// the thunder strikes, then goes
+		Assert.True( EngineLoop.RunUntil( () => !EngineLoop.FindAll<boss03Thunder>().Any(), 300 ) );
+	}
+
+	[Fact]
+	public void TigerEscapesIntoTheNearestBushWhenItsLifeStateMovesOn()
+	{
+		boss03Control tiger = StartMap<boss03Control>( "map001_dome_tiger" );
+		PlayerControl player = StageStatic.instance.playerCollection[0];
+		BossStatus status = tiger.GetComponent<BossStatus>();
+
+		Transform bush = BossMoveNodeCollection.instance.NodeArray
+			.Select( node => node.GetComponent<boss03BushEscape>().EscapePoint )
+			.OrderBy( point => MathUtil.GetCircleDistance( tiger.transform.position, point.position ) ).First();
+		while ( status.NowState == BossStatus.LifeState.First ) {
+			Hit( tiger, player );
+		}
+		Assert.True( EngineLoop.RunUntil( () => MathUtil.GetCircleDistance( tiger.transform.position, bush.position ) < 60.0f, 900 ) );
+	}
+
+	[Fact]
+	public void TigerOnlyEscapesFromItsTableOnceHurt()
+	{
+		boss03ActionList list = new boss03ActionList( 1 );
+		int escape = (int)boss03Control.ActionState.Escape;
+
+		Assert.DoesNotContain( list.FirstAction.SelectMany( range => range ), act => act.StateNo == escape );
+		Assert.Contains( list.MiddleAction.SelectMany( range => range ), act => act.StateNo == escape );
+		Assert.Contains( list.LastAction.SelectMany( range => range ), act => act.StateNo == escape );
+	}
+}
