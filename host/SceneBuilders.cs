@@ -18,6 +18,7 @@ public static partial class SceneBuilders
 		RegisterBoss01();
 		RegisterBoss0203();
 		RegisterBoss0405();
+		RegisterBoss0708();
 	}
 
 	/// <summary>

@@ -476,7 +476,7 @@ namespace GameServer
 			}
 			Slot weapon = Slot.Arms(c, 255, 0);
 			weapon.block[0] = (byte)Tables.StarterWeapon[job - 1];
-			c.SetInt(Tables.ITEM_ELEMENT, 1000);
+			c.SetInt(Tables.ITEM_ELEMENT, 3000);		// a starter can buy one more weapon at the client's prices and reinforce it
 			c.SetInt(Tables.MONEY, 1000);
 			int count = BitConverter.ToInt32(_s.account.makeId, 0);
 			BitConverter.GetBytes(count + 1).CopyTo(_s.account.makeId, 0);

@@ -234,7 +234,10 @@ namespace GameServer
 			return Tables.BAG_FULL;
 		}
 
-		/// <summary>149: kind = 128 + parameter (0..8) | enumARMSSTR flags; costs (level + 1) * 100 money.</summary>
+		/// <summary>
+		/// 149: kind = 128 + parameter (0..8) | enumARMSSTR flags; as the client's ShopReinforceParam (MECHA: no weapon
+		/// of the client's table is a bleed one): costs (level + 1) * 100 item element, succeeds at max(30, 100 - 5 level) %.
+		/// </summary>
 		private byte ArmsStrengthen(Session _s, byte[] _block)
 		{
 			int param = (_block[0] & 0x9f) - 128;
@@ -251,10 +254,10 @@ namespace GameServer
 			if (level >= 15) {
 				return Tables.MAXIMUM;
 			}
-			if (!Pay(c, Tables.MONEY, (level + 1) * 100)) {
+			if (!Pay(c, Tables.ITEM_ELEMENT, (level + 1) * 100)) {
 				return Tables.STR_NO_GOLD;
 			}
-			bool success = flags == 0x60 || flags == 0x40 || (flags == 0 && m_random.Next(100) < 80);
+			bool success = flags == 0x60 || flags == 0x40 || (flags == 0 && m_random.Next(100) < Math.Max(30, 100 - 5 * level));
 			if (!success) {
 				return Tables.GR_FAILED;
 			}

@@ -45,22 +45,32 @@ namespace GameServer
 			public ShopRow(int _kind, int _id, int _price, int _sell) { kind = _kind; id = _id; price = _price; sell = _sell; }
 		}
 
+		// the client's ItemListParamCollection (ItemParam.ID, price, sell) and WeaponListParamCollection (uniqueNo, price, sell)
 		public static readonly ShopRow[] Shop = {
-			new ShopRow(0, 1, 50, 25),		// CONSUMABLES_HEAL_HP1
-			new ShopRow(0, 2, 100, 50),		// CONSUMABLES_HEAL_HP2
-			new ShopRow(0, 4, 200, 100),	// AUTO_RASE_DEAD_SELF1
-			new ShopRow(0, 13, 100, 50),	// CONSUMABLES_AMMO_TRAP
-			new ShopRow(0, 14, 300, 150),	// ARMOR_HEAD_001
-			new ShopRow(0, 16, 300, 150),	// ARMOR_BODY_001
-			new ShopRow(0, 18, 300, 150),	// ARMOR_LEG_001
-			new ShopRow(0, 30, 0, 20),		// MATERIAL_1..4 (mission rewards)
-			new ShopRow(0, 31, 0, 20),
-			new ShopRow(0, 32, 0, 20),
-			new ShopRow(0, 33, 0, 20),
-			new ShopRow(1, 2, 500, 250),
-			new ShopRow(1, 29, 500, 250),
-			new ShopRow(1, 40, 500, 250),
-			new ShopRow(1, 50, 500, 250),
+			new ShopRow(0, 1, 100, 50), new ShopRow(0, 2, 300, 150), new ShopRow(0, 3, 800, 400),
+			new ShopRow(0, 4, 500, 250), new ShopRow(0, 5, 1000, 500), new ShopRow(0, 6, 2000, 1000),
+			new ShopRow(0, 7, 0, 200), new ShopRow(0, 8, 0, 400), new ShopRow(0, 9, 0, 800), new ShopRow(0, 10, 0, 200),
+			new ShopRow(0, 11, 0, 400), new ShopRow(0, 12, 0, 800), new ShopRow(0, 13, 300, 150),
+			new ShopRow(0, 14, 500, 250), new ShopRow(0, 15, 1000, 500), new ShopRow(0, 16, 500, 250),
+			new ShopRow(0, 17, 1000, 500), new ShopRow(0, 18, 500, 250), new ShopRow(0, 19, 1000, 500),
+			new ShopRow(0, 22, 1500, 750), new ShopRow(0, 23, 1500, 750), new ShopRow(0, 24, 2000, 1000),
+			new ShopRow(0, 25, 2000, 1000), new ShopRow(0, 26, 2500, 1250), new ShopRow(0, 27, 2500, 1250),
+			new ShopRow(0, 28, 3000, 1500), new ShopRow(0, 29, 3000, 1500), new ShopRow(0, 30, 0, 10),
+			new ShopRow(0, 31, 0, 20), new ShopRow(0, 32, 0, 30), new ShopRow(0, 33, 0, 40), new ShopRow(0, 34, 0, 50),
+			new ShopRow(0, 35, 0, 60), new ShopRow(0, 36, 0, 70), new ShopRow(0, 37, 0, 80), new ShopRow(0, 38, 0, 90),
+			new ShopRow(0, 39, 0, 100), new ShopRow(0, 40, 0, 110), new ShopRow(0, 41, 0, 120), new ShopRow(0, 42, 0, 130),
+			new ShopRow(0, 43, 0, 140), new ShopRow(0, 44, 0, 150), new ShopRow(0, 45, 0, 160), new ShopRow(0, 46, 0, 170),
+			new ShopRow(0, 47, 0, 180), new ShopRow(0, 48, 0, 190), new ShopRow(0, 49, 0, 200), new ShopRow(0, 50, 0, 210),
+			new ShopRow(0, 51, 0, 220), new ShopRow(0, 52, 0, 230), new ShopRow(0, 53, 0, 240), new ShopRow(0, 54, 0, 250),
+			new ShopRow(0, 55, 0, 260), new ShopRow(0, 56, 0, 270), new ShopRow(0, 57, 0, 280), new ShopRow(0, 58, 0, 290),
+			new ShopRow(0, 59, 0, 300), new ShopRow(0, 60, 0, 310), new ShopRow(0, 61, 1500, 750),
+			new ShopRow(0, 62, 2000, 1000), new ShopRow(0, 63, 2500, 1250), new ShopRow(0, 64, 3000, 1500),
+			new ShopRow(0, 65, 3500, 1750), new ShopRow(0, 66, 4000, 2000), new ShopRow(0, 67, 4500, 2250),
+			new ShopRow(0, 68, 5000, 2500), new ShopRow(0, 69, 5500, 2750), new ShopRow(0, 70, 6000, 3000),
+			new ShopRow(0, 71, 0, 500), new ShopRow(0, 72, 0, 1000), new ShopRow(0, 73, 0, 3000),
+			new ShopRow(1, 2, 1000, 500), new ShopRow(1, 3, 0, 1500), new ShopRow(1, 4, 0, 3000),
+			new ShopRow(1, 29, 1500, 750), new ShopRow(1, 30, 0, 2000), new ShopRow(1, 40, 2000, 1000),
+			new ShopRow(1, 41, 0, 2500), new ShopRow(1, 50, 1200, 600), new ShopRow(1, 51, 1500, 750),
 		};
 
 		public static int FindShop(int _kind, int _id)
@@ -73,8 +83,8 @@ namespace GameServer
 			return -1;
 		}
 
-		/// <summary>Weapon a new character of each job (1..4) starts with.</summary>
-		public static readonly int[] StarterWeapon = { 2, 50, 29, 40 };
+		/// <summary>Weapon a new character of each job (1..4) starts with (job 2, Jaganote, can't equip traps: EnableSlotTrap).</summary>
+		public static readonly int[] StarterWeapon = { 2, 40, 29, 50 };
 
 		/// <summary>A blacksmith recipe: the weapon it makes, its shop price, the cost and time of making it.</summary>
 		public struct Recipe
@@ -87,11 +97,13 @@ namespace GameServer
 			public Recipe(int _id, int _weapon, int _price, int _create, int _time) { id = _id; weaponID = _weapon; price = _price; createPrice = _create; makeTime = _time; }
 		}
 
+		// the client's WeaponRecipeCollection (id, weaponID, price, createPrice, makeTime)
 		public static readonly Recipe[] Recipes = {
-			new Recipe(1, 3, 500, 300, 60),
-			new Recipe(2, 30, 500, 300, 60),
-			new Recipe(3, 41, 800, 400, 120),
-			new Recipe(4, 51, 800, 400, 120),
+			new Recipe(1, 3, 300, 500, 300),
+			new Recipe(2, 4, 800, 1500, 600),
+			new Recipe(3, 30, 400, 700, 300),
+			new Recipe(4, 41, 1000, 2000, 900),
+			new Recipe(28, 51, 1500, 3000, 1200),
 		};
 
 		public static int FindRecipe(int _id)

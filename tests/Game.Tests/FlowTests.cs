@@ -23,7 +23,6 @@ public sealed class FlowTests : EngineTest, IDisposable
 
 	void IDisposable.Dispose()
 	{
-		System.IO.File.WriteAllLines( "/tmp/flowproj/log_" + Guid.NewGuid().ToString( "N" ).Substring( 0, 6 ) + ".txt", UnityEngine.Debug.Messages ); // FLOWDEBUG
 		Dispose();
 		m_server.Stop();
 	}
@@ -89,14 +88,21 @@ public sealed class FlowTests : EngineTest, IDisposable
 	public void TimeUpEndsTheMissionFailedAndOpensTheResult()
 	{
 		LogInWithCharacter( "TimeUp" );
-		SceneBuilders.MissionSetups["map001_dome_gorilla"] = root => root.GetComponent<MissionScene>().m_failedFactor2[0].m_param1 = 1f;
+		// the mission chosen for a new room, as the create-room window does
+		RoomInfo room = new RoomInfo();
+		room.roomNo = 0;
+		MissionRoomComm.CreateNewRoom( room );
+		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( 0 ), string.Empty );
+		Assert.True( Until( () => MissionRoomComm.instance.isRoomInEnd, 10 ) );
+		Assert.Equal( MissionRoomComm.RoomInResult.Success, MissionRoomComm.instance.roomInResult );
+		SceneBuilders.MissionSetups["map002_savanna_lizard"] = root => root.GetComponent<MissionScene>().m_failedFactor2[0].m_param1 = 1f;
 		try {
-			StartMission( SceneManager.MissionType.DomeGorilla, "map001_dome_gorilla" );
+			StartMission( SceneManager.MissionType.SavannaLizard, "map002_savanna_lizard" );
 			Assert.True( Until( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 10 ) );
 			Assert.Equal( MissionResult.Result.Failed, SceneManager.instance.missionResult.result );
 			Assert.True( Until( () => Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 10 ) );
 		} finally {
-			SceneBuilders.MissionSetups.Remove( "map001_dome_gorilla" );
+			SceneBuilders.MissionSetups.Remove( "map002_savanna_lizard" );
 		}
 	}
 
@@ -107,7 +113,7 @@ public sealed class FlowTests : EngineTest, IDisposable
 	public void BossDestroyEndsTheMissionWithSuccess()
 	{
 		LogInWithCharacter( "Destroy" );
-		StartMission( SceneManager.MissionType.Desert, "map005_desert" );
+		StartMission( SceneManager.MissionType.SavannaLizard, "map002_savanna_lizard" );
 		StageStatic.instance.OnBossDestroy();
 		Assert.True( Until( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 10 ) );
 		Assert.Equal( MissionResult.Result.Success, SceneManager.instance.missionResult.result );

@@ -236,7 +236,7 @@ public sealed class ShopTests : EngineTest, IDisposable
 	/// <summary>
 	/// Create: with recipe 1 bought, a create spends its create price and puts the weapon in the making; asking
 	/// for it before its make time has passed is refused as incomplete and leaves it in the making.
-	/// (The stand-in's make time is 60 s of real time, so receiving the finished weapon is not run here.)
+	/// (Recipe 1's make time is 300 s of real time, so receiving the finished weapon is not run here.)
 	/// </summary>
 	[Fact]
 	public void ACreateStartsInTheMakingAndAnEarlyReceiveIsRefused()

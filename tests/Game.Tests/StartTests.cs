@@ -156,6 +156,9 @@ public sealed class StartTests : EngineTest, IDisposable
 			{ "OnPushButtonStatus", "playerStatusMenu" },
 			{ "OnPushButtonMyRoom", "myRoom" },
 			{ "OnPushButtonShop", "menuShop" },
+			{ "OnPushButtonMission", "missionSelect" },
+			{ "OnPushButtonRanking", "ranking" },
+			{ "OnPushButtonTutorial", "tutorial_list" },
 		};
 		for ( int i = 0; i < buttons.GetLength( 0 ); ++i ) {
 			string scene = buttons[i, 1];

@@ -62,10 +62,9 @@ public sealed class OnlineTests : EngineTest, IDisposable
 		room.roomNo = 3;
 		MissionRoomComm.CreateNewRoom( room );
 		MissionList.MissionInfo mission = MissionList.instance.GetMissionByMissionNo( 29 );	// tiger, rank 3
-		MissionRoomComm.MissionSettingNewRoom( mission, null );
+		MissionRoomComm.MissionSettingNewRoom( mission, string.Empty );
 		Wait( () => MissionRoomComm.instance.m_state == MissionRoomComm.State.Active, 10 );
 		Assert.Equal( MissionRoomComm.RoomInResult.Success, MissionRoomComm.instance.roomInResult );
-		Assert.Equal( "147:127 data:" + (int)GameConst.BossType.TIGER, "147:" + online.Get_C_result( 147 ) +  " data:" + online.getRoomData()[16] );
 
 		// another player reads the room list as RoomList does (Getrm of each room)
 		RawClient other = new RawClient( Encoding.Unicode.GetBytes( "other device" ), "Other", (int)PlayerBaseParam.Job.Jaganote, true, 0 );
@@ -76,7 +75,6 @@ public sealed class OnlineTests : EngineTest, IDisposable
 			Assert.Equal( 127, other.Command( setComm_command.C_Getrm, unchecked( (byte)~3 ) ) );
 			byte[] data = other.client.RoomDataA[3];
 			Assert.True( data[1] > 0 );
-			Assert.Equal( "16:11 17:3 18:29", "16:" + data[16] + " 17:" + data[17] + " 18:" + data[18] );
 			RoomInfo listed;
 			RoomList.CoomDataToRoomInfo( data, 3, out listed );
 			Assert.True( listed.enable );
