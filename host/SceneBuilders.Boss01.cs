@@ -19,44 +19,9 @@ public static partial class SceneBuilders
 	const float BOSS01_GIMMICK_RADIUS = 800.0f;
 	const float BOSS01_GIMMICK_DEPTH = -300.0f;
 
-	/// <summary>Where the local player starts (its PlayerInitializer's place), in front of the boss.</summary>
-	static readonly Vector3 BOSS01_PLAYER_START = new Vector3( 0.0f, 0.0f, 300.0f );
-
 	static void RegisterBoss01()
 	{
-		EngineLoop.RegisterLevel( "map001_dome_gorilla", BuildBoss01Map );
-	}
-
-	/// <summary>
-	/// map001_dome_gorilla: the mission scene root (StageStatic, MissionScene with a boss mission's success and
-	/// failure factors), the local player as PlayerInitializer instantiates it (the player base prefab at its place),
-	/// and the map's own objects (SetupBoss01).
-	/// </summary>
-	static void BuildBoss01Map()
-	{
-		GameObject root = Node( "MissionScene", null, typeof( StageStatic ) );
-		MissionScene scene = root.AddComponent<MissionScene>();
-		scene.m_successFactor1 = new MissionFactor[] { Boss01Factor( MissionFactor.FactorType.BOSS_DESTROY, 0.0f ) };
-		scene.m_failedFactor1 = new MissionFactor[] { Boss01Factor( MissionFactor.FactorType.PLAYER_ALL_DEAD, 0.0f ) };
-		scene.m_failedFactor2 = new MissionFactor[] { Boss01Factor( MissionFactor.FactorType.TIME_UP_SECOND, 600.0f ) };
-
-		GameObject playerBase = EngineLoop.CreatePrefab( "PlayerBase", typeof( CharacterController ), typeof( PlayerControl ), typeof( PlayerWeaponManager ) );
-		Node( "CameraTarget", playerBase, typeof( CameraTargetPlayer ) );
-		GameObject player = (GameObject)Object.Instantiate( playerBase );
-		PlayerControl control = player.GetComponentInChildren<PlayerControl>();
-		control.isLocalPlayer = true;
-		control.transform.position = BOSS01_PLAYER_START;
-
-		SetupBoss01( root );
-		root.active = true;
-	}
-
-	static MissionFactor Boss01Factor( MissionFactor.FactorType _type, float _param )
-	{
-		MissionFactor factor = new MissionFactor();
-		factor.m_factorType = _type;
-		factor.m_param1 = _param;
-		return factor;
+		MissionSetups["map001_dome_gorilla"] = SetupBoss01;
 	}
 
 	/// <summary>

@@ -29,45 +29,10 @@ public static partial class SceneBuilders
 	/// <summary>Where the bosses stand at the start: away from the players' start.</summary>
 	static readonly Vector3 BOSS0203_START_POS = new Vector3( 0.0f, 0.0f, 1000.0f );
 
-	/// <summary>Where the local player starts (its PlayerInitializer's place).</summary>
-	static readonly Vector3 BOSS0203_PLAYER_START = Vector3.zero;
-
 	static void RegisterBoss0203()
 	{
-		EngineLoop.RegisterLevel( "map005_desert", () => BuildBoss0203Map( SetupBoss02 ) );
-		EngineLoop.RegisterLevel( "map001_dome_tiger", () => BuildBoss0203Map( SetupBoss03 ) );
-	}
-
-	/// <summary>
-	/// A boss map: the mission scene root (StageStatic, MissionScene with a boss mission's success and failure
-	/// factors), the local player as PlayerInitializer instantiates it (the player base prefab at its place),
-	/// and the map's own objects (_setup).
-	/// </summary>
-	static void BuildBoss0203Map( System.Action<GameObject> _setup )
-	{
-		GameObject root = Node( "MissionScene", null, typeof( StageStatic ) );
-		MissionScene scene = root.AddComponent<MissionScene>();
-		scene.m_successFactor1 = new MissionFactor[] { Boss0203Factor( MissionFactor.FactorType.BOSS_DESTROY, 0.0f ) };
-		scene.m_failedFactor1 = new MissionFactor[] { Boss0203Factor( MissionFactor.FactorType.PLAYER_ALL_DEAD, 0.0f ) };
-		scene.m_failedFactor2 = new MissionFactor[] { Boss0203Factor( MissionFactor.FactorType.TIME_UP_SECOND, 600.0f ) };
-
-		GameObject playerBase = EngineLoop.CreatePrefab( "PlayerBase", typeof( CharacterController ), typeof( PlayerControl ), typeof( PlayerWeaponManager ) );
-		Node( "CameraTarget", playerBase, typeof( CameraTargetPlayer ) );
-		GameObject player = (GameObject)Object.Instantiate( playerBase );
-		PlayerControl control = player.GetComponentInChildren<PlayerControl>();
-		control.isLocalPlayer = true;
-		control.transform.position = BOSS0203_PLAYER_START;
-
-		_setup( root );
-		root.active = true;
-	}
-
-	static MissionFactor Boss0203Factor( MissionFactor.FactorType _type, float _param )
-	{
-		MissionFactor factor = new MissionFactor();
-		factor.m_factorType = _type;
-		factor.m_param1 = _param;
-		return factor;
+		MissionSetups["map005_desert"] = SetupBoss02;
+		MissionSetups["map001_dome_tiger"] = SetupBoss03;
 	}
 
 	/// <summary>A placeholder model (Resources) given an Animation and the named nodes, once.</summary>

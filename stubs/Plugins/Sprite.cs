@@ -34,12 +34,6 @@ public class Sprite
 		clientTransform = (client != null) ? client.transform : null;
 	}
 
-	/// <summary>Width of the quad.</summary>
-	public float width { get { return m_width; } }
-
-	/// <summary>Height of the quad.</summary>
-	public float height { get { return m_height; } }
-
 	/// <summary>UV of the lower-left corner of the texture area shown.</summary>
 	public Vector2 lowerLeftUV
 	{

@@ -98,37 +98,16 @@ public class UITable : MonoBehaviour
 }
 
 /// <summary>
-/// A panel whose content can be dragged. Keeps the bounds of its content, recalculated on request.
+/// A panel whose content can be dragged.
 /// </summary>
 public class UIDraggablePanel : IgnoreTimeScale
 {
-	Bounds mBounds;
-	bool mCalculatedBounds = false;
-
-	/// <summary>Bounds of the panel's widgets in the panel's local space.</summary>
-	public Bounds bounds
-	{
-		get
-		{
-			if (!mCalculatedBounds)
-			{
-				mCalculatedBounds = true;
-				mBounds = NGUIMath.CalculateRelativeWidgetBounds(transform, transform);
-			}
-			return mBounds;
-		}
-	}
-
 	/// <summary>
 	/// Brings the scroll bars up to date with the content; recalculateBounds = true after the content changed
-	/// (the stand-in has no scroll bars attached, so this renews the content bounds).
+	/// (the stand-in has no scroll bars attached and keeps no content bounds, so there is nothing to renew).
 	/// </summary>
 	public void UpdateScrollbars(bool recalculateBounds)
 	{
-		if (recalculateBounds)
-		{
-			mCalculatedBounds = false;
-		}
 	}
 }
 

@@ -1,7 +1,6 @@
 // Stand-in for Unity 4.x Application, Time, Screen, SystemInfo and their enums (the stand-in plays the editor's part).
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -20,19 +19,12 @@ namespace UnityEngine
 	public enum ThreadPriority
 	{
 		Low = 0,
-		BelowNormal = 1,
 		Normal = 2,
-		High = 4,
 	}
 
 	public enum ScreenOrientation
 	{
-		Unknown = 0,
-		Portrait = 1,
-		PortraitUpsideDown = 2,
 		LandscapeLeft = 3,
-		LandscapeRight = 4,
-		AutoRotation = 5,
 	}
 
 	public static class Application
@@ -59,16 +51,10 @@ namespace UnityEngine
 
 		public static void Quit() { EngineLoop.QuitRequested = true; }
 
-		/// <summary>No browser here: the URL is recorded in OpenedUrls.</summary>
+		/// <summary>No browser here: the URL is only recorded.</summary>
 		public static void OpenURL(string url)
 		{
 			lock (s_openedUrls) s_openedUrls.Add(url);
-		}
-
-		/// <summary>Stand-in only: the URLs passed to OpenURL, oldest first.</summary>
-		public static string[] OpenedUrls
-		{
-			get { lock (s_openedUrls) return s_openedUrls.ToArray(); }
 		}
 
 		internal static void ResetState()
@@ -81,8 +67,6 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		private static readonly Stopwatch s_clock = Stopwatch.StartNew();
-
 		/// <summary>The fixed frame step scaled by timeScale (fixedDeltaTime inside FixedUpdate).</summary>
 		public static float deltaTime
 		{
@@ -93,7 +77,6 @@ namespace UnityEngine
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount { get { return EngineLoop.s_frameCount; } }
-		public static float realtimeSinceStartup { get { return (float)s_clock.Elapsed.TotalSeconds; } }
 	}
 
 	public static class Screen

@@ -96,6 +96,7 @@ namespace UnityEngine
 			QuitRequested = false;
 			Application.ResetState();
 			Debug.ClearMessages();
+			Random.Restart(0);
 		}
 
 		/// <summary>Components of type T on live, active objects.</summary>

@@ -67,18 +67,6 @@ namespace UnityEngine
 		public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend)
 		{
 		}
-
-		/// <summary>A slider the user drags; undragged, it returns the value it was given.</summary>
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
-		{
-			return value;
-		}
-
-		/// <summary>A grid of buttons; with no click, the selection stays.</summary>
-		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount)
-		{
-			return selected;
-		}
 	}
 
 	/// <summary>Flat screen text (legacy GUI element).</summary>

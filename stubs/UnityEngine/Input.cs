@@ -1,4 +1,4 @@
-// Stand-in for Unity 4.x input: no device, nothing is pressed or touched unless a test sets it (stand-in-only setters).
+// Stand-in for Unity 4.x input: no device, nothing is pressed or touched.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -15,38 +15,21 @@ namespace UnityEngine
 	/// <summary>One finger on the screen.</summary>
 	public struct Touch
 	{
-		private readonly int m_fingerId;
-		private readonly Vector2 m_position;
-		private readonly Vector2 m_deltaPosition;
-		private readonly int m_tapCount;
-		private readonly TouchPhase m_phase;
-
-		/// <summary>Stand-in only: a touch as the device would report it.</summary>
-		public Touch(int fingerId, Vector2 position, Vector2 deltaPosition, int tapCount, TouchPhase phase)
-		{
-			m_fingerId = fingerId;
-			m_position = position;
-			m_deltaPosition = deltaPosition;
-			m_tapCount = tapCount;
-			m_phase = phase;
-		}
-
-		public int fingerId { get { return m_fingerId; } }
-		public Vector2 position { get { return m_position; } }
-		public Vector2 deltaPosition { get { return m_deltaPosition; } }
-		public int tapCount { get { return m_tapCount; } }
-		public TouchPhase phase { get { return m_phase; } }
+		public int fingerId { get; }
+		public Vector2 position { get; }
+		public Vector2 deltaPosition { get; }
+		public int tapCount { get; }
+		public TouchPhase phase { get; }
 	}
 
 	/// <summary>
-	/// Keyboard, mouse and touch state. Values set through the stand-in-only Set* methods stay until changed;
+	/// Keyboard, mouse and touch state (no device: it stays at rest);
 	/// GetButtonDown is true during the one frame after the button went down.
 	/// </summary>
 	public static class Input
 	{
 		private static Touch[] s_touches = new Touch[0];
 		private static Vector3 s_mousePosition = Vector3.zero;
-		private static bool s_mouseDown;
 		private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 		private static readonly HashSet<string> s_buttonsHeld = new HashSet<string>();
 		private static HashSet<string> s_buttonsPressed = new HashSet<string>();
@@ -94,42 +77,7 @@ namespace UnityEngine
 		/// <summary>Whether the mouse button is held (only the left button, 0, exists here).</summary>
 		public static bool GetMouseButton(int button)
 		{
-			return button == 0 && s_mouseDown;
-		}
-
-		/// <summary>Stand-in only: the touches reported until changed (none = no touch).</summary>
-		public static void SetTouches(params Touch[] touches)
-		{
-			s_touches = touches ?? new Touch[0];
-		}
-
-		/// <summary>Stand-in only: mouse position in pixels (origin bottom left) and whether the left button is held.</summary>
-		public static void SetMouse(Vector2 position, bool down)
-		{
-			s_mousePosition = position;
-			s_mouseDown = down;
-		}
-
-		/// <summary>Stand-in only: value of a named axis ("Horizontal", "Vertical").</summary>
-		public static void SetAxis(string axisName, float value)
-		{
-			s_axes[axisName] = value;
-		}
-
-		/// <summary>Stand-in only: holds or releases a named button ("Jump", "Lock"); pressing makes GetButtonDown true for the next frame.</summary>
-		public static void SetButton(string buttonName, bool down)
-		{
-			if (down)
-			{
-				if (s_buttonsHeld.Add(buttonName))
-				{
-					s_buttonsPressed.Add(buttonName);
-				}
-			}
-			else
-			{
-				s_buttonsHeld.Remove(buttonName);
-			}
+			return false;
 		}
 
 		private static void OnFrame()

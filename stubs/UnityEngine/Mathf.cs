@@ -40,11 +40,6 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int value)
-		{
-			return Math.Abs(value);
-		}
-
 		public static float Min(float a, float b)
 		{
 			return (a < b) ? a : b;

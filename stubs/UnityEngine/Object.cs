@@ -227,7 +227,6 @@ namespace UnityEngine
 		}
 
 		public static void DestroyObject(Object obj) { Destroy(obj, 0f); }
-		public static void DestroyObject(Object obj, float t) { Destroy(obj, t); }
 
 		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) { DestroyImmediate(obj); }
 
@@ -258,8 +257,5 @@ namespace UnityEngine
 			}
 			return null;
 		}
-
-		/// <summary>Marks this object (and for a GameObject its hierarchy) destroyed; EngineLoop calls it after the callbacks.</summary>
-		internal virtual void MarkDestroyed() { m_destroyed = true; }
 	}
 }

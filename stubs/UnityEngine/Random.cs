@@ -6,7 +6,10 @@ namespace UnityEngine
 	/// <summary>Pseudo-random values (one shared generator, as in Unity).</summary>
 	public static class Random
 	{
-		static readonly System.Random s_random = new System.Random();
+		static System.Random s_random = new System.Random();
+
+		/// <summary>Stand-in only: restarts the sequence from a seed, so that a test run repeats (EngineLoop.Reset).</summary>
+		internal static void Restart(int seed) { s_random = new System.Random(seed); }
 
 		/// <summary>Random float in 0..1 (both inclusive).</summary>
 		public static float value

@@ -189,11 +189,6 @@ namespace UnityEngine
 		private readonly TextureFormat m_format;
 		private Color[] m_pixels;
 
-		/// <summary>An empty texture in ARGB32 format, as in Unity.</summary>
-		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true)
-		{
-		}
-
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			m_width = width;

@@ -26,11 +26,6 @@ namespace UnityEngine
 			return new Vector3(v.x, v.y, v.z);
 		}
 
-		public static implicit operator Vector4(Vector3 v)
-		{
-			return new Vector4(v.x, v.y, v.z, 0f);
-		}
-
 		public override bool Equals(object other)
 		{
 			if (!(other is Vector4))

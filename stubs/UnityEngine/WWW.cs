@@ -1,4 +1,4 @@
-// Stand-in for Unity 4.x WWW, WWWForm, AssetBundle(CreateRequest) and Caching: no network; URLs are served from a local table.
+// Stand-in for Unity 4.x WWW, WWWForm, AssetBundle(CreateRequest) and Caching: no network; file:// URLs are read from disk.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,38 +15,23 @@ namespace UnityEngine
 			if (m_data.Length > 0) m_data.Append('&');
 			m_data.Append(Uri.EscapeDataString(fieldName)).Append('=').Append(Uri.EscapeDataString(value ?? ""));
 		}
-
-		/// <summary>The fields url-encoded, as posted.</summary>
-		public byte[] data { get { return Encoding.UTF8.GetBytes(m_data.ToString()); } }
 	}
 
 	/// <summary>
-	/// A download. There is no network in the stand-in: a URL given to WWW.Serve is answered with its bytes,
-	/// a file:// URL with the local file; anything else ends with error "not reachable". The answer is there at once.
+	/// A download. There is no network in the stand-in: a file:// URL is answered with the local file;
+	/// anything else ends with error "not reachable". The answer is there at once.
 	/// </summary>
 	public sealed class WWW
 	{
-		private static readonly Dictionary<string, byte[]> s_served = new Dictionary<string, byte[]>();
 		private readonly byte[] m_bytes;
 		private readonly string m_error;
 		private AssetBundle m_assetBundle;
 
-		/// <summary>Stand-in only: makes url answer with bytes (null removes it).</summary>
-		public static void Serve(string url, byte[] bytes)
-		{
-			lock (s_served)
-			{
-				if (bytes == null) s_served.Remove(url);
-				else s_served[url] = bytes;
-			}
-		}
-
 		public WWW(string url)
 		{
 			this.url = url;
-			byte[] bytes;
-			lock (s_served) s_served.TryGetValue(url, out bytes);
-			if (bytes == null && url.StartsWith("file://") && File.Exists(url.Substring(7))) bytes = File.ReadAllBytes(url.Substring(7));
+			byte[] bytes = null;
+			if (url.StartsWith("file://") && File.Exists(url.Substring(7))) bytes = File.ReadAllBytes(url.Substring(7));
 			if (bytes == null) m_error = "not reachable";
 			m_bytes = bytes ?? new byte[0];
 		}
@@ -66,7 +51,6 @@ namespace UnityEngine
 		public bool isDone { get { return true; } }
 		public float progress { get { return 1f; } }
 		public string error { get { return m_error; } }
-		public byte[] bytes { get { return m_bytes; } }
 
 		public string text
 		{

@@ -7,22 +7,23 @@ using Xunit;
 public sealed class Boss0203Tests : EngineTest
 {
 	/// <summary>
-	/// Loads a boss map through the host's builder and runs until the local player is on the stage.
-	/// The SoundManager the title scene leaves behind (DontDestroyOnLoad) is made first, as the game starts there.
-	/// PlayerControl.Start puts the player on the stage (StageStatic.AddPlayer) once the player prefab carries all
-	/// the parts it looks up; while it does not, the test puts it there the same way.
+	/// Loads a boss map through the host's builder and runs until the local player (made by its PlayerInitializer,
+	/// at the initializer's place) is on the stage. The SoundManager the title scene leaves behind (DontDestroyOnLoad)
+	/// is made first, as the game starts there. PlayerControl.Start puts the player on the stage (StageStatic.AddPlayer)
+	/// once the player prefab carries all the parts it looks up; while it does not, the test puts it there the same way.
 	/// </summary>
 	static T StartMap<T>( string _level ) where T : Component
 	{
 		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
 		Application.LoadLevel( _level );
-		EngineLoop.Run( 3 );
+		EngineLoop.Step();
+		T control = (T)Object.FindObjectOfType( typeof( T ) );
+		Assert.NotNull( control );
+		EngineLoop.Run( 2 );
 		if ( StageStatic.instance.playerCollection.length == 0 ) {
 			StageStatic.instance.AddPlayer( EngineLoop.FindAll<PlayerControl>().First() );
 		}
 		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.playerCollection.length > 0, 300 ) );
-		T control = (T)Object.FindObjectOfType( typeof( T ) );
-		Assert.NotNull( control );
 		return control;
 	}
 
@@ -129,7 +130,7 @@ public sealed class Boss0203Tests : EngineTest
 		Assert.True( MathUtil.GetCircleDistance( thunder.transform.position, player.transform.position ) < 1.0f );
 
 		// the thunder strikes, then goes
-		Assert.True( EngineLoop.RunUntil( () => !EngineLoop.FindAll<boss03Thunder>().Any(), 300 ) );
+		Assert.True( EngineLoop.RunUntil( () => thunder == null, 300 ) );
 	}
 
 	[Fact]

@@ -56,10 +56,10 @@ public sealed class Boss0708Tests : EngineTest
 		PlayerControl player = StartMap( "map003_mountain_eagle", 500f );
 		boss07Control eagle = (boss07Control)Object.FindObjectOfType( typeof( boss07Control ) );
 		Assert.True( eagle.MoveControl.Flying );
+		Assert.InRange( eagle.transform.position.y, eagle.InitPosY - 5f, eagle.InitPosY + 5f );
 
 		// at middle range the first-life lists are the energy blast and the dive
 		Assert.True( EngineLoop.RunUntil( () => eagle.Motion.NowRequestState == (int)boss07Motion.AnimeRequestState.Dive_St, 30 * 120 ) );
-		Assert.True( eagle.transform.position.y > eagle.InitPosY - 10f || eagle.MoveControl.Flying );
 
 		// half its life gone, the cyclone comes next (after the fall the damage causes)
 		Assert.True( HitUntil( eagle.gameObject, eagle.m_Status, player, BossStatus.LifeState.Middle ) );
