@@ -195,6 +195,10 @@ public static partial class SceneBuilders
 		attack.m_plasmaWeapon = new PlayerWeapon[] {
 			Node( "PlasmaWeaponL", boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>(),
 			Node( "PlasmaWeaponR", boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>() };
+		foreach ( PlayerWeapon weapon in attack.m_plasmaWeapon ) {
+			weapon.m_owner = boss;
+		}
+		attack.m_plasmaBombWeapon.m_owner = boss;
 		control.m_Attack = attack;
 		boss.GetComponent<boss03BushEffect>().m_EffectPrefab = EngineLoop.CreatePrefab( "BushEffect" );
 	}

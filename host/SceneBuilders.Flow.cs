@@ -375,15 +375,39 @@ public static partial class SceneBuilders
 			scene.m_failedFactor2 = new MissionFactor[] { Factor( MissionFactor.FactorType.TIME_UP_SECOND, 600f ) };
 		}
 
+		// the game info the mission sends to the game server (a scene object: MissionScene and BossComm look it up)
+		Node( "SendGameInfo", root, typeof( SendGameInfo ) );
 		if ( _tutorial ) {
 			Node( "TutorialTargetManager", root, typeof( TutorialTargetManager ) );
 			Node( "TutorialGUI", root, typeof( TutorialGUI ) );
 		}
 
-		GameObject playerBase = EngineLoop.CreatePrefab( "PlayerBase", typeof( PlayerControl ), typeof( PlayerWeaponManager ) );
-		Node( "CameraTarget", playerBase, typeof( CameraTargetPlayer ) );
-		GameObject localOnly = EngineLoop.CreatePrefab( "LocalPlayerOnly", typeof( GUIPlayerController ), typeof( CameraControl ) );
-		GameObject commController = EngineLoop.CreatePrefab( "CommController", typeof( CommController ) );
+		// the weapon table (with the bullet prefabs its Awake hands to the weapon parameters) and the item table the
+		// player's weapons, avatar and items read
+		WeaponParamCollection weapons = Node( "WeaponParamCollection", null, typeof( WeaponParamCollection ) ).GetComponent<WeaponParamCollection>();
+		GameObject bullet = EngineLoop.CreatePrefab( "Bullet", typeof( ShotBullet ) );
+		weapons.m_bulletPrefabNormal = bullet;
+		weapons.m_bulletPrefabNormal1 = bullet;
+		weapons.m_bulletPrefabNormal2 = bullet;
+		weapons.m_bulletPrefabNormal3 = bullet;
+		weapons.m_bulletPrefabNormal4 = bullet;
+		weapons.m_bulletPrefabNormal5 = bullet;
+		weapons.m_bulletPrefabNormal6 = bullet;
+		weapons.m_bulletPrefabNormal7 = bullet;
+		weapons.gameObject.active = true;
+		Node( "ItemParamCollection", null, typeof( ItemParamCollection ) ).active = true;
+
+		// the boss weapons' gun bullets (BossWepParamCollection loads them from Resources) carry their ShotBullet
+		foreach ( string name in new string[] { "efe_blt_normal", "Boss002chBullet", "Plasma", "Boss007BlastBlt" } ) {
+			GameObject bossBullet = Resources.Load( "Effect/Boss/BossWeapon/Bullet/" + name ) as GameObject;
+			if ( bossBullet.GetComponent<ShotBullet>() == null ) {
+				bossBullet.AddComponent<ShotBullet>();
+			}
+		}
+
+		GameObject playerBase = PlayerBasePrefab( PlayerBaseParamDefault() );
+		GameObject localOnly = LocalPlayerOnlyPrefab();
+		GameObject commController = CommControllerPrefab();
 		for ( int i = 0; i < (_tutorial ? 1 : 4); ++i ) {
 			PlayerInitializer init = Node( "PlayerInitializer" + i, root, typeof( PlayerInitializer ) ).GetComponent<PlayerInitializer>();
 			init.m_isLocal = (i == 0);
@@ -400,6 +424,15 @@ public static partial class SceneBuilders
 		}
 		if ( _extra != null ) {
 			_extra( root );
+		}
+		// the players' start points, where the map put its initializers (PlayerControl.Start moves each player to
+		// the one of its comm number)
+		PlayerInitializer[] inits = root.GetComponentsInChildren<PlayerInitializer>( true );
+		for ( int i = 0; i < inits.Length; ++i ) {
+			PlayerStartPosition start = Node( "PlayerStartPosition" + i, root, typeof( PlayerStartPosition ) ).GetComponent<PlayerStartPosition>();
+			start.m_commNo = 255 - i;
+			start.transform.position = inits[i].transform.position;
+			start.transform.rotation = inits[i].transform.rotation;
 		}
 		root.active = true;
 	}

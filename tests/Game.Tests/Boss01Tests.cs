@@ -8,12 +8,13 @@ public sealed class Boss01Tests : EngineTest
 	/// <summary>
 	/// Loads boss 01's map through the host's builder and runs until the local player (made by its PlayerInitializer)
 	/// is on the stage, 300 in front of the boss. The SoundManager the title scene leaves behind (DontDestroyOnLoad)
-	/// is made first, as the game starts there. PlayerControl.Start puts the player on the stage (StageStatic.AddPlayer)
-	/// once the player prefab carries all the parts it looks up; while it does not, the test puts it there the same way.
+	/// is made first, as the game starts there. The room's mission is selected first, as
+	/// the game reaches a map only from a room; PlayerControl.Start puts the player on the stage.
 	/// </summary>
 	static boss01Control StartMap()
 	{
 		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
+		RoomMission.Select( MissionList.instance.Get( 0 ) );
 		Application.LoadLevel( "map001_dome_gorilla" );
 		EngineLoop.Step();
 		boss01Control control = (boss01Control)Object.FindObjectOfType( typeof( boss01Control ) );
@@ -21,9 +22,6 @@ public sealed class Boss01Tests : EngineTest
 		EngineLoop.Run( 2 );
 		PlayerControl player = EngineLoop.FindAll<PlayerControl>().First();
 		player.transform.position = control.transform.position + Vector3.forward * 300.0f;
-		if ( StageStatic.instance.playerCollection.length == 0 ) {
-			StageStatic.instance.AddPlayer( player );
-		}
 		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.playerCollection.length > 0, 300 ) );
 		return control;
 	}

@@ -9,20 +9,18 @@ public sealed class Boss0203Tests : EngineTest
 	/// <summary>
 	/// Loads a boss map through the host's builder and runs until the local player (made by its PlayerInitializer,
 	/// at the initializer's place) is on the stage. The SoundManager the title scene leaves behind (DontDestroyOnLoad)
-	/// is made first, as the game starts there. PlayerControl.Start puts the player on the stage (StageStatic.AddPlayer)
-	/// once the player prefab carries all the parts it looks up; while it does not, the test puts it there the same way.
+	/// is made first, as the game starts there. The room's mission is selected first, as
+	/// the game reaches a map only from a room; PlayerControl.Start puts the player on the stage.
 	/// </summary>
 	static T StartMap<T>( string _level ) where T : Component
 	{
 		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
+		RoomMission.Select( MissionList.instance.Get( 0 ) );
 		Application.LoadLevel( _level );
 		EngineLoop.Step();
 		T control = (T)Object.FindObjectOfType( typeof( T ) );
 		Assert.NotNull( control );
 		EngineLoop.Run( 2 );
-		if ( StageStatic.instance.playerCollection.length == 0 ) {
-			StageStatic.instance.AddPlayer( EngineLoop.FindAll<PlayerControl>().First() );
-		}
 		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.playerCollection.length > 0, 300 ) );
 		return control;
 	}

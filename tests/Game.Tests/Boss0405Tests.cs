@@ -10,12 +10,13 @@ public sealed class Boss0405Tests : EngineTest
 	/// Loads a boss map through the host's builder; _block (if any) is handed to the boss's state block before its
 	/// first frame, the way BossComm hands over the host's actions. Runs until the local player is on the stage,
 	/// 300 in front of the boss. The SoundManager the title scene leaves behind (DontDestroyOnLoad) is made first,
-	/// as the game starts there. PlayerControl.Start puts the player on the stage (StageStatic.AddPlayer) once the
-	/// player prefab carries all the parts it looks up; while it does not, the test puts it there the same way.
+	/// as the game starts there. The room's mission is selected first, as the
+	/// game reaches a map only from a room; PlayerControl.Start puts the player on the stage.
 	/// </summary>
 	static T StartMap<T>( string _level, params int[] _block ) where T : MonoBehaviour
 	{
 		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
+		RoomMission.Select( MissionList.instance.Get( 0 ) );
 		Application.LoadLevel( _level );
 		EngineLoop.Step();
 		T control = (T)Object.FindObjectOfType( typeof( T ) );
@@ -26,9 +27,6 @@ public sealed class Boss0405Tests : EngineTest
 		EngineLoop.Run( 2 );
 		PlayerControl player = EngineLoop.FindAll<PlayerControl>().First();
 		player.transform.position = control.transform.position + Vector3.forward * 300.0f;
-		if ( StageStatic.instance.playerCollection.length == 0 ) {
-			StageStatic.instance.AddPlayer( player );
-		}
 		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.playerCollection.length > 0, 300 ) );
 		return control;
 	}

@@ -12,12 +12,10 @@ public sealed class Boss0708Tests : EngineTest
 	static PlayerControl StartMap( string _level, float _dist )
 	{
 		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
+		RoomMission.Select( MissionList.instance.Get( 0 ) );
 		Application.LoadLevel( _level );
 		EngineLoop.Run( 3 );
 		PlayerControl player = EngineLoop.FindAll<PlayerControl>().First();
-		if ( StageStatic.instance.playerCollection.length == 0 ) {
-			StageStatic.instance.AddPlayer( player );
-		}
 		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.playerCollection.length > 0, 300 ) );
 		player = StageStatic.instance.playerCollection[0];
 		player.transform.position = new Vector3( 0f, 0f, _dist );

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// ボス005(恐竜)の攻撃. 突進・レーザー(左右)・火炎・迫撃砲・プラズマ・サーチミサイル.
 /// </summary>
-public class boss05Attack : BossAttackBase
+public class boss05Attack : BossHitAttackBase
 {
 	/// <summary>攻撃番号(AttackStart に渡す).</summary>
 	public enum WEAPON_NAME_INDEX
@@ -29,7 +29,6 @@ public class boss05Attack : BossAttackBase
 	}
 
 	public boss05Control			m_control		= null;
-	public BossAttackHitCollection	m_attackColider	= null;		// 0:胴体(突進) 1:尻尾(旋回)
 	public PlayerWeapon				m_LaserWeaponL	= null;
 	public PlayerWeapon				m_LaserWeaponR	= null;
 	public PlayerWeapon				m_FlameWeapon	= null;
@@ -40,13 +39,7 @@ public class boss05Attack : BossAttackBase
 	{
 		if( m_control != null )
 		{
-			AttackData = m_control.AttackData;
-			CollectNode node = m_control.BossModelNodeCollect;
-			if( m_attackColider != null )
-			{
-				BossUtil.SetAttachGameObject( m_attackColider[0].gameObject, node, "nc_b_kosi" );
-				BossUtil.SetAttachGameObject( m_attackColider[1].gameObject, node, "nc_b_sippo3" );
-			}
+			InitAttack( m_control.AttackData, m_control.BossModelNodeCollect, "nc_b_kosi", "nc_b_sippo3" );
 		}
 		InitPlayerWeapon( m_LaserWeaponL, (int)ParamIndex.Laser );
 		InitPlayerWeapon( m_LaserWeaponR, (int)ParamIndex.Laser );
@@ -113,24 +106,6 @@ public class boss05Attack : BossAttackBase
 			return false;
 		}
 		return true;
-	}
-
-	protected override void AttackReset()
-	{
-		if( m_attackColider != null )
-		{
-			m_attackColider.AllDeactivate();
-		}
-		LockObject = null;
-	}
-
-	// 武器の向きへ撃つ
-	private void Fire( PlayerWeapon _plw )
-	{
-		if( _plw != null )
-		{
-			_plw.BossFire( WeaponData.ActionType.ACT1, LockObject, _plw.firePoint.forward );
-		}
 	}
 
 	// 迫撃砲をターゲットの上に出す(爆弾は迫撃砲が降らせる)

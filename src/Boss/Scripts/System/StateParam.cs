@@ -27,5 +27,4 @@ public class StateParam
 	public StateParam( Boss002chStateParam _p ) : this( _p.boss_rank, _p.state_pattern, _p.life_state, _p.range, _p.state_no, _p.random_num, _p.weapon_grp ) {}
 	public StateParam( Boss008StateParam _p ) : this( _p.boss_rank, _p.state_pattern, _p.life_state, _p.range, _p.state_no, _p.random_num, _p.weapon_grp ) {}
 	public StateParam( Boss002StateParam _p ) : this( _p.boss_rank, _p.state_pattern, _p.life_state, _p.range, _p.state_no, _p.random_num, _p.weapon_grp ) {}
-	public StateParam( Boss003StateParam _p ) : this( _p.boss_rank, _p.state_pattern, _p.life_state, _p.range, _p.state_no, _p.random_num, _p.weapon_grp ) {}
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// ボス004(イグアナ)の攻撃. 転がり・尻尾・ブレス・スティックビーム(左右のレーザー)・落石.
 /// </summary>
-public class boss04Attack : BossAttackBase
+public class boss04Attack : BossHitAttackBase
 {
 	/// <summary>攻撃番号(AttackStart に渡す).</summary>
 	public enum AttackType
@@ -24,7 +24,6 @@ public class boss04Attack : BossAttackBase
 	}
 
 	public boss04Control			m_control		= null;
-	public BossAttackHitCollection	m_attackColider	= null;		// 0:胴体(転がり) 1:尻尾
 	public PlayerWeapon				m_BreathWeapon	= null;
 	public PlayerWeapon				m_LaserLWeapon	= null;
 	public PlayerWeapon				m_LaserRWeapon	= null;
@@ -33,13 +32,7 @@ public class boss04Attack : BossAttackBase
 	{
 		if( m_control != null )
 		{
-			AttackData = m_control.AttackData;
-			CollectNode node = m_control.BossModelNodeCollect;
-			if( m_attackColider != null )
-			{
-				BossUtil.SetAttachGameObject( m_attackColider[0].gameObject, node, "nb_lowbody03" );
-				BossUtil.SetAttachGameObject( m_attackColider[1].gameObject, node, "nb_tail" );
-			}
+			InitAttack( m_control.AttackData, m_control.BossModelNodeCollect, "nb_lowbody03", "nb_tail" );
 		}
 		InitPlayerWeapon( m_BreathWeapon, (int)ParamIndex.Breath );
 		InitPlayerWeapon( m_LaserLWeapon, (int)ParamIndex.StickBeamL );
@@ -92,24 +85,6 @@ public class boss04Attack : BossAttackBase
 			return false;
 		}
 		return true;
-	}
-
-	protected override void AttackReset()
-	{
-		if( m_attackColider != null )
-		{
-			m_attackColider.AllDeactivate();
-		}
-		LockObject = null;
-	}
-
-	// 武器の向きへ撃つ
-	private void Fire( PlayerWeapon _plw )
-	{
-		if( _plw != null )
-		{
-			_plw.BossFire( WeaponData.ActionType.ACT1, LockObject, _plw.firePoint.forward );
-		}
 	}
 
 	// 天井を崩して落石を降らせる

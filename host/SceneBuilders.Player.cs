@@ -1,0 +1,179 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// The player prefabs PlayerInitializer instantiates in a mission map: the player base, the local player's HUD and
+/// camera, and the remote players' CommController, each with the inspector fields and named children their own
+/// code looks up or dereferences.
+/// </summary>
+public static partial class SceneBuilders
+{
+	/// <summary>Bone paths PlayerControl and the weapon manager look up under the model's Animation.</summary>
+	static readonly string[] PLAYER_MODEL_NODES = {
+		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/n_boost_l",
+		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/n_boost_r",
+		"n_under/nc_b_kosi",
+		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/nc_b_L_sakotu/nc_b_L_ude01/nc_b_L_ude02/nc_b_L_te",
+		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/nc_b_R_sakotu/nc_b_R_ude01/nc_b_R_ude02/nc_b_R_te/nc_b_weapon",
+	};
+
+	/// <summary>
+	/// A child of a prefab: outside the scene like its parent (no callbacks until it is instantiated).
+	/// </summary>
+	public static GameObject PrefabNode( string _name, GameObject _parent, params Type[] _components )
+	{
+		GameObject obj = EngineLoop.CreatePrefab( _name, _components );
+		obj.transform.parent = _parent.transform;
+		return obj;
+	}
+
+	static T PrefabPart<T>( string _name, GameObject _parent ) where T : Component
+	{
+		return PrefabNode( _name, _parent, typeof( T ) ).GetComponent<T>();
+	}
+
+	/// <summary>
+	/// PlayerBase: the player (CharacterController, PlayerControl, its weapon manager, life, hit, lock-on, over
+	/// boost, danger catch, item catch, name plate, shadow, avatar prefab) and the camera target beside it.
+	/// _baseParam: the prefab's PlayerBaseParam values.
+	/// </summary>
+	public static GameObject PlayerBasePrefab( PlayerBaseParam _baseParam )
+	{
+		GameObject playerBase = EngineLoop.CreatePrefab( "PlayerBase" );
+		GameObject obj = PrefabNode( "Player", playerBase, typeof( CharacterController ), typeof( PlayerControl ),
+			typeof( PlayerWeaponManager ), typeof( LockOnOwner ), typeof( PlayerLockOn ), typeof( PlayerOverBoost ) );
+		PrefabNode( "CameraTarget", playerBase, typeof( CameraTargetPlayer ) );
+		PlayerControl control = obj.GetComponent<PlayerControl>();
+		control.m_transForm = obj.transform;
+		control.m_characterController = obj.GetComponent<CharacterController>();
+		control.m_weaponManager = obj.GetComponent<PlayerWeaponManager>();
+		control.m_owner = obj.GetComponent<LockOnOwner>();
+		control.m_lockOn = obj.GetComponent<PlayerLockOn>();
+		control.m_playerOverBoost = obj.GetComponent<PlayerOverBoost>();
+		control.m_baseParam = _baseParam;
+		for ( int i = 0; i < control.m_avatarParam.Length; ++i ) {
+			control.m_avatarParam[i] = new PlayerParam();
+		}
+		control.m_damageHit = PrefabPart<PlayerHit>( "Hit", obj );
+		PrefabNode( "Life", obj, typeof( PlayerLife ) );
+		PrefabNode( "DangerCatch", obj, typeof( PlayerDangerCatch ) );
+		PrefabNode( "ItemCatch", obj, typeof( BossItemCatch ) );
+		PrefabNode( "OverBoostEffect", obj, typeof( PlayerOverBoostEffect ) );
+		GameObject plate = PrefabNode( "NamePlatePosition", obj, typeof( GUIPlayerNamePlate ) );
+		plate.GetComponent<GUIPlayerNamePlate>().m_target = control;
+		GameObject font = PrefabNode( "font", plate, typeof( TextMesh ), typeof( MeshRenderer ), typeof( SystemFontTexture ), typeof( SystemFont ) );
+		font.GetComponent<SystemFont>().m_fontTexture = font.GetComponent<SystemFontTexture>();
+		font.GetComponent<SystemFont>().m_text = string.Empty;
+		// four weapon slots (PlayerWeaponManager fills them from the character's weapons)
+		PlayerWeaponManager weapons = control.m_weaponManager;
+		for ( int i = 0; i < PlayerWeaponManager.WEAPON_MAX; ++i ) {
+			weapons.m_weapon[i] = PrefabPart<PlayerWeapon>( "Weapon" + i, obj );
+			weapons.m_weapon[i].m_owner = obj;
+			weapons.m_weaponModel[i] = PrefabPart<PlayerWeaponModel>( "WeaponModel" + i, obj );
+			weapons.m_weaponSetting[i] = new PlayerWeaponSetting();
+		}
+
+		control.m_shadow = PrefabNode( "Shadow", obj );
+		PrefabPart<CameraLockObject>( "LockTarget", obj ).m_type = CameraLockObject.Type.Player;
+
+		// the avatar: PlayerAvatar with the model's Animation and its bones
+		GameObject avatar = EngineLoop.CreatePrefab( "Avatar", typeof( PlayerAvatar ) );
+		GameObject model = PrefabNode( "Model", avatar, typeof( Animation ) );
+		foreach ( string path in PLAYER_MODEL_NODES ) {
+			GameObject node = model;
+			foreach ( string name in path.Split( '/' ) ) {
+				Transform child = node.transform.FindChild( name );
+				node = child != null ? child.gameObject : PrefabNode( name, node );
+			}
+		}
+		control.m_avatarPrefab = avatar;
+		control.m_baseModelPrefab = EngineLoop.CreatePrefab( "BaseModel" );
+		return playerBase;
+	}
+
+	/// <summary>
+	/// The player prefab's PlayerBaseParam as the maps use it (life, heal, over boost, Vanguard's move and step).
+	/// </summary>
+	public static PlayerBaseParam PlayerBaseParamDefault()
+	{
+		PlayerBaseParam param = new PlayerBaseParam();
+		param.m_lifeBase = 1000f;
+		param.m_lifeRate = 1f;
+		param.m_lifeRateVanguard = 1f;
+		param.m_healBase = 10f;
+		param.m_healDevide = 1f;
+		param.m_healIntervalSecond = 1f;
+		param.m_actionHealStartTime = 0f;
+		param.m_actionHealBase = 0.5f;
+		param.m_actionHealRate = 0f;
+		param.m_overBoostBase = 3f;
+		param.m_overBoostRate = 1f;
+		param.m_moveSpeedVanguard = 300f;
+		param.m_stepMoveDistanceVanguard = 300f;
+		param.m_stepActionRateVanguard = 0.3f;
+		param.m_stepTimeBase = 0.5f;
+		param.m_stepTimeMin = 0.2f;
+		param.m_overBoostMoveRateBase = 1.5f;
+		param.m_overBoostMoveRateMax = 2f;
+		param.m_attackAnimRotMax = 30f;
+		param.m_attackAnimRotLockMax = 30f;
+		return param;
+	}
+
+	/// <summary>
+	/// LocalPlayerOnly: the HUD (GUIPlayerController with its lock-on cursors, weapon change and over-boost
+	/// display) and the camera (CameraControl with its default, lock-on, boss-destroy and effect cameras and shake).
+	/// </summary>
+	public static GameObject LocalPlayerOnlyPrefab()
+	{
+		GameObject localOnly = EngineLoop.CreatePrefab( "LocalPlayerOnly" );
+
+		GameObject hud = PrefabNode( "GUIPlayerController", localOnly, typeof( GUIPlayerController ) );
+		GUIPlayerController controller = hud.GetComponent<GUIPlayerController>();
+		controller.m_guiCamera = PrefabPart<Camera>( "GUICamera", hud );
+		controller.m_lockOnSpriteLockWait = PrefabPart<UISprite>( "LockWait", hud );
+		controller.m_lockOnSpriteGroup = new UISprite[] { PrefabPart<UISprite>( "LockInner", hud ) };
+		controller.m_lockOnSpriteOuterGroup = new UISprite[] { PrefabPart<UISprite>( "LockOuter", hud ) };
+		controller.m_lockInnerSpriteName = new string[] { "lock_in_0", "lock_in_1", "lock_in_2" };
+		controller.m_lockOuterSpriteName = new string[] { "lock_out_0", "lock_out_1", "lock_out_2" };
+		GUIOverBoostActive overBoost = PrefabPart<GUIOverBoostActive>( "OverBoostActive", hud );
+		overBoost.m_spriteBase = PrefabPart<UISprite>( "Base", overBoost.gameObject );
+		overBoost.m_spriteGauge = PrefabPart<UISprite>( "Gauge", overBoost.gameObject );
+		overBoost.m_spriteNumber_100 = PrefabPart<UISprite>( "Number100", overBoost.gameObject );
+		overBoost.m_spriteNumber_10 = PrefabPart<UISprite>( "Number10", overBoost.gameObject );
+		overBoost.m_spriteNumber_1 = PrefabPart<UISprite>( "Number1", overBoost.gameObject );
+		GUIPlayerWeaponChange weaponChange = PrefabPart<GUIPlayerWeaponChange>( "WeaponChange", hud );
+		weaponChange.m_currentWeaponIcon = PrefabPart<UISprite>( "CurrentWeapon", weaponChange.gameObject );
+		weaponChange.m_weaponSelectButton = PrefabPart<UISprite>( "SelectButton", weaponChange.gameObject );
+		weaponChange.m_windowBase = PrefabPart<UISprite>( "WindowBase", weaponChange.gameObject );
+		for ( int i = 0; i < weaponChange.m_weaponIcon.Length; ++i ) {
+			weaponChange.m_weaponIcon[i] = PrefabPart<UISprite>( "WeaponIcon" + i, weaponChange.gameObject );
+			weaponChange.m_weaponKind[i] = PrefabPart<UISprite>( "WeaponKind" + i, weaponChange.gameObject );
+			weaponChange.m_weaponAmmoBase[i] = PrefabPart<UISprite>( "WeaponAmmoBase" + i, weaponChange.gameObject );
+		}
+
+		GameObject camera = PrefabNode( "CameraControl", localOnly, typeof( CameraControl ) );
+		CameraControl control = camera.GetComponent<CameraControl>();
+		control.m_camera = PrefabPart<Camera>( "Camera", camera );
+		control.m_cameraDefault = PrefabPart<CameraDefault>( "CameraDefault", camera );
+		control.m_cameraDefault.m_camera = PrefabPart<Camera>( "Camera", control.m_cameraDefault.gameObject );
+		control.m_cameraLockOn = PrefabPart<CameraLockOn>( "CameraLockOn", camera );
+		control.m_cameraLockOn.m_camera = PrefabPart<Camera>( "Camera", control.m_cameraLockOn.gameObject );
+		control.m_cameraBossDestroy = PrefabPart<CameraBossDestroy>( "CameraBossDestroy", camera );
+		PrefabPart<Camera>( "Camera", control.m_cameraBossDestroy.gameObject );
+		control.m_effectCamera = PrefabPart<EffectCameraControl>( "EffectCamera", camera );
+		PrefabPart<Camera>( "Camera", control.m_effectCamera.gameObject );
+		PrefabNode( "CameraShake", camera, typeof( CameraShake ) );
+		// the HUD steers along the view camera
+		controller.m_camera = control.m_camera;
+		return localOnly;
+	}
+
+	/// <summary>
+	/// CommController: a remote player's controller (its player is handed over by PlayerInitializer).
+	/// </summary>
+	public static GameObject CommControllerPrefab()
+	{
+		return EngineLoop.CreatePrefab( "CommController", typeof( CommController ) );
+	}
+}
