@@ -26,7 +26,8 @@ public static partial class SceneBuilders
 
 	/// <summary>
 	/// map001_dome_gorilla: the boss weapon parameters, the floor gimmick (boss01MapGimmickManager and its floors,
-	/// linked round the ring), boss01Collection, and boss 01 with the components and inspector fields its scripts use.
+	/// linked round the ring), boss01Collection, and boss 01 (its controller first: its Awake names the boss
+	/// whose weapon table BossAttackData reads) with the components, weapons, lock-on and inspector fields its scripts use.
 	/// </summary>
 	public static void SetupBoss01( GameObject _root )
 	{
@@ -80,18 +81,11 @@ public static partial class SceneBuilders
 			punchR.AddComponent<boss01RocketPunch>().m_model_type = boss01RocketPunch.MODEL_TYPE.MODEL_R;
 		}
 
-		GameObject boss = Node( "boss001", _root, typeof( CharacterController ), typeof( BossStatus ), typeof( BossTargetSelect ),
-			typeof( BossDamage ), typeof( BossAttackData ), typeof( BossStateBlock ) );
-		BossStatus status = boss.GetComponent<BossStatus>();
-		BossTargetSelect targetSelect = boss.GetComponent<BossTargetSelect>();
-		BossDamage damage = boss.GetComponent<BossDamage>();
-		damage.m_Status = status;
-		damage.m_targetSelect = targetSelect;
-
-		boss01Control control = boss.AddComponent<boss01Control>();
-		control.m_targetSelect = targetSelect;
-		control.m_Status = status;
-		control.m_BossDamage = damage;
+		GameObject boss = BossNode( "boss001", _root, typeof( boss01Control ) );
+		boss01Control control = boss.GetComponent<boss01Control>();
+		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
+		control.m_Status = boss.GetComponent<BossStatus>();
+		control.m_BossDamage = boss.GetComponent<BossDamage>();
 		control.m_bossAttackData = boss.GetComponent<BossAttackData>();
 		control.m_stateBlock = boss.GetComponent<BossStateBlock>();
 
@@ -108,10 +102,11 @@ public static partial class SceneBuilders
 		for ( int i = 0; i < hits.Length; ++i ) {
 			attack.m_attackColider.m_Colider[i] = Node( hits[i], boss, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
 		}
-		attack.m_MissileWeapon = Node( "MissileWeapon", boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
-		attack.m_ValcanWeapon = Node( "ValcanWeapon", boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
-		attack.m_LastPunchLWeapon = Node( "LastPunchLWeapon", boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
-		attack.m_LastPunchRWeapon = Node( "LastPunchRWeapon", boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
+		BossLockOn( attack, boss );
+		attack.m_MissileWeapon = BossWeapon( "MissileWeapon", boss );
+		attack.m_ValcanWeapon = BossWeapon( "ValcanWeapon", boss );
+		attack.m_LastPunchLWeapon = BossWeapon( "LastPunchLWeapon", boss );
+		attack.m_LastPunchRWeapon = BossWeapon( "LastPunchRWeapon", boss );
 		control.m_Attack = attack;
 	}
 }

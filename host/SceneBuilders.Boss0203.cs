@@ -112,6 +112,7 @@ public static partial class SceneBuilders
 		childControl.m_Attack.m_control = childControl;
 		childControl.m_Attack.m_Bullet1Weapon = Node( "Bullet1Weapon", child, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
 		childControl.m_Attack.m_Bullet2Weapon = Node( "Bullet2Weapon", child, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
+		BossLockOn( childControl.m_Attack, child );
 		childControl.m_lockObject = Node( "LockObject", child, typeof( CameraLockObject ) );
 		childControl.m_LastCoreBombPrefab = coreBomb;
 		childControl.m_CoreBombPos = Node( "CoreBombPos", child ).transform;
@@ -199,6 +200,7 @@ public static partial class SceneBuilders
 			weapon.m_owner = boss;
 		}
 		attack.m_plasmaBombWeapon.m_owner = boss;
+		BossLockOn( attack, boss );
 		control.m_Attack = attack;
 		boss.GetComponent<boss03BushEffect>().m_EffectPrefab = EngineLoop.CreatePrefab( "BushEffect" );
 	}

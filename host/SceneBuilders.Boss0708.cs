@@ -31,16 +31,18 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>
-	/// map003_mountain_eagle: the boss weapon parameters and boss 07 with the components and inspector fields its scripts use.
+	/// map003_mountain_eagle: the boss weapon parameters and boss 07 (its controller first: its Awake names the boss whose
+	/// weapon table BossAttackData reads) with the components and inspector fields its scripts use.
 	/// </summary>
 	public static void SetupBoss07( GameObject _root )
 	{
 		Node( "BossWepParamCollection", _root, typeof( BossWepParamCollection ) );
 		BossModel( BOSS07_MODEL_PATH, BOSS07_MODEL_NODES );
 
-		GameObject boss = BossNode( "boss007", _root );
+		GameObject boss = BossNode( "boss007", _root, typeof( boss07Control ) );
+		boss.AddComponent<BossMotionLinkUtility>();
 		boss.transform.position = Vector3.up * BOSS07_FLY_HEIGHT;
-		boss07Control control = boss.AddComponent<boss07Control>();
+		boss07Control control = boss.GetComponent<boss07Control>();
 		control.m_Status = boss.GetComponent<BossStatus>();
 		control.m_TargetSelect = boss.GetComponent<BossTargetSelect>();
 		control.m_Damage = boss.GetComponent<BossDamage>();
@@ -145,9 +147,10 @@ public static partial class SceneBuilders
 		return hits;
 	}
 
-	/// <summary>One PlayerWeapon child per PlayerWeapon field of the attack script.</summary>
+	/// <summary>One PlayerWeapon child per PlayerWeapon field of the attack script, and the lock-on they aim with.</summary>
 	static void Weapons( BossAttackBase _attack, GameObject _boss )
 	{
+		BossLockOn( _attack, _boss );
 		foreach ( FieldInfo field in _attack.GetType().GetFields() ) {
 			if ( field.FieldType == typeof( PlayerWeapon ) ) {
 				field.SetValue( _attack, Node( field.Name, _boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>() );

@@ -26,7 +26,7 @@ public abstract class EngineTest : IDisposable
 	/// The game's singletons mark themselves gone for good in OnDestroy (as at the application's end in Unity);
 	/// a new test is a new run of the program, so they may be created again.
 	/// </summary>
-	static void ResetSingletons()
+	protected static void ResetSingletons()
 	{
 		foreach ( System.Type _type in typeof( SceneManager ).Assembly.GetTypes() ) {
 			System.Reflection.FieldInfo _field = _type.GetField( "s_destroy", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public );
@@ -36,8 +36,27 @@ public abstract class EngineTest : IDisposable
 		}
 	}
 
-	public void Dispose()
+	public virtual void Dispose()
 	{
 		EngineLoop.Reset();
+	}
+}
+
+/// <summary>
+/// An EngineTest with the server stand-in running for the test (stopped after the engine's reset).
+/// </summary>
+public abstract class ServerTest : EngineTest
+{
+	protected readonly GameServer.Server m_server;
+
+	protected ServerTest()
+	{
+		m_server = TestScenes.StartServer();
+	}
+
+	public override void Dispose()
+	{
+		base.Dispose();
+		m_server.Stop();
 	}
 }

@@ -1,32 +1,16 @@
 using System;
-using System.Diagnostics;
 using System.Reflection;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 /// <summary>
 /// The screens around a mission, run through the host's builders and SceneManager, against the server stand-in.
 /// </summary>
 [Collection( "Engine" )]
-public sealed class FlowTests : EngineTest, IDisposable
+public sealed class FlowTests : ServerTest
 {
-	private readonly GameServer.Server m_server;
-
-	public FlowTests()
-	{
-		ClearDestroyedSingletons();
-		Environment.SetEnvironmentVariable( "GAME_SERVER_HOST", "127.0.0.1" );
-		m_server = GameServer.Server.Start( "127.0.0.1", 51510 );
-	}
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		m_server.Stop();
-	}
-
 	/// <summary>
 	/// A room created by a second client (a raw LanClient: OnlineBehaviour is one per process) shows in the game's
 	/// room list with its owner, and the game joins it through the list and the join window into the mission room,
@@ -205,6 +189,8 @@ public sealed class FlowTests : EngineTest, IDisposable
 	[Theory]
 	[InlineData( SceneManager.MissionType.SavannaLizard, "map002_savanna_lizard" )]
 	[InlineData( SceneManager.MissionType.Desert, "map005_desert" )]
+	[InlineData( SceneManager.MissionType.DomeGorilla, "map001_dome_gorilla" )]
+	[InlineData( SceneManager.MissionType.Eagle, "map003_mountain_eagle" )]
 	public void TheMapRunsItsLocalPlayerWithoutErrors( SceneManager.MissionType _type, string _level )
 	{
 		LogInWithCharacter( "Runner" );
@@ -339,196 +325,6 @@ public sealed class FlowTests : EngineTest, IDisposable
 		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( 0 ), string.Empty );
 		Assert.True( Until( () => MissionRoomComm.instance.isRoomInEnd, 10 ) );
 		Assert.Equal( MissionRoomComm.RoomInResult.Success, MissionRoomComm.instance.roomInResult );
-	}
-
-	/// <summary>
-	/// Logs in through the title and stores a character named _name (as StartTests do).
-	/// </summary>
-	private static void LogInWithCharacter( string _name )
-	{
-		Application.LoadLevel( "Title" );
-		Assert.True( Until( () => PlayerData.instance != null && OnlineBehaviour.Instance().Get_loginresult() == 127
-			&& PlayerData.instance.enableCharacterCount && PlayerData.instance.isCommEnd, 20 ) );
-		CharacterData data = new CharacterData();
-		data.name = _name;
-		data.job = (int)PlayerBaseParam.Job.Vanguard;
-		data.isMale = true;
-		PlayerData.instance.writeCharacterData( data );
-		Assert.True( Until( () => PlayerData.instance.isCommEnd, 10 ) );
-	}
-
-	/// <summary>
-	/// A second client on the raw LanClient, with its own identity and its own threads.
-	/// </summary>
-	private sealed class RawClient
-	{
-		public readonly LanClient client;
-		private readonly byte[][] m_data = new byte[64][];
-		private readonly byte[] m_result = new byte[256];
-		private readonly Thread m_send;
-		private readonly Thread m_receive;
-
-		public RawClient( string _name ) : this( Encoding.Unicode.GetBytes( _name ) )
-		{
-			Encoding.Unicode.GetBytes( _name ).CopyTo( m_data[(int)category_gamedata.CNAME - 1], 0 );
-			BitConverter.GetBytes( (int)PlayerBaseParam.Job.Vanguard ).CopyTo( m_data[(int)category_gamedata.JOB - 1], 0 );
-		}
-
-		/// <summary>
-		/// A connection with the given identity (hostbyte): the same player when it is the game's.
-		/// </summary>
-		public RawClient( byte[] _identity )
-		{
-			for ( int i = 0; i < m_data.Length; ++i ) {
-				m_data[i] = new byte[256];
-			}
-			byte[] host = new byte[32];
-			Array.Copy( _identity, host, Math.Min( 32, _identity.Length ) );
-			client = new LanClient( m_data, m_result, new byte[] { 0x4C, 0x9E, 0x8E, 0x57, 0xA1, 0xCE }, ref host );
-			client.SocketInit( "127.0.0.1", 51510, 0, null );
-			Assert.True( client.TCPthreadStart() );
-			m_send = new Thread( () => { while ( client.child.ThreadRunning && client.TCPthread_SLoop() >= 0 ) { Thread.Sleep( 2 ); } } );
-			m_receive = new Thread( () => { while ( client.child.ThreadRunning && client.TCPthread_RLoop() >= 0 ) { } } );
-			m_send.IsBackground = true;
-			m_receive.IsBackground = true;
-			m_send.Start();
-			m_receive.Start();
-			client.sendLogIn();
-			Assert.True( Wait( () => client.child.LogIn ) );
-		}
-
-		/// <summary>
-		/// A connection to where _lobby was redirected (the game server), checked in with the redirect's pass.
-		/// </summary>
-		public static RawClient FollowRedirect( LanClient _lobby )
-		{
-			return new RawClient( _lobby.hostbyte, _lobby.CheckInIP, _lobby.CheckInPort, _lobby.CheckInNo(), _lobby.CheckInPass );
-		}
-
-		private RawClient( byte[] _identity, string _ip, ushort _port, byte _checkInNo, byte[] _pass )
-		{
-			for ( int i = 0; i < m_data.Length; ++i ) {
-				m_data[i] = new byte[256];
-			}
-			byte[] host = (byte[])_identity.Clone();
-			client = new LanClient( m_data, m_result, new byte[] { 0x4C, 0x9E, 0x8E, 0x57, 0xA1, 0xCE }, ref host );
-			client.SocketInit( _ip, _port, _checkInNo, null );
-			Assert.True( client.TCPthreadStart() );
-			m_send = new Thread( () => { while ( client.child.ThreadRunning && client.TCPthread_SLoop() >= 0 ) { Thread.Sleep( 2 ); } } );
-			m_receive = new Thread( () => { while ( client.child.ThreadRunning && client.TCPthread_RLoop() >= 0 ) { } } );
-			m_send.IsBackground = true;
-			m_receive.IsBackground = true;
-			m_send.Start();
-			m_receive.Start();
-			byte[] pass = (byte[])_pass.Clone();
-			client.sendCheckIn( ref pass );
-			Assert.True( Wait( () => client.Received_command() == 2 ) );
-			Assert.Equal( 127, client.Received_errCode() );
-		}
-
-		/// <summary>
-		/// Sends the START datagram every 0.1 s (as MissionWaitSessionComm does) until the connection is closed.
-		/// </summary>
-		public void SignalStart()
-		{
-			Thread signal = new Thread( () => {
-				byte[] none = new byte[1];
-				while ( client.child.ThreadRunning ) {
-					client.setUDPSendData( 0, ref none, 4 );
-					Thread.Sleep( 100 );
-				}
-			} );
-			signal.IsBackground = true;
-			signal.Start();
-		}
-
-		/// <summary>
-		/// Sends the game info (service 1) of a member whose mission ended with _result (the host's judgement):
-		/// id, damage, life damage, boss position, action request, distance, hp, last attack, unique info, result,
-		/// bind, down, area info, init pos.
-		/// </summary>
-		public void SendResult( MissionResult.Result _result )
-		{
-			byte[] info = new byte[136];
-			BitConverter.GetBytes( 1 ).CopyTo( info, 0 );
-			BitConverter.GetBytes( 100f ).CopyTo( info, 4 + 8 * 4 );
-			BitConverter.GetBytes( (int)_result ).CopyTo( info, 4 + 11 * 4 );
-			client.setUDPSendData( (byte)info.Length, ref info, 1 );
-		}
-
-		/// <summary>
-		/// Sends one command and returns its result code once it is answered.
-		/// </summary>
-		public byte Command( setComm_command _command, byte _data )
-		{
-			client.clearCommand();
-			client.pushkey = _command;
-			client.pushroom = _data;
-			Assert.True( Wait( () => client.Received_command() == (byte)_command || client.Received_command() == 255 ) );
-			return client.Received_command() == 255 ? client.Received_errCode() : m_result[(byte)_command];
-		}
-
-		public void Close()
-		{
-			client.TCPthreadEnd();
-		}
-
-		private static bool Wait( Func<bool> _cond )
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while ( !_cond() && watch.Elapsed.TotalSeconds < 5 ) {
-				Thread.Sleep( 2 );
-			}
-			return _cond();
-		}
-	}
-
-
-
-	/// <summary>
-	/// Presses an old-UI button the way its touch handling does: its onPush event, then a frame.
-	/// </summary>
-	private static void Push( MenuDragButton _button )
-	{
-		_button.onPush( _button );
-		EngineLoop.Run( 2 );
-	}
-
-	private static T Find<T>() where T : Component
-	{
-		foreach ( T t in EngineLoop.FindAll<T>() ) {
-			return t;
-		}
-		return null;
-	}
-
-	/// <summary>
-	/// Runs frames in real time (the online layer works in its own threads) until _cond holds.
-	/// </summary>
-	private static bool Until( Func<bool> _cond, double _seconds )
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while ( watch.Elapsed.TotalSeconds < _seconds ) {
-			if ( _cond() ) {
-				return true;
-			}
-			EngineLoop.Step();
-			Thread.Sleep( 2 );
-		}
-		return _cond();
-	}
-
-	/// <summary>
-	/// Singletons that refuse to come back once destroyed (s_destroy) are a new program's in each test.
-	/// </summary>
-	private static void ClearDestroyedSingletons()
-	{
-		foreach ( Type type in typeof( SceneManager ).Assembly.GetTypes() ) {
-			FieldInfo field = type.GetField( "s_destroy", BindingFlags.Static | BindingFlags.NonPublic );
-			if ( field != null && field.FieldType == typeof( bool ) ) {
-				field.SetValue( null, false );
-			}
-		}
 	}
 }
 

@@ -8,16 +8,8 @@ using Xunit;
 /// attack timer, and takes damage through the BossDamage of its hit part until it dies.
 /// </summary>
 [Collection( "Engine" )]
-public sealed class MobTests : EngineTest, IDisposable
+public sealed class MobTests : ServerTest
 {
-	private readonly GameServer.Server m_server = PlayerScene.StartServer();
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		m_server.Stop();
-	}
-
 	const int MOB_LIFE = 300;
 
 	[Fact]
@@ -44,10 +36,10 @@ public sealed class MobTests : EngineTest, IDisposable
 		float start = Distance( mob, player );
 
 		// it closes in and attacks on its timer: its bullets fly at the player
-		Assert.True( EngineLoop.RunUntil( () => mob.isAttackState, 1800 ), "dist " + start + " -> " + Distance( mob, player ) + " pos " + mob.transform.position + " " + PlayerScene.Errors() + PlayerScene.Last() );
+		Assert.True( EngineLoop.RunUntil( () => mob.isAttackState, 1800 ), "dist " + start + " -> " + Distance( mob, player ) + " pos " + mob.transform.position + " " + PlayerScene.Errors() + TestScenes.Last( 10 ) );
 		Assert.True( Distance( mob, player ) < start );
 		bool wasAttack = false;
-		Assert.True( EngineLoop.RunUntil( () => { wasAttack |= mob.m_Attack.isAttack; return Shot( player ) != null; }, 900 ), "attacked " + wasAttack + " lock " + mob.m_Attack.LockObject + " bullets " + new System.Collections.Generic.List<ShotBullet>( EngineLoop.FindAll<ShotBullet>() ).Count + " param " + mob.m_Attack.GetParam( 1 ) + PlayerScene.Errors() + PlayerScene.Last() );
+		Assert.True( EngineLoop.RunUntil( () => { wasAttack |= mob.m_Attack.isAttack; return Shot( player ) != null; }, 900 ), "attacked " + wasAttack + " lock " + mob.m_Attack.LockObject + " bullets " + new System.Collections.Generic.List<ShotBullet>( EngineLoop.FindAll<ShotBullet>() ).Count + " param " + mob.m_Attack.GetParam( 1 ) + PlayerScene.Errors() + TestScenes.Last( 10 ) );
 
 		// the player's rifle hits its hit part: BossDamage takes the life off its BossStatus until it dies
 		BossDamage hit = mob.GetComponentInChildren<BossDamage>();
@@ -110,16 +102,16 @@ public sealed class MobTests : EngineTest, IDisposable
 		attack.m_Bullet1Weapon = Weapon( "Bullet1Weapon", obj );
 		attack.m_Bullet2Weapon = Weapon( "Bullet2Weapon", obj );
 		attack.m_Bullet3Weapon = Weapon( "Bullet3Weapon", obj );
-		GameObject lockObj = PlayerScene.PrefabNode( "LockObj", obj, typeof( CameraLockObject ) );
+		GameObject lockObj = SceneBuilders.PrefabNode( "LockObj", obj, typeof( CameraLockObject ) );
 		lockObj.GetComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
 		mob.m_lockObj = lockObj;
-		PlayerScene.PrefabNode( "Hit", obj, typeof( BossDamage ) ).GetComponent<BossDamage>().m_Status = mob.m_Status;
+		SceneBuilders.PrefabNode( "Hit", obj, typeof( BossDamage ) ).GetComponent<BossDamage>().m_Status = mob.m_Status;
 		return obj;
 	}
 
 	static PlayerWeapon Weapon( string _name, GameObject _mob )
 	{
-		PlayerWeapon weapon = PlayerScene.PrefabNode( _name, _mob, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
+		PlayerWeapon weapon = SceneBuilders.PrefabNode( _name, _mob, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
 		weapon.m_owner = _mob;
 		return weapon;
 	}

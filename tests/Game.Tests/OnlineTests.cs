@@ -1,33 +1,16 @@
 using System;
-using System.Diagnostics;
-using System.Reflection;
 using System.Text;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 /// <summary>
 /// The online layer against the server stand-in: OnlineBehaviour logs in as TitleScene drives it and PlayerData
 /// loads the stored character; a room that MissionRoomComm creates shows in a second client's room list.
 /// </summary>
 [Collection( "Engine" )]
-public sealed class OnlineTests : EngineTest, IDisposable
+public sealed class OnlineTests : ServerTest
 {
-	private readonly GameServer.Server m_server;
-
-	public OnlineTests()
-	{
-		ClearDestroyedSingletons();
-		Environment.SetEnvironmentVariable( "GAME_SERVER_HOST", "127.0.0.1" );
-		m_server = GameServer.Server.Start( "127.0.0.1", 51510 );
-	}
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		m_server.Stop();
-	}
-
 	[Fact]
 	public void OnlineBehaviourLogsInAndPlayerDataLoadsTheStoredCharacter()
 	{
@@ -38,14 +21,9 @@ public sealed class OnlineTests : EngineTest, IDisposable
 		Assert.Equal( 127, maker.Command( setComm_command.C_Cmake, 0 ) );
 		maker.Close();
 
-		LogIn( online );
+		LogIn();
 
-		Assert.Equal( 1, PlayerData.instance.createdCharacterCount );
-		CharacterData loaded = PlayerData.instance.ActiveCharacterData;
-		Assert.Equal( "Stored", loaded.name );
-		Assert.Equal( (int)PlayerBaseParam.Job.Scout, loaded.job );
-		Assert.False( loaded.isMale );
-		Assert.Equal( 2, loaded.avatarFace );
+		AssertOnlyCharacter( "Stored", PlayerBaseParam.Job.Scout, false, 2 );
 	}
 
 	[Fact]
@@ -55,7 +33,7 @@ public sealed class OnlineTests : EngineTest, IDisposable
 		RawClient maker = new RawClient( online.clientHostName, "Owner", (int)PlayerBaseParam.Job.Vanguard, true, 0 );
 		Assert.Equal( 127, maker.Command( setComm_command.C_Cmake, 0 ) );
 		maker.Close();
-		LogIn( online );
+		LogIn();
 
 		// as the create-room window does: a free room, then its mission
 		RoomInfo room = new RoomInfo();
@@ -90,105 +68,11 @@ public sealed class OnlineTests : EngineTest, IDisposable
 	//------------------------------------------------------------------
 
 	/// <summary>
-	/// As TitleScene does: the device id is ready (Login_lock 0), the login command, frames; then PlayerData
-	/// loads the characters (with the weapon table the title scene holds).
+	/// As TitleScene does, with the weapon table the title scene holds.
 	/// </summary>
-	private static void LogIn( OnlineBehaviour _online )
+	private static void LogIn()
 	{
 		new GameObject( "WeaponParamCollection" ).AddComponent<WeaponParamCollection>();
-		_online.Login_lock = 0;
-		_online.setCommQueue( 1, 0 );
-		if ( PlayerData.instance == null ) {
-			new GameObject( "PlayerData" ).AddComponent<PlayerData>();
-		}
-		Wait( () => _online.Get_loginresult() == 127 && PlayerData.instance.isCommEnd, 10 );
-		PlayerData.instance.AllCharacterDataLoadRequest();
-		Wait( () => PlayerData.instance.enableCharacterCount && PlayerData.instance.isCommEnd, 10 );
-	}
-
-	private static void Wait( Func<bool> _cond, double _seconds, string _what = "" )
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while ( watch.Elapsed.TotalSeconds < _seconds && !_cond() ) {
-			EngineLoop.Step();
-			Thread.Sleep( 2 );
-		}
-		if ( !_cond() ) {
-			string[] log = UnityEngine.Debug.Messages;
-			Assert.Fail( _what + " timed out; last log:\n" + string.Join( "\n", log, Math.Max( 0, log.Length - 15 ), Math.Min( 15, log.Length ) ) );
-		}
-	}
-
-	/// <summary>
-	/// Singletons that refuse to come back once destroyed (s_destroy) are a new program's in each test.
-	/// </summary>
-	private static void ClearDestroyedSingletons()
-	{
-		foreach ( Type type in typeof( SceneManager ).Assembly.GetTypes() ) {
-			FieldInfo field = type.GetField( "s_destroy", BindingFlags.Static | BindingFlags.NonPublic );
-			if ( field != null && field.FieldType == typeof( bool ) ) {
-				field.SetValue( null, false );
-			}
-		}
-	}
-
-	/// <summary>
-	/// A second connection through LanClient with its own threads (OnlineBehaviour is one per process).
-	/// </summary>
-	private sealed class RawClient
-	{
-		public readonly LanClient client;
-		private readonly byte[][] m_data = new byte[64][];
-		private readonly byte[] m_result = new byte[256];
-
-		public RawClient( byte[] _identity, string _name, int _job, bool _isMale, int _face )
-		{
-			for ( int i = 0; i < m_data.Length; ++i ) {
-				m_data[i] = new byte[256];
-			}
-			Encoding.Unicode.GetBytes( _name ).CopyTo( m_data[(int)category_gamedata.CNAME - 1], 0 );
-			BitConverter.GetBytes( _job ).CopyTo( m_data[(int)category_gamedata.JOB - 1], 0 );
-			BitConverter.GetBytes( _isMale ? 1 : 0 ).CopyTo( m_data[(int)category_gamedata.SEI - 1], 0 );
-			BitConverter.GetBytes( _face ).CopyTo( m_data[(int)category_gamedata.FACE - 1], 0 );
-			byte[] host = new byte[32];
-			Array.Copy( _identity, host, Math.Min( 32, _identity.Length ) );
-			client = new LanClient( m_data, m_result, new byte[] { 0x4C, 0x9E, 0x8E, 0x57, 0xA1, 0xCE }, ref host );
-			client.SocketInit( "127.0.0.1", 51510, 0, null );
-			Assert.True( client.TCPthreadStart() );
-			Thread send = new Thread( () => { while ( client.child.ThreadRunning && client.TCPthread_SLoop() >= 0 ) { Thread.Sleep( 2 ); } } );
-			Thread receive = new Thread( () => { while ( client.child.ThreadRunning && client.TCPthread_RLoop() >= 0 ) { } } );
-			send.IsBackground = true;
-			receive.IsBackground = true;
-			send.Start();
-			receive.Start();
-			client.sendLogIn();
-			Assert.True( Until( () => client.child.LogIn ) );
-		}
-
-		/// <summary>
-		/// Sends one command and returns its result code once it is answered.
-		/// </summary>
-		public byte Command( setComm_command _command, byte _data )
-		{
-			client.clearCommand();
-			client.pushkey = _command;
-			client.pushroom = _data;
-			Assert.True( Until( () => client.Received_command() == (byte)_command || client.Received_command() == 255 ) );
-			return client.Received_command() == 255 ? client.Received_errCode() : m_result[(byte)_command];
-		}
-
-		public void Close()
-		{
-			client.TCPthreadEnd();
-		}
-
-		private static bool Until( Func<bool> _cond )
-		{
-			Stopwatch watch = Stopwatch.StartNew();
-			while ( !_cond() && watch.Elapsed.TotalSeconds < 5 ) {
-				Thread.Sleep( 2 );
-			}
-			return _cond();
-		}
+		LogInAsTheTitleDoes();
 	}
 }

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -12,16 +9,8 @@ using Xunit;
 /// (GUIPlayerController) hands it each frame.
 /// </summary>
 [Collection( "Engine" )]
-public sealed class PlayerTests : EngineTest, IDisposable
+public sealed class PlayerTests : ServerTest
 {
-	private readonly GameServer.Server m_server = PlayerScene.StartServer();
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		m_server.Stop();
-	}
-
 	[Fact]
 	public void ItMovesWhereItIsSteeredAndStepsAside()
 	{
@@ -117,34 +106,13 @@ public sealed class PlayerTests : EngineTest, IDisposable
 }
 
 /// <summary>
-/// A mission scene through SceneBuilders.BuildMission whose local PlayerInitializer gets a complete player base
-/// prefab, the nodes of the player model that PlayerControl finds by path, and the scene tables it reads.
+/// A mission scene through SceneBuilders.BuildMission whose local PlayerInitializer gets the host's player base
+/// prefab with this test's PlayerBaseParam values, and the scene tables it reads.
 /// </summary>
 internal static class PlayerScene
 {
-	/// <summary>Bone paths PlayerControl and the weapon manager look up under the model's Animation.</summary>
-	static readonly string[] MODEL_NODES = {
-		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/n_boost_l",
-		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/n_boost_r",
-		"n_under/nc_b_kosi",
-		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/nc_b_L_sakotu/nc_b_L_ude01/nc_b_L_ude02/nc_b_L_te",
-		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/nc_b_R_sakotu/nc_b_R_ude01/nc_b_R_ude02/nc_b_R_te/nc_b_weapon",
-	};
-
 	/// <summary>Heal items the character carries in its first palette slot.</summary>
 	public const int HEAL_ITEMS = 3;
-
-	public static GameServer.Server StartServer()
-	{
-		foreach ( Type type in typeof( SceneManager ).Assembly.GetTypes() ) {
-			FieldInfo field = type.GetField( "s_destroy", BindingFlags.Static | BindingFlags.NonPublic );
-			if ( field != null && field.FieldType == typeof( bool ) ) {
-				field.SetValue( null, false );
-			}
-		}
-		Environment.SetEnvironmentVariable( "GAME_SERVER_HOST", "127.0.0.1" );
-		return GameServer.Server.Start( "127.0.0.1", 51510 );
-	}
 
 	/// <summary>
 	/// As the game reaches a mission: logged in with a made Vanguard (the scene tables the title and menus leave),
@@ -163,19 +131,8 @@ internal static class PlayerScene
 		}
 		table.active = true;
 		new GameObject( "ItemParamCollection" ).AddComponent<ItemParamCollection>();
-		OnlineBehaviour online = OnlineBehaviour.Instance();
-		online.Login_lock = 0;
-		online.setCommQueue( 1, 0 );
-		new GameObject( "PlayerData" ).AddComponent<PlayerData>();
-		Wait( () => online.Get_loginresult() == 127 && PlayerData.instance.isCommEnd );
-		PlayerData.instance.AllCharacterDataLoadRequest();
-		Wait( () => PlayerData.instance.enableCharacterCount && PlayerData.instance.isCommEnd );
-		CharacterData data = new CharacterData();
-		data.name = "Player";
-		data.job = (int)PlayerBaseParam.Job.Vanguard;
-		data.isMale = true;
-		PlayerData.instance.writeCharacterData( data );
-		Wait( () => PlayerData.instance.isCommEnd );
+		TestScenes.LogInAsTheTitleDoes();
+		TestScenes.MakeCharacter( "Player", PlayerBaseParam.Job.Vanguard, true );
 		Assert.Equal( PlayerData.Result.Success, PlayerData.instance.characterCreateResult );
 		PlayerData.instance.ActiveCharacterData.itemPalette.AddItem( 0, ItemParam.ID.CONSUMABLES_HEAL_HP1, HEAL_ITEMS );
 
@@ -184,85 +141,19 @@ internal static class PlayerScene
 		room.roomNo = 0;
 		MissionRoomComm.CreateNewRoom( room );
 		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.GetMissionByMissionNo( 2 ), string.Empty );
-		Wait( () => MissionRoomComm.instance.m_state == MissionRoomComm.State.Active );
+		TestScenes.Wait( () => MissionRoomComm.instance.m_state == MissionRoomComm.State.Active, 10, "room" );
 
 		SceneBuilders.BuildMission( "playerTest", false, root => {
 			foreach ( PlayerInitializer init in root.GetComponentsInChildren<PlayerInitializer>( true ) ) {
-				init.m_prefabPlayerBase = PlayerBase();
+				init.m_prefabPlayerBase = SceneBuilders.PlayerBasePrefab( BaseParam() );
 			}
 			if ( _extra != null ) {
 				_extra( root );
 			}
 		} );
-		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance != null && StageStatic.instance.playerCollection.length > 0, 30 ), Errors() + "\n" + Last() );
+		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance != null && StageStatic.instance.playerCollection.length > 0, 30 ), Errors() + "\n" + TestScenes.Last( 10 ) );
 		EngineLoop.Run( 5 );
 		return StageStatic.instance.playerCollection[0];
-	}
-
-	/// <summary>
-	/// PlayerBase: the player (CharacterController, PlayerControl, its weapon manager, life, hit, lock-on, over
-	/// boost, danger catch, item catch, name plate, shadow) and the camera target beside it.
-	/// </summary>
-	static GameObject PlayerBase()
-	{
-		GameObject playerBase = EngineLoop.CreatePrefab( "PlayerBase" );
-		GameObject obj = PrefabNode( "Player", playerBase, typeof( CharacterController ), typeof( PlayerControl ),
-			typeof( PlayerWeaponManager ), typeof( LockOnOwner ), typeof( PlayerLockOn ), typeof( PlayerOverBoost ) );
-		PrefabNode( "CameraTarget", playerBase, typeof( CameraTargetPlayer ) );
-		PlayerControl control = obj.GetComponent<PlayerControl>();
-		control.m_transForm = obj.transform;
-		control.m_characterController = obj.GetComponent<CharacterController>();
-		control.m_weaponManager = obj.GetComponent<PlayerWeaponManager>();
-		control.m_owner = obj.GetComponent<LockOnOwner>();
-		control.m_lockOn = obj.GetComponent<PlayerLockOn>();
-		control.m_playerOverBoost = obj.GetComponent<PlayerOverBoost>();
-		control.m_baseParam = BaseParam();
-		for ( int i = 0; i < control.m_avatarParam.Length; ++i ) {
-			control.m_avatarParam[i] = new PlayerParam();
-		}
-		control.m_damageHit = PrefabNode( "Hit", obj, typeof( PlayerHit ) ).GetComponent<PlayerHit>();
-		PrefabNode( "Life", obj, typeof( PlayerLife ) );
-		PrefabNode( "DangerCatch", obj, typeof( PlayerDangerCatch ) );
-		PrefabNode( "ItemCatch", obj, typeof( BossItemCatch ) );
-		PrefabNode( "OverBoostEffect", obj, typeof( PlayerOverBoostEffect ) );
-		GameObject plate = PrefabNode( "NamePlatePosition", obj, typeof( GUIPlayerNamePlate ) );
-		plate.GetComponent<GUIPlayerNamePlate>().m_target = control;
-		PrefabNode( "font", plate, typeof( TextMesh ), typeof( MeshRenderer ), typeof( SystemFont ) );
-		// four weapon slots (PlayerWeaponManager fills them from the character's weapons)
-		PlayerWeaponManager weapons = control.m_weaponManager;
-		for ( int i = 0; i < PlayerWeaponManager.WEAPON_MAX; ++i ) {
-			weapons.m_weapon[i] = PrefabNode( "Weapon" + i, obj, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
-			weapons.m_weapon[i].m_owner = obj;
-			weapons.m_weaponModel[i] = PrefabNode( "WeaponModel" + i, obj, typeof( PlayerWeaponModel ) ).GetComponent<PlayerWeaponModel>();
-			weapons.m_weaponSetting[i] = new PlayerWeaponSetting();
-		}
-
-		control.m_shadow = PrefabNode( "Shadow", obj );
-		PrefabNode( "LockTarget", obj, typeof( CameraLockObject ) ).GetComponent<CameraLockObject>().m_type = CameraLockObject.Type.Player;
-
-		// the avatar: PlayerAvatar with the model's Animation and its bones
-		GameObject avatar = EngineLoop.CreatePrefab( "Avatar", typeof( PlayerAvatar ) );
-		GameObject model = PrefabNode( "Model", avatar, typeof( Animation ) );
-		foreach ( string path in MODEL_NODES ) {
-			GameObject node = model;
-			foreach ( string name in path.Split( '/' ) ) {
-				Transform child = node.transform.FindChild( name );
-				node = child != null ? child.gameObject : PrefabNode( name, node );
-			}
-		}
-		control.m_avatarPrefab = avatar;
-		control.m_baseModelPrefab = EngineLoop.CreatePrefab( "BaseModel" );
-		return playerBase;
-	}
-
-	static void Wait( Func<bool> _cond )
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while ( watch.Elapsed.TotalSeconds < 10 && !_cond() ) {
-			EngineLoop.Step();
-			Thread.Sleep( 2 );
-		}
-		Assert.True( _cond(), Last() );
 	}
 
 	/// <summary>
@@ -302,7 +193,8 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// The player prefab's inspector values of PlayerBaseParam (life, heal, over boost, Vanguard's move and step).
+	/// The player prefab's inspector values of PlayerBaseParam (life, heal, over boost, Vanguard's move and step)
+	/// that the step and over-boost tests are measured against.
 	/// </summary>
 	static PlayerBaseParam BaseParam()
 	{
@@ -328,22 +220,6 @@ internal static class PlayerScene
 		param.m_attackAnimRotMax = 30f;
 		param.m_attackAnimRotLockMax = 30f;
 		return param;
-	}
-
-	/// <summary>
-	/// A child of a prefab: outside the scene like its parent (no callbacks until it is instantiated).
-	/// </summary>
-	public static GameObject PrefabNode( string _name, GameObject _parent, params Type[] _components )
-	{
-		GameObject obj = EngineLoop.CreatePrefab( _name, _components );
-		obj.transform.parent = _parent.transform;
-		return obj;
-	}
-
-	public static string Last()
-	{
-		string[] log = UnityEngine.Debug.Messages;
-		return string.Join( "\n", log, Math.Max( 0, log.Length - 10 ), Math.Min( 10, log.Length ) );
 	}
 
 	/// <summary>

@@ -1,32 +1,16 @@
 using System;
-using System.Diagnostics;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 /// <summary>
 /// My room and the shop against the server stand-in: buy, sell, box sort, stat growth, weapon slot, custom.
 /// Each test logs in through the title, makes a character on the server and opens the screen through its builder.
 /// </summary>
 [Collection( "Engine" )]
-public sealed class ShopTests : EngineTest, IDisposable
+public sealed class ShopTests : ServerTest
 {
-	private readonly GameServer.Server m_server;
-
-	public ShopTests()
-	{
-		ClearDestroyedSingletons();
-		Environment.SetEnvironmentVariable( "GAME_SERVER_HOST", "127.0.0.1" );
-		m_server = GameServer.Server.Start( "127.0.0.1", 51510 );
-	}
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		m_server.Stop();
-	}
-
 	/// <summary>
 	/// Shop → Item → Buy: picking the first item and confirming spends its server price in item element and
 	/// puts one more of it into the warehouse box.
@@ -263,15 +247,7 @@ public sealed class ShopTests : EngineTest, IDisposable
 
 	private static void LogInWithCharacter()
 	{
-		Application.LoadLevel( "Title" );
-		Assert.True( Until( () => PlayerData.instance != null && OnlineBehaviour.Instance().Get_loginresult() == 127
-			&& PlayerData.instance.enableCharacterCount && PlayerData.instance.isCommEnd, 20 ) );
-		CharacterData data = new CharacterData();
-		data.name = "Shopper";
-		data.job = (int)PlayerBaseParam.Job.Vanguard;
-		data.isMale = true;
-		PlayerData.instance.writeCharacterData( data );
-		Assert.True( Until( () => PlayerData.instance.isCommEnd, 10 ) );
+		TestScenes.LogInWithCharacter( "Shopper" );
 		PlayerData.instance.CharacterSelectRequest( 0 );
 		Assert.True( Until( () => PlayerData.instance.isCommEnd && PlayerData.instance.ActiveCharacterData != null, 10 ) );
 	}
@@ -411,38 +387,5 @@ public sealed class ShopTests : EngineTest, IDisposable
 		object hit = new RaycastHit();
 		typeof( RaycastHit ).GetProperty( "collider" ).SetValue( hit, _collider );
 		UICamera.lastHit = (RaycastHit)hit;
-	}
-
-	private static T Find<T>() where T : Component
-	{
-		foreach ( T t in EngineLoop.FindAll<T>() ) {
-			return t;
-		}
-		return null;
-	}
-
-	/// <summary>Runs frames in real time (the online layer works in its own threads) until _cond holds.</summary>
-	private static bool Until( Func<bool> _cond, double _seconds )
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while ( watch.Elapsed.TotalSeconds < _seconds ) {
-			if ( _cond() ) {
-				return true;
-			}
-			EngineLoop.Step();
-			Thread.Sleep( 2 );
-		}
-		return _cond();
-	}
-
-	/// <summary>Singletons that refuse to come back once destroyed (s_destroy) are a new program's in each test.</summary>
-	private static void ClearDestroyedSingletons()
-	{
-		foreach ( Type type in typeof( SceneManager ).Assembly.GetTypes() ) {
-			FieldInfo field = type.GetField( "s_destroy", BindingFlags.Static | BindingFlags.NonPublic );
-			if ( field != null && field.FieldType == typeof( bool ) ) {
-				field.SetValue( null, false );
-			}
-		}
 	}
 }

@@ -1,9 +1,7 @@
 using System;
-using Stopwatch = System.Diagnostics.Stopwatch;
-using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 /// <summary>
 /// The start: the title logs in to the server stand-in and loads the characters, character make stores a new
@@ -11,46 +9,20 @@ using Xunit;
 /// and the lobby's buttons lead to their screens and back.
 /// </summary>
 [Collection( "Engine" )]
-public sealed class StartTests : EngineTest, IDisposable
+public sealed class StartTests : ServerTest
 {
-	private readonly GameServer.Server m_server;
-
-	public StartTests()
-	{
-		ClearDestroyedSingletons();
-		Environment.SetEnvironmentVariable( "GAME_SERVER_HOST", "127.0.0.1" );
-		m_server = GameServer.Server.Start( "127.0.0.1", 51510 );
-	}
-
-	void IDisposable.Dispose()
-	{
-		Dispose();
-		m_server.Stop();
-	}
-
 	[Fact]
 	public void TitleLogsInAndLoadsTheStoredCharacter()
 	{
-		LogIn();
-		CharacterData data = new CharacterData();
-		data.name = "Stored";
-		data.job = (int)PlayerBaseParam.Job.Scout;
-		data.isMale = false;
-		data.avatarFace = 2;
-		PlayerData.instance.writeCharacterData( data );
-		Wait( () => PlayerData.instance.isCommEnd, 10 );
+		LogInToInformation();
+		MakeCharacter( "Stored", PlayerBaseParam.Job.Scout, false, 2 );
 		Assert.Equal( PlayerData.Result.Success, PlayerData.instance.characterCreateResult );
 
 		// a new start of the game: the title logs in again and loads what the server stored
 		EngineLoop.Reset();
-		ClearDestroyedSingletons();
-		LogIn();
-		Assert.Equal( 1, PlayerData.instance.createdCharacterCount );
-		CharacterData loaded = PlayerData.instance.ActiveCharacterData;
-		Assert.Equal( "Stored", loaded.name );
-		Assert.Equal( (int)PlayerBaseParam.Job.Scout, loaded.job );
-		Assert.False( loaded.isMale );
-		Assert.Equal( 2, loaded.avatarFace );
+		ResetSingletons();
+		LogInToInformation();
+		AssertOnlyCharacter( "Stored", PlayerBaseParam.Job.Scout, false, 2 );
 
 		// the server's information, then the title menu
 		Push( GameObject.Find( "ButtonInfomationBack" ).GetComponent<MenuDragButton>() );
@@ -60,7 +32,7 @@ public sealed class StartTests : EngineTest, IDisposable
 	[Fact]
 	public void ACharacterMadeInCharaMakeIsStoredAndListedInCharacterSelect()
 	{
-		LogIn();
+		LogInToInformation();
 		OpenCharacterSelect();
 
 		CharaMakeScene make = OpenCharaMake();
@@ -86,17 +58,13 @@ public sealed class StartTests : EngineTest, IDisposable
 	[Fact]
 	public void AForbiddenOrTakenNameIsRefusedAndAskedForAgain()
 	{
-		LogIn();
-		CharacterData data = new CharacterData();
-		data.name = "Taken";
-		data.job = (int)PlayerBaseParam.Job.Vanguard;
-		PlayerData.instance.writeCharacterData( data );
-		Wait( () => PlayerData.instance.isCommEnd, 10 );
+		LogInToInformation();
+		MakeCharacter( "Taken", PlayerBaseParam.Job.Vanguard );
 
 		// another device (another id) makes a character
 		EngineLoop.Reset();
-		ClearDestroyedSingletons();
-		LogIn( () => OnlineBehaviour.Instance().clientHostName[0] ^= 1 );
+		ResetSingletons();
+		LogInToInformation( () => OnlineBehaviour.Instance().clientHostName[0] ^= 1 );
 		Assert.Equal( 0, PlayerData.instance.createdCharacterCount );
 		OpenCharacterSelect();
 		CharaMakeScene make = OpenCharaMake();
@@ -119,7 +87,7 @@ public sealed class StartTests : EngineTest, IDisposable
 	[Fact]
 	public void AchievementsAreReadFromTheServerPerBossAndRank()
 	{
-		LogIn();
+		LogInToInformation();
 		// the server holds one gorilla rank 1 mission success for the character (MS_ACHIVE: 10 bytes per boss type and rank)
 		byte[] block = OnlineBehaviour.Instance().getGameData( category_gamedata.MS_ACHIVE );
 		block[0] = 1;
@@ -139,13 +107,8 @@ public sealed class StartTests : EngineTest, IDisposable
 	[Fact]
 	public void TheLobbyButtonsEachPushTheirSceneAndBackPopsIt()
 	{
-		LogIn();
-		CharacterData data = new CharacterData();
-		data.name = "Lobby";
-		data.job = (int)PlayerBaseParam.Job.Vanguard;
-		data.isMale = true;
-		PlayerData.instance.writeCharacterData( data );
-		Wait( () => PlayerData.instance.isCommEnd, 10 );
+		LogInToInformation();
+		MakeCharacter( "Lobby", PlayerBaseParam.Job.Vanguard, true );
 		OpenCharacterSelect();
 		Wait( () => Find<CharaSelectScene>().m_state == CharaSelectScene.State.CharaSelect, 10 );
 		Assert.Equal( "Lobby", Find<CharaSelectScene>().m_labelCharacterName.text );
@@ -178,29 +141,11 @@ public sealed class StartTests : EngineTest, IDisposable
 	//------------------------------------------------------------------
 
 	/// <summary>
-	/// Loads the title and runs it until the login is done and the characters are loaded (the information window).
-	/// </summary>
-	private static void LogIn( Action _beforeLogIn = null )
-	{
-		Application.LoadLevel( "Title" );
-		EngineLoop.Step();
-		if ( _beforeLogIn != null ) {
-			_beforeLogIn();
-		}
-		Wait( () => PlayerData.instance != null && OnlineBehaviour.Instance().Get_loginresult() == 127
-			&& PlayerData.instance.enableCharacterCount && PlayerData.instance.isCommEnd, 20 );
-		// the title shows the server's information
-		Wait( () => GameObject.Find( "FontInfomationMessage" ).GetComponent<SystemFont>().enabled, 10 );
-	}
-
-	/// <summary>
 	/// From the information window through the title menu's start button to character select.
 	/// </summary>
 	private static void OpenCharacterSelect()
 	{
-		Push( GameObject.Find( "ButtonInfomationBack" ).GetComponent<MenuDragButton>() );
-		Wait( () => GameObject.Find( "FontGameStart" ).renderer.enabled, 10 );
-		Push( GameObject.Find( "ButtonGameStart" ).GetComponent<MenuDragButton>() );
+		PushGameStart();
 		Wait( () => Application.loadedLevelName == "charaSelect" && Find<CharaSelectScene>() != null, 10 );
 	}
 
@@ -237,62 +182,5 @@ public sealed class StartTests : EngineTest, IDisposable
 		EngineLoop.Run( 10 );
 		Push( Find<MessageWindow>().transform.FindChild( "ButtonOK" ).GetComponent<MenuDragButton>() );
 		Wait( () => Find<MessageWindow>() == null, 5 );
-	}
-
-	/// <summary>
-	/// Presses an old-UI button the way its touch handling does: its onPush event, then a frame.
-	/// </summary>
-	private static void Push( MenuDragButton _button )
-	{
-		_button.onPush( _button );
-		EngineLoop.Run( 2 );
-	}
-
-	private static T Find<T>() where T : Component
-	{
-		foreach ( T t in EngineLoop.FindAll<T>() ) {
-			return t;
-		}
-		return null;
-	}
-
-	/// <summary>
-	/// Until, failing with _what and the last messages the game logged.
-	/// </summary>
-	private static void Wait( Func<bool> _cond, double _seconds, string _what = "" )
-	{
-		if ( !Until( _cond, _seconds ) ) {
-			string[] log = Debug.Messages;
-			Assert.Fail( _what + " timed out; last log:\n" + string.Join( "\n", log, Math.Max( 0, log.Length - 15 ), Math.Min( 15, log.Length ) ) );
-		}
-	}
-
-	/// <summary>
-	/// Runs frames in real time (the online layer works in its own threads) until _cond holds.
-	/// </summary>
-	private static bool Until( Func<bool> _cond, double _seconds )
-	{
-		Stopwatch watch = Stopwatch.StartNew();
-		while ( watch.Elapsed.TotalSeconds < _seconds ) {
-			if ( _cond() ) {
-				return true;
-			}
-			EngineLoop.Step();
-			Thread.Sleep( 2 );
-		}
-		return _cond();
-	}
-
-	/// <summary>
-	/// Singletons that refuse to come back once destroyed (s_destroy) are a new program's in each test.
-	/// </summary>
-	private static void ClearDestroyedSingletons()
-	{
-		foreach ( Type type in typeof( SceneManager ).Assembly.GetTypes() ) {
-			FieldInfo field = type.GetField( "s_destroy", BindingFlags.Static | BindingFlags.NonPublic );
-			if ( field != null && field.FieldType == typeof( bool ) ) {
-				field.SetValue( null, false );
-			}
-		}
 	}
 }
