@@ -143,14 +143,7 @@ internal static class PlayerScene
 		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.GetMissionByMissionNo( 2 ), string.Empty );
 		TestScenes.Wait( () => MissionRoomComm.instance.m_state == MissionRoomComm.State.Active, 10, "room" );
 
-		SceneBuilders.BuildMission( "playerTest", false, root => {
-			foreach ( PlayerInitializer init in root.GetComponentsInChildren<PlayerInitializer>( true ) ) {
-				init.m_prefabPlayerBase = SceneBuilders.PlayerBasePrefab( BaseParam() );
-			}
-			if ( _extra != null ) {
-				_extra( root );
-			}
-		} );
+		SceneBuilders.BuildMission( "playerTest", false, _extra );
 		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance != null && StageStatic.instance.playerCollection.length > 0, 30 ), Errors() + "\n" + TestScenes.Last( 10 ) );
 		EngineLoop.Run( 5 );
 		return StageStatic.instance.playerCollection[0];
@@ -190,36 +183,6 @@ internal static class PlayerScene
 	{
 		string errors = Errors();
 		Assert.True( errors == "", errors );
-	}
-
-	/// <summary>
-	/// The player prefab's inspector values of PlayerBaseParam (life, heal, over boost, Vanguard's move and step)
-	/// that the step and over-boost tests are measured against.
-	/// </summary>
-	static PlayerBaseParam BaseParam()
-	{
-		PlayerBaseParam param = new PlayerBaseParam();
-		param.m_lifeBase = 1000f;
-		param.m_lifeRate = 1f;
-		param.m_lifeRateVanguard = 1f;
-		param.m_healBase = 10f;
-		param.m_healDevide = 1f;
-		param.m_healIntervalSecond = 1f;
-		param.m_actionHealStartTime = 0f;
-		param.m_actionHealBase = 0.5f;
-		param.m_actionHealRate = 0f;
-		param.m_overBoostBase = 3f;
-		param.m_overBoostRate = 1f;
-		param.m_moveSpeedVanguard = 300f;
-		param.m_stepMoveDistanceVanguard = 300f;
-		param.m_stepActionRateVanguard = 0.3f;
-		param.m_stepTimeBase = 0.5f;
-		param.m_stepTimeMin = 0.2f;
-		param.m_overBoostMoveRateBase = 1.5f;
-		param.m_overBoostMoveRateMax = 2f;
-		param.m_attackAnimRotMax = 30f;
-		param.m_attackAnimRotLockMax = 30f;
-		return param;
 	}
 
 	/// <summary>
