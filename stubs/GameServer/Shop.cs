@@ -370,5 +370,22 @@ namespace GameServer
 			}
 			return Tables.BAG_FULL;
 		}
+
+		/// <summary>
+		/// For tests only (no server command does this): every create or custom in the making is finished now,
+		/// so a test can receive it without waiting for its make time.
+		/// </summary>
+		public void FinishCreationsNow()
+		{
+			lock (m_lock) {
+				foreach (Account a in m_accounts.Values) {
+					foreach (Character c in a.chars) {
+						if (c.createRecipe != 0) {
+							c.createEnd = DateTime.Now;
+						}
+					}
+				}
+			}
+		}
 	}
 }

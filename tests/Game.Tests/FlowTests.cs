@@ -226,6 +226,7 @@ public sealed class FlowTests : ServerTest
 	public void BossDestroyEndsTheMissionWithSuccess()
 	{
 		LogInWithCharacter( "Destroy" );
+		CreateRoom();
 		StartMission( SceneManager.MissionType.SavannaLizard, "map002_savanna_lizard" );
 		StageStatic.instance.OnBossDestroy();
 		Assert.True( EngineLoop.RunUntil( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 60 * 60 ) );

@@ -219,11 +219,12 @@ public sealed class ShopTests : ServerTest
 
 	/// <summary>
 	/// Create: with recipe 1 bought, a create spends its create price and puts the weapon in the making; asking
-	/// for it before its make time has passed is refused as incomplete and leaves it in the making.
-	/// (Recipe 1's make time is 300 s of real time, so receiving the finished weapon is not run here.)
+	/// for it before its make time has passed is refused as incomplete and leaves it in the making. Once the
+	/// server's make time has passed (moved to now, as recipe 1 takes 300 s of real time), the receive puts the
+	/// recipe's weapon into the warehouse box and nothing is in the making any more.
 	/// </summary>
 	[Fact]
-	public void ACreateStartsInTheMakingAndAnEarlyReceiveIsRefused()
+	public void ACreateIsRefusedEarlyAndReceivedWhenFinished()
 	{
 		LogInWithCharacter();
 		ShopCommRecipeBuy recipeBuy = ShopCommRecipeBuy.StartRecipeBuy( 1 );
@@ -241,6 +242,16 @@ public sealed class ShopTests : ServerTest
 		Assert.True( Until( () => receive.isEnd, 10 ) );
 		Assert.Equal( enumERR_CODE.ERR_INCOMPLETE, receive.result );
 		Assert.Equal( CharacterData.WeaponCreateStatus.CREATING, PlayerData.instance.ActiveCharacterData.weaponCreateStatus );
+		Assert.Null( FirstWeapon() );
+
+		m_server.FinishCreationsNow();
+		receive = ShopCommCreateReceive.StartWeaponCreateReceive();
+		Assert.True( Until( () => receive.isEnd, 10 ) );
+		Assert.Equal( enumERR_CODE.COMMAND_SUCCESS, receive.result );
+		ItemBoxWeaponSingle received = FirstWeapon();
+		Assert.NotNull( received );
+		Assert.Equal( GameServer.Tables.Recipes[GameServer.Tables.FindRecipe( 1 )].weaponID, (int)received.idBody );
+		Assert.Equal( CharacterData.WeaponCreateStatus.NONE, PlayerData.instance.ActiveCharacterData.weaponCreateStatus );
 	}
 
 	//------------------------------------------------------------------
