@@ -20,7 +20,8 @@ namespace UnityEngine
 
 		private readonly float m_length;
 
-		internal AnimationClip(string clipName, float length)
+		/// <summary>Stand-in only: a blank clip of the given length, as a scene builder gives the clips the real art would carry.</summary>
+		public AnimationClip(string clipName, float length)
 		{
 			name = clipName;
 			m_length = length;

@@ -68,7 +68,7 @@ namespace UnityEngine
 			return go;
 		}
 
-		/// <summary>For tests: destroys every object (OnDestroy runs), drops coroutines, pending destroys and loads, resets time, quit flag, platform and logs. Registered levels stay.</summary>
+		/// <summary>For tests: destroys every object (OnDestroy runs), drops coroutines, pending destroys and loads, resets time, quit flag, platform, input and logs. Registered levels stay.</summary>
 		public static void Reset()
 		{
 			for (int pass = 0; pass < 10; pass++)
@@ -95,6 +95,7 @@ namespace UnityEngine
 			Time.timeScale = 1f;
 			QuitRequested = false;
 			Application.ResetState();
+			Input.ResetState();
 			Debug.ClearMessages();
 			Random.Restart(0);
 		}
@@ -164,6 +165,8 @@ namespace UnityEngine
 
 			ProcessDestroys();
 			ProcessLevelLoad();
+			// what a new level's Awake destroyed goes before the next frame, so it gets no Start (as in Unity)
+			ProcessDestroys();
 		}
 
 		private static void RunPhase(Func<Callbacks, MethodInfo> pick)

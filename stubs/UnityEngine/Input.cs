@@ -1,4 +1,4 @@
-// Stand-in for Unity 4.x input: no device, nothing is pressed or touched.
+// Stand-in for Unity 4.x input: no device; a run (the host's user, a test) sets the mouse, axes and buttons.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -23,13 +23,14 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Keyboard, mouse and touch state (no device: it stays at rest);
-	/// GetButtonDown is true during the one frame after the button went down.
+	/// Keyboard, mouse and touch state (no device: it stays at rest until a run sets it through the stand-in-only
+	/// Set* members); GetButtonDown is true during the one frame after the button went down.
 	/// </summary>
 	public static class Input
 	{
 		private static Touch[] s_touches = new Touch[0];
 		private static Vector3 s_mousePosition = Vector3.zero;
+		private static bool s_mouseHeld;
 		private static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
 		private static readonly HashSet<string> s_buttonsHeld = new HashSet<string>();
 		private static HashSet<string> s_buttonsPressed = new HashSet<string>();
@@ -77,7 +78,38 @@ namespace UnityEngine
 		/// <summary>Whether the mouse button is held (only the left button, 0, exists here).</summary>
 		public static bool GetMouseButton(int button)
 		{
-			return false;
+			return button == 0 && s_mouseHeld;
+		}
+
+		/// <summary>Stand-in only (the device's part): puts the mouse at position (screen pixels) with the left button held or not.</summary>
+		public static void SetMouse(Vector3 position, bool held)
+		{
+			s_mousePosition = position;
+			s_mouseHeld = held;
+		}
+
+		/// <summary>Stand-in only (the device's part): sets the named axis (-1..1).</summary>
+		public static void SetAxis(string axisName, float value)
+		{
+			s_axes[axisName] = value;
+		}
+
+		/// <summary>Stand-in only (the device's part): holds or releases the named button; a press shows in GetButtonDown on the next frame.</summary>
+		public static void SetButton(string buttonName, bool held)
+		{
+			if (held && s_buttonsHeld.Add(buttonName)) s_buttonsPressed.Add(buttonName);
+			if (!held) s_buttonsHeld.Remove(buttonName);
+		}
+
+		/// <summary>Stand-in only: back to rest (nothing held, mouse at the origin), as EngineLoop.Reset leaves the engine.</summary>
+		internal static void ResetState()
+		{
+			s_mousePosition = Vector3.zero;
+			s_mouseHeld = false;
+			s_axes.Clear();
+			s_buttonsHeld.Clear();
+			s_buttonsPressed.Clear();
+			s_buttonsDown.Clear();
 		}
 
 		private static void OnFrame()

@@ -136,6 +136,13 @@ public sealed class StartTests : ServerTest
 			}
 			Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, scene + " back" );
 		}
+
+		// Log out: the title menu loads again; its second LoadingDisp goes in its Awake and gets no Start
+		EngineLoop.Run( 2 );
+		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonLogOut", null );
+		Wait( () => Application.loadedLevelName == "menuTitle", 10, "log out" );
+		EngineLoop.Run( 5 );
+		Assert.DoesNotContain( UnityEngine.Debug.Messages, m => m.StartsWith( "Exception" ) );
 	}
 
 	//------------------------------------------------------------------
