@@ -19,6 +19,9 @@ public static partial class SceneBuilders
 	const float BOSS01_GIMMICK_RADIUS = 800.0f;
 	const float BOSS01_GIMMICK_DEPTH = -300.0f;
 
+	/// <summary>The radius of the boss's body, the sphere the player's bullets hit (centred that high above its feet).</summary>
+	const float BOSS01_BODY_RADIUS = 100.0f;
+
 	static void RegisterBoss01()
 	{
 		MissionSetups["map001_dome_gorilla"] = SetupBoss01;
@@ -82,6 +85,7 @@ public static partial class SceneBuilders
 		}
 
 		GameObject boss = BossNode( "boss001", _root, typeof( boss01Control ) );
+		boss.transform.position = BOSS_START_POS;
 		boss01Control control = boss.GetComponent<boss01Control>();
 		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
 		control.m_Status = boss.GetComponent<BossStatus>();
@@ -103,10 +107,41 @@ public static partial class SceneBuilders
 			attack.m_attackColider.m_Colider[i] = Node( hits[i], boss, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
 		}
 		BossLockOn( attack, boss );
+		BossBody( boss, BOSS01_BODY_RADIUS, true );
+		control.m_BossComm = BossJoin( boss );
+		control.m_BossComm.m_stateBlock = control.m_stateBlock;
 		attack.m_MissileWeapon = BossWeapon( "MissileWeapon", boss );
 		attack.m_ValcanWeapon = BossWeapon( "ValcanWeapon", boss );
 		attack.m_LastPunchLWeapon = BossWeapon( "LastPunchLWeapon", boss );
 		attack.m_LastPunchRWeapon = BossWeapon( "LastPunchRWeapon", boss );
 		control.m_Attack = attack;
+	}
+
+	/// <summary>
+	/// The body a boss prefab carries: a sphere on the enemy layer whose AttackHit hands the player's hits to the
+	/// boss, and (_lockable) the Enemy lock target the player's lock-on finds at its centre.
+	/// </summary>
+	static void BossBody( GameObject _boss, float _radius, bool _lockable )
+	{
+		GameObject body = Node( "BodyHit", _boss, typeof( SphereCollider ), typeof( AttackHit ) );
+		body.layer = UnityLayer.LAYER_NO_ENEMY_HIT;
+		body.transform.localPosition = Vector3.up * _radius;
+		body.GetComponent<SphereCollider>().radius = _radius;
+		body.GetComponent<AttackHit>().m_HitObj = _boss;
+		if ( _lockable ) {
+			Node( "LockObject", body, typeof( CameraLockObject ) ).transform.localPosition = Vector3.zero;
+		}
+	}
+
+	/// <summary>
+	/// The BossComm a boss's controller and BossDamage share the room's life and actions through, and the item
+	/// generator BossDamage drops from.
+	/// </summary>
+	static BossComm BossJoin( GameObject _boss )
+	{
+		BossDamage damage = _boss.GetComponent<BossDamage>();
+		damage.m_BossComm = _boss.AddComponent<BossComm>();
+		damage.m_ItemGenerater = _boss.AddComponent<BossItemGenerator>();
+		return damage.m_BossComm;
 	}
 }

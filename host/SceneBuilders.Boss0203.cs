@@ -27,7 +27,12 @@ public static partial class SceneBuilders
 	const float BOSS03_BUSH_RADIUS = 800.0f;
 
 	/// <summary>Where the bosses stand at the start: away from the players' start.</summary>
-	static readonly Vector3 BOSS0203_START_POS = new Vector3( 0.0f, 0.0f, 1000.0f );
+	static readonly Vector3 BOSS_START_POS = new Vector3( 0.0f, 0.0f, 1000.0f );
+
+	/// <summary>The radius of each boss's body, the sphere the player's bullets hit.</summary>
+	const float BOSS02_BODY_RADIUS = 150.0f;
+	const float BOSS02CH_BODY_RADIUS = 50.0f;
+	const float BOSS03_BODY_RADIUS = 80.0f;
 
 	static void RegisterBoss0203()
 	{
@@ -116,10 +121,12 @@ public static partial class SceneBuilders
 		childControl.m_lockObject = Node( "LockObject", child, typeof( CameraLockObject ) );
 		childControl.m_LastCoreBombPrefab = coreBomb;
 		childControl.m_CoreBombPos = Node( "CoreBombPos", child ).transform;
+		BossBody( child, BOSS02CH_BODY_RADIUS, false );
+		childControl.m_ItemGenerater = child.AddComponent<BossItemGenerator>();
 
 		GameObject boss = Node( "boss002", _root, typeof( boss02Control ), typeof( CharacterController ), typeof( BossStatus ),
 			typeof( BossTargetSelect ), typeof( BossDamage ), typeof( boss02StateDecide ), typeof( boss02WalkSmoke ) );
-		boss.transform.position = BOSS0203_START_POS;
+		boss.transform.position = BOSS_START_POS;
 		boss02Control control = boss.GetComponent<boss02Control>();
 		control.m_CharacterController = boss.GetComponent<CharacterController>();
 		control.m_Status = boss.GetComponent<BossStatus>();
@@ -134,6 +141,8 @@ public static partial class SceneBuilders
 		control.m_ChildPrefab = child;
 		control.m_CoreBombPrefab = coreBomb;
 		control.m_CoreBombPos = Node( "CoreBombPos", boss ).transform;
+		BossBody( boss, BOSS02_BODY_RADIUS, false );
+		control.m_BossComm = BossJoin( boss );
 
 		// the head can be locked on while it is above the ground
 		boss02LockObjCreate lockCreate = Node( "LockObjCreate", boss, typeof( boss02LockObjCreate ) ).GetComponent<boss02LockObjCreate>();
@@ -174,7 +183,7 @@ public static partial class SceneBuilders
 		// the control first: its Awake sets the boss id the attack data loads with
 		GameObject boss = Node( "boss003", _root, typeof( boss03Control ), typeof( CharacterController ), typeof( BossStatus ),
 			typeof( BossTargetSelect ), typeof( BossDamage ), typeof( BossAttackData ), typeof( boss03Attack ), typeof( boss03BushEffect ) );
-		boss.transform.position = BOSS0203_START_POS;
+		boss.transform.position = BOSS_START_POS;
 		boss03Control control = boss.GetComponent<boss03Control>();
 		control.m_CharacterController = boss.GetComponent<CharacterController>();
 		control.m_Status = boss.GetComponent<BossStatus>();
@@ -202,6 +211,8 @@ public static partial class SceneBuilders
 		attack.m_plasmaBombWeapon.m_owner = boss;
 		BossLockOn( attack, boss );
 		control.m_Attack = attack;
+		BossBody( boss, BOSS03_BODY_RADIUS, true );
+		control.m_BossComm = BossJoin( boss );
 		boss.GetComponent<boss03BushEffect>().m_EffectPrefab = EngineLoop.CreatePrefab( "BushEffect" );
 	}
 }
