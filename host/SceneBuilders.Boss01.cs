@@ -109,7 +109,6 @@ public static partial class SceneBuilders
 		BossLockOn( attack, boss );
 		BossBody( boss, BOSS01_BODY_RADIUS, true );
 		control.m_BossComm = BossJoin( boss );
-		control.m_BossComm.m_stateBlock = control.m_stateBlock;
 		attack.m_MissileWeapon = BossWeapon( "MissileWeapon", boss );
 		attack.m_ValcanWeapon = BossWeapon( "ValcanWeapon", boss );
 		attack.m_LastPunchLWeapon = BossWeapon( "LastPunchLWeapon", boss );
@@ -131,17 +130,5 @@ public static partial class SceneBuilders
 		if ( _lockable ) {
 			Node( "LockObject", body, typeof( CameraLockObject ) ).transform.localPosition = Vector3.zero;
 		}
-	}
-
-	/// <summary>
-	/// The BossComm a boss's controller and BossDamage share the room's life and actions through, and the item
-	/// generator BossDamage drops from.
-	/// </summary>
-	static BossComm BossJoin( GameObject _boss )
-	{
-		BossDamage damage = _boss.GetComponent<BossDamage>();
-		damage.m_BossComm = _boss.AddComponent<BossComm>();
-		damage.m_ItemGenerater = _boss.AddComponent<BossItemGenerator>();
-		return damage.m_BossComm;
 	}
 }

@@ -397,20 +397,6 @@ public static partial class SceneBuilders
 		weapons.gameObject.active = true;
 		Node( "ItemParamCollection", null, typeof( ItemParamCollection ) ).active = true;
 
-		// the items the bosses drop: BossItemGenerator draws their kind and prefab here (on the item layer, tagged
-		// for the player's item catch)
-		BossItemReleaseParam release = Node( "BossItemReleaseParam", root, typeof( BossItemReleaseParam ) ).GetComponent<BossItemReleaseParam>();
-		GameObject[] items = new GameObject[3];
-		for ( int i = 0; i < items.Length; ++i ) {
-			items[i] = EngineLoop.CreatePrefab( "BossItem" + i, typeof( SphereCollider ), typeof( BossItem ) );
-			items[i].GetComponent<BossItem>().m_modelType = (BossItem.ModelType)i;
-			items[i].layer = UnityLayer.LAYER_NO_ITEM;
-			items[i].tag = "item";
-		}
-		release.m_item1Prefab = items[0];
-		release.m_item2Prefab = items[1];
-		release.m_item3Prefab = items[2];
-
 		// the boss weapons' gun bullets (BossWepParamCollection loads them from Resources) carry their ShotBullet
 		foreach ( string name in new string[] { "efe_blt_normal", "Boss002chBullet", "Plasma", "Boss007BlastBlt" } ) {
 			GameObject bossBullet = Resources.Load( "Effect/Boss/BossWeapon/Bullet/" + name ) as GameObject;
