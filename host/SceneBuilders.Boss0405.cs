@@ -86,6 +86,7 @@ public static partial class SceneBuilders
 		GameObject boss = BossNode( "boss004", _root, typeof( boss04Control ) );
 		boss04Control control = boss.GetComponent<boss04Control>();
 		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
+		control.m_BossComm = BossJoin( boss );
 		control.m_Status = boss.GetComponent<BossStatus>();
 		control.m_BossDamage = boss.GetComponent<BossDamage>();
 		control.m_bossAttackData = boss.GetComponent<BossAttackData>();
@@ -149,6 +150,7 @@ public static partial class SceneBuilders
 		GameObject boss = BossNode( "boss005", _root, typeof( boss05Control ) );
 		boss05Control control = boss.GetComponent<boss05Control>();
 		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
+		control.m_BossComm = BossJoin( boss );
 		control.m_Status = boss.GetComponent<BossStatus>();
 		control.m_BossDamage = boss.GetComponent<BossDamage>();
 		control.m_bossAttackData = boss.GetComponent<BossAttackData>();
@@ -195,6 +197,41 @@ public static partial class SceneBuilders
 		damage.m_Status = boss.GetComponent<BossStatus>();
 		damage.m_targetSelect = boss.GetComponent<BossTargetSelect>();
 		return boss;
+	}
+
+	/// <summary>
+	/// Boss wiring, shared by every boss map: joins the boss to the room and to the item drops as the inspector links
+	/// them. Adds BossComm (the host's actions go to the boss's BossStateBlock) and a BossItemGenerator child, and hands
+	/// both to the boss's BossDamage. The caller sets its controller's m_BossComm to the BossComm returned.
+	/// </summary>
+	public static BossComm BossJoin( GameObject _boss )
+	{
+		BossComm comm = _boss.AddComponent<BossComm>();
+		comm.m_stateBlock = _boss.GetComponent<BossStateBlock>();
+		BossDamage damage = _boss.GetComponent<BossDamage>();
+		damage.m_BossComm = comm;
+		damage.m_ItemGenerater = Node( "ItemGenerator", _boss, typeof( BossItemGenerator ) ).GetComponent<BossItemGenerator>();
+		return comm;
+	}
+
+	/// <summary>
+	/// The scene's BossItemReleaseParam (how much damage releases an item, and the item prefabs of each type), which
+	/// BossStatus and BossItemGenerator look up: each item a BossItem of its model type on the item layer, tagged for
+	/// the player's catch area.
+	/// </summary>
+	public static void BossItemRelease( GameObject _root )
+	{
+		BossItemReleaseParam release = Node( "BossItemReleaseParam", _root, typeof( BossItemReleaseParam ) ).GetComponent<BossItemReleaseParam>();
+		GameObject[] items = new GameObject[3];
+		for ( int i = 0; i < items.Length; ++i ) {
+			items[i] = EngineLoop.CreatePrefab( "BossItem" + i, typeof( BossItem ), typeof( SphereCollider ) );
+			items[i].GetComponent<BossItem>().m_modelType = (BossItem.ModelType)i;
+			items[i].tag = "item";
+			items[i].layer = UnityLayer.LAYER_NO_ITEM;
+		}
+		release.m_item1Prefab = items[0];
+		release.m_item2Prefab = items[1];
+		release.m_item3Prefab = items[2];
 	}
 
 	/// <summary>A bullet prefab the boss weapons fire.</summary>

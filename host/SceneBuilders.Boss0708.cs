@@ -44,6 +44,7 @@ public static partial class SceneBuilders
 		boss.transform.position = Vector3.up * BOSS07_FLY_HEIGHT;
 		boss07Control control = boss.GetComponent<boss07Control>();
 		control.m_Status = boss.GetComponent<BossStatus>();
+		control.m_BossComm = BossJoin( boss );
 		control.m_TargetSelect = boss.GetComponent<BossTargetSelect>();
 		control.m_Damage = boss.GetComponent<BossDamage>();
 		control.m_AttackData = boss.GetComponent<BossAttackData>();
@@ -86,6 +87,7 @@ public static partial class SceneBuilders
 		boss.transform.position = BOSS08_START_POS;
 		boss08Control control = boss.AddComponent<boss08Control>();
 		control.m_CharacterController = boss.GetComponent<CharacterController>();
+		control.m_BossComm = BossJoin( boss );
 		control.m_Status = boss.GetComponent<BossStatus>();
 		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
 		control.m_BossDamage = boss.GetComponent<BossDamage>();

@@ -373,6 +373,7 @@ public static partial class SceneBuilders
 			scene.m_successFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.BOSS_DESTROY, 0f ) };
 			scene.m_failedFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.PLAYER_ALL_DEAD, 0f ) };
 			scene.m_failedFactor2 = new MissionFactor[] { Factor( MissionFactor.FactorType.TIME_UP_SECOND, 600f ) };
+			BossItemRelease( root );
 		}
 
 		// the game info the mission sends to the game server (a scene object: MissionScene and BossComm look it up)
