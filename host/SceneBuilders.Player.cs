@@ -17,6 +17,9 @@ public static partial class SceneBuilders
 		"n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/nc_b_R_sakotu/nc_b_R_ude01/nc_b_R_ude02/nc_b_R_te/nc_b_weapon",
 	};
 
+	/// <summary>Layer of the player's hit body (ShotBullet HIT_MASK_TARGET_PLAYER).</summary>
+	public const int PLAYER_HIT_LAYER = 15;
+
 	/// <summary>
 	/// A child of a prefab: outside the scene like its parent (no callbacks until it is instantiated).
 	/// </summary>
@@ -54,7 +57,17 @@ public static partial class SceneBuilders
 		for ( int i = 0; i < control.m_avatarParam.Length; ++i ) {
 			control.m_avatarParam[i] = new PlayerParam();
 		}
+		// the body boss bullets and attack colliders hit: layer 15 (ShotBullet's target player mask), tag PlayerHit
+		// (BossColliderHit), handing the hit to the player
 		control.m_damageHit = PrefabPart<PlayerHit>( "Hit", obj );
+		control.m_damageHit.m_playerInfo = control;
+		control.m_damageHit.gameObject.layer = PLAYER_HIT_LAYER;
+		control.m_damageHit.gameObject.tag = "PlayerHit";
+		SphereCollider body = control.m_damageHit.gameObject.AddComponent<SphereCollider>();
+		body.center = new Vector3( 0f, 80f, 0f );
+		body.radius = 90f;
+		// the fire point effect of the Jaganote's charge laser
+		control.m_chargeLaserStartEffectPrefab = EngineLoop.CreatePrefab( "ChargeLaserStart" );
 		PrefabNode( "Life", obj, typeof( PlayerLife ) );
 		PrefabNode( "DangerCatch", obj, typeof( PlayerDangerCatch ) );
 		PrefabNode( "ItemCatch", obj, typeof( BossItemCatch ) );
@@ -166,7 +179,101 @@ public static partial class SceneBuilders
 		PrefabNode( "CameraShake", camera, typeof( CameraShake ) );
 		// the HUD steers along the view camera
 		controller.m_camera = control.m_camera;
+		PlayerHudControls( controller );
 		return localOnly;
+	}
+
+	/// <summary>Sprite-screen centre (960 x 640, origin at the middle) of the move stick's touch circle.</summary>
+	public static readonly Vector3 HUD_MOVE_STICK = new Vector3( -340f, -180f, 0f );
+	/// <summary>Centre of the attack panel (touch circle of GUIPlayerController's attack range).</summary>
+	public static readonly Vector3 HUD_ATTACK_PANEL = new Vector3( 320f, -170f, 0f );
+	/// <summary>Centre of the jump (step) panel; a slide from it toward HUD_OVER_BOOST_GOAL starts the over boost.</summary>
+	public static readonly Vector3 HUD_JUMP_PANEL = new Vector3( 410f, 40f, 0f );
+	/// <summary>Where the over boost slide points, from the jump panel.</summary>
+	public static readonly Vector2 HUD_OVER_BOOST_GOAL = new Vector2( 410f, 240f );
+
+	/// <summary>Icon textures of the item pad: one per icon index the consumables of ItemListParamCollection name.</summary>
+	const int HUD_PAD_ICON_TEXTURES = 13;
+
+	/// <summary>
+	/// The HUD's touch parts GUIPlayerController's Awake/Start look up, placed on the 960 x 640 sprite screen: the
+	/// mission start animation that hands over control, the move stick, the jump, attack, reload and item buttons,
+	/// the weapon change window, the escape button, the item pad and the cockpit alert.
+	/// </summary>
+	static void PlayerHudControls( GUIPlayerController _controller )
+	{
+		GameObject hud = _controller.gameObject;
+		_controller.m_spriteMoveStickPosition = HUD_MOVE_STICK;
+		_controller.m_spriteAttackPanelPosition = HUD_ATTACK_PANEL;
+		_controller.m_spriteJumpPanelCenterPosition = HUD_JUMP_PANEL;
+		_controller.m_overBoostGoal = HUD_OVER_BOOST_GOAL;
+		_controller.m_spriteReloadPosition = new Vector3( 180f, -270f, 0f );
+		_controller.m_reloadCircleSize = 30f;
+		_controller.m_spriteItemUseButtonPosition = new Vector3( -420f, 60f, 0f );
+
+		GUIMissionStartMove startMove = PrefabPart<GUIMissionStartMove>( "MissionStartMove", hud );
+		startMove.m_parent = _controller;
+		startMove.m_animationGroupRoot = PrefabNode( "Animations", startMove.gameObject );
+		PrefabPart<SpriteAnimation>( "MissionStart", startMove.m_animationGroupRoot ).m_time = 1.5f;
+
+		GUIPlayerMoveStick stick = PrefabPart<GUIPlayerMoveStick>( "MoveStick", hud );
+		stick.m_sprite = PrefabPart<UISprite>( "Stick", stick.gameObject );
+		stick.m_spriteMoveRange = 30f;
+
+		GUIPlayerWeaponChange weaponChange = hud.GetComponentInChildren<GUIPlayerWeaponChange>();
+		weaponChange.m_spriteWeaponSelectButtonPosition = new Vector3( 300f, 270f, 0f );
+		weaponChange.m_buttonSize = 40f;
+		weaponChange.m_spriteWeaponChangeButtonSize = 80f;
+		for ( int i = 0; i < weaponChange.m_spriteWeaponChangeButton.Length; ++i ) {
+			weaponChange.m_spriteWeaponChangeButton[i] = new Vector3( 30f + i * 90f, 170f, 0f );
+		}
+
+		GUIPlayerEscapeButton escape = PrefabPart<GUIPlayerEscapeButton>( "EscapeButton", hud );
+		escape.m_messageBoxPrefab = StartMessageWindowNGUIPrefab().GetComponent<MessageWindowNGUI>();
+		escape.m_sprieEscapePosition = new Vector3( -430f, 280f, 0f );
+		escape.m_escapeButtonSize = 30f;
+
+		GUICockpitAlert alert = PrefabPart<GUICockpitAlert>( "CockpitAlert", hud );
+		alert.m_spriteTimeLost = PrefabPart<UISprite>( "TimeLost", alert.gameObject );
+		alert.m_spriteReload = PrefabPart<UISprite>( "Reload", alert.gameObject );
+
+		PlayerHudItemPad( hud );
+	}
+
+	/// <summary>
+	/// The item pad: its textures, the sprite prefab of its icons and counts, one icon per palette slot in a row
+	/// under the use area (GUIItemPad fixes the pad's and the use area's rectangles), the count digits' texture cells
+	/// (0..9) and the item's detail text.
+	/// </summary>
+	static void PlayerHudItemPad( GameObject _hud )
+	{
+		GUIItemPad pad = PrefabPart<GUIItemPad>( "ItemPad", _hud );
+		GameObject obj = pad.gameObject;
+		pad.m_textureIcon = new SpriteManager[HUD_PAD_ICON_TEXTURES];
+		for ( int i = 0; i < pad.m_textureIcon.Length; ++i ) {
+			pad.m_textureIcon[i] = PrefabPart<SpriteManager>( "TextureIcon" + i, obj );
+		}
+		pad.m_textureBase = PrefabPart<SpriteManager>( "TextureBase", obj );
+		pad.m_texturePalette01 = PrefabPart<SpriteManager>( "TexturePalette01", obj );
+		pad.m_textureItemCount = PrefabPart<SpriteManager>( "TextureItemCount", obj );
+		pad.m_spriteUseArea = new SpriteObject[] { PrefabPart<SpriteObject>( "UseArea", obj ) };
+		pad.m_spritePrefab = EngineLoop.CreatePrefab( "ItemSprite", typeof( SpriteObject ) );
+		int slots = PlayerItemPalette.MAX;
+		pad.m_iconSpritePosCenter = new Vector2[slots];
+		pad.m_countSpritePosition = new Vector2[slots];
+		for ( int i = 0; i < slots; ++i ) {
+			pad.m_iconSpritePosCenter[i] = new Vector2( -150f + i * 90f, -60f );
+			pad.m_countSpritePosition[i] = new Vector2( -130f + i * 90f, -90f );
+		}
+		pad.m_iconSpriteTextureLeftUp = new Vector2[] { Vector2.zero };
+		pad.m_iconSpriteSize = new Vector2( 64f, 64f );
+		pad.m_countSpriteTextureLeftUp = new Vector2[10];
+		for ( int i = 0; i < pad.m_countSpriteTextureLeftUp.Length; ++i ) {
+			pad.m_countSpriteTextureLeftUp[i] = new Vector2( i * 16f, 0f );
+		}
+		pad.m_countSpriteSize = new Vector2( 16f, 16f );
+		pad.m_apperOffset = new Vector2( 0f, -300f );
+		pad.m_textMesh = PrefabNode( "DetailText", obj, typeof( TextMesh ), typeof( MeshRenderer ) ).GetComponent<TextMesh>();
 	}
 
 	/// <summary>
