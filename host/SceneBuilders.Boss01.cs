@@ -117,14 +117,14 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>
-	/// The body a boss prefab carries: a sphere on the enemy layer whose AttackHit hands the player's hits to the
-	/// boss, and (_lockable) the Enemy lock target the player's lock-on finds at its centre.
+	/// The body a boss prefab carries: a sphere round the boss's feet on the enemy layer, whose AttackHit hands the
+	/// player's hits to the boss, and (_lockable) the Enemy lock target the player's lock-on finds there.
 	/// </summary>
 	static void BossBody( GameObject _boss, float _radius, bool _lockable )
 	{
 		GameObject body = Node( "BodyHit", _boss, typeof( SphereCollider ), typeof( AttackHit ) );
 		body.layer = UnityLayer.LAYER_NO_ENEMY_HIT;
-		body.transform.localPosition = Vector3.up * _radius;
+		body.transform.localPosition = Vector3.zero;
 		body.GetComponent<SphereCollider>().radius = _radius;
 		body.GetComponent<AttackHit>().m_HitObj = _boss;
 		if ( _lockable ) {

@@ -31,6 +31,7 @@ public static partial class SceneBuilders
 
 	/// <summary>The radius of each boss's body, the sphere the player's bullets hit.</summary>
 	const float BOSS02_BODY_RADIUS = 150.0f;
+	const float BOSS02_HEAD_HEIGHT = 10.0f;
 	const float BOSS02CH_BODY_RADIUS = 50.0f;
 	const float BOSS03_BODY_RADIUS = 80.0f;
 
@@ -41,7 +42,7 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>A placeholder model (Resources) given an Animation and the named nodes, once.</summary>
-	static void Boss0203Model( string _path, string[] _nodes )
+	static GameObject Boss0203Model( string _path, string[] _nodes )
 	{
 		GameObject model = ResourceLoadUtil.Load( _path );
 		if ( model.GetComponent<Animation>() == null ) {
@@ -50,6 +51,7 @@ public static partial class SceneBuilders
 				Node( node, model );
 			}
 		}
+		return model;
 	}
 
 	static Vector3 Boss0203Ring( int _i, int _count, float _radius )
@@ -94,7 +96,8 @@ public static partial class SceneBuilders
 		}
 		pathRoot.AddComponent<BossMoveNodeCollection>().m_NodeArray = paths;
 
-		Boss0203Model( BOSS02_MODEL_PATH, BOSS02_MODEL_NODES );
+		// the head just out of the sand (the worm's lock object is made on it while it is above the ground)
+		Boss0203Model( BOSS02_MODEL_PATH, BOSS02_MODEL_NODES ).transform.FindChild( BOSS02_MODEL_NODES[0] ).localPosition = Vector3.up * BOSS02_HEAD_HEIGHT;
 		Boss0203Model( BOSS02CH_MODEL_PATH, BOSS02CH_MODEL_NODES );
 
 		// the core bomb: its own character controller and the blast's hit sphere

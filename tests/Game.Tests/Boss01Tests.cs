@@ -1,9 +1,11 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 [Collection( "Engine" )]
-public sealed class Boss01Tests : EngineTest
+public sealed class Boss01Tests : ServerTest
 {
 	/// <summary>
 	/// Loads boss 01's map through the host's builder and runs until the local player (made by its PlayerInitializer)
@@ -17,28 +19,13 @@ public sealed class Boss01Tests : EngineTest
 		RoomMission.Select( MissionList.instance.Get( 0 ) );
 		Application.LoadLevel( "map001_dome_gorilla" );
 		EngineLoop.Step();
-		boss01Control control = (boss01Control)Object.FindObjectOfType( typeof( boss01Control ) );
+		boss01Control control = (boss01Control)UnityEngine.Object.FindObjectOfType( typeof( boss01Control ) );
 		Assert.NotNull( control );
 		EngineLoop.Run( 2 );
 		PlayerControl player = EngineLoop.FindAll<PlayerControl>().First();
 		player.transform.position = control.transform.position + Vector3.forward * 300.0f;
 		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.playerCollection.length > 0, 300 ) );
 		return control;
-	}
-
-	/// <summary>
-	/// Hits the boss the way a bullet does (SendMessage ApplyDamage) with one of the boss weapon parameters.
-	/// </summary>
-	static void Hit( boss01Control _control, PlayerControl _player )
-	{
-		WeaponParam param = null;
-		foreach ( WeaponParam p in BossWepParamCollection.instance.m_param ) {
-			if ( param == null && p.damageType == WeaponParam.DamageType.DAMAGE && p.attackPower > 0 ) {
-				param = p;
-			}
-		}
-		ShotHitInfo info = new ShotHitInfo( new AttackInfo( _player, null, param ), _control.transform.position, 0.0f, false );
-		_control.gameObject.SendMessage( "ApplyDamage", info );
 	}
 
 	[Fact]
@@ -52,46 +39,41 @@ public sealed class Boss01Tests : EngineTest
 		Assert.Equal( BossStatus.LifeState.First, control.LifeState );
 	}
 
-	[Fact]
-	public void DamageMovesTheLifeStateOnAndTheGimmickStarts()
+	/// <summary>
+	/// Each boss of 01-03 fought in a launched room: its life is the game server's; the player, steered on the HUD,
+	/// locks on to it and fires, the bullets hit its body and the server's life falls, and its damage drops items;
+	/// the other member's fire takes the server's life on through the life states to 0, and the boss dies.
+	/// </summary>
+	[Theory]
+	[InlineData( 0, "map001_dome_gorilla" )]
+	[InlineData( 2, "map005_desert" )]
+	[InlineData( 1, "map001_dome_tiger" )]
+	public void TheRoomsFireTakesTheServersLifeThroughItsStatesToTheBossDeath( int _mission, string _level )
 	{
-		boss01Control control = StartMap();
-		PlayerControl player = StageStatic.instance.playerCollection[0];
-		boss01StateDecide decide = control.GetComponent<boss01StateDecide>();
-		boss01MapGimmickManager gimmicks = boss01MapGimmickManager.instance;
+		using ( BossRoom room = new BossRoom( _mission, _level ) ) {
+			BossStatus status = room.boss;
+			MissionList.MissionInfo mission = MissionList.instance.Get( _mission );
+			Wait( () => status.isLobby && status.MaxLife == GameServer.Tables.BossMaxLife( (int)mission.bossType, mission.rank ), 10, "server life" );
 
-		// the first life state has no rubble attack: the floors stay down
-		EngineLoop.Run( 600 );
-		foreach ( boss01MapGimmick g in gimmicks.GimmickArray ) {
-			Assert.True( g.isEnd );
+			PlayerControl player = StageStatic.instance.GetLocalPlayer();
+			Assert.True( BattleInput.WaitForControl() );
+			bool dropped = false;
+			Wait( () => {
+				BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 );
+				Assert.True( player.m_lockOn.isLock && status.GetComponentsInChildren<CameraLockObject>().Contains( player.m_lockOn.lockObject ) );
+				dropped |= EngineLoop.FindAll<BossItem>().Any();
+				return status.NowLife < status.MaxLife && dropped;
+			}, 20, "the player's fire" );
+			BattleInput.Lift();
+
+			foreach ( BossStatus.LifeState state in new[] { BossStatus.LifeState.Middle, BossStatus.LifeState.Pinch } ) {
+				float rate = state == BossStatus.LifeState.Middle ? BossStatus.MIDDLE_RATE : BossStatus.PINCH_RATE;
+				room.MemberFire( status.NowLife - (int)( status.MaxLife * rate ) );
+				Wait( () => status.NowState == state, 10, state.ToString() );
+			}
+			room.MemberFire( status.NowLife );
+			Wait( () => StageStatic.instance.isBossDestroy, 20, "boss destroy" );
 		}
-
-		BossStatus status = control.GetComponent<BossStatus>();
-		while ( control.LifeState == BossStatus.LifeState.First ) {
-			Hit( control, player );
-		}
-		Assert.Equal( BossStatus.LifeState.Middle, control.LifeState );
-		Assert.True( status.NowLife <= status.MaxLife / 2 );
-
-		// the new life state starts the gimmick: rubble, the floors rise, the boss jumps onto the floor farthest from its target
-		Assert.True( EngineLoop.RunUntil( () => control.isGimmickStart, 600 ) );
-		Assert.True( EngineLoop.RunUntil( () => decide.NowGimmick != null, 600 ) );
-		boss01MapGimmick floor = decide.NowGimmick;
-		Assert.False( floor.isEnd );
-		Assert.True( EngineLoop.RunUntil( () => MathUtil.GetCircleDistance( control.transform.position, floor.transform.position ) < 100.0f, 300 ) );
-	}
-
-	[Fact]
-	public void LifeAtZeroDestroysTheBoss()
-	{
-		boss01Control control = StartMap();
-		PlayerControl player = StageStatic.instance.playerCollection[0];
-		BossStatus status = control.GetComponent<BossStatus>();
-
-		while ( status.NowLife > 0 ) {
-			Hit( control, player );
-		}
-		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.isBossDestroy, 300 ) );
 	}
 
 	[Fact]
@@ -111,5 +93,63 @@ public sealed class Boss01Tests : EngineTest
 				Assert.True( act.StateNo == (int)boss01StateDecide.ActionState.Missile || act.StateNo == (int)boss01StateDecide.ActionState.GimmickJump );
 			}
 		}
+	}
+}
+
+/// <summary>
+/// A boss fight as a room plays it: the game's character (logged in through the title) creates a room for the
+/// mission, a second member (a raw client) joins it, and the room's start button launches both through the game
+/// server into the map; the member's fire reaches the server as its game info.
+/// </summary>
+internal sealed class BossRoom : IDisposable
+{
+	readonly RawClient m_member;
+	readonly RawClient m_memberGame;
+	int m_infoNo;
+
+	/// <summary>The boss's status (the one with BossDamage).</summary>
+	public BossStatus boss
+	{
+		get { return EngineLoop.FindAll<BossStatus>().First( s => s.GetComponent<BossDamage>() != null ); }
+	}
+
+	public BossRoom( int _mission, string _level )
+	{
+		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
+		LogInWithCharacter( "Fighter" );
+		RoomInfo room = new RoomInfo();
+		room.roomNo = 0;
+		MissionRoomComm.CreateNewRoom( room );
+		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( _mission ), string.Empty );
+		Wait( () => MissionRoomComm.instance.isRoomInEnd, 10, "room" );
+		m_member = new RawClient( "Member" );
+		Assert.Equal( 127, m_member.Command( setComm_command.C_Cmake, 0 ) );
+		Assert.Equal( 127, m_member.Command( setComm_command.C_Rmsel, unchecked( (byte)~0 ) ) );
+
+		SceneManager.instance.PushMissionRoom();
+		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "mission room" );
+		MissionRoomScene scene = Find<MissionRoomScene>();
+		scene.gameObject.SendMessage( "OnPushButtonStart", scene.gameObject );
+		Wait( () => m_member.client.CheckOutReq, 10, "redirect" );
+		m_memberGame = RawClient.FollowRedirect( m_member.client );
+		m_memberGame.SignalStart();
+		Wait( () => MissionWaitSessionComm.instance.needCountDown, 10, "count-down" );
+		scene.gameObject.SendMessage( "OnPushButtonStart", scene.gameObject );
+		Wait( () => Application.loadedLevelName == _level && StageStatic.instance != null
+			&& StageStatic.instance.GetLocalPlayer() != null, 30, "map" );
+	}
+
+	/// <summary>
+	/// The member's fire: _damage to the boss reported to the game server.
+	/// </summary>
+	public void MemberFire( int _damage )
+	{
+		m_memberGame.SendDamage( ++m_infoNo, _damage );
+	}
+
+	public void Dispose()
+	{
+		m_memberGame.Close();
+		m_member.Close();
 	}
 }

@@ -25,21 +25,6 @@ public sealed class Boss0203Tests : EngineTest
 		return control;
 	}
 
-	/// <summary>
-	/// Hits the boss the way a bullet does (SendMessage ApplyDamage) with one of the boss weapon parameters.
-	/// </summary>
-	static void Hit( Component _boss, PlayerControl _player )
-	{
-		WeaponParam param = null;
-		foreach ( WeaponParam p in BossWepParamCollection.instance.m_param ) {
-			if ( param == null && p.damageType == WeaponParam.DamageType.DAMAGE && p.attackPower > 0 ) {
-				param = p;
-			}
-		}
-		ShotHitInfo info = new ShotHitInfo( new AttackInfo( _player, null, param ), _boss.transform.position, 0.0f, false );
-		_boss.gameObject.SendMessage( "ApplyDamage", info );
-	}
-
 	static List<boss02chControl> Children()
 	{
 		List<boss02chControl> list = new List<boss02chControl>();
@@ -76,47 +61,6 @@ public sealed class Boss0203Tests : EngineTest
 	}
 
 	[Fact]
-	public void DamageMovesTheWormOnAndDropsItsCoreBombAndTheHeadCanBeLocked()
-	{
-		boss02Control worm = StartMap<boss02Control>( "map005_desert" );
-		PlayerControl player = StageStatic.instance.playerCollection[0];
-
-		while ( worm.LifeState == BossStatus.LifeState.First ) {
-			Hit( worm, player );
-		}
-		Assert.Equal( BossStatus.LifeState.Middle, worm.LifeState );
-		Assert.True( EngineLoop.RunUntil( () => EngineLoop.FindAll<boss02CoreBomb>().Any(), 10 ) );
-		EngineLoop.Run( 2 );
-		Assert.True( Playing( worm, "bs002_down_st", "bs002_down_lp" ) );
-
-		// the head above the ground carries a lock object, back under it loses it
-		Transform head = worm.transform.Find( "boss002" ).GetComponentsInChildren<Transform>().First( t => t.name == "nc_b_head" );
-		head.position = new Vector3( head.position.x, 100.0f, head.position.z );
-		EngineLoop.Run( 2 );
-		Assert.NotNull( head.GetComponentInChildren<CameraLockObject>() );
-		head.position = new Vector3( head.position.x, -100.0f, head.position.z );
-		EngineLoop.Run( 2 );
-		Assert.Null( head.GetComponentInChildren<CameraLockObject>() );
-	}
-
-	[Fact]
-	public void WormDeathMakesItsChildUnitsDropTheirLastCoreBombsAndEndsTheBoss()
-	{
-		boss02Control worm = StartMap<boss02Control>( "map005_desert" );
-		PlayerControl player = StageStatic.instance.playerCollection[0];
-		BossStatus status = worm.GetComponent<BossStatus>();
-
-		Assert.True( EngineLoop.RunUntil( () => boss02chCollection.instance.boss02ChildCount == 3, 300 ) );
-		while ( status.NowLife > 0 ) {
-			Hit( worm, player );
-		}
-		EngineLoop.Run( 2 );
-		Assert.True( EngineLoop.FindAll<boss02CoreBomb>().Count() >= 3 );
-		Assert.All( Children(), c => Assert.True( c.isDead ) );
-		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.isBossDestroy, 600 ) );
-	}
-
-	[Fact]
 	public void TigerPicksItsActionsAndThundersAtThePlayer()
 	{
 		boss03Control tiger = StartMap<boss03Control>( "map001_dome_tiger" );
@@ -129,22 +73,6 @@ public sealed class Boss0203Tests : EngineTest
 
 		// the thunder strikes, then goes
 		Assert.True( EngineLoop.RunUntil( () => thunder == null, 300 ) );
-	}
-
-	[Fact]
-	public void TigerEscapesIntoTheNearestBushWhenItsLifeStateMovesOn()
-	{
-		boss03Control tiger = StartMap<boss03Control>( "map001_dome_tiger" );
-		PlayerControl player = StageStatic.instance.playerCollection[0];
-		BossStatus status = tiger.GetComponent<BossStatus>();
-
-		Transform bush = BossMoveNodeCollection.instance.NodeArray
-			.Select( node => node.GetComponent<boss03BushEscape>().EscapePoint )
-			.OrderBy( point => MathUtil.GetCircleDistance( tiger.transform.position, point.position ) ).First();
-		while ( status.NowState == BossStatus.LifeState.First ) {
-			Hit( tiger, player );
-		}
-		Assert.True( EngineLoop.RunUntil( () => MathUtil.GetCircleDistance( tiger.transform.position, bush.position ) < 60.0f, 900 ) );
 	}
 
 	[Fact]

@@ -265,6 +265,20 @@ internal sealed class RawClient
 	}
 
 	/// <summary>
+	/// Sends the game info (service 1) of a member whose fire has done _damage to the boss since its last info
+	/// (_id: the info's number, each counted once).
+	/// </summary>
+	public void SendDamage( int _id, int _damage )
+	{
+		byte[] info = new byte[136];
+		BitConverter.GetBytes( 1 ).CopyTo( info, 0 );
+		BitConverter.GetBytes( _id ).CopyTo( info, 4 );
+		BitConverter.GetBytes( _damage ).CopyTo( info, 8 );
+		BitConverter.GetBytes( -2f ).CopyTo( info, 4 + 8 * 4 );
+		client.setUDPSendData( (byte)info.Length, ref info, 1 );
+	}
+
+	/// <summary>
 	/// Sends one command and returns its result code once it is answered.
 	/// </summary>
 	public byte Command( setComm_command _command, byte _data )
