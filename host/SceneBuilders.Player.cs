@@ -104,15 +104,21 @@ public static partial class SceneBuilders
 		return playerBase;
 	}
 
+	/// <summary>Move speed and step distance of a job by its Move rank (PlayerBaseParam.GetJobAbility, A..D).</summary>
+	static readonly float[] PLAYER_MOVE_BY_RANK = { 360f, 300f, 270f, 240f };
+	/// <summary>Gauge a job's step uses by its Action rank (A..D).</summary>
+	static readonly float[] PLAYER_STEP_RATE_BY_RANK = { 0.2f, 0.25f, 0.3f, 0.35f };
+
 	/// <summary>
-	/// The player prefab's PlayerBaseParam as the maps use it (life, heal, over boost, Vanguard's move and step).
+	/// The player prefab's PlayerBaseParam as the maps use it (life, heal, over boost, and each job's life rate,
+	/// move speed, step distance and step gauge rate, graded by the job's ranks).
 	/// </summary>
 	public static PlayerBaseParam PlayerBaseParamDefault()
 	{
 		PlayerBaseParam param = new PlayerBaseParam();
 		param.m_lifeBase = 1000f;
 		param.m_lifeRate = 1f;
-		param.m_lifeRateVanguard = 1f;
+		param.m_lifeRateVanguard = param.m_lifeRateJaganote = param.m_lifeRateScout = param.m_lifeRateStrider = 1f;
 		param.m_healBase = 10f;
 		param.m_healDevide = 1f;
 		param.m_healIntervalSecond = 1f;
@@ -121,9 +127,14 @@ public static partial class SceneBuilders
 		param.m_actionHealRate = 0f;
 		param.m_overBoostBase = 3f;
 		param.m_overBoostRate = 1f;
-		param.m_moveSpeedVanguard = 300f;
-		param.m_stepMoveDistanceVanguard = 300f;
-		param.m_stepActionRateVanguard = 0.3f;
+		param.m_moveSpeedVanguard = param.m_stepMoveDistanceVanguard = PlayerMove( PlayerBaseParam.Job.Vanguard );
+		param.m_moveSpeedJaganote = param.m_stepMoveDistanceJaganote = PlayerMove( PlayerBaseParam.Job.Jaganote );
+		param.m_moveSpeedScout = param.m_stepMoveDistanceScout = PlayerMove( PlayerBaseParam.Job.Scout );
+		param.m_moveSpeedStrider = param.m_stepMoveDistanceStrider = PlayerMove( PlayerBaseParam.Job.Strider );
+		param.m_stepActionRateVanguard = PlayerStepRate( PlayerBaseParam.Job.Vanguard );
+		param.m_stepActionRateJaganote = PlayerStepRate( PlayerBaseParam.Job.Jaganote );
+		param.m_stepActionRateScout = PlayerStepRate( PlayerBaseParam.Job.Scout );
+		param.m_stepActionRateStrider = PlayerStepRate( PlayerBaseParam.Job.Strider );
 		param.m_stepTimeBase = 0.5f;
 		param.m_stepTimeMin = 0.2f;
 		param.m_overBoostMoveRateBase = 1.5f;
@@ -131,6 +142,16 @@ public static partial class SceneBuilders
 		param.m_attackAnimRotMax = 30f;
 		param.m_attackAnimRotLockMax = 30f;
 		return param;
+	}
+
+	static float PlayerMove( PlayerBaseParam.Job _job )
+	{
+		return PLAYER_MOVE_BY_RANK[(int)PlayerBaseParam.GetJobAbility( _job, PlayerBaseParam.JobAbility.Move )];
+	}
+
+	static float PlayerStepRate( PlayerBaseParam.Job _job )
+	{
+		return PLAYER_STEP_RATE_BY_RANK[(int)PlayerBaseParam.GetJobAbility( _job, PlayerBaseParam.JobAbility.Action )];
 	}
 
 	/// <summary>

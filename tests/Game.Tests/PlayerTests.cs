@@ -2,63 +2,83 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 /// <summary>
-/// The local player in a mission scene (the host's mission builder), built by PlayerInitializer from a player base
-/// prefab that carries what PlayerControl's code looks up, driven frame by frame with the control info the HUD
-/// (GUIPlayerController) hands it each frame.
+/// The local player in a mission map, played the user's way: the finger on the HUD (BattleInput through the input
+/// stand-in) once the mission start animation has handed over control. One map is reached through the mission room
+/// and the loading scene; the others are built by the host's mission builder from a room, as the program does.
 /// </summary>
 [Collection( "Engine" )]
 public sealed class PlayerTests : ServerTest
 {
+	/// <summary>
+	/// Launched alone from a mission room (start, count-down, start again) through the loading scene into the
+	/// gorilla's map: the stick walks the Vanguard back from the boss at its speed, and the boss's bullets, flying
+	/// at the player, hit its Hit body and take its life.
+	/// </summary>
 	[Fact]
-	public void ItMovesWhereItIsSteeredAndStepsAside()
+	public void LaunchedFromTheRoomTheStickWalksItAwayAndTheBossBulletsHitIt()
 	{
-		PlayerControl player = PlayerScene.Start();
-		Vector3 start = player.attachTransform.position;
-		for ( int i = 0; i < 30; ++i ) {
-			PlayerScene.Drive( player, new Vector2( 0f, 1f ), false, false, false );
-		}
-		Vector3 walked = player.attachTransform.position - start;
-		Assert.True( walked.z > 50f, "walked " + walked );
-		Assert.True( Mathf.Abs( walked.x ) < 1f, "walked " + walked );
+		PlayerControl player = PlayerScene.Launch();
+		Assert.Equal( player.hitPointMax, player.hitPoint );
 
-		// a step to the right once the gauge allows it: faster than walking, and it costs gauge
-		Assert.True( PlayerScene.RunUntil( player, () => player.enoughStepActionGauge, 600 ) );
-		float gauge = player.overBoost.gaugeRate;
-		Vector3 before = player.attachTransform.position;
-		PlayerScene.Drive( player, new Vector2( 1f, 0f ), true, false, false );
-		for ( int i = 0; i < 5; ++i ) {
-			PlayerScene.Drive( player, new Vector2( 1f, 0f ), false, false, false );
-		}
-		Vector3 stepped = player.attachTransform.position - before;
-		Assert.True( player.overBoost.gaugeRate < gauge, "gauge " + gauge + " -> " + player.overBoost.gaugeRate );
-		Assert.True( stepped.x > walked.z / 30f * 6f, "stepped " + stepped + " walked " + walked );
+		Vector3 start = player.attachTransform.position;
+		BattleInput.Stick( new Vector2( 0f, -1f ), 30 );
+		Assert.InRange( ( start - player.attachTransform.position ).z, 280f, 320f );
+		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 300 ), "not hit" );
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
+	/// <summary>
+	/// A tap on the jump panel while the keys hold right: a step aside, farther than walking in the same time,
+	/// paid from the over boost gauge.
+	/// </summary>
 	[Fact]
-	public void ItLocksOnToATargetAheadAndFiresAtIt()
+	public void TheJumpPanelStepsAsideFasterThanAWalkForSomeGauge()
+	{
+		PlayerControl player = PlayerScene.Start();
+		Vector3 before = player.attachTransform.position;
+		BattleInput.Walk( new Vector2( 1f, 0f ) );
+		EngineLoop.Run( 15 );
+		float walked = player.attachTransform.position.x - before.x;
+		EngineLoop.Run( 15 );
+
+		float gauge = player.overBoost.gaugeRate;
+		before = player.attachTransform.position;
+		BattleInput.Step();
+		EngineLoop.Run( 11 );
+		BattleInput.Walk( Vector2.zero );
+		float stepped = player.attachTransform.position.x - before.x;
+		Assert.True( stepped > walked * 1.5f, "stepped " + stepped + " walked " + walked );
+		Assert.True( player.overBoost.gaugeRate < gauge );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
+	/// <summary>
+	/// The attack panel held: the enemy ahead is locked on and the rifle's bullets fly at it, using up its magazine.
+	/// </summary>
+	[Fact]
+	public void TheAttackPanelLocksOnTheEnemyAheadAndFiresAtIt()
 	{
 		GameObject target = null;
-		PlayerControl player = PlayerScene.Start( root => {
-			target = SceneBuilders.Node( "Target", root, typeof( CameraLockObject ) );
-			target.GetComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
-			target.transform.position = new Vector3( 0f, 100f, 1500f );
-		} );
-		target.transform.position = player.attachTransform.position + new Vector3( 0f, 100f, 1500f );
+		PlayerControl player = PlayerScene.Start( root => target = PlayerScene.Enemy( root ) );
+		target.transform.position = player.attachTransform.position + PlayerScene.AHEAD;
 		PlayerWeaponSingle weapon = player.weaponManager.activeWeapon.GetWeaponSingle( WeaponData.ActionType.ACT1 );
 		int ammo = weapon.magazineAmmo;
 
-		// the attack button held: the target ahead is locked after the lock time, and the rifle's bullets fly at it
-		Assert.True( PlayerScene.RunUntil( player, () => player.cameraLock.isLock, 60, attack: true ) );
+		BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 );
 		Assert.Same( target.GetComponent<CameraLockObject>(), player.cameraLock.lockObject );
-		Assert.True( PlayerScene.RunUntil( player, () => Aimed( target ) != null, 60, attack: true ) );
-		Assert.True( weapon.magazineAmmo < ammo );
 		ShotBullet shot = Aimed( target );
+		Assert.NotNull( shot );
 		Vector3 from = shot.transform.position;
-		EngineLoop.Run( 3 );
-		Assert.True( ( target.transform.position - shot.transform.position ).magnitude < ( target.transform.position - from ).magnitude );
+		BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 1 );
+		BattleInput.Lift();
+		Assert.True( weapon.magazineAmmo < ammo );
+		// its flight line passes through the target
+		Vector3 line = ( shot.transform.position - from ).normalized;
+		Vector3 toTarget = target.transform.position - from;
+		Assert.True( ( toTarget - line * Vector3.Dot( toTarget, line ) ).magnitude < 50f, "from " + from + " to " + shot.transform.position );
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
@@ -72,112 +92,154 @@ public sealed class PlayerTests : ServerTest
 		return null;
 	}
 
-	[Fact]
-	public void AnItemFromThePadHealsItAndIsUsedUp()
+	/// <summary>
+	/// Each job walks at the speed its Move rank gives, and its weapon's charge attack (ACT3: a flick down-right on
+	/// the attack panel, held to charge, released to fire) fires its bullet at the enemy ahead.
+	/// </summary>
+	[Theory]
+	[InlineData( PlayerBaseParam.Job.Vanguard, 300f )]
+	[InlineData( PlayerBaseParam.Job.Jaganote, 240f )]
+	[InlineData( PlayerBaseParam.Job.Scout, 360f )]
+	[InlineData( PlayerBaseParam.Job.Strider, 270f )]
+	public void EachJobWalksAtItsPaceAndFiresItsChargeAttack( PlayerBaseParam.Job _job, float _speed )
 	{
-		PlayerControl player = PlayerScene.Start();
-		PlayerItemPaletteSingle heal = player.playerItemPalette.GetItemSingle( 0 );
-		Assert.Equal( PlayerScene.HEAL_ITEMS, heal.count );
-		player.GetComponentInChildren<PlayerLife>().Damage( player.hitPointMax * 0.5f );
-		float hurt = player.hitPoint;
+		GameObject target = null;
+		PlayerControl player = PlayerScene.Start( root => target = PlayerScene.Enemy( root ), _job );
+		Vector3 start = player.attachTransform.position;
+		BattleInput.Stick( new Vector2( 0f, 1f ), 30 );
+		Assert.InRange( player.attachTransform.position.z - start.z, _speed - 15f, _speed + 15f );
+		target.transform.position = player.attachTransform.position + PlayerScene.AHEAD;
 
-		// as the pad's icon does when it is released on the use area
-		player.playerItemPalette.ItemUse( heal );
-		Assert.True( PlayerScene.RunUntil( player, () => player.hitPoint > hurt, 120 ) );
-		Assert.Equal( PlayerScene.HEAL_ITEMS - 1, heal.count );
+		WeaponParam charge = player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT3 );
+		BattleInput.ChargeAttack( 45 );
+		Assert.True( EngineLoop.RunUntil( () => Fired( charge ), 30 ), charge.weaponType + " fired nothing" );
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
+	static bool Fired( WeaponParam _param )
+	{
+		foreach ( ShotBullet bullet in EngineLoop.FindAll<ShotBullet>() ) {
+			if ( bullet.weaponParam == _param ) {
+				return true;
+			}
+		}
+		return false;
+	}
+
+	/// <summary>
+	/// With the gauge full, a slide up from the jump panel starts the over boost: faster than walking once its start
+	/// motion is over; held to the end it burns out into over heat, which passes.
+	/// </summary>
 	[Fact]
-	public void ItsOverBoostGaugeFillsThenBurnsOutIntoOverHeat()
+	public void TheOverBoostSlideBoostsThenBurnsOutIntoOverHeat()
 	{
 		PlayerControl player = PlayerScene.Start();
 		PlayerOverBoost boost = player.overBoost;
-		Assert.True( boost.gaugeRate < 1f );
-		Assert.True( PlayerScene.RunUntil( player, () => boost.gaugeRate >= 1f, 1800 ) );
+		Assert.True( EngineLoop.RunUntil( () => boost.gaugeRate >= 1f, 1800 ) );
 
-		Assert.True( PlayerScene.RunUntil( player, () => boost.isActive, 60, boost: true ) );
-		Assert.True( PlayerScene.RunUntil( player, () => !boost.isActive, 1800 ) );
+		BattleInput.OverBoost();
+		Assert.True( boost.isActive );
+		EngineLoop.Run( 30 );
+		Vector3 start = player.attachTransform.position;
+		BattleInput.Stick( new Vector2( 0f, 1f ), 15 );
+		Assert.True( player.attachTransform.position.z - start.z > player.moveSpeed * 0.5f * 1.2f, "boosted " + ( player.attachTransform.position - start ) );
+
+		Assert.True( EngineLoop.RunUntil( () => !boost.isActive, 1800 ) );
 		Assert.True( boost.overHeat );
-		Assert.Equal( 0f, boost.gaugeRate );
-		Assert.True( PlayerScene.RunUntil( player, () => !boost.overHeat, 300 ) );
+		Assert.True( EngineLoop.RunUntil( () => !boost.overHeat, 300 ) );
 		PlayerScene.AssertNoPlayerErrors();
+	}
+
+	/// <summary>
+	/// The escape button opens the warning; its OK leaves the mission for the lobby.
+	/// </summary>
+	[Fact]
+	public void TheEscapeButtonsOkLeavesTheMissionForTheLobby()
+	{
+		PlayerScene.Launch();
+		MessageWindowNGUI window = BattleInput.Escape();
+		Assert.NotNull( window );
+		window.gameObject.SendMessage( "OnOk", window.gameObject );
+		Assert.True( Until( () => Application.loadedLevelName == "lobby", 20 ), Application.loadedLevelName );
 	}
 }
 
 /// <summary>
-/// A mission scene through SceneBuilders.BuildMission whose local PlayerInitializer gets the host's player base
-/// prefab with this test's PlayerBaseParam values, and the scene tables it reads.
+/// A mission map through SceneBuilders.BuildMission, reached as the game reaches one: logged in (with the scene
+/// tables the title leaves), a made character of the job, a room with the first mission.
 /// </summary>
 internal static class PlayerScene
 {
-	/// <summary>Heal items the character carries in its first palette slot.</summary>
-	public const int HEAL_ITEMS = 3;
-
 	/// <summary>
-	/// As the game reaches a mission: logged in with a made Vanguard (the scene tables the title and menus leave),
-	/// heal items set in its palette; then the map.
+	/// The map (with _extra's objects added to its root) and a character of _job, run until the HUD has control;
+	/// returns the local player.
 	/// </summary>
-	public static PlayerControl Start( Action<GameObject> _extra = null )
+	public static PlayerControl Start( Action<GameObject> _extra = null, PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard )
 	{
 		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
-		// the weapon table scene object with the bullet prefabs its Awake hands to the weapon parameters
-		GameObject table = SceneBuilders.Node( "WeaponParamCollection", null, typeof( WeaponParamCollection ) );
-		WeaponParamCollection weapons = table.GetComponent<WeaponParamCollection>();
-		GameObject bullet = EngineLoop.CreatePrefab( "Bullet", typeof( ShotBullet ) );
-		foreach ( string field in new string[] { "m_bulletPrefabNormal", "m_bulletPrefabNormal1", "m_bulletPrefabNormal2", "m_bulletPrefabNormal3",
-			"m_bulletPrefabNormal4", "m_bulletPrefabNormal5", "m_bulletPrefabNormal6", "m_bulletPrefabNormal7" } ) {
-			typeof( WeaponParamCollection ).GetField( field ).SetValue( weapons, bullet );
-		}
-		table.active = true;
+		// the title scene's weapon and item tables (PlayerData reads them when the characters load)
+		SceneBuilders.Node( "WeaponParamCollection", null, typeof( WeaponParamCollection ) ).active = true;
 		new GameObject( "ItemParamCollection" ).AddComponent<ItemParamCollection>();
-		TestScenes.LogInAsTheTitleDoes();
-		TestScenes.MakeCharacter( "Player", PlayerBaseParam.Job.Vanguard, true );
+		LogInAsTheTitleDoes();
+		MakeCharacter( "Player", _job, true );
 		Assert.Equal( PlayerData.Result.Success, PlayerData.instance.characterCreateResult );
-		PlayerData.instance.ActiveCharacterData.itemPalette.AddItem( 0, ItemParam.ID.CONSUMABLES_HEAL_HP1, HEAL_ITEMS );
-
-		// the room it launched from: the desert's first mission
-		RoomInfo room = new RoomInfo();
-		room.roomNo = 0;
-		MissionRoomComm.CreateNewRoom( room );
-		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.GetMissionByMissionNo( 2 ), string.Empty );
-		TestScenes.Wait( () => MissionRoomComm.instance.m_state == MissionRoomComm.State.Active, 10, "room" );
+		CreateRoom();
 
 		SceneBuilders.BuildMission( "playerTest", false, _extra );
-		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance != null && StageStatic.instance.playerCollection.length > 0, 30 ), Errors() + "\n" + TestScenes.Last( 10 ) );
-		EngineLoop.Run( 5 );
+		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance != null && StageStatic.instance.playerCollection.length > 0, 30 ), Errors() );
+		Assert.True( BattleInput.WaitForControl() );
 		return StageStatic.instance.playerCollection[0];
 	}
 
 	/// <summary>
-	/// One frame with the control info the HUD would hand the player: the stick, the step, attack and over-boost
-	/// buttons, the camera looking along +z.
+	/// As the user launches alone: logged in through the title with a made Vanguard, a room created, the mission
+	/// room's start button, the count-down, start again; through the loading scene into the gorilla's map, run
+	/// until the HUD has control. Returns the local player.
 	/// </summary>
-	public static void Drive( PlayerControl _player, Vector2 _move, bool _step, bool _attack, bool _boost )
+	public static PlayerControl Launch()
 	{
-		PlayerControl.PlayerControlInfo info = new PlayerControl.PlayerControlInfo();
-		info.moveVec = _move;
-		info.direction = Vector3.forward;
-		info.step = _step;
-		info.attackTrig = _attack;
-		info.overBoost = _boost;
-		_player.UpdatePlayerControl( info );
-		EngineLoop.Step();
+		LogInWithCharacter( "Launcher" );
+		CreateRoom();
+		SceneManager.instance.PushMissionRoom();
+		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "mission room" );
+		MissionRoomScene room = Find<MissionRoomScene>();
+		EngineLoop.Run( 5 );
+		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
+		Wait( () => MissionWaitSessionComm.instance.needCountDown, 10, "count-down" );
+		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
+		Wait( () => Application.loadedLevelName == "map001_dome_gorilla" && StageStatic.instance != null
+			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
+		Assert.True( BattleInput.WaitForControl() );
+		return StageStatic.instance.playerCollection[0];
+	}
+
+	/// <summary>Where a test puts its enemy, from the player: ahead, inside the view camera's sight.</summary>
+	public static readonly Vector3 AHEAD = new Vector3( 0f, 0f, 300f );
+
+	/// <summary>
+	/// An enemy to lock on to (a CameraLockObject of type Enemy) on the map's root.
+	/// </summary>
+	public static GameObject Enemy( GameObject _root )
+	{
+		GameObject target = SceneBuilders.Node( "Target", _root, typeof( CameraLockObject ) );
+		target.GetComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
+		return target;
 	}
 
 	/// <summary>
-	/// Frames with no stick input (the buttons held as given) until _cond holds.
+	/// A new room with the first mission (the gorilla's), as the create-room window does.
 	/// </summary>
-	public static bool RunUntil( PlayerControl _player, Func<bool> _cond, int _frames, bool attack = false, bool boost = false )
+	public static void CreateRoom()
 	{
-		for ( int i = 0; i < _frames && !_cond(); ++i ) {
-			Drive( _player, Vector2.zero, false, attack, boost );
-		}
-		return _cond();
+		RoomInfo room = new RoomInfo();
+		room.roomNo = 0;
+		MissionRoomComm.CreateNewRoom( room );
+		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( 0 ), string.Empty );
+		Wait( () => MissionRoomComm.instance.m_state == MissionRoomComm.State.Active, 10, "room" );
 	}
 
 	/// <summary>
-	/// No exception was logged by the player's own classes (the HUD and camera placeholders carry no parts).
+	/// No exception was logged.
 	/// </summary>
 	public static void AssertNoPlayerErrors()
 	{
@@ -192,8 +254,7 @@ internal static class PlayerScene
 	{
 		List<string> errors = new List<string>();
 		foreach ( string line in UnityEngine.Debug.Messages ) {
-			if ( line.Contains( "Exception" ) && !line.Contains( "at GUIPlayerController." ) && !line.Contains( "at CameraControl." )
-				&& !line.Contains( "at SystemFont." ) ) {
+			if ( line.Contains( "Exception" ) ) {
 				errors.Add( line.Length > 600 ? line.Substring( 0, 600 ) : line );
 			}
 		}

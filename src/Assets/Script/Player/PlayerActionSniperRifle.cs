@@ -52,6 +52,13 @@ public sealed class PlayerActionSniperRifle : PlayerAction
 		switch( m_state )
 		{
 		case State.Standby:
+			// a flick to the special or charge attack breaks off the aim before the shot
+			if( player.controlInfo.attackTrig2 || player.controlInfo.attackTrig3 )
+			{
+				SetEnd();
+				return;
+			}
+
 			if( m_timer < m_motionTimeAttackStart )
 			{
 				return;

@@ -500,7 +500,7 @@ public sealed class PlayerBaseParam
 			switch ( m_job )
 			{
 				case Job.Vanguard: return m_stepActionRateVanguard;
-				case Job.Jaganote: return m_stepActionRateVanguard;
+				case Job.Jaganote: return m_stepActionRateJaganote;
 				case Job.Scout: return m_stepActionRateScout;
 				case Job.Strider: return m_stepActionRateStrider;
 			}
