@@ -163,7 +163,7 @@ public static partial class SceneBuilders
 		select.m_roomButtonTemplate = button.gameObject;
 
 		MissionRoomJoin join = Node( "RoomJoin", root, typeof( MissionRoomJoin ) ).GetComponent<MissionRoomJoin>();
-		FlowPlace( join, "m_achievementManager", "m_roomWindowTween", "m_windowRoot", "m_memberInfoRoot", "m_missionInfoRoot",
+		FlowPlace( join, "m_achievementManager", "m_bossCamera", "m_roomWindowTween", "m_windowRoot", "m_memberInfoRoot", "m_missionInfoRoot",
 			"m_memberName[4]", "m_operationTitle", "m_missionTitle",
 			"m_spriteRoom_1", "m_spriteRoom_10", "m_spritePhase_1", "m_spritePhase_10",
 			"m_spriteOperation_1", "m_spriteOperation_10", "m_spriteMission_1", "m_spriteMission_10",

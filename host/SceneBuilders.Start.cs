@@ -184,16 +184,22 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>
-	/// LobbySceneNGUI: its buttons send their handler names to it, it looks nothing up.
+	/// LobbySceneNGUI (its buttons send their handler names to it, it looks nothing up) and the chat window
+	/// GUIChatWindowNGUI with its first line label in the table it repositions and its keyboard entry prefab.
 	/// </summary>
 	static void BuildLobby()
 	{
 		GameObject root = Node( "LobbySceneNGUI", null, typeof( LobbySceneNGUI ) );
+		GUIChatWindowNGUI chat = Node( "ChatWindow", root, typeof( GUIChatWindowNGUI ) ).GetComponent<GUIChatWindowNGUI>();
+		chat.m_table = Node( "Table", chat.gameObject, typeof( UITable ) ).GetComponent<UITable>();
+		chat.m_firstLabel = Node( "Label", chat.m_table.gameObject, typeof( UILabel ) );
+		chat.m_stringInputPrefab = FlowPrefab<StringInput>( "StringInput" );
 		root.active = true;
 	}
 
 	/// <summary>
-	/// PlayerStatusSceneNGUI (and the item table the avatar reads) with its base model prefab, avatar and one job graph sprite per job number.
+	/// PlayerStatusSceneNGUI (and the item table the avatar reads) with its base model prefab, avatar and one job graph sprite per job number,
+	/// and the status panel GUIPlayerStatusGrowthNGUI with its labels (phase, values, caps, growth rates).
 	/// </summary>
 	static void BuildPlayerStatus()
 	{
@@ -206,6 +212,10 @@ public static partial class SceneBuilders
 		for ( int i = 0; i < scene.m_abilityGraphJob.Length; ++i ) {
 			scene.m_abilityGraphJob[i] = Node( "SpriteAbilityGraphJob" + i, root, typeof( UISprite ) ).GetComponent<UISprite>();
 		}
+		GUIPlayerStatusGrowthNGUI status = Node( "PlayerStatus", root, typeof( GUIPlayerStatusGrowthNGUI ) ).GetComponent<GUIPlayerStatusGrowthNGUI>();
+		FlowPlace( status, "m_fontPhase", "m_fontMaxHP", "m_fontHeal", "m_fontAction", "m_fontAgility",
+			"m_fontMaxHPMax", "m_fontHealMax", "m_fontActionMax", "m_fontAgilityMax",
+			"m_fontMaxHPGrowth", "m_fontHealGrowth", "m_fontActionGrowth", "m_fontAgilityGrowth" );
 		root.active = true;
 	}
 

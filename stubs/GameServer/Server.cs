@@ -229,7 +229,8 @@ namespace GameServer
 			case 3: code = RoomSelect(_s, _data, out reply); break;
 			case 12: code = CharReset(_s); break;
 			case 16: code = GetStatus(_s, _data, out reply); break;
-			case 18: code = Categories(_s, out reply, Tables.MONEY, Tables.GROWTH_POINT, Tables.ITEM_ELEMENT); break;
+			case 18: code = Categories(_s, out reply, Tables.MONEY, Tables.GROWTH_POINT, Tables.MAXHP, Tables.HEAL, Tables.AGILITY,
+				Tables.ACTION, Tables.ITEM_ELEMENT); break;
 			case 19: code = GetRoom(_data, out reply); break;
 			case 20: code = GetMembers(_s, _data, out reply); break;
 			case 22: code = MemberList(out reply); break;
@@ -476,6 +477,9 @@ namespace GameServer
 			}
 			Slot weapon = Slot.Arms(c, 255, 0);
 			weapon.block[0] = (byte)Tables.StarterWeapon[job - 1];
+			for (int i = 0; i < Tables.FirstStatusCategory.Length; i++) {
+				c.SetInt(Tables.FirstStatusCategory[i], Tables.FirstStatus[job - 1, i]);
+			}
 			c.SetInt(Tables.ITEM_ELEMENT, 3000);		// a starter can buy one more weapon at the client's prices and reinforce it
 			c.SetInt(Tables.MONEY, 1000);
 			int count = BitConverter.ToInt32(_s.account.makeId, 0);
@@ -505,10 +509,15 @@ namespace GameServer
 			c.SetInt(Tables.GROWTH_POINT, c.GetInt(Tables.GROWTH_POINT) + growth);
 			c.SetInt(Tables.ITEM_ELEMENT, c.GetInt(Tables.ITEM_ELEMENT) + ie);
 			c.score += growth;
+			Slot post = new Slot { block = c.Block(Tables.ITEMPOST), offset = 0 };
+			if (post.itemId == 0 && post.itemCount == 0) {
+				post.SetItem(0, 1);				// the post answered: nothing here (ResultComm reads id 0 with a count so)
+			}
 			return Tables.SUCCESS;
 		}
 
-		/// <summary>0x92: data = parameter category (MAXHP..ACTION) | enumGROWTH flags; success answers the category.</summary>
+		/// <summary>0x92: data = parameter category (MAXHP..ACTION) | enumGROWTH flags; success answers the category.
+		/// The cost and the rate are the param screen's (MyRoomParamScene), from the stored level.</summary>
 		private byte Growth(Session _s, byte _data)
 		{
 			int category = _data & 0x3f;
@@ -517,20 +526,46 @@ namespace GameServer
 				return Tables.OUTOFRANGE;
 			}
 			Character c = _s.character;
-			int points = c.GetInt(Tables.GROWTH_POINT);
-			if (points < 1) {
-				return Tables.LESSPOINT;
+			int level = c.GetInt(category);
+			if (level < 1) {
+				return Tables.OUTOFRANGE;
 			}
-			if (c.GetInt(category) >= 99) {
+			if (level >= 999) {
 				return Tables.MAXIMUM;
 			}
-			c.SetInt(Tables.GROWTH_POINT, points - 1);
-			bool success = flags == 0xc0 || flags == 0x40 || (flags == 0 && m_random.Next(100) < 70);
+			int points = c.GetInt(Tables.GROWTH_POINT);
+			int need = GrowthCost(level, category - Tables.MAXHP, c.GetInt(Tables.JOB));
+			if (points < need) {
+				return Tables.LESSPOINT;
+			}
+			c.SetInt(Tables.GROWTH_POINT, points - need);
+			float rate = 100.0f - level * 0.1f;
+			bool success = flags == 0xc0 || flags == 0x40 || (flags == 0 && m_random.NextDouble() * 100.0 < rate);
 			if (!success) {
 				return Tables.GR_FAILED;
 			}
-			c.SetInt(category, c.GetInt(category) + 1);
+			c.SetInt(category, level + 1);
 			return (byte)category;
+		}
+
+		/// <summary>Growth points raising a parameter from _level cost (MyRoomParamScene.GetNeedGrowthPoint, in its float
+		/// steps); _kind is the category's index from MAXHP; a Vanguard pays nothing.</summary>
+		private static int GrowthCost(int _level, int _kind, int _job)
+		{
+			if (_job == 1) {
+				return 0;
+			}
+			int before = _level - 1;
+			float p1 = (float)before + 1.0f;
+			float p3 = 1.0f + ((0.02f * (float)before) + (0.001f * p1));
+			float p4 = 0.0f;
+			float p5 = 0.002f;
+			for (int i = 2; i <= before; i++) {
+				p4 = p4 + p5;
+				p5 = p5 + 0.001f;
+			}
+			p3 = p3 + p4;
+			return (int)(uint)(p1 * Tables.GrowthRatio[_job - 1, _kind] * p3);
 		}
 
 		/// <summary>150: data = job filter (28 all, 4/8/12/16 one job) + 2 for the page around the asking character.</summary>

@@ -25,7 +25,7 @@ namespace GameServer
 		// categories (category_gamedata)
 		public const int CHAR_NO = 1, MONEY = 4, MAKE_ID = 5, ITEMBOX0 = 6, ARMSBOX0 = 16, PARAMBOX0 = 26, CNAME = 36,
 			RECIPEPOST = 37, ITEMBAG = 41, ARMSBAG = 42, PARAMBAG = 43, JOB = 44, SEI = 45, HEAD = 46, BODY = 47,
-			LEGS = 48, FACE = 49, COLOR = 50, OPE_GROUP = 51, GROWTH_POINT = 52, MAXHP = 53, ACTION = 56,
+			LEGS = 48, FACE = 49, COLOR = 50, OPE_GROUP = 51, GROWTH_POINT = 52, MAXHP = 53, HEAL = 54, AGILITY = 55, ACTION = 56,
 			ITEM_ELEMENT = 57, RECIPE_NO = 58, RECIPEBOX0 = 60, ITEMPOST = 61, ARMSPOST = 62, TUTORIAL = 63;
 
 		// result codes (enumERR_CODE)
@@ -85,6 +85,27 @@ namespace GameServer
 
 		/// <summary>Weapon a new character of each job (1..4) starts with (job 2, Jaganote, can't equip traps: EnableSlotTrap).</summary>
 		public static readonly int[] StarterWeapon = { 2, 40, 29, 50 };
+
+		/// <summary>First status of a new character per job (1..4), the client's CharaMakeJobSelect.FirstStatus:
+		/// MaxHP, Heal, OverBoost, Agility.</summary>
+		public static readonly int[,] FirstStatus = {
+			{ 10, 20, 10, 5 },
+			{ 20, 10, 5, 10 },
+			{ 5, 10, 20, 10 },
+			{ 10, 5, 10, 20 },
+		};
+
+		/// <summary>The categories of FirstStatus' columns, as PlayerData reads them back (OverBoost is ACTION).</summary>
+		public static readonly int[] FirstStatusCategory = { MAXHP, HEAL, ACTION, AGILITY };
+
+		/// <summary>Growth point cost ratio per job (1..4) and parameter (MAXHP, HEAL, AGILITY, ACTION), the client's
+		/// MyRoomParamScene.GetNeedGrowthPoint.</summary>
+		public static readonly float[,] GrowthRatio = {
+			{ 1.5f, 1.0f, 1.5f, 1.75f },
+			{ 1.0f, 1.5f, 1.75f, 1.5f },
+			{ 1.75f, 1.5f, 1.0f, 1.5f },
+			{ 1.5f, 1.75f, 1.5f, 1.0f },
+		};
 
 		/// <summary>A blacksmith recipe: the weapon it makes, its shop price, the cost and time of making it.</summary>
 		public struct Recipe

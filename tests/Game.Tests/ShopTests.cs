@@ -5,7 +5,7 @@ using Xunit;
 using static TestScenes;
 
 /// <summary>
-/// My room and the shop against the server stand-in: buy, sell, box sort, stat growth, weapon slot, custom.
+/// My room and the shop against the server stand-in: buy, sell, box sort, weapon slot, custom.
 /// Each test logs in through the title, makes a character on the server and opens the screen through its builder.
 /// </summary>
 [Collection( "Engine" )]
@@ -93,36 +93,6 @@ public sealed class ShopTests : ServerTest
 		// the server kept the swap
 		PlayerData.instance.RefreshItemBox();
 		Assert.Equal( (int)bought, PlayerData.instance.itemBox.Get( to ).id );
-	}
-
-	/// <summary>
-	/// My room param: with growth points from a mission result, MaxHP's up button and OK spends one point and
-	/// the server's answer is shown (success raises MaxHP by one, a failure keeps it).
-	/// </summary>
-	[Fact]
-	public void RaisingMaxHPSpendsAGrowthPoint()
-	{
-		LogInWithCharacter();
-		OnlineBehaviour.Instance().Add_result( 5, 0 );
-		Assert.True( Until( () => OnlineBehaviour.Instance().getCommQueue() == 0, 5 ) );
-		PlayerData.instance.RefreshGrowthPoint();
-		int points = PlayerData.instance.ActiveCharacterData.growthPoint;
-		Assert.Equal( 5, points );
-		int hp = PlayerData.instance.ActiveCharacterData.baseStatus.GetParam( GameConst.PlayerParamKind.MaxHP );
-
-		SceneManager.instance.PushRoomParam();
-		Assert.True( Until( () => Application.loadedLevelName == "myRoomParam" && Find<MyRoomParamScene>() != null, 10 ) );
-		MyRoomParamScene scene = Find<MyRoomParamScene>();
-		Assert.True( Until( () => scene.m_state == MyRoomParamScene.State.Main, 10 ) );
-		scene.gameObject.SendMessage( "OnButtonUpPushMaxHP", null );
-		Answer( "OnOk" );
-		Assert.True( Until( () => scene.m_state == MyRoomParamScene.State.Main, 15 ) );
-
-		CharacterData data = PlayerData.instance.ActiveCharacterData;
-		Assert.Equal( points - 1, data.growthPoint );
-		int hpAfter = data.baseStatus.GetParam( GameConst.PlayerParamKind.MaxHP );
-		Assert.True( hpAfter == hp || hpAfter == hp + 1 );
-		Assert.Equal( hpAfter.ToString(), scene.m_fontBefore[(int)GameConst.PlayerParamKind.MaxHP].text );
 	}
 
 	/// <summary>

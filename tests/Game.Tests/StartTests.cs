@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestScenes;
@@ -29,6 +30,10 @@ public sealed class StartTests : ServerTest
 		Wait( () => GameObject.Find( "FontGameStart" ).renderer.enabled, 10 );
 	}
 
+	/// <summary>
+	/// A Scout made in character make is stored with the first status its job panel shows, and character select
+	/// lists it with that status (and its armour's bonuses).
+	/// </summary>
 	[Fact]
 	public void ACharacterMadeInCharaMakeIsStoredAndListedInCharacterSelect()
 	{
@@ -41,7 +46,8 @@ public sealed class StartTests : ServerTest
 		make.m_hairSelect.m_radioButton.currentIndex = 2;			// face set 3
 		Push( make.m_hairSelect.m_buttonNext );
 		Push( make.m_colorSelect.m_nextButton );
-		make.m_jobSelect.m_radioButton.currentIndex = 3;			// Strider
+		make.m_jobSelect.m_radioButton.currentIndex = 2;			// Scout
+		string[] shown = Array.ConvertAll( make.m_jobSelect.m_firstStatusText, _font => _font.m_text );
 		Push( make.m_jobSelect.m_okButton );
 		EnterName( " Maker " );
 
@@ -50,9 +56,19 @@ public sealed class StartTests : ServerTest
 			&& Find<CharaSelectScene>().m_labelCharacterName.text == "Maker", 20 );
 		Assert.Equal( 1, PlayerData.instance.createdCharacterCount );
 		CharacterData made = PlayerData.instance.ActiveCharacterData;
-		Assert.Equal( (int)PlayerBaseParam.Job.Strider, made.job );
+		Assert.Equal( (int)PlayerBaseParam.Job.Scout, made.job );
 		Assert.False( made.isMale );
 		Assert.Equal( 3, made.avatarFace );
+
+		// the job panel's first status: MaxHP, Heal, OverBoost, Agility
+		CharacterStatus first = made.baseStatus;
+		Assert.Equal( new[] { "5", "10", "20", "10" }, shown );
+		Assert.Equal( shown, new[] { first.maxHP, first.heal, first.overBoost, first.agility }.Select( _v => _v.ToString() ) );
+		CharaSelectScene select = Find<CharaSelectScene>();
+		CharacterStatus worn = made.currentStatus;
+		Assert.Equal( new[] { worn.maxHP, worn.heal, worn.overBoost, worn.agility }.Select( _v => _v.ToString() ),
+			new[] { select.m_fontMaxHP.text, select.m_fontHeal.text, select.m_fontAction.text, select.m_fontAgility.text } );
+		Assert.True( worn.maxHP >= first.maxHP );
 	}
 
 	[Fact]
@@ -109,11 +125,7 @@ public sealed class StartTests : ServerTest
 	{
 		LogInToInformation();
 		MakeCharacter( "Lobby", PlayerBaseParam.Job.Vanguard, true );
-		OpenCharacterSelect();
-		Wait( () => Find<CharaSelectScene>().m_state == CharaSelectScene.State.CharaSelect, 10 );
-		Assert.Equal( "Lobby", Find<CharaSelectScene>().m_labelCharacterName.text );
-		Find<CharaSelectScene>().gameObject.SendMessage( "OnButtonLogInPush", null );
-		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10 );
+		OpenLobby();
 
 		string[,] buttons = {
 			{ "OnPushButtonStatus", "playerStatusMenu" },
@@ -145,7 +157,113 @@ public sealed class StartTests : ServerTest
 		Assert.DoesNotContain( UnityEngine.Debug.Messages, m => m.StartsWith( "Exception" ) );
 	}
 
+	/// <summary>
+	/// My room -> Param for a Scout with 12 growth points from its missions: MaxHP's up button and OK take the
+	/// points the screen shows, whether the growth succeeds or not; the next growth, dearer than the points left,
+	/// is refused and takes nothing.
+	/// </summary>
+	[Fact]
+	public void AScoutsGrowthCostsWhatTheParamScreenShowsAndIsRefusedWhenPointsAreShort()
+	{
+		LogInToInformation( () => {
+			RawClient maker = new RawClient( OnlineBehaviour.Instance().clientHostName, "Grower", (int)PlayerBaseParam.Job.Scout );
+			Assert.Equal( 127, maker.Command( setComm_command.C_Cmake, 0 ) );
+			maker.client.ADD_GROWTH_POINT = 12;
+			maker.client.ADD_ITEM_ELEMENT = 0;
+			Assert.Equal( 127, maker.Command( setComm_command.C_Add_result, 0 ) );
+			maker.Close();
+		} );
+		OpenLobby();
+		Press<LobbySceneNGUI>( "OnPushButtonMyRoom" );
+		Wait( () => Application.loadedLevelName == "myRoom" && Find<MyRoomRootScene>() != null, 10, "my room" );
+		EngineLoop.Run( 2 );
+		Press<MyRoomRootScene>( "OnButtonParamPush" );
+		Wait( () => Find<MyRoomParamScene>() != null && Find<MyRoomParamScene>().m_state == MyRoomParamScene.State.Main, 10, "param" );
+
+		MyRoomParamScene scene = Find<MyRoomParamScene>();
+		CharacterData data = PlayerData.instance.ActiveCharacterData;
+		int hp = (int)GameConst.PlayerParamKind.MaxHP;
+		Assert.Equal( "5", scene.m_fontBefore[hp].text );
+		int need = int.Parse( scene.m_fontGrowthPoint[hp].text );
+		Assert.Equal( 9, need );
+		Press<MyRoomParamScene>( "OnButtonUpPushMaxHP" );
+		Answer( "OnOk" );
+		Wait( () => scene.m_state == MyRoomParamScene.State.Main, 15, "growth" );
+		Assert.Equal( 12 - need, data.growthPoint );
+		int level = data.baseStatus.maxHP;
+		Assert.True( level == 5 || level == 6 );					// its rate: 99.5 %
+		Assert.Equal( level.ToString(), scene.m_fontBefore[hp].text );
+
+		Assert.True( int.Parse( scene.m_fontGrowthPoint[hp].text ) > data.growthPoint );
+		Press<MyRoomParamScene>( "OnButtonUpPushMaxHP" );
+		Answer( "OnOk" );
+		Wait( () => scene.m_state == MyRoomParamScene.State.Main, 5, "refusal" );
+		Assert.Equal( 12 - need, data.growthPoint );
+		Assert.Equal( level, data.baseStatus.maxHP );
+	}
+
+	/// <summary>
+	/// Lobby -> Status: the status panel shows the character's values (with its armour), its caps and growth rates.
+	/// </summary>
+	[Fact]
+	public void ThePlayerStatusLabelsShowTheCharactersValues()
+	{
+		LogInToInformation();
+		MakeCharacter( "Status", PlayerBaseParam.Job.Scout );
+		OpenLobby();
+		Press<LobbySceneNGUI>( "OnPushButtonStatus" );
+		Wait( () => Find<GUIPlayerStatusGrowthNGUI>() != null, 10, "status" );
+		EngineLoop.Run( 2 );
+
+		GUIPlayerStatusGrowthNGUI status = Find<GUIPlayerStatusGrowthNGUI>();
+		CharacterStatus worn = PlayerData.instance.ActiveCharacterData.currentStatus;
+		Assert.Equal( new[] { worn.maxHP, worn.heal, worn.overBoost, worn.agility }.Select( _v => _v.ToString() ),
+			new[] { status.m_fontMaxHP.text, status.m_fontHeal.text, status.m_fontAction.text, status.m_fontAgility.text } );
+		Assert.True( worn.overBoost >= 20 );
+		Assert.Equal( "1", status.m_fontPhase.text );
+		Assert.Equal( new[] { "11", "23", "23", "47" },							// a Scout's phase 1 caps
+			new[] { status.m_fontMaxHPMax.text, status.m_fontHealMax.text, status.m_fontActionMax.text, status.m_fontAgilityMax.text } );
+		Assert.NotEqual( string.Empty, status.m_fontMaxHPGrowth.text );
+		Assert.DoesNotContain( UnityEngine.Debug.Messages, m => m.StartsWith( "Exception" ) );
+	}
+
+	/// <summary>
+	/// Lobby chat: a line typed on the keyboard the chat button opens goes to the server, which relays it back to
+	/// the lobby, and the chat window shows it with the speaker's name.
+	/// </summary>
+	[Fact]
+	public void AChatLineTypedInTheLobbyIsSentAndShownBack()
+	{
+		LogInToInformation();
+		MakeCharacter( "Talker", PlayerBaseParam.Job.Vanguard );
+		OpenLobby();
+		Press<GUIChatWindowNGUI>( "OnPushButtonChat" );
+		EnterName( "Hello all" );
+		Wait( () => EngineLoop.FindAll<UILabel>().Any( _label => _label.transform.parent == Find<GUIChatWindowNGUI>().m_table.transform
+			&& _label.text.StartsWith( "Talker" ) && _label.text.EndsWith( "Hello all" ) ), 10, "chat line" );
+		Assert.DoesNotContain( UnityEngine.Debug.Messages, m => m.StartsWith( "Exception" ) );
+	}
+
 	//------------------------------------------------------------------
+
+	/// <summary>
+	/// Sends _handler to the object of the scene's T, as its NGUI button does.
+	/// </summary>
+	private static void Press<T>( string _handler ) where T : Component
+	{
+		Find<T>().gameObject.SendMessage( _handler, null );
+		EngineLoop.Run( 2 );
+	}
+
+	/// <summary>
+	/// Waits for the NGUI message window and sends it _handler (its button's).
+	/// </summary>
+	private static void Answer( string _handler )
+	{
+		Wait( () => Find<MessageWindowNGUI>() != null, 10, "message window" );
+		Find<MessageWindowNGUI>().gameObject.SendMessage( _handler, null );
+		EngineLoop.Run( 2 );
+	}
 
 	/// <summary>
 	/// From the information window through the title menu's start button to character select.
@@ -171,7 +289,7 @@ public sealed class StartTests : ServerTest
 	}
 
 	/// <summary>
-	/// Types _name on the keyboard the name entry opens and closes it.
+	/// Types _name on the keyboard the name entry (or the chat) opens and closes it.
 	/// </summary>
 	private static void EnterName( string _name )
 	{

@@ -106,6 +106,20 @@ internal static class TestScenes
 	}
 
 	/// <summary>
+	/// From the information window through the title menu and character select's log-in (with the character the
+	/// server holds) to the lobby.
+	/// </summary>
+	public static void OpenLobby()
+	{
+		PushGameStart();
+		Wait( () => Application.loadedLevelName == "charaSelect" && Find<CharaSelectScene>() != null
+			&& Find<CharaSelectScene>().m_state == CharaSelectScene.State.CharaSelect, 10, "character select" );
+		Find<CharaSelectScene>().gameObject.SendMessage( "OnButtonLogInPush", null );
+		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, "lobby" );
+		EngineLoop.Run( 2 );
+	}
+
+	/// <summary>
 	/// As TitleScene does: the device id is ready (Login_lock 0), the login command, frames; then PlayerData
 	/// loads the characters (the weapon table the title scene holds must be there).
 	/// </summary>
