@@ -34,17 +34,7 @@ public sealed class FlowTests : ServerTest
 	private static void JoinTheRoomOf( RawClient other )
 	{
 		{
-			Assert.Equal( 127, other.Command( setComm_command.C_Cmake, 0 ) );
-			Assert.Equal( 127, other.Command( setComm_command.C_Rmsel, unchecked( (byte)~(0 + 32) ) ) );
-			Assert.Equal( 0, (byte)~other.client.getxRoom() );
-			byte[] room = other.client.RoomDataA[0];
-			Array.Clear( room, 0, room.Length );
-			room[1] = 4;
-			room[16] = (byte)GameConst.BossType.GORILLA;
-			room[17] = 1;
-			room[18] = 1;
-			Encoding.Unicode.GetBytes( "RawOwner" ).CopyTo( room, 64 );
-			Assert.Equal( 127, other.Command( setComm_command.C_Setrm, 0 ) );
+			OpenRoomOf( other );
 
 			LogInWithCharacter( "Joiner" );
 			SceneManager.instance.PushMissionRoomSelect();
@@ -56,14 +46,7 @@ public sealed class FlowTests : ServerTest
 			Assert.Equal( 1, listed.currentCount );
 
 			// its button in the list, then join in the room window
-			MissionSelectRoomButtonNGUI button = null;
-			foreach ( MissionSelectRoomButtonNGUI b in EngineLoop.FindAll<MissionSelectRoomButtonNGUI>() ) {
-				if ( b.gameObject.active && b.name != "roomButton" && button == null ) {
-					button = b;
-				}
-			}
-			Assert.True( Until( () => Find<MissionSelectScene>().m_state == MissionSelectScene.State.RoomSelect, 5 ) );
-			button.gameObject.SendMessage( "OnPushButton", button.gameObject );
+			PushFirstRoomButton();
 			Assert.True( Until( () => Find<MissionRoomJoin>().m_state == MissionRoomJoin.State.Main, 5 ) );
 			Find<MissionRoomJoin>().gameObject.SendMessage( "OnPushButtonJoin", Find<MissionRoomJoin>().gameObject );
 
@@ -72,6 +55,83 @@ public sealed class FlowTests : ServerTest
 			Assert.True( Until( () => Find<MissionRoomScene>().m_charaName[1].text.TrimEnd( '\0' ) != string.Empty, 10 ) );
 			Assert.Equal( "RawOwner", Find<MissionRoomScene>().m_charaName[0].text.TrimEnd( '\0' ) );
 			Assert.Equal( "Joiner", Find<MissionRoomScene>().m_charaName[1].text.TrimEnd( '\0' ) );
+		}
+	}
+
+	/// <summary>
+	/// _owner makes a character and creates room 0 with the gorilla's first mission set.
+	/// </summary>
+	private static void OpenRoomOf( RawClient _owner )
+	{
+		Assert.Equal( 127, _owner.Command( setComm_command.C_Cmake, 0 ) );
+		Assert.Equal( 127, _owner.Command( setComm_command.C_Rmsel, unchecked( (byte)~(0 + 32) ) ) );
+		Assert.Equal( 0, (byte)~_owner.client.getxRoom() );
+		byte[] room = _owner.client.RoomDataA[0];
+		Array.Clear( room, 0, room.Length );
+		room[1] = 4;
+		room[16] = (byte)GameConst.BossType.GORILLA;
+		room[17] = 1;
+		room[18] = 1;
+		Encoding.Unicode.GetBytes( "RawOwner" ).CopyTo( room, 64 );
+		Assert.Equal( 127, _owner.Command( setComm_command.C_Setrm, 0 ) );
+	}
+
+	/// <summary>
+	/// Presses room 0's button in the room list, once the room select waits for it.
+	/// </summary>
+	private static void PushFirstRoomButton()
+	{
+		MissionSelectRoomButtonNGUI button = null;
+		foreach ( MissionSelectRoomButtonNGUI b in EngineLoop.FindAll<MissionSelectRoomButtonNGUI>() ) {
+			if ( b.gameObject.active && b.name != "roomButton" && button == null ) {
+				button = b;
+			}
+		}
+		Assert.True( Until( () => Find<MissionSelectScene>().m_state == MissionSelectScene.State.RoomSelect, 5 ) );
+		button.gameObject.SendMessage( "OnPushButton", button.gameObject );
+	}
+
+	/// <summary>
+	/// Mission select from the lobby: the button of a room four others fill gives the "room is full" message,
+	/// whose OK goes back to the room list; once one of them leaves, the room's join window opens, and its close
+	/// goes back to the list.
+	/// </summary>
+	[Fact]
+	public void MissionSelectRefusesAFullRoomAndClosesTheJoinWindow()
+	{
+		RawClient[] members = { new RawClient( "RawOwner" ), new RawClient( "Raw2" ), new RawClient( "Raw3" ), new RawClient( "Raw4" ) };
+		try {
+			OpenRoomOf( members[0] );
+			for ( int i = 1; i < members.Length; ++i ) {
+				Assert.Equal( 127, members[i].Command( setComm_command.C_Cmake, 0 ) );
+				Assert.Equal( 127, members[i].Command( setComm_command.C_Rmsel, unchecked( (byte)~0 ) ) );
+			}
+			LogInToInformation();
+			MakeCharacter( "Chooser", PlayerBaseParam.Job.Vanguard );
+			OpenLobby();
+			Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonMission", null );
+			Assert.True( Until( () => Application.loadedLevelName == "missionSelect" && RoomList.instance != null
+				&& RoomList.instance.Get( 0 ).receiveEnd, 10 ) );
+			Assert.Equal( 4, RoomList.instance.Get( 0 ).currentCount );
+
+			PushFirstRoomButton();
+			Assert.True( Until( () => Find<MissionRoomJoin>().m_state == MissionRoomJoin.State.ErrorFull && Find<MessageWindowNGUI>() != null, 5 ) );
+			Find<MessageWindowNGUI>().gameObject.SendMessage( "OnOk", null );
+			Assert.True( Until( () => Find<MissionSelectScene>().m_state == MissionSelectScene.State.RoomSelect, 5 ) );
+
+			Assert.Equal( 127, members[3].Command( setComm_command.C_Rmsel, 0 ) );
+			Assert.True( Until( () => RoomList.instance.Get( 0 ).receiveEnd && RoomList.instance.Get( 0 ).currentCount == 3, 20 ) );
+			PushFirstRoomButton();
+			Assert.True( Until( () => Find<MissionRoomJoin>().m_state == MissionRoomJoin.State.Main, 5 ) );
+			Find<MissionRoomJoin>().gameObject.SendMessage( "OnPushButtonClose", Find<MissionRoomJoin>().gameObject );
+			Assert.True( Until( () => Find<MissionSelectScene>().m_state == MissionSelectScene.State.RoomSelect, 5 ) );
+			Assert.Equal( "missionSelect", Application.loadedLevelName );
+			string errors = Errors();
+			Assert.True( errors == string.Empty, errors );
+		} finally {
+			foreach ( RawClient member in members ) {
+				member.Close();
+			}
 		}
 	}
 
@@ -124,19 +184,27 @@ public sealed class FlowTests : ServerTest
 			Assert.Equal( MissionResult.Result.Success, SceneManager.instance.missionResult.result );
 			Assert.True( Until( () => ResultComm.instance.isReceiveEnd, 20 ), "result comm\n" + Errors() );
 
-			ResultScene result = Find<ResultScene>();
-			Assert.True( Until( () => {
-				if ( Find<ResultScene>() != null ) {
-					result.gameObject.SendMessage( "OnPushForwardButton", result.gameObject );
-				}
-				return Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null;
-			}, 20 ), "no lobby: " + Application.loadedLevelName + "\n" + Errors() );
+			ForwardToTheLobby();
 		} finally {
 			if ( otherGame != null ) {
 				otherGame.Close();
 			}
 			other.Close();
 		}
+	}
+
+	/// <summary>
+	/// Presses the result screen's forward button until it leads back to the lobby.
+	/// </summary>
+	private static void ForwardToTheLobby()
+	{
+		ResultScene result = Find<ResultScene>();
+		Assert.True( Until( () => {
+			if ( Find<ResultScene>() != null ) {
+				result.gameObject.SendMessage( "OnPushForwardButton", result.gameObject );
+			}
+			return Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null;
+		}, 20 ), "no lobby: " + Application.loadedLevelName + "\n" + Errors() );
 	}
 
 	/// <summary>
@@ -163,10 +231,11 @@ public sealed class FlowTests : ServerTest
 
 	/// <summary>
 	/// MissionFactor's rules end a mission with the right result: time up (a failure factor) ends it Failed, and
-	/// SceneManager goes on to the result screen through the empty load scene.
+	/// SceneManager goes on to the result screen through the empty load scene; the server answers the item post
+	/// with nothing in it, and the result screen's forward button leads back to the lobby.
 	/// </summary>
 	[Fact]
-	public void TimeUpEndsTheMissionFailedAndOpensTheResult()
+	public void TimeUpEndsTheMissionFailedAndItsResultReturnsToTheLobby()
 	{
 		LogInWithCharacter( "TimeUp" );
 		CreateRoom();
@@ -177,6 +246,9 @@ public sealed class FlowTests : ServerTest
 			Assert.True( EngineLoop.RunUntil( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 60 * 60 ) );
 			Assert.Equal( MissionResult.Result.Failed, SceneManager.instance.missionResult.result );
 			Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 60 * 60 ) );
+			Assert.True( Until( () => ResultComm.instance.isReceiveEnd, 20 ), "result comm\n" + Errors() );
+			Assert.Equal( 0, ResultComm.instance.count );
+			ForwardToTheLobby();
 		} finally {
 			SceneBuilders.MissionSetups.Remove( "map002_savanna_lizard" );
 		}

@@ -279,10 +279,12 @@ internal sealed class RawClient
 	}
 
 	/// <summary>
-	/// Sends one command and returns its result code once it is answered.
+	/// Sends one command and returns its result code once it is answered. As OnlineBehaviour does, it waits until the
+	/// send loop is done with the last command (it clears the key after sending, which would drop a newer one).
 	/// </summary>
 	public byte Command( setComm_command _command, byte _data )
 	{
+		Assert.True( Wait( () => client.pushkey == setComm_command.C_Nop ) );
 		client.clearCommand();
 		client.pushkey = _command;
 		client.pushroom = _data;
