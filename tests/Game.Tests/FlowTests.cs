@@ -106,9 +106,7 @@ public sealed class FlowTests : ServerTest
 				Assert.Equal( 127, members[i].Command( setComm_command.C_Cmake, 0 ) );
 				Assert.Equal( 127, members[i].Command( setComm_command.C_Rmsel, unchecked( (byte)~0 ) ) );
 			}
-			LogInToInformation();
-			MakeCharacter( "Chooser", PlayerBaseParam.Job.Vanguard );
-			OpenLobby();
+			OpenLobby( "Chooser" );
 			Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonMission", null );
 			Assert.True( Until( () => Application.loadedLevelName == "missionSelect" && RoomList.instance != null
 				&& RoomList.instance.Get( 0 ).receiveEnd, 10 ) );

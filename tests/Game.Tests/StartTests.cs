@@ -123,9 +123,7 @@ public sealed class StartTests : ServerTest
 	[Fact]
 	public void TheLobbyButtonsEachPushTheirSceneAndBackPopsIt()
 	{
-		LogInToInformation();
-		MakeCharacter( "Lobby", PlayerBaseParam.Job.Vanguard, true );
-		OpenLobby();
+		OpenLobby( "Lobby" );
 
 		string[,] buttons = {
 			{ "OnPushButtonStatus", "playerStatusMenu" },
@@ -208,9 +206,7 @@ public sealed class StartTests : ServerTest
 	[Fact]
 	public void ThePlayerStatusLabelsShowTheCharactersValues()
 	{
-		LogInToInformation();
-		MakeCharacter( "Status", PlayerBaseParam.Job.Scout );
-		OpenLobby();
+		OpenLobby( "Status", PlayerBaseParam.Job.Scout );
 		Press<LobbySceneNGUI>( "OnPushButtonStatus" );
 		Wait( () => Find<GUIPlayerStatusGrowthNGUI>() != null, 10, "status" );
 		EngineLoop.Run( 2 );
@@ -234,9 +230,7 @@ public sealed class StartTests : ServerTest
 	[Fact]
 	public void AChatLineTypedInTheLobbyIsSentAndShownBack()
 	{
-		LogInToInformation();
-		MakeCharacter( "Talker", PlayerBaseParam.Job.Vanguard );
-		OpenLobby();
+		OpenLobby( "Talker" );
 		Press<GUIChatWindowNGUI>( "OnPushButtonChat" );
 		EnterName( "Hello all" );
 		Wait( () => EngineLoop.FindAll<UILabel>().Any( _label => _label.transform.parent == Find<GUIChatWindowNGUI>().m_table.transform

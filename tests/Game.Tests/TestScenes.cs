@@ -107,10 +107,14 @@ internal static class TestScenes
 
 	/// <summary>
 	/// From the information window through the title menu and character select's log-in (with the character the
-	/// server holds) to the lobby.
+	/// server holds) to the lobby; with _name, logs in to the information window and makes that character first.
 	/// </summary>
-	public static void OpenLobby()
+	public static void OpenLobby( string _name = null, PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard )
 	{
+		if ( _name != null ) {
+			LogInToInformation();
+			MakeCharacter( _name, _job );
+		}
 		PushGameStart();
 		Wait( () => Application.loadedLevelName == "charaSelect" && Find<CharaSelectScene>() != null
 			&& Find<CharaSelectScene>().m_state == CharaSelectScene.State.CharaSelect, 10, "character select" );
