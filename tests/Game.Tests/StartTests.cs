@@ -194,8 +194,9 @@ public sealed class StartTests : ServerTest
 
 		Assert.True( int.Parse( scene.m_fontGrowthPoint[hp].text ) > data.growthPoint );
 		Press<MyRoomParamScene>( "OnButtonUpPushMaxHP" );
+		Wait( () => scene.m_state == MyRoomParamScene.State.LevelUpError, 5, "refusal" );
 		Answer( "OnOk" );
-		Wait( () => scene.m_state == MyRoomParamScene.State.Main, 5, "refusal" );
+		Wait( () => scene.m_state == MyRoomParamScene.State.Main, 5, "refusal closed" );
 		Assert.Equal( 12 - need, data.growthPoint );
 		Assert.Equal( level, data.baseStatus.maxHP );
 	}
