@@ -13,19 +13,23 @@ using static TestScenes;
 public sealed class PlayerTests : ServerTest
 {
 	/// <summary>
-	/// Launched alone from a mission room (start, count-down, start again) through the loading scene into the
-	/// gorilla's map: the stick walks the Vanguard back from the boss at its speed, and the boss's bullets, flying
-	/// at the player, hit its Hit body and take its life.
+	/// Launched alone from a mission room (from the lobby with a character of each job) through the loading scene
+	/// into the gorilla's map: the stick walks the player back from the boss at the speed its job's Move rank gives,
+	/// and the boss's bullets, flying at the player, hit its Hit body and take its life.
 	/// </summary>
-	[Fact]
-	public void LaunchedFromTheRoomTheStickWalksItAwayAndTheBossBulletsHitIt()
+	[Theory]
+	[InlineData( PlayerBaseParam.Job.Vanguard, 300f )]
+	[InlineData( PlayerBaseParam.Job.Jaganote, 240f )]
+	[InlineData( PlayerBaseParam.Job.Scout, 360f )]
+	[InlineData( PlayerBaseParam.Job.Strider, 270f )]
+	public void LaunchedFromTheRoomEachJobWalksAtItsPaceAndTheBossBulletsHitIt( PlayerBaseParam.Job _job, float _speed )
 	{
-		PlayerControl player = PlayerScene.Launch();
+		PlayerControl player = PlayerScene.Launch( _job );
 		Assert.Equal( player.hitPointMax, player.hitPoint );
 
 		Vector3 start = player.attachTransform.position;
 		BattleInput.Stick( new Vector2( 0f, -1f ), 30 );
-		Assert.InRange( ( start - player.attachTransform.position ).z, 280f, 320f );
+		Assert.InRange( ( start - player.attachTransform.position ).z, _speed - 15f, _speed + 15f );
 		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 300 ), "not hit" );
 		PlayerScene.AssertNoPlayerErrors();
 	}
@@ -93,21 +97,18 @@ public sealed class PlayerTests : ServerTest
 	}
 
 	/// <summary>
-	/// Each job walks at the speed its Move rank gives, and its weapon's charge attack (ACT3: a flick down-right on
-	/// the attack panel, held to charge, released to fire) fires its bullet at the enemy ahead.
+	/// Each job's weapon fires its charge attack (ACT3: a flick down-right on the attack panel, held to charge,
+	/// released to fire) at the enemy ahead: the Vanguard's and Strider's missiles, the Jaganote's and Scout's laser.
 	/// </summary>
 	[Theory]
-	[InlineData( PlayerBaseParam.Job.Vanguard, 300f )]
-	[InlineData( PlayerBaseParam.Job.Jaganote, 240f )]
-	[InlineData( PlayerBaseParam.Job.Scout, 360f )]
-	[InlineData( PlayerBaseParam.Job.Strider, 270f )]
-	public void EachJobWalksAtItsPaceAndFiresItsChargeAttack( PlayerBaseParam.Job _job, float _speed )
+	[InlineData( PlayerBaseParam.Job.Vanguard )]
+	[InlineData( PlayerBaseParam.Job.Jaganote )]
+	[InlineData( PlayerBaseParam.Job.Scout )]
+	[InlineData( PlayerBaseParam.Job.Strider )]
+	public void EachJobFiresItsChargeAttack( PlayerBaseParam.Job _job )
 	{
 		GameObject target = null;
 		PlayerControl player = PlayerScene.Start( root => target = PlayerScene.Enemy( root ), _job );
-		Vector3 start = player.attachTransform.position;
-		BattleInput.Stick( new Vector2( 0f, 1f ), 30 );
-		Assert.InRange( player.attachTransform.position.z - start.z, _speed - 15f, _speed + 15f );
 		target.transform.position = player.attachTransform.position + PlayerScene.AHEAD;
 
 		WeaponParam charge = player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT3 );
@@ -192,13 +193,13 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// As the user launches alone: logged in through the title with a made Vanguard, a room created, the mission
-	/// room's start button, the count-down, start again; through the loading scene into the gorilla's map, run
-	/// until the HUD has control. Returns the local player.
+	/// As the user launches alone: from the lobby (through the title and character select, with a made character
+	/// of _job), a room created, the mission room's start button, the count-down, start again; through the loading
+	/// scene into the gorilla's map, run until the HUD has control. Returns the local player.
 	/// </summary>
-	public static PlayerControl Launch()
+	public static PlayerControl Launch( PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard )
 	{
-		LogInWithCharacter( "Launcher" );
+		OpenLobby( "Launcher", _job );
 		CreateRoom();
 		SceneManager.instance.PushMissionRoom();
 		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "mission room" );
