@@ -188,7 +188,8 @@ internal static class BattleInput
 	}
 
 	/// <summary>
-	/// A tap where the world point _world shows in the active camera: locks on to the enemy shown nearest to it.
+	/// A tap where the world point _world shows in the active camera: picks the enemy shown nearest to it for the
+	/// lock (the lock holds while the attack is held: attack within a third of a second).
 	/// </summary>
 	public static void TapAt( Vector3 _world )
 	{

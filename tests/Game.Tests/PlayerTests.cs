@@ -86,6 +86,29 @@ public sealed class PlayerTests : ServerTest
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
+	/// <summary>
+	/// A tap on an enemy shown off the middle of the screen picks it: the attack held right after locks on to it,
+	/// not to the enemy in the middle the attack alone would pick.
+	/// </summary>
+	[Fact]
+	public void ATapOnAnEnemyOnTheScreenPicksItForTheLock()
+	{
+		GameObject middle = null;
+		GameObject side = null;
+		PlayerControl player = PlayerScene.Start( root => {
+			middle = PlayerScene.Enemy( root );
+			side = PlayerScene.Enemy( root );
+		} );
+		middle.transform.position = player.attachTransform.position + PlayerScene.AHEAD;
+		side.transform.position = player.attachTransform.position + PlayerScene.AHEAD + new Vector3( 120f, 0f, 0f );
+
+		BattleInput.TapAt( side.transform.position );
+		BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 20 );
+		Assert.Same( side.GetComponent<CameraLockObject>(), player.cameraLock.lockObject );
+		BattleInput.Lift();
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
 	static ShotBullet Aimed( GameObject _target )
 	{
 		foreach ( ShotBullet bullet in EngineLoop.FindAll<ShotBullet>() ) {
