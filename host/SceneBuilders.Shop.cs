@@ -31,18 +31,26 @@ public static partial class SceneBuilders
 		return EngineLoop.CreatePrefab( _name, typeof( T ) ).GetComponent<T>();
 	}
 
+	/// <summary>A node with component T (a weapon detail window with the parts its Init uses, see ShopDetailParts).</summary>
 	static T ShopNode<T>( string _name, GameObject _parent ) where T : Component
 	{
-		return Node( _name, _parent, typeof( T ) ).GetComponent<T>();
+		T component = Node( _name, _parent, typeof( T ) ).GetComponent<T>();
+		ShopDetailParts( component as ShopRecipeWeaponDetail );
+		return component;
+	}
+
+	static T[] ShopNodes<T>( string _name, GameObject _parent, int _count ) where T : Component
+	{
+		T[] nodes = new T[_count];
+		for ( int i = 0; i < _count; ++i ) {
+			nodes[i] = ShopNode<T>( _name + i, _parent );
+		}
+		return nodes;
 	}
 
 	static UILabel[] ShopLabels( string _name, GameObject _parent, int _count )
 	{
-		UILabel[] labels = new UILabel[_count];
-		for ( int i = 0; i < _count; ++i ) {
-			labels[i] = ShopNode<UILabel>( _name + i, _parent );
-		}
-		return labels;
+		return ShopNodes<UILabel>( _name, _parent, _count );
 	}
 
 	/// <summary>The MessageWindowNGUI prefab with the label and buttons StartWindow switches.</summary>
@@ -217,13 +225,50 @@ public static partial class SceneBuilders
 			} else if ( type == typeof( Transform ) ) {
 				field.SetValue( _c, Node( field.Name, _c.gameObject ).transform );
 			} else if ( typeof( Component ).IsAssignableFrom( type ) && !type.IsAbstract ) {
-				Component child = Node( field.Name, _c.gameObject, type ).GetComponent( type );
+				// an arrow effect's Awake takes the sprite on its own object
+				Type[] components = type == typeof( ShopUpgradeArrowEffect ) ? new Type[] { type, typeof( UISprite ) } : new Type[] { type };
+				Component child = Node( field.Name, _c.gameObject, components ).GetComponent( type );
 				field.SetValue( _c, child );
+				ShopDetailParts( child as ShopRecipeWeaponDetail );
 				if ( _depth > 0 && type.Assembly == typeof( ShopScene ).Assembly ) {
 					ShopFill( child, _depth - 1 );
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// What a weapon detail window's Init and Update use beyond its plain fields: the three part buttons (shown,
+	/// not shown, no part, their sprites), the base model it clones for the avatar, and an avatar whose animated
+	/// model holds the weapon bone the avatar's weapon is put on. Its other fields are filled as ShopFill does.
+	/// </summary>
+	static void ShopDetailParts( ShopRecipeWeaponDetail _detail )
+	{
+		if ( _detail == null ) {
+			return;
+		}
+		GameObject go = _detail.gameObject;
+		_detail.m_activeButton = ShopObjects( "ActiveButton", go, 3 );
+		_detail.m_nonActiveButton = ShopObjects( "NonActiveButton", go, 3 );
+		_detail.m_emptyButton = ShopObjects( "EmptyButton", go, 3 );
+		_detail.m_partsButtonSprite = ShopNodes<UISprite>( "PartsButtonSprite", go, 3 );
+		_detail.m_baseModelPrefab = EngineLoop.CreatePrefab( "BaseModel" );
+		GameObject avatar = Node( "Avatar", go );
+		GameObject bone = Node( "Model", avatar, typeof( Animation ) );
+		foreach ( string name in "n_under/kosi_position/n_upper/nc_b_hara/nc_b_mune/nc_b_R_sakotu/nc_b_R_ude01/nc_b_R_ude02/nc_b_R_te/nc_b_weapon".Split( '/' ) ) {
+			bone = Node( name, bone );
+		}
+		_detail.m_avatar = avatar.AddComponent<PlayerAvatar>();
+		ShopFill( _detail, 1 );
+	}
+
+	static GameObject[] ShopObjects( string _name, GameObject _parent, int _count )
+	{
+		GameObject[] nodes = new GameObject[_count];
+		for ( int i = 0; i < _count; ++i ) {
+			nodes[i] = Node( _name + i, _parent );
+		}
+		return nodes;
 	}
 
 	static void ShopArray<T>( string _name, GameObject _parent, int _count, T[] _array ) where T : Component
@@ -245,6 +290,7 @@ public static partial class SceneBuilders
 		scene.m_createMenu = ShopCreateMenu( root );
 		scene.m_customMenu = ShopCustomMenu( "CustomMenu", root );
 		scene.m_recipeShop = ShopRecipeMenu( root );
+		ShopCreateWatch( root );
 		ShopFill( scene, 0 );
 		root.active = true;
 	}
@@ -299,26 +345,29 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>
-	/// A recipe list: the scroll set it clones per phase (a tween and its "list" child, under the scroll parent)
-	/// and the label prefab it clones per recipe.
+	/// A recipe list of _type for _parent (the recipe shop it tells of a pressed recipe; the create list has none
+	/// and tells its recipeEvent): the scroll set it clones per phase (a tween and its "list" child, under the
+	/// scroll parent), the label prefab it clones per recipe and the phase label.
 	/// </summary>
-	static ShopRecipeList ShopRecipeListNode( string _name, GameObject _parent )
+	static ShopRecipeList ShopRecipeListNode( GameObject _root, ShopRecipeList.ListType _type, ShopRecipeScene _parent )
 	{
-		ShopRecipeList list = ShopNode<ShopRecipeList>( _name, _parent );
+		ShopRecipeList list = ShopNode<ShopRecipeList>( "RecipeList", _root );
+		list.m_listType = _type;
+		list.m_parent = _parent;
 		GameObject scrollParent = Node( "ScrollParent", list.gameObject );
 		list.m_scrollSet = Node( "ScrollSet", scrollParent, typeof( UITweener ) );
 		Node( "list", list.m_scrollSet );
 		GameObject label = EngineLoop.CreatePrefab( "RecipeLabel" );
 		ShopFill( Node( "Label", label, typeof( ShopRecipeLabel ) ).GetComponent<ShopRecipeLabel>(), 0 );
 		list.m_labelPrefab = label;
-		ShopFill( list, 0 );
+		list.m_labelPhase = ShopNode<UILabel>( "LabelPhase", list.gameObject );
 		return list;
 	}
 
 	static ShopCreate ShopCreateMenu( GameObject _root )
 	{
 		ShopCreate create = ShopNode<ShopCreate>( "CreateMenu", _root );
-		create.m_recipeList = ShopRecipeListNode( "RecipeList", create.gameObject );
+		create.m_recipeList = ShopRecipeListNode( create.gameObject, ShopRecipeList.ListType.BoughtRecipe, null );
 		create.m_weaponChoiceRoot = Node( "WeaponChoiceRoot", create.gameObject );
 		create.m_weaponChoiceTemplate = Node( "WeaponChoiceTemplate", create.m_weaponChoiceRoot );
 		ShopFill( create, 2 );
@@ -328,7 +377,7 @@ public static partial class SceneBuilders
 	static ShopRecipeScene ShopRecipeMenu( GameObject _root )
 	{
 		ShopRecipeScene recipe = ShopNode<ShopRecipeScene>( "RecipeShop", _root );
-		recipe.m_recipeList = ShopRecipeListNode( "RecipeList", recipe.gameObject );
+		recipe.m_recipeList = ShopRecipeListNode( recipe.gameObject, ShopRecipeList.ListType.RecipeShop, recipe );
 		ShopFill( recipe, 2 );
 		return recipe;
 	}
@@ -343,13 +392,47 @@ public static partial class SceneBuilders
 		custom.m_PrefabMessageWindow = ShopMessageWindowPrefab().gameObject;
 		custom.m_PrefabTipsWIndow = ShopMessageWindowPrefab().gameObject;
 		ShopFill( custom, 1 );
+		// the buttons (their names tell the scenes which was pressed), states and labels the scenes find by name
+		ShopChildren( custom.m_MaterialSelect, "button_ok", "button_ng", "button_cancel", "button_left_spec", "button_left_select",
+			"button_right_spec", "button_right_select" );
+		ShopNode<UILabel>( "label_confirm", custom.m_MaterialSelect );
+		ShopChildren( custom.m_ItemBox, "button_cancel" );
+		ShopChildren( custom.m_PartsSelect, "button_ok", "button_cancel", "button_burst", "button_charge" );
+		GameObject spec = custom.m_WeaponSpec;
+		ShopChildren( spec, "button_cancel", "button_main", "button_burst", "button_charge" );
+		ShopNode<UILabel>( "label_custom_count", spec );
+		ShopChildren( Node( "StateMaterialEntry", spec ), "button_entry" );
+		GameObject combine = Node( "StateCombine", spec );
+		ShopChildren( combine, "button_combine" );
+		ShopNode<UILabel>( "label_price", combine );
+		ShopNode<UILabel>( "label_time", combine );
+		GameObject developing = Node( "StateDeveloping", spec );
+		ShopChildren( developing, "button_receive", "time_develop" );
+		ShopNode<UILabel>( "label_develop_time", developing );
 		return custom;
+	}
+
+	static void ShopChildren( GameObject _parent, params string[] _names )
+	{
+		foreach ( string name in _names ) {
+			Node( name, _parent );
+		}
+	}
+
+	/// <summary>
+	/// The create/custom countdown that the create and custom views read the time left from, and the check that
+	/// asks the server when it has run out (scene objects: no code creates them).
+	/// </summary>
+	static void ShopCreateWatch( GameObject _root )
+	{
+		Node( "CreateCountDown", _root, typeof( ShopCreateCountDown ), typeof( ShopCommAutoUpdateCheck ) );
 	}
 
 	static void BuildMenuWeaponCustom()
 	{
 		ShopTables();
 		ShopWeaponCustom custom = ShopCustomMenu( "ShopWeaponCustom", null );
+		ShopCreateWatch( custom.gameObject );
 		custom.gameObject.active = true;
 	}
 }

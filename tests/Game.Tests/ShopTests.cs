@@ -1,12 +1,13 @@
 using System;
-using System.Reflection;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestScenes;
 
 /// <summary>
-/// My room and the shop against the server stand-in: buy, sell, box sort, stat growth, weapon slot, custom.
-/// Each test logs in through the title, makes a character on the server and opens the screen through its builder.
+/// My room and the shop against the server stand-in: buy, sell, recipe buy, create, reinforce, custom (and the
+/// my-room box sort, stat growth and weapon slot). Each test logs in through the title, makes a character on the
+/// server and goes through the screens by their buttons, as NGUI sends them; no screen job logs an exception.
 /// </summary>
 [Collection( "Engine" )]
 public sealed class ShopTests : ServerTest
@@ -27,6 +28,7 @@ public sealed class ShopTests : ServerTest
 		Assert.Equal( ieBefore - ServerPrice( bought ), PlayerData.instance.ActiveCharacterData.itemElement );
 		Assert.Equal( 1, PlayerData.instance.itemBox.GetItemCount( bought ) );
 		Assert.Equal( ShopBuyWeaponMenu.State.Main, buy.m_state );
+		AssertNoException();
 	}
 
 	/// <summary>
@@ -57,6 +59,7 @@ public sealed class ShopTests : ServerTest
 
 		Assert.Equal( ieAfterBuy + ServerSell( bought ), PlayerData.instance.ActiveCharacterData.itemElement );
 		Assert.Equal( 0, PlayerData.instance.itemBox.GetItemCount( bought ) );
+		AssertNoException();
 	}
 
 	/// <summary>
@@ -152,106 +155,175 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>
-	/// Shop → Custom: a weapon with the burst part of another starts a custom on the server (both weapons are
-	/// used up and the custom is in the making).
-	/// </summary>
-	[Fact]
-	public void CombiningABurstPartStartsACustomAndUsesUpBothWeapons()
-	{
-		LogInWithCharacter();
-		// the weapon to customise and the one to take the burst part from
-		BuyWeapon( 2 );
-		BuyWeapon( 29 );
-		Assert.Equal( 2, CountWeapons() );
-
-		ShopCommWeaponCustom comm = ShopCommWeaponCustom.StartWeaponCustom( FirstWeapon().index, SecondWeapon().index,
-			ShopCommWeaponCustom.eCombinePartsSelect.BURST );
-		Assert.True( Until( () => comm.IsEnd, 10 ) );
-		Assert.Equal( enumERR_CODE.COMMAND_SUCCESS, comm.Result );
-		Assert.Equal( 0, CountWeapons() );
-		Assert.Equal( CharacterData.WeaponCreateStatus.CREATING, PlayerData.instance.ActiveCharacterData.weaponCustomStatus );
-	}
-
-	/// <summary>
-	/// Shop → Custom → Upgrade: the reinforce request (the debug menu's 100 % switch on) raises the weapon's
-	/// first parameter by one on the server, and the next cost shown by ShopReinforceParam grows with it.
-	/// </summary>
-	[Fact]
-	public void ReinforcingAWeaponParameterRaisesItsCount()
-	{
-		LogInWithCharacter();
-		ShopScene shop = OpenShop();
-		typeof( ShopScene ).GetField( "m_reinforceDebug", BindingFlags.Instance | BindingFlags.NonPublic ).SetValue( shop, true );
-		BuyWeapon( 2 );
-		ItemBoxWeaponSingle weapon = FirstWeapon();
-		int ieCost = ShopReinforceParam.GetReloadIE( weapon, WeaponData.ActionType.ACT1, ShopReinforceParam.IE_CATEGORY.MECHA );
-
-		GameObject connectObject = (GameObject)UnityEngine.Object.Instantiate( shop.m_upgradeMenu.m_reinforceConnectPrefab );
-		ShopWeaponReinforceConnect connect = connectObject.GetComponent<ShopWeaponReinforceConnect>();
-		connect.InitNormal( weapon, ShopWeaponReinforceConnect.ParamUpStatus.First, WeaponData.ActionType.ACT1 );
-		Assert.True( Until( () => connect.isEnd, 10 ) );
-
-		Assert.Equal( ShopWeaponReinforceConnect.Result.Success, connect.result );
-		ItemBoxWeaponSingle after = FirstWeapon();
-		Assert.Equal( 1, after.GetReinforceCount( WeaponData.ActionType.ACT1 ) );
-		// the starter rifle's first parameter is its reload time: its next cost is the second step
-		Assert.Equal( 2 * ieCost, ShopReinforceParam.GetReloadIE( after, WeaponData.ActionType.ACT1, ShopReinforceParam.IE_CATEGORY.MECHA ) );
-	}
-
-	/// <summary>
-	/// Recipe shop: buying recipe 1 spends its price and makes it developable (new mark on).
+	/// Recipe shop: pressing recipe 1 in the list, then buy and OK in its detail, spends its price and makes it
+	/// developable (new mark on); the list is shown again.
 	/// </summary>
 	[Fact]
 	public void BuyingARecipeSpendsItsPriceAndMakesItDevelopable()
 	{
 		LogInWithCharacter();
+		ShopScene shop = OpenShop();
 		int ieBefore = PlayerData.instance.ActiveCharacterData.itemElement;
 		Assert.False( PlayerData.instance.ActiveCharacterData.CanDevelopRecipeNo( 1 ) );
 
-		ShopCommRecipeBuy comm = ShopCommRecipeBuy.StartRecipeBuy( 1 );
-		Assert.True( Until( () => comm.isEnd, 10 ) );
+		BuyRecipe( shop, 1 );
 
 		CharacterData data = PlayerData.instance.ActiveCharacterData;
 		Assert.True( data.CanDevelopRecipeNo( 1 ) );
 		Assert.True( data.NeedDevelopRecipeNewMark( 1 ) );
-		Assert.Equal( ieBefore - GameServer.Tables.Recipes[GameServer.Tables.FindRecipe( 1 )].price, data.itemElement );
+		Assert.Equal( ieBefore - RecipeCollection.Get( 1 ).price, data.itemElement );
+		AssertNoException();
 	}
 
 	/// <summary>
-	/// Create: with recipe 1 bought, a create spends its create price and puts the weapon in the making; asking
-	/// for it before its make time has passed is refused as incomplete and leaves it in the making. Once the
-	/// server's make time has passed (moved to now, as recipe 1 takes 300 s of real time), the receive puts the
-	/// recipe's weapon into the warehouse box and nothing is in the making any more.
+	/// Create: the create list holds only the bought recipe. Without its materials OK is refused on the screen
+	/// and nothing is sent; with them the create spends its create price and uses up the base weapon and the
+	/// materials. The open view counts down and, once the server's make time is over, shows the weapon finished;
+	/// its OK puts the recipe's weapon into the warehouse box.
 	/// </summary>
 	[Fact]
-	public void ACreateIsRefusedEarlyAndReceivedWhenFinished()
+	public void ACreateIsRefusedWithoutMaterialsMadeWithThemAndReceivedInTheOpenView()
 	{
 		LogInWithCharacter();
-		ShopCommRecipeBuy recipeBuy = ShopCommRecipeBuy.StartRecipeBuy( 1 );
-		Assert.True( Until( () => recipeBuy.isEnd, 10 ) );
-		int ieBefore = PlayerData.instance.ActiveCharacterData.itemElement;
+		ShopScene shop = OpenShop();
+		BuyRecipe( shop, 1 );
+		WeaponRecipe recipe = RecipeCollection.Get( 1 );
+		ShopCreate create = OpenCreateDetail( shop, recipe );
+		Assert.Single( create.m_recipeList.GetComponentsInChildren<ShopRecipeLabel>() );
 
-		ShopCommCreate create = ShopCommCreate.StartWeaponCreate( RecipeCollection.Get( 1 ), -1, -1 );
-		Assert.True( Until( () => create.isEnd, 10 ) );
+		// no materials: OK is refused on the screen and the server keeps nothing in the making
+		int ieBefore = PlayerData.instance.ActiveCharacterData.itemElement;
+		create.gameObject.SendMessage( "OnPushButtonDetailOk", null );
+		Wait( () => create.m_state == ShopCreate.State.CreateError, 5, "refusal" );
+		Answer( "OnOk" );
+		Wait( () => create.m_state == ShopCreate.State.RecipeDetail, 5, "back to the detail" );
+		PlayerData.instance.RefreshItemElement();
+		Assert.Equal( ieBefore, PlayerData.instance.ActiveCharacterData.itemElement );
+
+		// with the base weapon (the starter rifle, into the box) and the materials
+		Store( category_gamedata.ARMSBOX0, 0, (byte)recipe.baseWeaponID );
+		Store( category_gamedata.ITEMBOX0, 0, (byte)recipe.material1, 0, (byte)recipe.materialCount1,
+			(byte)recipe.material2, 0, (byte)recipe.materialCount2 );
+		create.gameObject.SendMessage( "OnPushButtonBack", null );
+		Wait( () => create.m_state == ShopCreate.State.RecipeList, 5, "recipe list" );
+		PressLabel( create.m_recipeList, recipe );
+		Wait( () => create.m_state == ShopCreate.State.RecipeDetail, 5, "detail" );
+		create.gameObject.SendMessage( "OnPushButtonDetailOk", null );
+		Answer( "OnOk" );
+		Wait( () => create.isEnd, 10, "create" );
 		CharacterData data = PlayerData.instance.ActiveCharacterData;
 		Assert.Equal( CharacterData.WeaponCreateStatus.CREATING, data.weaponCreateStatus );
-		Assert.Equal( 1, data.weaponCreateRecipeNo );
-		Assert.Equal( ieBefore - GameServer.Tables.Recipes[GameServer.Tables.FindRecipe( 1 )].createPrice, data.itemElement );
+		Assert.Equal( ieBefore - recipe.createPrice, data.itemElement );
+		Assert.Null( FirstWeapon() );
+		Assert.Equal( 0, PlayerData.instance.itemBox.GetItemCount( (ItemParam.ID)recipe.material1 ) );
+		Assert.Equal( 0, PlayerData.instance.itemBox.GetItemCount( (ItemParam.ID)recipe.material2 ) );
 
-		ShopCommCreateReceive receive = ShopCommCreateReceive.StartWeaponCreateReceive();
-		Assert.True( Until( () => receive.isEnd, 10 ) );
-		Assert.Equal( enumERR_CODE.ERR_INCOMPLETE, receive.result );
-		Assert.Equal( CharacterData.WeaponCreateStatus.CREATING, PlayerData.instance.ActiveCharacterData.weaponCreateStatus );
+		// the open view counts down; the server's time up, it sees the weapon finished and OK receives it
+		Wait( () => shop.m_state == ShopScene.State.CustomizeSelect, 5, "customize select" );
+		shop.gameObject.SendMessage( "OnPushCustomCreate", null );
+		ShopCreateCheck check = create.m_createCheck;
+		Wait( () => check.m_state == ShopCreateCheck.State.CreatingDisp && check.m_labelLostTime.text != string.Empty, 5, "creating view" );
+		m_server.FinishCreationsNow();
+		Wait( () => check.m_state == ShopCreateCheck.State.CreateEndMessage, 40, "finished" );
+		Answer( "OnOk" );
+		check.gameObject.SendMessage( "OnPushButtonDetailOK", null );
+		Wait( () => check.isEnd, 10, "receive" );
+		Assert.Equal( recipe.weaponID, (int)FirstWeapon().idBody );
+		Assert.Equal( CharacterData.WeaponCreateStatus.NONE, PlayerData.instance.ActiveCharacterData.weaponCreateStatus );
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// Custom → Upgrade: the starter rifle in its slot, its detail's upgrade button, its first parameter and OK
+	/// raise that parameter's count by one on the server for its price. With less item element than the price,
+	/// the screen refuses and nothing is sent.
+	/// </summary>
+	[Fact]
+	public void ReinforcingAWeaponParameterRaisesItsCountAndIsRefusedWithoutItsPrice()
+	{
+		LogInWithCharacter();
+		ShopScene shop = OpenShop();
+		ShopReinforce reinforce = shop.m_upgradeMenu;
+		ShopUpgradeParamButton first = OpenReinforceParams( shop );
+		ItemBoxWeaponSingle weapon = PlayerData.instance.ActiveCharacterData.GetWeaponSlot( 0 );
+		int price = ShopReinforceParam.GetReloadIE( weapon, WeaponData.ActionType.ACT1, ShopReinforceParam.IE_CATEGORY.MECHA );
+		int ieBefore = PlayerData.instance.ActiveCharacterData.itemElement;
+
+		first.gameObject.SendMessage( "OnPushButton", null );
+		Answer( "OnOk" );
+		Wait( () => reinforce.m_state == ShopReinforce.State.ParamUpEffect, 10, "reinforce" );
+		Assert.Equal( 1, PlayerData.instance.ActiveCharacterData.GetWeaponSlot( 0 ).GetReinforceCount( WeaponData.ActionType.ACT1 ) );
+		Assert.Equal( ieBefore - price, PlayerData.instance.ActiveCharacterData.itemElement );
+
+		// the next step costs more than is left
+		Wait( () => reinforce.m_state == ShopReinforce.State.UpParamSelect, 10, "parameters again" );
+		SetItemElement( price );
+		first.gameObject.SendMessage( "OnPushButton", null );
+		Wait( () => reinforce.m_state == ShopReinforce.State.UpgradeNotEnoughIE, 5, "refusal" );
+		Answer( "OnOk" );
+		Wait( () => reinforce.m_state == ShopReinforce.State.UpParamSelect, 5, "parameters after the refusal" );
+		PlayerData.instance.RefreshWeaponBoxAndSlot();
+		Assert.Equal( 1, PlayerData.instance.ActiveCharacterData.GetWeaponSlot( 0 ).GetReinforceCount( WeaponData.ActionType.ACT1 ) );
+		Assert.Equal( price, PlayerData.instance.ActiveCharacterData.itemElement );
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// Custom → Custom: rifle 2 as the base, sniper 29 as the material, its burst part, combine and OK. The server
+	/// takes the price the combine view shows, uses up both weapons and makes for the time it shows; once made, the
+	/// custom's view receives the rifle with the sniper's burst part (102) as the screen showed it.
+	/// </summary>
+	[Fact]
+	public void ACustomTakesThePriceShownAndStoresThePartShown()
+	{
+		LogInWithCharacter();
+		SetItemElement( 30000 );
+		ShopScene shop = OpenShop();
+		BuyWeapon( shop, 2 );
+		BuyWeapon( shop, 29 );
+		shop.m_buyWeaponMenu.gameObject.SendMessage( "OnPushButtonBack", null );
+		Wait( () => shop.m_state == ShopScene.State.BuySellSelect, 5, "buy/sell choice" );
+		shop.gameObject.SendMessage( "OnPushButtonBack", null );
+		ShopWeaponCustom custom = shop.m_customMenu;
+		OpenCustomize( shop, "OnPushCustomCustom" );
+
+		Answer( "OnOk" );	// the guidance's tips
+		PressWeaponIcon( custom.m_ItemBoxContainer, 2 );
+		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateMaterialEntry/button_entry" ) );
+		Answer( "OnOk" );
+		PressWeaponIcon( custom.m_ItemBoxContainer, 29 );
+		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateMaterialEntry/button_entry" ) );
+		PressCustom( custom, custom.m_MaterialSelect.transform.Find( "button_ok" ) );
+		Answer( "OnOk" );
+		PressCustom( custom, custom.m_PartsSelect.transform.Find( "button_burst" ) );
+		PressCustom( custom, custom.m_PartsSelect.transform.Find( "button_ok" ) );
+		Answer( "OnOk" );
+		UILabel price = custom.m_WeaponSpec.transform.Find( "StateCombine/label_price" ).GetComponent<UILabel>();
+		Assert.Equal( custom.Cost.ToString(), price.text );
+		Assert.True( custom.Cost > 0 && custom.Time > 0 );
+		int ieBefore = PlayerData.instance.ActiveCharacterData.itemElement;
+		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateCombine/button_combine" ) );
+		Answer( "OnOk" );
+		Wait( () => custom.IsEnd, 10, "custom" );
+
+		CharacterData data = PlayerData.instance.ActiveCharacterData;
+		Assert.Equal( ieBefore - int.Parse( price.text ), data.itemElement );
+		Assert.Equal( CharacterData.WeaponCreateStatus.CREATING, data.weaponCustomStatus );
+		Assert.InRange( data.weaponCustomLostTime, custom.Time * 60 - 5, custom.Time * 60 );
 		Assert.Null( FirstWeapon() );
 
 		m_server.FinishCreationsNow();
-		receive = ShopCommCreateReceive.StartWeaponCreateReceive();
-		Assert.True( Until( () => receive.isEnd, 10 ) );
-		Assert.Equal( enumERR_CODE.COMMAND_SUCCESS, receive.result );
-		ItemBoxWeaponSingle received = FirstWeapon();
-		Assert.NotNull( received );
-		Assert.Equal( GameServer.Tables.Recipes[GameServer.Tables.FindRecipe( 1 )].weaponID, (int)received.idBody );
-		Assert.Equal( CharacterData.WeaponCreateStatus.NONE, PlayerData.instance.ActiveCharacterData.weaponCreateStatus );
+		Wait( () => shop.m_state == ShopScene.State.CustomizeSelect, 5, "customize select" );
+		shop.gameObject.SendMessage( "OnPushCustomCustom", null );
+		Wait( () => PlayerData.instance.ActiveCharacterData.weaponCustomStatus == CharacterData.WeaponCreateStatus.END, 40, "made" );
+		Answer( "OnOk" );
+		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateDeveloping/button_receive" ) );
+		Wait( () => custom.IsEnd, 10, "receive" );
+		ItemBoxWeaponSingle made = FirstWeapon();
+		Assert.Equal( 2, (int)made.idBody );
+		Assert.Equal( 102, (int)made.idPartsB );
+		Assert.Equal( WeaponParamCollection.instance.GetData( 2, WeaponData.ActionType.ACT1 ).defaultChargeParts, (int)made.idPartsC );
+		AssertNoException();
 	}
 
 	//------------------------------------------------------------------
@@ -282,21 +354,150 @@ public sealed class ShopTests : ServerTest
 	/// <summary>Item → Buy → the first item → buy → OK, and the closing message's OK.</summary>
 	private static ShopBuyWeaponMenu BuyItem( ShopScene _shop )
 	{
-		_shop.gameObject.SendMessage( "OnPushButtonItem", null );
+		ShopBuyWeaponMenu buy = OpenBuy( _shop, "OnPushButtonItem" );
+		Buy( buy, buy.m_itemListRootItem.GetComponentsInChildren<ShopBuyWeaponButton>()[0] );
+		return buy;
+	}
+
+	/// <summary>Weapon → Buy (unless the weapon list is open) → weapon _id's button → buy → OK, OK.</summary>
+	private static void BuyWeapon( ShopScene _shop, int _id )
+	{
+		ShopBuyWeaponMenu buy = _shop.m_buyWeaponMenu;
+		if ( _shop.m_state != ShopScene.State.BuyWeapon ) {
+			buy = OpenBuy( _shop, "OnPushButtonWeapon" );
+		}
+		string icon = WeaponParamCollection.instance.GetData( _id, WeaponData.ActionType.ACT1 ).iconName;
+		Buy( buy, buy.m_itemListRootWeapon.GetComponentsInChildren<ShopBuyWeaponButton>().First( b => b.m_spriteWeapon.spriteName == icon ) );
+	}
+
+	private static ShopBuyWeaponMenu OpenBuy( ShopScene _shop, string _category )
+	{
+		_shop.gameObject.SendMessage( _category, null );
 		Assert.True( Until( () => _shop.m_state == ShopScene.State.BuySellSelect, 5 ) );
 		_shop.gameObject.SendMessage( "OnPushButtonBuy", null );
 		ShopBuyWeaponMenu buy = _shop.m_buyWeaponMenu;
 		Assert.True( Until( () => buy.m_state == ShopBuyWeaponMenu.State.Main, 5 ) );
-
-		ShopBuyWeaponButton first = buy.m_itemListRootItem.GetComponentsInChildren<ShopBuyWeaponButton>()[0];
-		first.gameObject.SendMessage( "OnPushButton", null );
-		Assert.True( Until( () => buy.m_state == ShopBuyWeaponMenu.State.Detail, 5 ) );
-		buy.gameObject.SendMessage( "OnPushWeaponBuy", null );
-		Answer( "OnOk" );
-		Assert.True( Until( () => buy.m_state == ShopBuyWeaponMenu.State.BuyEndMessageWait, 10 ) );
-		Answer( "OnOk" );
-		Assert.True( Until( () => buy.m_state == ShopBuyWeaponMenu.State.Main, 5 ) );
 		return buy;
+	}
+
+	private static void Buy( ShopBuyWeaponMenu _buy, ShopBuyWeaponButton _button )
+	{
+		_button.gameObject.SendMessage( "OnPushButton", null );
+		Assert.True( Until( () => _buy.m_state == ShopBuyWeaponMenu.State.Detail, 5 ) );
+		_buy.gameObject.SendMessage( "OnPushWeaponBuy", null );
+		Answer( "OnOk" );
+		Assert.True( Until( () => _buy.m_state == ShopBuyWeaponMenu.State.BuyEndMessageWait, 10 ) );
+		Answer( "OnOk" );
+		Assert.True( Until( () => _buy.m_state == ShopBuyWeaponMenu.State.Main, 5 ) );
+	}
+
+	/// <summary>Recipe shop → recipe _id's label → buy → OK; back in the list, its back button.</summary>
+	private static void BuyRecipe( ShopScene _shop, int _id )
+	{
+		_shop.gameObject.SendMessage( "OnPushButtonRecipeShop", null );
+		Wait( () => _shop.m_state == ShopScene.State.RecipeShop, 5, "recipe shop" );
+		ShopRecipeScene recipes = _shop.m_recipeShop;
+		PressLabel( recipes.m_recipeList, RecipeCollection.Get( _id ) );
+		recipes.m_detailWindow.gameObject.SendMessage( "OnPushButtonBuy", null );
+		Answer( "OnOk" );
+		Wait( () => PlayerData.instance.ActiveCharacterData.CanDevelopRecipeNo( _id ), 10, "recipe buy" );
+		EngineLoop.Run( 3 );	// the list again
+		recipes.gameObject.SendMessage( "OnPushButtonBack", null );
+		Wait( () => _shop.m_state == ShopScene.State.CategorySelect, 5, "categories" );
+	}
+
+	/// <summary>NGUI's press on the label of _recipe in _list.</summary>
+	private static void PressLabel( ShopRecipeList _list, WeaponRecipe _recipe )
+	{
+		string name = TextResourceManager.instance.GetString( TextResourceManager.TextGroup.RECIPE_NAME, _recipe.id );
+		Wait( () => _list.GetComponentsInChildren<ShopRecipeLabel>().Length > 0, 5, "recipe list" );
+		ShopRecipeLabel label = _list.GetComponentsInChildren<ShopRecipeLabel>().First( l => l.m_labelName.text == name
+			&& l.m_labelPrice.text.EndsWith( ( _list.listType == ShopRecipeList.ListType.RecipeShop ? _recipe.price : _recipe.createPrice ).ToString() ) );
+		label.gameObject.SendMessage( "OnLabelButtonPush", null );
+		EngineLoop.Run( 3 );
+	}
+
+	/// <summary>Custom → _handler (upgrade, create, custom) from the category choice.</summary>
+	private static void OpenCustomize( ShopScene _shop, string _handler )
+	{
+		Wait( () => _shop.m_state == ShopScene.State.CategorySelect, 5, "categories" );
+		_shop.gameObject.SendMessage( "OnPushButtonCustom", null );
+		Wait( () => _shop.m_state == ShopScene.State.CustomizeSelect, 5, "customize select" );
+		_shop.gameObject.SendMessage( _handler, null );
+	}
+
+	/// <summary>Custom → Create → the tips → _recipe's label in the create list: its detail is open.</summary>
+	private static ShopCreate OpenCreateDetail( ShopScene _shop, WeaponRecipe _recipe )
+	{
+		OpenCustomize( _shop, "OnPushCustomCreate" );
+		ShopCreate create = _shop.m_createMenu;
+		Answer( "OnOk" );
+		Wait( () => create.m_state == ShopCreate.State.RecipeList, 5, "create list" );
+		PressLabel( create.m_recipeList, _recipe );
+		Answer( "OnOk" );
+		Wait( () => create.m_state == ShopCreate.State.RecipeDetail, 5, "create detail" );
+		return create;
+	}
+
+	/// <summary>Custom → Upgrade → the tips → the weapon in slot 0 → the tips → upgrade: its parameter buttons.</summary>
+	private static ShopUpgradeParamButton OpenReinforceParams( ShopScene _shop )
+	{
+		OpenCustomize( _shop, "OnPushCustomUpgrade" );
+		ShopReinforce reinforce = _shop.m_upgradeMenu;
+		Answer( "OnOk" );
+		Wait( () => reinforce.m_state == ShopReinforce.State.WeaponSelect, 5, "weapon select" );
+		MyRoomWeaponSlotIcon slot = reinforce.m_weaponSlot[0];
+		slot.gameObject.SendMessage( "OnPress", true );
+		slot.gameObject.SendMessage( "OnPress", false );
+		Answer( "OnOk" );
+		Wait( () => reinforce.m_state == ShopReinforce.State.PartsSelect, 5, "parts select" );
+		reinforce.gameObject.SendMessage( "OnPushDetailUpgradeButton", null );
+		Wait( () => reinforce.m_state == ShopReinforce.State.UpParamSelect, 5, "parameter select" );
+		return reinforce.m_upgradeParamButton[0];
+	}
+
+	/// <summary>NGUI's press on a custom screen button: its message with the button to the custom's object.</summary>
+	private static void PressCustom( ShopWeaponCustom _custom, Transform _button )
+	{
+		Wait( () => _custom.IsEndAnm && Find<MessageWindowNGUI>() == null, 5, "custom view" );
+		_custom.gameObject.SendMessage( "OnPushButtonMessage", _button.gameObject );
+		EngineLoop.Run( 3 );
+	}
+
+	/// <summary>Presses the box icon holding weapon _id.</summary>
+	private static void PressWeaponIcon( ItemBoxContainer _box, int _id )
+	{
+		Wait( () => _box.GetComponentsInChildren<ItemBoxIcon>().Any( i => i.weaponSingle != null && i.weaponSingle.idBody == _id ), 5, "weapon icon" );
+		_box.GetComponentsInChildren<ItemBoxIcon>().First( i => i.weaponSingle != null && i.weaponSingle.idBody == _id );
+		Press( _box.GetComponentsInChildren<ItemBoxIcon>().First( i => i.weaponSingle != null && i.weaponSingle.idBody == _id ) );
+	}
+
+	/// <summary>
+	/// The character's block _category holds _bytes from its start (what missions or the post would have put
+	/// there), written to the server as the client writes its blocks, and read back into the client's boxes.
+	/// </summary>
+	private static void Store( category_gamedata _category, int _at, params byte[] _bytes )
+	{
+		OnlineBehaviour online = OnlineBehaviour.Instance();
+		_bytes.CopyTo( online.getGameData( _category ), _at );
+		online.setGameDataWriteRequest( _category );
+		Wait( () => online.getCommQueue() <= 0, 5, "store" );
+		PlayerData.instance.RefreshItemBox();
+		PlayerData.instance.RefreshWeaponBoxAndSlot();
+	}
+
+	/// <summary>The character has _ie item element (stored as Store does).</summary>
+	private static void SetItemElement( int _ie )
+	{
+		Store( category_gamedata.ITEM_ELEMENT, 0, BitConverter.GetBytes( _ie ) );
+		PlayerData.instance.RefreshItemElement();
+	}
+
+	/// <summary>No screen job logged an exception.</summary>
+	private static void AssertNoException()
+	{
+		string[] exceptions = UnityEngine.Debug.Messages.Where( m => m.StartsWith( "Exception:" ) ).Distinct().Take( 3 ).ToArray();
+		Assert.True( exceptions.Length == 0, string.Join( "\n", exceptions ) );
 	}
 
 	/// <summary>The first item the buy list shows (ItemParam.ID order, shopEnable).</summary>
