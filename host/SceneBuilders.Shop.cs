@@ -367,7 +367,10 @@ public static partial class SceneBuilders
 	static ShopCreate ShopCreateMenu( GameObject _root )
 	{
 		ShopCreate create = ShopNode<ShopCreate>( "CreateMenu", _root );
-		create.m_recipeList = ShopRecipeListNode( create.gameObject, ShopRecipeList.ListType.BoughtRecipe, null );
+		// the list lists the recipes bought when it wakes: when its root is first shown
+		create.m_recipeListRoot = Node( "RecipeListRoot", create.gameObject );
+		create.m_recipeListRoot.active = false;
+		create.m_recipeList = ShopRecipeListNode( create.m_recipeListRoot, ShopRecipeList.ListType.BoughtRecipe, null );
 		create.m_weaponChoiceRoot = Node( "WeaponChoiceRoot", create.gameObject );
 		create.m_weaponChoiceTemplate = Node( "WeaponChoiceTemplate", create.m_weaponChoiceRoot );
 		ShopFill( create, 2 );

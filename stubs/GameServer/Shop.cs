@@ -267,7 +267,8 @@ namespace GameServer
 
 		/// <summary>
 		/// 152: recipeno, a, box a, b, box b.  recipeno &gt;&gt; 24 = enumCOMBINE: custom of weapon a with parts of b
-		/// (both used up); otherwise a bought recipe (material weapons a/b used up when given).
+		/// (both used up) for the price and time the client's custom screen shows; otherwise a bought recipe made from
+		/// its base weapon a and its materials in the warehouse (all used up).
 		/// </summary>
 		private byte Blacksmith(Session _s, byte[] _block)
 		{
@@ -279,15 +280,25 @@ namespace GameServer
 			Slot a = Slot.Arms(c, _block[5], _block[4]);
 			Slot b = Slot.Arms(c, _block[7], _block[6]);
 			int combine = (recipeNo >> 24) & 0xff;
+			int seconds;
 			if (combine >= 0xfd) {
 				if (!a.valid || !b.valid || a.armsEmpty || b.armsEmpty) {
 					return Tables.OUTOFRANGE;
 				}
 				byte[] arms = new byte[5];
 				Array.Copy(a.block, a.offset, arms, 0, 5);
-				int aB = arms[2] | ((arms[3] & 0x0f) << 8), aC = (arms[3] >> 4) | (arms[4] << 4);
-				int idB = combine == 0xff ? aB : Part(b, 2);		// e_a_xbc, e_ac_xb take b's part B
-				int idC = combine == 0xfe ? aC : Part(b, 3);		// e_a_xbc, e_ab_xc take b's part C
+				int idB = Stored(a, 2), idC = Stored(a, 3), price = 0, minutes = 0;
+				if (combine != 0xff) {		// e_a_xbc, e_ac_xb take b's part B
+					idB = Part(b, 2);
+					CustomCost(b, 1, ref price, ref minutes);
+				}
+				if (combine != 0xfe) {		// e_a_xbc, e_ab_xc take b's part C
+					idC = Part(b, 3);
+					CustomCost(b, 2, ref price, ref minutes);
+				}
+				if (!Pay(c, Tables.ITEM_ELEMENT, price)) {
+					return Tables.LESSMONEY;
+				}
 				arms[2] = (byte)idB;
 				arms[3] = (byte)(((idB >> 8) & 0x0f) | ((idC & 0x0f) << 4));
 				arms[4] = (byte)(idC >> 4);
@@ -295,22 +306,28 @@ namespace GameServer
 				c.createParams = new byte[5];
 				Array.Copy(a.param, a.offset, c.createParams, 0, 5);
 				c.createRecipe = -1;
-				c.createEnd = DateTime.Now.AddSeconds(Tables.CombineTime);
+				seconds = minutes * 60;
 			} else {
 				int row = Tables.FindRecipe(recipeNo);
 				if (row < 0 || c.GetState2(Tables.RECIPEBOX0, recipeNo) == 0) {
 					return Tables.NO_TABLE;
 				}
-				if (!Pay(c, Tables.ITEM_ELEMENT, Tables.Recipes[row].createPrice)) {
+				Tables.Recipe recipe = Tables.Recipes[row];
+				if (!a.valid || a.armsId != recipe.baseWeaponID || !Materials(c, recipe.materials, false)) {
+					return Tables.INSUFFICIENT;
+				}
+				if (!Pay(c, Tables.ITEM_ELEMENT, recipe.createPrice)) {
 					return Tables.LESSMONEY;
 				}
+				Materials(c, recipe.materials, true);
 				c.createArms = new byte[5];
-				c.createArms[0] = (byte)Tables.Recipes[row].weaponID;
-				c.createArms[1] = (byte)(Tables.Recipes[row].weaponID >> 8);
+				c.createArms[0] = (byte)recipe.weaponID;
+				c.createArms[1] = (byte)(recipe.weaponID >> 8);
 				c.createParams = new byte[5];
 				c.createRecipe = recipeNo;
-				c.createEnd = DateTime.Now.AddSeconds(Tables.Recipes[row].makeTime);
+				seconds = recipe.makeTime;
 			}
+			c.createEnd = DateTime.Now.AddSeconds(seconds);
 			c.SetInt(Tables.RECIPE_NO, c.createRecipe);
 			foreach (Slot used in new Slot[] { a, b }) {
 				if (used.valid && !used.armsEmpty) {
@@ -321,13 +338,123 @@ namespace GameServer
 			return Tables.SUCCESS;
 		}
 
-		/// <summary>Part id (_at 2 = B, 3 = C) of a weapon; a weapon with its own parts (0) gives its body id.</summary>
+		/// <summary>Whether the warehouse holds the _materials (item id, count, ...); _take uses them up.</summary>
+		private static bool Materials(Character _c, int[] _materials, bool _take)
+		{
+			for (int m = 0; m + 1 < _materials.Length; m += 2) {
+				int need = _materials[m + 1];
+				for (int box = 0; box < 20 && need > 0; box++) {
+					for (int i = 0; i < 24 && need > 0; i++) {
+						Slot slot = Slot.Item(_c, box, i);
+						if (slot.itemCount == 0 || slot.itemId != _materials[m]) {
+							continue;
+						}
+						int used = Math.Min(need, slot.itemCount);
+						need -= used;
+						if (_take) {
+							slot.SetItem(slot.itemCount == used ? 0 : slot.itemId, slot.itemCount - used);
+						}
+					}
+				}
+				if (need > 0) {
+					return false;
+				}
+			}
+			return true;
+		}
+
+		/// <summary>Part field (_at 2 = B, 3 = C) of a weapon as stored: 0 = the body's own part, 0xFFF = none.</summary>
+		private static int Stored(Slot _w, int _at)
+		{
+			byte[] k = _w.block;
+			int o = _w.offset;
+			return _at == 2 ? k[o + 2] | ((k[o + 3] & 0x0f) << 8) : (k[o + 3] >> 4) | (k[o + 4] << 4);
+		}
+
+		/// <summary>
+		/// Part id (_at 2 = B, 3 = C) of a weapon as the client's OnlineBehaviour.ID_hokan reads it: stored 0 is the
+		/// body's default part of the weapon table, 0xFFF none. Given to another body it is stored as that id (none
+		/// as 0xFFF), which the client reads as a custom.
+		/// </summary>
 		private static int Part(Slot _w, int _at)
 		{
-			int b = _w.block[_w.offset + 2] | ((_w.block[_w.offset + 3] & 0x0f) << 8);
-			int c = (_w.block[_w.offset + 3] >> 4) | (_w.block[_w.offset + 4] << 4);
-			int part = _at == 2 ? b : c;
-			return part != 0 ? part : _w.armsId & 0xfff;
+			int part = Stored(_w, _at);
+			int row = Tables.FindWeapon(_w.armsId);
+			if (part == 0 && row >= 0) {
+				part = _at == 2 ? Tables.Weapons[row].partsB : Tables.Weapons[row].partsC;
+			}
+			return part == 0 ? 0xfff : part;
+		}
+
+		/// <summary>
+		/// Adds the price and minutes of taking part _act (1 = B, 2 = C) of weapon _w, as the client's
+		/// ShopWeaponCustom.GetChengePartsCost/GetChengePartsTime compute them: from the levels of the part's two
+		/// parameters of its kind, after the weapon's reinforcements of that part (their order by the body's kind).
+		/// </summary>
+		private static void CustomCost(Slot _w, int _act, ref int _price, ref int _minutes)
+		{
+			int body = Tables.FindWeapon(_w.armsId);
+			int part = Tables.FindWeapon(Part(_w, _act + 1));
+			if (body < 0 || part < 0) {
+				return;
+			}
+			Tables.WeaponRow p = Tables.Weapons[part];
+			// reinforce counts of the part: the body's kind orders its three parameters (ItemBoxWeaponSingle.GetParamUpCount)
+			// (parameters: reload, response, critical, critical damage, attack, life damage)
+			int[][] order = { new int[] { 0, 1, 2, -1, -1, -1 }, new int[] { -1, -1, 0, 1, 2, -1 }, new int[] { 2, -1, -1, -1, 0, 1 } };
+			int kind = Tables.Weapons[body].kind;
+			Func<int, int> count = (param) => {
+				int at = kind >= 1 && kind <= 3 ? order[kind - 1][param] : -1;
+				return at < 0 ? 0 : _w.GetParam(_act * 3 + at);
+			};
+			int level1, level2;
+			switch (p.kind) {
+			case 1:
+				level1 = (int)Math.Floor((2.00f - (p.reload - p.reloadStep * count(0))) / 0.02f);
+				level2 = (int)Math.Floor((1.00f - (p.response - p.responseStep * count(1))) / 0.01f);
+				_price += CostCalc(level1, 100f, 3f) + CostCalc(level2, 100f, 3f);
+				_minutes += TimeCalc(level1, 1f, 0.25f) + TimeCalc(level2, 1f, 0.25f);
+				break;
+			case 2:
+				float critical = Math.Min(1.0f, p.critical * 0.01f + p.criticalStep * 0.01f * count(2));
+				level1 = (int)((int)Math.Ceiling(critical * 10000f / 0.1f) / 100f);
+				level2 = (int)((int)Math.Ceiling((p.criticalDamage * 0.01f + p.criticalDamageStep * 0.01f * count(3)) * 10000f) / 100f);
+				_price += CostCalc(level1, 50f, 0.1f) + CostCalc(level2, 50f, 0.1f);
+				_minutes += TimeCalc(level1, 1f, 0.01f) + TimeCalc(level2, 1f, 0.01f);
+				break;
+			case 3:
+				level1 = p.attack + p.attackStep * count(4);
+				level2 = p.life + p.lifeStep * count(5);
+				_price += CostCalc(level1, 50f, 0.1f) + CostCalc(level2, 100f, 3f);
+				_minutes += TimeCalc(level1, 1f, 0.01f) + TimeCalc(level2, 1f, 0.25f);
+				break;
+			}
+		}
+
+		/// <summary>ShopWeaponCustom.CostCalc.</summary>
+		private static int CostCalc(int _level, float _costBase, float _costAdd)
+		{
+			float total = _costBase;
+			for (int j = 0; j <= _level; ++j) {
+				total += (float)Math.Ceiling(_costAdd * j);
+			}
+			return (int)Math.Ceiling(total);
+		}
+
+		/// <summary>ShopWeaponCustom.TimeCalc.</summary>
+		private static int TimeCalc(int _level, float _timeBase, float _timeAdd)
+		{
+			float level = 1.0f;
+			if (_level > 1) {
+				float first = 1.0f + 0.02f * (_level - 1);
+				float second = 1.0f + 0.01f * (_level - 1);
+				for (int i = 2; i <= _level; i++) {
+					first += 0.001f * i;
+					second += 0.0001f * i;
+				}
+				level = first / second;
+			}
+			return (int)(_timeBase + _timeAdd * _level * level);
 		}
 
 		/// <summary>153: what is in the making: RECIPE_NO, seconds left, the weapon and its params.</summary>

@@ -32,7 +32,7 @@ namespace GameServer
 		public const byte OUTOFRANGE = 1, LESSMONEY = 2, LESSPOINT = 3, MAXIMUM = 4, NO_TABLE = 5, BAG_FULL = 8,
 			PRICELESS = 9, NOT_LOGIN = 12, ROOM_FULL = 14, ROOM_LOCK = 15, GARNOREX_ATT = 16, NO_SCORE = 18,
 			NO_JOB = 19, NO_ID = 20, NO_CHARACTER = 21, ALREADYBOUGHT = 22, EMPTY = 23, INCOMPLETE = 26,
-			NO_CHAR_NO = 27, NOT_EMPTYCHAR = 28, DUPLICATE = 29, SUCCESS = 127, UNKNOWNCMD = 193,
+			INSUFFICIENT = 25, NO_CHAR_NO = 27, NOT_EMPTYCHAR = 28, DUPLICATE = 29, SUCCESS = 127, UNKNOWNCMD = 193,
 			STR_RE_ARMS = 96, STR_NO_ARMS = 32, STR_NO_GOLD = 33, GR_FAILED = 255;
 
 		/// <summary>A shop row: kind 0 = item (3-byte slot), 1 = arms (5-byte slot); price 0 = not sold, only bought back.</summary>
@@ -86,24 +86,33 @@ namespace GameServer
 		/// <summary>Weapon a new character of each job (1..4) starts with (job 2, Jaganote, can't equip traps: EnableSlotTrap).</summary>
 		public static readonly int[] StarterWeapon = { 2, 40, 29, 50 };
 
-		/// <summary>A blacksmith recipe: the weapon it makes, its shop price, the cost and time of making it.</summary>
+		/// <summary>
+		/// A blacksmith recipe: the weapon it makes, the weapon it is made from, its shop price, the cost and time of
+		/// making it, and the materials it uses up (item id, count, ...).
+		/// </summary>
 		public struct Recipe
 		{
 			public int id;
 			public int weaponID;
+			public int baseWeaponID;
 			public int price;
 			public int createPrice;
 			public int makeTime;
-			public Recipe(int _id, int _weapon, int _price, int _create, int _time) { id = _id; weaponID = _weapon; price = _price; createPrice = _create; makeTime = _time; }
+			public int[] materials;
+			public Recipe(int _id, int _weapon, int _base, int _price, int _create, int _time, params int[] _materials)
+			{
+				id = _id; weaponID = _weapon; baseWeaponID = _base; price = _price; createPrice = _create; makeTime = _time; materials = _materials;
+			}
 		}
 
-		// the client's WeaponRecipeCollection (id, weaponID, price, createPrice, makeTime)
+		// the client's WeaponRecipeCollection (id, weaponID, baseWeaponID, price, createPrice, makeTime, materials as ItemParam.ID
+		// MATERIAL_1 = 30 ...)
 		public static readonly Recipe[] Recipes = {
-			new Recipe(1, 3, 300, 500, 300),
-			new Recipe(2, 4, 800, 1500, 600),
-			new Recipe(3, 30, 400, 700, 300),
-			new Recipe(4, 41, 1000, 2000, 900),
-			new Recipe(28, 51, 1500, 3000, 1200),
+			new Recipe(1, 3, 2, 300, 500, 300, 30, 2, 31, 1),
+			new Recipe(2, 4, 3, 800, 1500, 600, 37, 2, 38, 2, 32, 1),
+			new Recipe(3, 30, 29, 400, 700, 300, 33, 2, 34, 1),
+			new Recipe(4, 41, 40, 1000, 2000, 900, 39, 3, 40, 2, 41, 1, 35, 1),
+			new Recipe(28, 51, 50, 1500, 3000, 1200, 49, 3, 50, 2, 46, 1),
 		};
 
 		public static int FindRecipe(int _id)
@@ -116,8 +125,53 @@ namespace GameServer
 			return -1;
 		}
 
-		/// <summary>Seconds a weapon custom (parts combine) takes.</summary>
-		public const int CombineTime = 60;
+		/// <summary>
+		/// A weapon or part row: its kind (WeaponParam.WeaponKind: 1 rifle, 2 sniper, 3 bazooka, 4 trap), its default
+		/// parts B and C (bodies), and what a custom's price and time are computed from (parts): response time and
+		/// its step, attack and step, life damage rate and step, reload time and step, critical rate and step (%),
+		/// critical damage and step (%).
+		/// </summary>
+		public struct WeaponRow
+		{
+			public int id, kind, partsB, partsC, attack, attackStep, life, lifeStep;
+			public float response, responseStep, reload, reloadStep, critical, criticalStep, criticalDamage, criticalDamageStep;
+			public WeaponRow(int _id, int _kind, int _partsB, int _partsC, float _response, float _responseStep, int _attack, int _attackStep,
+				int _life, int _lifeStep, float _reload, float _reloadStep, float _critical, float _criticalStep, float _criticalDamage, float _criticalDamageStep)
+			{
+				id = _id; kind = _kind; partsB = _partsB; partsC = _partsC; response = _response; responseStep = _responseStep;
+				attack = _attack; attackStep = _attackStep; life = _life; lifeStep = _lifeStep; reload = _reload; reloadStep = _reloadStep;
+				critical = _critical; criticalStep = _criticalStep; criticalDamage = _criticalDamage; criticalDamageStep = _criticalDamageStep;
+			}
+		}
+
+		// the client's WeaponListParamCollection (uniqueNo, weaponKind, partsBModel, partsCModel, fireStartTime, Per_fireStartTime,
+		// attackPower, Per_attackPower, lifeDamageRate, Pre_lifeDamage, reloadTime, Pre_reloadTime, criticalRate, Pre_criticalRate,
+		// criticalDamageRate, PrecriticalDamageRate); bodies first, then parts (ACT2 101/102, ACT3 201/202)
+		public static readonly WeaponRow[] Weapons = {
+			new WeaponRow(2, 1, 101, 201, 0.1f, 0f, 20, 2, 0, 0, 2f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(3, 1, 101, 201, 0.1f, 0f, 28, 2, 0, 0, 2f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(4, 1, 101, 201, 0.1f, 0f, 36, 2, 0, 0, 2f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(29, 2, 102, 202, 0.3f, 0f, 120, 10, 0, 0, 2f, 0.05f, 15f, 1f, 150f, 6f),
+			new WeaponRow(30, 2, 102, 202, 0.3f, 0f, 160, 10, 0, 0, 2f, 0.05f, 15f, 1f, 150f, 6f),
+			new WeaponRow(40, 3, 101, 202, 0.4f, 0f, 150, 12, 0, 0, 3f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(41, 3, 101, 202, 0.4f, 0f, 200, 12, 0, 0, 3f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(50, 4, 101, 201, 0.5f, 0f, 200, 2, 0, 0, 5f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(51, 4, 101, 201, 0.5f, 0f, 0, 2, 0, 0, 5f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(101, 3, 0, 0, 0.2f, 0f, 80, 5, 0, 0, 2f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(102, 1, 0, 0, 0.1f, 0f, 15, 2, 0, 0, 2f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(201, 3, 0, 0, 0.1f, 0f, 60, 2, 0, 0, 2f, 0.05f, 5f, 1f, 150f, 6f),
+			new WeaponRow(202, 2, 0, 0, 0.1f, 0f, 200, 2, 0, 0, 2f, 0.05f, 5f, 1f, 150f, 6f),
+		};
+
+		public static int FindWeapon(int _id)
+		{
+			for (int i = 0; i < Weapons.Length; i++) {
+				if (Weapons[i].id == _id) {
+					return i;
+				}
+			}
+			return -1;
+		}
 
 		/// <summary>Boss life at rank 0 per boss type (GameConst.BossType 1..8); rank n multiplies it by n+1.</summary>
 		public static readonly int[] BossLife = { 0, 30000, 36000, 32000, 40000, 45000, 30000, 42000, 48000 };

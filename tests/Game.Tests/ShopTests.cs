@@ -207,6 +207,7 @@ public sealed class ShopTests : ServerTest
 		create.gameObject.SendMessage( "OnPushButtonBack", null );
 		Wait( () => create.m_state == ShopCreate.State.RecipeList, 5, "recipe list" );
 		PressLabel( create.m_recipeList, recipe );
+		Answer( "OnOk" );	// the detail's tips
 		Wait( () => create.m_state == ShopCreate.State.RecipeDetail, 5, "detail" );
 		create.gameObject.SendMessage( "OnPushButtonDetailOk", null );
 		Answer( "OnOk" );
@@ -222,7 +223,8 @@ public sealed class ShopTests : ServerTest
 		Wait( () => shop.m_state == ShopScene.State.CustomizeSelect, 5, "customize select" );
 		shop.gameObject.SendMessage( "OnPushCustomCreate", null );
 		ShopCreateCheck check = create.m_createCheck;
-		Wait( () => check.m_state == ShopCreateCheck.State.CreatingDisp && check.m_labelLostTime.text != string.Empty, 5, "creating view" );
+		Wait( () => check.m_state == ShopCreateCheck.State.CreatingDisp, 5, "creating view" );
+		Assert.InRange( ShopCreateCountDown.lostSecond, recipe.makeTime - 5, recipe.makeTime );
 		m_server.FinishCreationsNow();
 		Wait( () => check.m_state == ShopCreateCheck.State.CreateEndMessage, 40, "finished" );
 		Answer( "OnOk" );
