@@ -176,9 +176,9 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>
-	/// Create: the create list holds only the bought recipe. Without its materials OK is refused on the screen
-	/// and nothing is sent; with them the create spends its create price and uses up the base weapon and the
-	/// materials. The open view counts down and, once the server's make time is over, shows the weapon finished;
+	/// Create: with recipe 1 and its base weapon bought, the create list holds only that recipe. Without its
+	/// materials OK is refused on the screen and nothing is spent; with them the create spends its create price and
+	/// uses up the base weapon and the materials. The open view counts down and, once the server's make time is over, shows the weapon finished;
 	/// its OK puts the recipe's weapon into the warehouse box.
 	/// </summary>
 	[Fact]
@@ -188,6 +188,8 @@ public sealed class ShopTests : ServerTest
 		ShopScene shop = OpenShop();
 		BuyRecipe( shop, 1 );
 		WeaponRecipe recipe = RecipeCollection.Get( 1 );
+		BuyWeapon( shop, recipe.baseWeaponID );
+		BackToCategories( shop );
 		ShopCreate create = OpenCreateDetail( shop, recipe );
 		Assert.Single( create.m_recipeList.GetComponentsInChildren<ShopRecipeLabel>() );
 
@@ -200,8 +202,7 @@ public sealed class ShopTests : ServerTest
 		PlayerData.instance.RefreshItemElement();
 		Assert.Equal( ieBefore, PlayerData.instance.ActiveCharacterData.itemElement );
 
-		// with the base weapon (the starter rifle, into the box) and the materials
-		Store( category_gamedata.ARMSBOX0, 0, (byte)recipe.baseWeaponID );
+		// with the materials
 		Store( category_gamedata.ITEMBOX0, 0, (byte)recipe.material1, 0, (byte)recipe.materialCount1,
 			(byte)recipe.material2, 0, (byte)recipe.materialCount2 );
 		create.gameObject.SendMessage( "OnPushButtonBack", null );
@@ -283,9 +284,7 @@ public sealed class ShopTests : ServerTest
 		ShopScene shop = OpenShop();
 		BuyWeapon( shop, 2 );
 		BuyWeapon( shop, 29 );
-		shop.m_buyWeaponMenu.gameObject.SendMessage( "OnPushButtonBack", null );
-		Wait( () => shop.m_state == ShopScene.State.BuySellSelect, 5, "buy/sell choice" );
-		shop.gameObject.SendMessage( "OnPushButtonBack", null );
+		BackToCategories( shop );
 		ShopWeaponCustom custom = shop.m_customMenu;
 		OpenCustomize( shop, "OnPushCustomCustom" );
 
@@ -300,6 +299,7 @@ public sealed class ShopTests : ServerTest
 		PressCustom( custom, custom.m_PartsSelect.transform.Find( "button_burst" ) );
 		PressCustom( custom, custom.m_PartsSelect.transform.Find( "button_ok" ) );
 		Answer( "OnOk" );
+		int shownPart = custom.SpecPartsBurstWeaponParam.uniqueNo;	// the combined weapon the view shows
 		UILabel price = custom.m_WeaponSpec.transform.Find( "StateCombine/label_price" ).GetComponent<UILabel>();
 		Assert.Equal( custom.Cost.ToString(), price.text );
 		Assert.True( custom.Cost > 0 && custom.Time > 0 );
@@ -323,7 +323,8 @@ public sealed class ShopTests : ServerTest
 		Wait( () => custom.IsEnd, 10, "receive" );
 		ItemBoxWeaponSingle made = FirstWeapon();
 		Assert.Equal( 2, (int)made.idBody );
-		Assert.Equal( 102, (int)made.idPartsB );
+		Assert.Equal( 102, shownPart );
+		Assert.Equal( shownPart, (int)made.idPartsB );
 		Assert.Equal( WeaponParamCollection.instance.GetData( 2, WeaponData.ActionType.ACT1 ).defaultChargeParts, (int)made.idPartsC );
 		AssertNoException();
 	}
@@ -391,6 +392,15 @@ public sealed class ShopTests : ServerTest
 		Assert.True( Until( () => _buy.m_state == ShopBuyWeaponMenu.State.BuyEndMessageWait, 10 ) );
 		Answer( "OnOk" );
 		Assert.True( Until( () => _buy.m_state == ShopBuyWeaponMenu.State.Main, 5 ) );
+	}
+
+	/// <summary>From the buy list back to the buy/sell choice and the categories.</summary>
+	private static void BackToCategories( ShopScene _shop )
+	{
+		_shop.m_buyWeaponMenu.gameObject.SendMessage( "OnPushButtonBack", null );
+		Wait( () => _shop.m_state == ShopScene.State.BuySellSelect, 5, "buy/sell choice" );
+		_shop.gameObject.SendMessage( "OnPushButtonBack", null );
+		Wait( () => _shop.m_state == ShopScene.State.CategorySelect, 5, "categories" );
 	}
 
 	/// <summary>Recipe shop → recipe _id's label → buy → OK; back in the list, its back button.</summary>
@@ -470,7 +480,6 @@ public sealed class ShopTests : ServerTest
 	private static void PressWeaponIcon( ItemBoxContainer _box, int _id )
 	{
 		Wait( () => _box.GetComponentsInChildren<ItemBoxIcon>().Any( i => i.weaponSingle != null && i.weaponSingle.idBody == _id ), 5, "weapon icon" );
-		_box.GetComponentsInChildren<ItemBoxIcon>().First( i => i.weaponSingle != null && i.weaponSingle.idBody == _id );
 		Press( _box.GetComponentsInChildren<ItemBoxIcon>().First( i => i.weaponSingle != null && i.weaponSingle.idBody == _id ) );
 	}
 
@@ -552,31 +561,6 @@ public sealed class ShopTests : ServerTest
 			}
 		}
 		return null;
-	}
-
-	private static ItemBoxWeaponSingle SecondWeapon()
-	{
-		bool first = true;
-		for ( int i = 0; i < ItemBoxWeapon.MAX_ITEM; ++i ) {
-			if ( !PlayerData.instance.itemBoxWeapon.Get( i ).isEmpty ) {
-				if ( !first ) {
-					return PlayerData.instance.itemBoxWeapon.Get( i );
-				}
-				first = false;
-			}
-		}
-		return null;
-	}
-
-	private static int CountWeapons()
-	{
-		int count = 0;
-		for ( int i = 0; i < ItemBoxWeapon.MAX_ITEM; ++i ) {
-			if ( !PlayerData.instance.itemBoxWeapon.Get( i ).isEmpty ) {
-				++count;
-			}
-		}
-		return count;
 	}
 
 	/// <summary>NGUI's press and release on an icon (OnPress true, then false with nothing under the touch).</summary>
