@@ -282,23 +282,7 @@ public sealed class ShopTests : ServerTest
 		LogInWithCharacter();
 		SetItemElement( 30000 );
 		ShopScene shop = OpenShop();
-		BuyWeapon( shop, 2 );
-		BuyWeapon( shop, 29 );
-		BackToCategories( shop );
-		ShopWeaponCustom custom = shop.m_customMenu;
-		OpenCustomize( shop, "OnPushCustomCustom" );
-
-		Answer( "OnOk" );	// the guidance's tips
-		PressWeaponIcon( custom.m_ItemBoxContainer, 2 );
-		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateMaterialEntry/button_entry" ) );
-		Answer( "OnOk" );
-		PressWeaponIcon( custom.m_ItemBoxContainer, 29 );
-		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateMaterialEntry/button_entry" ) );
-		PressCustom( custom, custom.m_MaterialSelect.transform.Find( "button_ok" ) );
-		Answer( "OnOk" );
-		PressCustom( custom, custom.m_PartsSelect.transform.Find( "button_burst" ) );
-		PressCustom( custom, custom.m_PartsSelect.transform.Find( "button_ok" ) );
-		Answer( "OnOk" );
+		ShopWeaponCustom custom = OpenCombine( shop );
 		int shownPart = custom.SpecPartsBurstWeaponParam.uniqueNo;	// the combined weapon the view shows
 		UILabel price = custom.m_WeaponSpec.transform.Find( "StateCombine/label_price" ).GetComponent<UILabel>();
 		Assert.Equal( custom.Cost.ToString(), price.text );
@@ -326,6 +310,32 @@ public sealed class ShopTests : ServerTest
 		Assert.Equal( 102, shownPart );
 		Assert.Equal( shownPart, (int)made.idPartsB );
 		Assert.Equal( WeaponParamCollection.instance.GetData( 2, WeaponData.ActionType.ACT1 ).defaultChargeParts, (int)made.idPartsC );
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// Custom without its price (a new character's item element after buying the two weapons): the server refuses,
+	/// the screen says so and stays on the combine view, and both weapons and the item element are kept.
+	/// </summary>
+	[Fact]
+	public void ACustomWithoutItsPriceIsRefusedAndKeepsBothWeapons()
+	{
+		LogInWithCharacter();
+		ShopScene shop = OpenShop();
+		ShopWeaponCustom custom = OpenCombine( shop );
+		int ie = PlayerData.instance.ActiveCharacterData.itemElement;
+		Assert.True( ie < custom.Cost );
+
+		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateCombine/button_combine" ) );
+		Answer( "OnOk" );
+		Answer( "OnOk" );	// the refusal
+		EngineLoop.Run( 3 );
+		Assert.False( custom.IsEnd );
+		PlayerData.instance.RefreshWeaponBoxAndSlot();
+		PlayerData.instance.RefreshItemElement();
+		Assert.Equal( ie, PlayerData.instance.ActiveCharacterData.itemElement );
+		Assert.Equal( 2, (int)FirstWeapon().idBody );
+		Assert.Equal( CharacterData.WeaponCreateStatus.NONE, PlayerData.instance.ActiveCharacterData.weaponCustomStatus );
 		AssertNoException();
 	}
 
@@ -466,6 +476,31 @@ public sealed class ShopTests : ServerTest
 		reinforce.gameObject.SendMessage( "OnPushDetailUpgradeButton", null );
 		Wait( () => reinforce.m_state == ShopReinforce.State.UpParamSelect, 5, "parameter select" );
 		return reinforce.m_upgradeParamButton[0];
+	}
+
+	/// <summary>
+	/// Buys rifle 2 and sniper 29; Custom → Custom → the guidance's tips → rifle 2 as the base, sniper 29 as the
+	/// material (each: its icon, entry, tips) → OK → the tips → burst → OK → the tips: the combine view is shown.
+	/// </summary>
+	private static ShopWeaponCustom OpenCombine( ShopScene _shop )
+	{
+		BuyWeapon( _shop, 2 );
+		BuyWeapon( _shop, 29 );
+		BackToCategories( _shop );
+		ShopWeaponCustom custom = _shop.m_customMenu;
+		OpenCustomize( _shop, "OnPushCustomCustom" );
+		Answer( "OnOk" );
+		PressWeaponIcon( custom.m_ItemBoxContainer, 2 );
+		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateMaterialEntry/button_entry" ) );
+		Answer( "OnOk" );
+		PressWeaponIcon( custom.m_ItemBoxContainer, 29 );
+		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateMaterialEntry/button_entry" ) );
+		PressCustom( custom, custom.m_MaterialSelect.transform.Find( "button_ok" ) );
+		Answer( "OnOk" );
+		PressCustom( custom, custom.m_PartsSelect.transform.Find( "button_burst" ) );
+		PressCustom( custom, custom.m_PartsSelect.transform.Find( "button_ok" ) );
+		Answer( "OnOk" );
+		return custom;
 	}
 
 	/// <summary>NGUI's press on a custom screen button: its message with the button to the custom's object.</summary>
