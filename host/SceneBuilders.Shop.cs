@@ -91,10 +91,29 @@ public static partial class SceneBuilders
 		scene.m_itemDetailWindow = ShopNode<ShopItemDetailWindowNGUI>( "ItemDetailWindow", root );
 		scene.m_guiItemBox = ShopItemBox( "ItemBox", root, SHOP_BOX_ICONS );
 		scene.m_guiBag = ShopItemBox( "ItemBag", root, SHOP_BAG_ICONS );
-		scene.m_tweenModeChange = ShopNode<UITweener>( "TweenModeChange", root );
-		scene.m_takeOutFromBagButtonRoot = Node( "TakeOutFromBag", root );
-		scene.m_takeOutFromItemBoxButtonRoot = Node( "TakeOutFromItemBox", root );
+		scene.m_tweenModeChange = ShopTween( "TweenModeChange", root, "OnModeChangeEnd" );
+		scene.m_takeOutFromBagButtonRoot = ShopTakeOutButton( "TakeOutFromBag", root );
+		scene.m_takeOutFromBagButtonRoot.active = false;	// the send mode shows it
+		scene.m_takeOutFromItemBoxButtonRoot = ShopTakeOutButton( "TakeOutFromItemBox", root );
 		root.active = true;
+	}
+
+	/// <summary>A tween under _receiver that calls _handler on it when it ends (NGUI's Event Receiver, Call When Finished).</summary>
+	static UITweener ShopTween( string _name, GameObject _receiver, string _handler )
+	{
+		UITweener tween = ShopNode<UITweener>( _name, _receiver );
+		tween.eventReceiver = _receiver;
+		tween.callWhenFinished = _handler;
+		return tween;
+	}
+
+	/// <summary>A take-out button with the collider an icon is dropped on; a material dropped on it warns the scene.</summary>
+	static GameObject ShopTakeOutButton( string _name, GameObject _root )
+	{
+		MyRoomItemTakeOutButton button = Node( _name, _root, typeof( MyRoomItemTakeOutButton ), typeof( SphereCollider ) ).GetComponent<MyRoomItemTakeOutButton>();
+		button.m_warningObject = _root;
+		button.m_warningFunction = "OnTakeWarning";
+		return button.gameObject;
 	}
 
 	static void BuildMyRoomParam()
@@ -119,13 +138,13 @@ public static partial class SceneBuilders
 		MyRoomWeaponScene scene = root.GetComponent<MyRoomWeaponScene>();
 		scene.m_weaponCamera = ShopNode<Camera>( "WeaponCamera", root );
 		scene.m_itemBoxGUI = ShopItemBox( "ItemBox", root, SHOP_BOX_ICONS );
-		scene.m_itemBoxTween = ShopNode<UITweener>( "ItemBoxTween", root );
+		scene.m_itemBoxTween = ShopTween( "ItemBoxTween", root, "OnItemBoxTweenEnd" );
 		scene.m_backButtonTween = ShopNode<UITweener>( "BackButtonTween", root );
 		scene.m_weaponDetailWindow = ShopNode<ShopRecipeWeaponDetail>( "WeaponDetail", root );
 		scene.m_weaponDetailTween = ShopNode<UITweener>( "WeaponDetailTween", root );
 		scene.m_weaponSlot = new MyRoomWeaponSlotIcon[4];
 		for ( int i = 0; i < scene.m_weaponSlot.Length; ++i ) {
-			scene.m_weaponSlot[i] = ShopNode<MyRoomWeaponSlotIcon>( "WeaponSlot" + i, root );
+			scene.m_weaponSlot[i] = Node( "WeaponSlot" + i, root, typeof( MyRoomWeaponSlotIcon ), typeof( SphereCollider ) ).GetComponent<MyRoomWeaponSlotIcon>();
 			scene.m_weaponSlot[i].m_slotNo = i;
 			ShopFill( scene.m_weaponSlot[i], 0 );
 		}

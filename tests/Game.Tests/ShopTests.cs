@@ -5,7 +5,7 @@ using Xunit;
 using static TestScenes;
 
 /// <summary>
-/// My room and the shop against the server stand-in: buy, sell, box sort, stat growth, weapon slot, custom.
+/// My room and the shop against the server stand-in: buy, sell, stat growth, custom.
 /// Each test logs in through the title, makes a character on the server and opens the screen through its builder.
 /// </summary>
 [Collection( "Engine" )]
@@ -60,42 +60,6 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>
-	/// My room item: dragging a warehouse icon onto another slot swaps the two, here and on the server
-	/// (a new login reads the swapped box back).
-	/// </summary>
-	[Fact]
-	public void DraggingABoxIconOntoAnotherSlotSwapsThemOnTheServer()
-	{
-		LogInWithCharacter();
-		ShopScene shop = OpenShop();
-		BuyItem( shop );
-		ItemParam.ID bought = FirstItemOnSale();
-		int from = IndexOf( bought );
-
-		SceneManager.instance.PushRoomItem();
-		Assert.True( Until( () => Application.loadedLevelName == "myRoomItem" && Find<MyRoomRootSceneItem>() != null, 10 ) );
-		EngineLoop.Run( 3 );
-		MyRoomRootSceneItem room = Find<MyRoomRootSceneItem>();
-		ItemBoxIcon source = IconHolding( room.m_guiItemBox, (int)bought );
-		ItemBoxIcon target = room.m_guiItemBox.GetComponentsInChildren<ItemBoxIcon>()[5];
-		Assert.NotEqual( source.slotNo, target.slotNo );
-
-		// NGUI: drag starts on the icon, the touch ends over the other icon
-		source.gameObject.SendMessage( "OnDrag", Vector2.zero );
-		SetLastHit( target.collider );
-		source.gameObject.SendMessage( "OnPress", false );
-		SetLastHit( null );
-		Assert.True( Until( () => OnlineBehaviour.Instance().getCommQueue() == 0, 5 ) );
-		int to = ItemBox.GetABCDToIndex( 0, 0, target.slotNo );
-		Assert.Equal( (int)bought, PlayerData.instance.itemBox.Get( to ).id );
-		Assert.True( PlayerData.instance.itemBox.Get( from ).isEmpty );
-
-		// the server kept the swap
-		PlayerData.instance.RefreshItemBox();
-		Assert.Equal( (int)bought, PlayerData.instance.itemBox.Get( to ).id );
-	}
-
-	/// <summary>
 	/// My room param: with growth points from a mission result, MaxHP's up button and OK spends one point and
 	/// the server's answer is shown (success raises MaxHP by one, a failure keeps it).
 	/// </summary>
@@ -123,32 +87,6 @@ public sealed class ShopTests : ServerTest
 		int hpAfter = data.baseStatus.GetParam( GameConst.PlayerParamKind.MaxHP );
 		Assert.True( hpAfter == hp || hpAfter == hp + 1 );
 		Assert.Equal( hpAfter.ToString(), scene.m_fontBefore[(int)GameConst.PlayerParamKind.MaxHP].text );
-	}
-
-	/// <summary>
-	/// My room weapon: dropping a weapon from the box on the empty slot 2 moves it into that slot.
-	/// </summary>
-	[Fact]
-	public void DroppingABoxWeaponOnASlotEquipsIt()
-	{
-		LogInWithCharacter();
-		BuyWeapon( 29 );
-		SceneManager.instance.PushRoomWeapon();
-		Assert.True( Until( () => Application.loadedLevelName == "myRoomWeapon" && Find<MyRoomWeaponScene>() != null, 10 ) );
-		EngineLoop.Run( 3 );
-		MyRoomWeaponScene scene = Find<MyRoomWeaponScene>();
-		ItemBoxWeaponSingle weapon = FirstWeapon();
-		short id = weapon.idBody;
-		int index = weapon.index;
-
-		scene.m_weaponSlot[2].gameObject.SendMessage( "OnDropWeaponBoxSingle", weapon );
-		Assert.True( Until( () => OnlineBehaviour.Instance().getCommQueue() == 0, 5 ) );
-		// moved from the box into the slot (the slot was empty)
-		Assert.Equal( id, PlayerData.instance.ActiveCharacterData.GetWeaponSlot( 2 ).idBody );
-		Assert.True( PlayerData.instance.itemBoxWeapon.Get( index ).isEmpty );
-		// and the server keeps it there
-		PlayerData.instance.RefreshWeaponBoxAndSlot();
-		Assert.Equal( id, PlayerData.instance.ActiveCharacterData.GetWeaponSlot( 2 ).idBody );
 	}
 
 	/// <summary>
@@ -321,16 +259,6 @@ public sealed class ShopTests : ServerTest
 		return GameServer.Tables.Shop[GameServer.Tables.FindShop( 0, (int)_id )].sell;
 	}
 
-	private static int IndexOf( ItemParam.ID _id )
-	{
-		for ( int i = 0; i < ItemBox.MAX_ITEM; ++i ) {
-			if ( PlayerData.instance.itemBox.Get( i ).id == (int)_id && !PlayerData.instance.itemBox.Get( i ).isEmpty ) {
-				return i;
-			}
-		}
-		return -1;
-	}
-
 	private static ItemBoxIcon IconHolding( ItemBoxContainer _box, int _id )
 	{
 		foreach ( ItemBoxIcon icon in _box.GetComponentsInChildren<ItemBoxIcon>() ) {
@@ -390,13 +318,5 @@ public sealed class ShopTests : ServerTest
 		Assert.True( Until( () => Find<MessageWindowNGUI>() != null, 10 ) );
 		Find<MessageWindowNGUI>().gameObject.SendMessage( _handler, null );
 		EngineLoop.Run( 2 );
-	}
-
-	/// <summary>What NGUI's raycast found under the touch (UICamera.lastHit).</summary>
-	private static void SetLastHit( Collider _collider )
-	{
-		object hit = new RaycastHit();
-		typeof( RaycastHit ).GetProperty( "collider" ).SetValue( hit, _collider );
-		UICamera.lastHit = (RaycastHit)hit;
 	}
 }

@@ -1,0 +1,208 @@
+using System;
+using UnityEngine;
+using Xunit;
+using static TestScenes;
+
+/// <summary>
+/// My room's item and weapon screens against the server stand-in, opened from my room's buttons and used by
+/// NGUI's presses and drags on the builders' objects: item take-out both ways, box sort, weapon spec and slots.
+/// </summary>
+[Collection( "Engine" )]
+public sealed class MyRoomTests : ServerTest
+{
+	const ItemParam.ID HEAL = ItemParam.ID.CONSUMABLES_HEAL_HP1;
+
+	/// <summary>
+	/// My room item: a box item dropped on the take-out button goes into the bag; after the mode change the bag
+	/// item dropped on the other take-out button goes back into the box, here and on the server.
+	/// </summary>
+	[Fact]
+	public void AnItemTakenOutOfTheBoxGoesIntoTheBagAndBack()
+	{
+		LogInWithCharacter();
+		BuyItem( HEAL );
+		MyRoomRootSceneItem room = OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
+		PlayerDataItemPalette bag = PlayerData.instance.ActiveCharacterData.itemPalette;
+
+		Drag( IconHolding( room.m_guiItemBox, HEAL ), room.m_takeOutFromItemBoxButtonRoot.collider );
+		Assert.True( bag.Exist( HEAL ) );
+		Assert.Equal( 0, PlayerData.instance.itemBox.GetItemCount( HEAL ) );
+
+		room.gameObject.SendMessage( "OnButtonChangeModePush", null );
+		EngineLoop.Run( 1 );
+		Wait( () => room.m_guiBag.enableSelect && room.m_takeOutFromBagButtonRoot.active, 5, "send mode" );
+		Drag( IconAt( room.m_guiBag, bag.ExistIndex( HEAL ) ), room.m_takeOutFromBagButtonRoot.collider );
+		Assert.False( bag.Exist( HEAL ) );
+		PlayerData.instance.RefreshItemBox();
+		Assert.Equal( 1, PlayerData.instance.itemBox.GetItemCount( HEAL ) );
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// My room item: dragging a warehouse icon onto another slot swaps the two, here and on the server
+	/// (a new login reads the swapped box back).
+	/// </summary>
+	[Fact]
+	public void DraggingABoxIconOntoAnotherSlotSwapsThemOnTheServer()
+	{
+		LogInWithCharacter();
+		BuyItem( HEAL );
+		int from = PlayerData.instance.itemBox.GetItemSingleIndex( HEAL );
+		MyRoomRootSceneItem room = OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
+		ItemBoxIcon source = IconHolding( room.m_guiItemBox, HEAL );
+		ItemBoxIcon target = IconAt( room.m_guiItemBox, 5 );
+		Assert.NotEqual( source.slotNo, target.slotNo );
+
+		Drag( source, target.collider );
+		int to = ItemBox.GetABCDToIndex( 0, 0, target.slotNo );
+		Assert.Equal( (int)HEAL, PlayerData.instance.itemBox.Get( to ).id );
+		Assert.True( PlayerData.instance.itemBox.Get( from ).isEmpty );
+
+		// the server kept the swap
+		PlayerData.instance.RefreshItemBox();
+		Assert.Equal( (int)HEAL, PlayerData.instance.itemBox.Get( to ).id );
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// My room weapon: pressing a box weapon opens the spec window with that weapon's prices.
+	/// </summary>
+	[Fact]
+	public void PressingABoxWeaponShowsItsSpec()
+	{
+		LogInWithCharacter();
+		BuyWeapon( 29 );
+		MyRoomWeaponScene scene = OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
+		ItemBoxIcon icon = WeaponIcon( scene );
+
+		icon.gameObject.SendMessage( "OnPress", true );
+		icon.gameObject.SendMessage( "OnPress", false );
+		EngineLoop.Run( 30 );
+		Assert.Equal( MyRoomWeaponScene.State.WeaponDetail, scene.m_state );
+		WeaponParam param = icon.weaponSingle.baseParam;
+		Assert.Equal( param.buyPrice.ToString(), scene.m_weaponDetailWindow.m_labelBuyPrice.text );
+		Assert.Equal( param.sellPrice.ToString(), scene.m_weaponDetailWindow.m_labelCost.text );
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// My room weapon: after a spec was shown and closed, a box weapon dragged onto the empty slot 2 is equipped
+	/// there, and slot 2 dragged onto slot 1 swaps the two slots, here and on the server.
+	/// </summary>
+	[Fact]
+	public void AfterTheSpecSlotDragsSetTheWeapons()
+	{
+		LogInWithCharacter();
+		BuyWeapon( 29 );
+		MyRoomWeaponScene scene = OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
+		ItemBoxIcon icon = WeaponIcon( scene );
+		short id = icon.weaponSingle.idBody;
+		icon.gameObject.SendMessage( "OnPress", true );
+		icon.gameObject.SendMessage( "OnPress", false );
+		Wait( () => scene.m_state == MyRoomWeaponScene.State.WeaponDetail, 5, "spec" );
+		scene.gameObject.SendMessage( "OnButtonBackPushDetail", null );
+		Wait( () => scene.m_state == MyRoomWeaponScene.State.SelectWeapon, 5, "spec closed" );
+		EngineLoop.Run( 40 );
+
+		Drag( icon, scene.m_weaponSlot[2].collider );
+		CharacterData data = PlayerData.instance.ActiveCharacterData;
+		Assert.Equal( id, data.GetWeaponSlot( 2 ).idBody );
+		short first = data.GetWeaponSlot( 1 ).idBody;
+		Drag( scene.m_weaponSlot[2], scene.m_weaponSlot[1].collider );
+		Assert.Equal( id, data.GetWeaponSlot( 1 ).idBody );
+		Assert.Equal( first, data.GetWeaponSlot( 2 ).idBody );
+		Assert.Equal( MyRoomWeaponScene.State.SelectWeapon, scene.m_state );
+
+		// the server keeps them there
+		PlayerData.instance.RefreshWeaponBoxAndSlot();
+		Assert.Equal( id, PlayerData.instance.ActiveCharacterData.GetWeaponSlot( 1 ).idBody );
+		AssertNoException();
+	}
+
+	//------------------------------------------------------------------
+
+	private static void LogInWithCharacter()
+	{
+		TestScenes.LogInWithCharacter( "Roomer" );
+		PlayerData.instance.CharacterSelectRequest( 0 );
+		Wait( () => PlayerData.instance.isCommEnd && PlayerData.instance.ActiveCharacterData != null, 10, "character" );
+	}
+
+	/// <summary>Buys item _id into the warehouse box.</summary>
+	private static void BuyItem( ItemParam.ID _id )
+	{
+		ShopCommBuy buy = ShopCommBuy.StartItemBuy( _id );
+		Wait( () => buy.isEnd, 10, "item buy" );
+	}
+
+	/// <summary>Buys weapon _id into the warehouse box (a new character's starter weapon is in its slot, not the box).</summary>
+	private static void BuyWeapon( int _id )
+	{
+		ShopCommBuy buy = ShopCommBuy.StartWeaponBuy( _id );
+		Wait( () => buy.isEnd, 10, "weapon buy" );
+	}
+
+	/// <summary>My room (as the lobby's button opens it), then its button _handler that opens the screen _level.</summary>
+	private static T OpenRoom<T>( string _handler, string _level ) where T : Component
+	{
+		SceneManager.instance.PushRoom();
+		Wait( () => Find<MyRoomRootScene>() != null, 10, "my room" );
+		Find<MyRoomRootScene>().gameObject.SendMessage( _handler, null );
+		Wait( () => Application.loadedLevelName == _level && Find<T>() != null, 10, _level );
+		EngineLoop.Run( 3 );
+		return Find<T>();
+	}
+
+	private static ItemBoxIcon IconHolding( ItemBoxContainer _box, ItemParam.ID _id )
+	{
+		foreach ( ItemBoxIcon icon in _box.GetComponentsInChildren<ItemBoxIcon>() ) {
+			if ( icon.itemSingle != null && icon.itemSingle.id == (int)_id && !icon.itemSingle.isEmpty ) {
+				return icon;
+			}
+		}
+		throw new Exception( "no icon holds item " + _id );
+	}
+
+	private static ItemBoxIcon IconAt( ItemBoxContainer _box, int _slot )
+	{
+		return Array.Find( _box.GetComponentsInChildren<ItemBoxIcon>(), _icon => _icon.slotNo == _slot );
+	}
+
+	/// <summary>The box icon of the first weapon in the box.</summary>
+	private static ItemBoxIcon WeaponIcon( MyRoomWeaponScene _scene )
+	{
+		return Array.Find( _scene.m_itemBoxGUI.GetComponentsInChildren<ItemBoxIcon>(), _icon => !_icon.weaponSingle.isEmpty );
+	}
+
+	/// <summary>
+	/// NGUI's drag of _dragged onto _target: press, drag, held past the push time, the touch moved over _target
+	/// (what UICamera's raycast found: lastHit), release there; then the server's answer.
+	/// </summary>
+	private static void Drag( Component _dragged, Collider _target )
+	{
+		GameObject dragged = _dragged.gameObject;
+		dragged.SendMessage( "OnPress", true );
+		dragged.SendMessage( "OnDrag", Vector2.zero );
+		EngineLoop.Run( 12 );
+		SetLastHit( _target );
+		dragged.SendMessage( "OnDrag", Vector2.zero );
+		dragged.SendMessage( "OnPress", false );
+		SetLastHit( null );
+		Wait( () => OnlineBehaviour.Instance().getCommQueue() == 0, 5, "sort" );
+		EngineLoop.Run( 2 );
+	}
+
+	/// <summary>What NGUI's raycast found under the touch (UICamera.lastHit).</summary>
+	private static void SetLastHit( Collider _collider )
+	{
+		object hit = new RaycastHit();
+		typeof( RaycastHit ).GetProperty( "collider" ).SetValue( hit, _collider );
+		UICamera.lastHit = (RaycastHit)hit;
+	}
+
+	private static void AssertNoException()
+	{
+		string exception = Array.Find( UnityEngine.Debug.Messages, _message => _message.Contains( "Exception:" ) );
+		Assert.True( exception == null, exception );
+	}
+}
