@@ -70,13 +70,8 @@ public sealed class MyRoomTests : ServerTest
 	[Fact]
 	public void PressingABoxWeaponShowsItsSpec()
 	{
-		LogInWithCharacter();
-		BuyWeapon( 29 );
-		MyRoomWeaponScene scene = OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
-		ItemBoxIcon icon = WeaponIcon( scene );
-
-		icon.gameObject.SendMessage( "OnPress", true );
-		icon.gameObject.SendMessage( "OnPress", false );
+		MyRoomWeaponScene scene;
+		ItemBoxIcon icon = ShowSpec( out scene );
 		EngineLoop.Run( 30 );
 		Assert.Equal( MyRoomWeaponScene.State.WeaponDetail, scene.m_state );
 		WeaponParam param = icon.weaponSingle.baseParam;
@@ -92,14 +87,9 @@ public sealed class MyRoomTests : ServerTest
 	[Fact]
 	public void AfterTheSpecSlotDragsSetTheWeapons()
 	{
-		LogInWithCharacter();
-		BuyWeapon( 29 );
-		MyRoomWeaponScene scene = OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
-		ItemBoxIcon icon = WeaponIcon( scene );
+		MyRoomWeaponScene scene;
+		ItemBoxIcon icon = ShowSpec( out scene );
 		short id = icon.weaponSingle.idBody;
-		icon.gameObject.SendMessage( "OnPress", true );
-		icon.gameObject.SendMessage( "OnPress", false );
-		Wait( () => scene.m_state == MyRoomWeaponScene.State.WeaponDetail, 5, "spec" );
 		scene.gameObject.SendMessage( "OnButtonBackPushDetail", null );
 		Wait( () => scene.m_state == MyRoomWeaponScene.State.SelectWeapon, 5, "spec closed" );
 		EngineLoop.Run( 40 );
@@ -135,13 +125,6 @@ public sealed class MyRoomTests : ServerTest
 		Wait( () => buy.isEnd, 10, "item buy" );
 	}
 
-	/// <summary>Buys weapon _id into the warehouse box (a new character's starter weapon is in its slot, not the box).</summary>
-	private static void BuyWeapon( int _id )
-	{
-		ShopCommBuy buy = ShopCommBuy.StartWeaponBuy( _id );
-		Wait( () => buy.isEnd, 10, "weapon buy" );
-	}
-
 	/// <summary>My room (as the lobby's button opens it), then its button _handler that opens the screen _level.</summary>
 	private static T OpenRoom<T>( string _handler, string _level ) where T : Component
 	{
@@ -168,10 +151,22 @@ public sealed class MyRoomTests : ServerTest
 		return Array.Find( _box.GetComponentsInChildren<ItemBoxIcon>(), _icon => _icon.slotNo == _slot );
 	}
 
-	/// <summary>The box icon of the first weapon in the box.</summary>
-	private static ItemBoxIcon WeaponIcon( MyRoomWeaponScene _scene )
+	/// <summary>
+	/// My room weapon with weapon 29 bought into the box (a new character's starter weapon is in its slot): its
+	/// box icon pressed and released opens its spec.
+	/// </summary>
+	private static ItemBoxIcon ShowSpec( out MyRoomWeaponScene _scene )
 	{
-		return Array.Find( _scene.m_itemBoxGUI.GetComponentsInChildren<ItemBoxIcon>(), _icon => !_icon.weaponSingle.isEmpty );
+		LogInWithCharacter();
+		ShopCommBuy buy = ShopCommBuy.StartWeaponBuy( 29 );
+		Wait( () => buy.isEnd, 10, "weapon buy" );
+		MyRoomWeaponScene scene = OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
+		ItemBoxIcon icon = Array.Find( scene.m_itemBoxGUI.GetComponentsInChildren<ItemBoxIcon>(), _icon => !_icon.weaponSingle.isEmpty );
+		icon.gameObject.SendMessage( "OnPress", true );
+		icon.gameObject.SendMessage( "OnPress", false );
+		Wait( () => scene.m_state == MyRoomWeaponScene.State.WeaponDetail, 5, "spec" );
+		_scene = scene;
+		return icon;
 	}
 
 	/// <summary>
