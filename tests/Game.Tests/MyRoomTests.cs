@@ -39,6 +39,31 @@ public sealed class MyRoomTests : ServerTest
 	}
 
 	/// <summary>
+	/// My room item: a material dropped on the take-out button stays in the box, and the scene's warning closes
+	/// with its OK.
+	/// </summary>
+	[Fact]
+	public void AMaterialDroppedOnTheTakeOutButtonStaysInTheBoxWithAWarning()
+	{
+		LogInWithCharacter();
+		// materials come from missions: one in the first box slot as the server stores it (id, count)
+		OnlineBehaviour online = OnlineBehaviour.Instance();
+		new byte[] { (byte)ItemParam.ID.MATERIAL_1, 0, 1 }.CopyTo( online.getGameData( category_gamedata.ITEMBOX0 ), 0 );
+		online.setGameDataWriteRequest( category_gamedata.ITEMBOX0 );
+		Wait( () => online.getCommQueue() <= 0, 5, "store" );
+		PlayerData.instance.RefreshItemBox();
+		MyRoomRootSceneItem room = OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
+
+		Drag( IconHolding( room.m_guiItemBox, ItemParam.ID.MATERIAL_1 ), room.m_takeOutFromItemBoxButtonRoot.collider );
+		Wait( () => Find<MessageWindowNGUI>() != null, 5, "warning" );
+		Assert.False( PlayerData.instance.ActiveCharacterData.itemPalette.Exist( ItemParam.ID.MATERIAL_1 ) );
+		Assert.Equal( 1, PlayerData.instance.itemBox.GetItemCount( ItemParam.ID.MATERIAL_1 ) );
+		Find<MessageWindowNGUI>().gameObject.SendMessage( "OnOk", null );
+		Wait( () => Find<MessageWindowNGUI>() == null, 5, "warning closed" );
+		AssertNoException();
+	}
+
+	/// <summary>
 	/// My room item: dragging a warehouse icon onto another slot swaps the two, here and on the server
 	/// (a new login reads the swapped box back).
 	/// </summary>
@@ -91,8 +116,7 @@ public sealed class MyRoomTests : ServerTest
 		ItemBoxIcon icon = ShowSpec( out scene );
 		short id = icon.weaponSingle.idBody;
 		scene.gameObject.SendMessage( "OnButtonBackPushDetail", null );
-		Wait( () => scene.m_state == MyRoomWeaponScene.State.SelectWeapon, 5, "spec closed" );
-		EngineLoop.Run( 40 );
+		Wait( () => scene.m_weaponSlot[2].enableDrag, 5, "the box back in and the slots draggable" );
 
 		Drag( icon, scene.m_weaponSlot[2].collider );
 		CharacterData data = PlayerData.instance.ActiveCharacterData;
@@ -178,7 +202,7 @@ public sealed class MyRoomTests : ServerTest
 		GameObject dragged = _dragged.gameObject;
 		dragged.SendMessage( "OnPress", true );
 		dragged.SendMessage( "OnDrag", Vector2.zero );
-		EngineLoop.Run( 12 );
+		EngineLoop.Run( 12 );	// held past InputTouchProxy.pushTime: a drag, not a press
 		SetLastHit( _target );
 		dragged.SendMessage( "OnDrag", Vector2.zero );
 		dragged.SendMessage( "OnPress", false );
