@@ -29,7 +29,6 @@ public sealed class MyRoomTests : ServerTest
 		Assert.Equal( 0, PlayerData.instance.itemBox.GetItemCount( HEAL ) );
 
 		room.gameObject.SendMessage( "OnButtonChangeModePush", null );
-		EngineLoop.Run( 1 );
 		Wait( () => room.m_guiBag.enableSelect && room.m_takeOutFromBagButtonRoot.active, 5, "send mode" );
 		Drag( IconAt( room.m_guiBag, bag.ExistIndex( HEAL ) ), room.m_takeOutFromBagButtonRoot.collider );
 		Assert.False( bag.Exist( HEAL ) );
