@@ -106,6 +106,24 @@ internal static class TestScenes
 	}
 
 	/// <summary>
+	/// From the information window through the title menu and character select's log-in (with the character the
+	/// server holds) to the lobby; with _name, logs in to the information window and makes that character first.
+	/// </summary>
+	public static void OpenLobby( string _name = null, PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard )
+	{
+		if ( _name != null ) {
+			LogInToInformation();
+			MakeCharacter( _name, _job );
+		}
+		PushGameStart();
+		Wait( () => Application.loadedLevelName == "charaSelect" && Find<CharaSelectScene>() != null
+			&& Find<CharaSelectScene>().m_state == CharaSelectScene.State.CharaSelect, 10, "character select" );
+		Find<CharaSelectScene>().gameObject.SendMessage( "OnButtonLogInPush", null );
+		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, "lobby" );
+		EngineLoop.Run( 2 );
+	}
+
+	/// <summary>
 	/// As TitleScene does: the device id is ready (Login_lock 0), the login command, frames; then PlayerData
 	/// loads the characters (the weapon table the title scene holds must be there).
 	/// </summary>
@@ -279,10 +297,12 @@ internal sealed class RawClient
 	}
 
 	/// <summary>
-	/// Sends one command and returns its result code once it is answered.
+	/// Sends one command and returns its result code once it is answered. As OnlineBehaviour does, it waits until the
+	/// send loop is done with the last command (it clears the key after sending, which would drop a newer one).
 	/// </summary>
 	public byte Command( setComm_command _command, byte _data )
 	{
+		Assert.True( Wait( () => client.pushkey == setComm_command.C_Nop ) );
 		client.clearCommand();
 		client.pushkey = _command;
 		client.pushroom = _data;
