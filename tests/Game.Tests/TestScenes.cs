@@ -269,17 +269,11 @@ internal sealed class RawClient
 	}
 
 	/// <summary>
-	/// Sends the game info (service 1) of a member whose mission ended with _result (the host's judgement):
-	/// id, damage, life damage, boss position, action request, distance, hp, last attack, unique info, result,
-	/// bind, down, area info, init pos.
+	/// Sends the game info (service 1) of a member whose mission ended with _result (the host's judgement).
 	/// </summary>
 	public void SendResult( MissionResult.Result _result )
 	{
-		byte[] info = new byte[136];
-		BitConverter.GetBytes( 1 ).CopyTo( info, 0 );
-		BitConverter.GetBytes( 100f ).CopyTo( info, 4 + 8 * 4 );
-		BitConverter.GetBytes( (int)_result ).CopyTo( info, 4 + 11 * 4 );
-		client.setUDPSendData( (byte)info.Length, ref info, 1 );
+		SendGameInfo( 0, 0, 100f, _result );
 	}
 
 	/// <summary>
@@ -288,11 +282,21 @@ internal sealed class RawClient
 	/// </summary>
 	public void SendDamage( int _id, int _damage )
 	{
+		SendGameInfo( _id, _damage, -2f, 0 );
+	}
+
+	/// <summary>
+	/// The game info (service 1): id, damage, life damage, boss position, action request, distance, hp (-2: none),
+	/// last attack, unique info, result, bind, down, area info, init pos.
+	/// </summary>
+	private void SendGameInfo( int _id, int _damage, float _hp, MissionResult.Result _result )
+	{
 		byte[] info = new byte[136];
 		BitConverter.GetBytes( 1 ).CopyTo( info, 0 );
 		BitConverter.GetBytes( _id ).CopyTo( info, 4 );
 		BitConverter.GetBytes( _damage ).CopyTo( info, 8 );
-		BitConverter.GetBytes( -2f ).CopyTo( info, 4 + 8 * 4 );
+		BitConverter.GetBytes( _hp ).CopyTo( info, 4 + 8 * 4 );
+		BitConverter.GetBytes( (int)_result ).CopyTo( info, 4 + 11 * 4 );
 		client.setUDPSendData( (byte)info.Length, ref info, 1 );
 	}
 
