@@ -85,7 +85,6 @@ public static partial class SceneBuilders
 		}
 
 		GameObject boss = BossNode( "boss001", _root, typeof( boss01Control ) );
-		boss.transform.position = BOSS_START_POS;
 		boss01Control control = boss.GetComponent<boss01Control>();
 		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
 		control.m_Status = boss.GetComponent<BossStatus>();
@@ -114,6 +113,8 @@ public static partial class SceneBuilders
 		attack.m_LastPunchLWeapon = BossWeapon( "LastPunchLWeapon", boss );
 		attack.m_LastPunchRWeapon = BossWeapon( "LastPunchRWeapon", boss );
 		control.m_Attack = attack;
+		// placed once its parts are made (a new child stays where it is made, at the origin)
+		boss.transform.position = BOSS_START_POS;
 	}
 
 	/// <summary>

@@ -129,7 +129,6 @@ public static partial class SceneBuilders
 
 		GameObject boss = Node( "boss002", _root, typeof( boss02Control ), typeof( CharacterController ), typeof( BossStatus ),
 			typeof( BossTargetSelect ), typeof( BossDamage ), typeof( boss02StateDecide ), typeof( boss02WalkSmoke ) );
-		boss.transform.position = BOSS_START_POS;
 		boss02Control control = boss.GetComponent<boss02Control>();
 		control.m_CharacterController = boss.GetComponent<CharacterController>();
 		control.m_Status = boss.GetComponent<BossStatus>();
@@ -154,6 +153,8 @@ public static partial class SceneBuilders
 		lockCreate.m_LockObjPrefab = EngineLoop.CreatePrefab( "LockObject", typeof( CameraLockObject ) );
 		control.m_LockObjCreate = new boss02LockObjCreate[] { lockCreate };
 		control.m_LockNodeName = new string[] { BOSS02_MODEL_NODES[0] };
+		// placed once its parts are made (a new child stays where it is made, at the origin)
+		boss.transform.position = BOSS_START_POS;
 	}
 
 	/// <summary>
@@ -186,7 +187,6 @@ public static partial class SceneBuilders
 		// the control first: its Awake sets the boss id the attack data loads with
 		GameObject boss = Node( "boss003", _root, typeof( boss03Control ), typeof( CharacterController ), typeof( BossStatus ),
 			typeof( BossTargetSelect ), typeof( BossDamage ), typeof( BossAttackData ), typeof( boss03Attack ), typeof( boss03BushEffect ) );
-		boss.transform.position = BOSS_START_POS;
 		boss03Control control = boss.GetComponent<boss03Control>();
 		control.m_CharacterController = boss.GetComponent<CharacterController>();
 		control.m_Status = boss.GetComponent<BossStatus>();
@@ -217,5 +217,6 @@ public static partial class SceneBuilders
 		BossBody( boss, BOSS03_BODY_RADIUS, true );
 		control.m_BossComm = BossJoin( boss );
 		boss.GetComponent<boss03BushEffect>().m_EffectPrefab = EngineLoop.CreatePrefab( "BushEffect" );
+		boss.transform.position = BOSS_START_POS;
 	}
 }

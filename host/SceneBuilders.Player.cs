@@ -70,7 +70,8 @@ public static partial class SceneBuilders
 		control.m_chargeLaserStartEffectPrefab = EngineLoop.CreatePrefab( "ChargeLaserStart" );
 		PrefabNode( "Life", obj, typeof( PlayerLife ) );
 		PrefabNode( "DangerCatch", obj, typeof( PlayerDangerCatch ) );
-		PrefabNode( "ItemCatch", obj, typeof( BossItemCatch ) );
+		// the catch area of the boss items (a trigger whose radius PlayerControl sets from the job's item area)
+		PrefabNode( "ItemCatch", obj, typeof( SphereCollider ), typeof( BossItemCatch ) ).GetComponent<SphereCollider>().isTrigger = true;
 		PrefabNode( "OverBoostEffect", obj, typeof( PlayerOverBoostEffect ) );
 		GameObject plate = PrefabNode( "NamePlatePosition", obj, typeof( GUIPlayerNamePlate ) );
 		plate.GetComponent<GUIPlayerNamePlate>().m_target = control;
@@ -104,6 +105,8 @@ public static partial class SceneBuilders
 		return playerBase;
 	}
 
+	/// <summary>Radius of each job's boss item catch area.</summary>
+	const float PLAYER_ITEM_AREA = 150f;
 	/// <summary>Move speed and step distance of a job by its Move rank (PlayerBaseParam.GetJobAbility, A..D).</summary>
 	static readonly float[] PLAYER_MOVE_BY_RANK = { 360f, 300f, 270f, 240f };
 	/// <summary>Gauge a job's step uses by its Action rank (A..D).</summary>
@@ -117,6 +120,7 @@ public static partial class SceneBuilders
 	{
 		PlayerBaseParam param = new PlayerBaseParam();
 		param.m_lifeBase = 1000f;
+		param.m_itemElementAreaVanguard = param.m_itemElementAreaJaganote = param.m_itemElementAreaScout = param.m_itemElementAreaStrider = PLAYER_ITEM_AREA;
 		param.m_lifeRate = 1f;
 		param.m_lifeRateVanguard = param.m_lifeRateJaganote = param.m_lifeRateScout = param.m_lifeRateStrider = 1f;
 		param.m_healBase = 10f;

@@ -92,6 +92,7 @@ namespace UnityEngine
 			s_frameCount = 0;
 			s_time = 0f;
 			s_fixedTime = 0f;
+			Physics.ResetTriggers();
 			Time.timeScale = 1f;
 			QuitRequested = false;
 			Application.ResetState();
@@ -150,6 +151,7 @@ namespace UnityEngine
 				}
 				s_inFixedUpdate = false;
 			}
+			Physics.UpdateTriggers();
 
 			RunPhase(delegate(Callbacks cb) { return cb.Update; });
 

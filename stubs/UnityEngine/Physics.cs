@@ -14,6 +14,9 @@ namespace UnityEngine
 			set { m_enabled = value; }
 		}
 
+		/// <summary>A trigger: its overlaps with other colliders send OnTriggerEnter / OnTriggerExit (Physics.UpdateTriggers).</summary>
+		public bool isTrigger { get; set; }
+
 		/// <summary>World axis-aligned bounds of the shape.</summary>
 		public virtual Bounds bounds
 		{
@@ -318,9 +321,65 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>Ray casts against the enabled colliders of active objects.</summary>
+	/// <summary>Ray casts against the enabled colliders of active objects; trigger events of overlapping bounds.</summary>
 	public static class Physics
 	{
+		private static HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
+
+		/// <summary>
+		/// The frame's trigger events, as Unity's physics step sends them: for each pair of enabled colliders on running
+		/// objects, one of them a trigger, whose bounds began to overlap, OnTriggerEnter to each object with the other
+		/// collider; for each pair that stopped, OnTriggerExit.
+		/// </summary>
+		internal static void UpdateTriggers()
+		{
+			List<Collider> colliders = new List<Collider>();
+			foreach (Collider c in EngineLoop.FindAll<Collider>())
+			{
+				if (c.enabled && c.gameObject.IsRunning) colliders.Add(c);
+			}
+			HashSet<KeyValuePair<Collider, Collider>> touching = new HashSet<KeyValuePair<Collider, Collider>>();
+			foreach (Collider trigger in colliders)
+			{
+				if (!trigger.isTrigger) continue;
+				Bounds a = trigger.bounds;
+				foreach (Collider other in colliders)
+				{
+					Bounds b = other.bounds;
+					if (other == trigger || other.gameObject == trigger.gameObject || (other.isTrigger && touching.Contains(new KeyValuePair<Collider, Collider>(other, trigger)))) continue;
+					if (a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z)
+					{
+						touching.Add(new KeyValuePair<Collider, Collider>(trigger, other));
+					}
+				}
+			}
+			HashSet<KeyValuePair<Collider, Collider>> before = s_touching;
+			s_touching = touching;
+			foreach (KeyValuePair<Collider, Collider> pair in touching)
+			{
+				if (!before.Contains(pair) && !before.Contains(new KeyValuePair<Collider, Collider>(pair.Value, pair.Key))) SendTrigger("OnTriggerEnter", pair);
+			}
+			foreach (KeyValuePair<Collider, Collider> pair in before)
+			{
+				if (!touching.Contains(pair) && !touching.Contains(new KeyValuePair<Collider, Collider>(pair.Value, pair.Key))) SendTrigger("OnTriggerExit", pair);
+			}
+		}
+
+		private static void SendTrigger(string message, KeyValuePair<Collider, Collider> pair)
+		{
+			if (pair.Key != null && pair.Value != null && !pair.Key.gameObject.m_destroyed && !pair.Value.gameObject.m_destroyed)
+			{
+				pair.Key.gameObject.SendMessage(message, pair.Value, SendMessageOptions.DontRequireReceiver);
+				pair.Value.gameObject.SendMessage(message, pair.Key, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
+		/// <summary>No overlaps carried into a new run (EngineLoop.Reset).</summary>
+		internal static void ResetTriggers()
+		{
+			s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
+		}
+
 		/// <summary>
 		/// The nearest collider hit within distance on the layers in layerMask; a ray starting inside a
 		/// collider does not hit it.

@@ -41,8 +41,8 @@ public sealed class Boss01Tests : ServerTest
 
 	/// <summary>
 	/// Each boss of 01-03 fought in a launched room: its life is the game server's; the player, steered on the HUD,
-	/// locks on to it and fires, the bullets hit its body and the server's life falls, and its damage drops items;
-	/// the other member's fire takes the server's life on through the life states to 0, and the boss dies.
+	/// walks up to it, locks on and fires, the bullets hit its body and the server's life falls, and its damage drops
+	/// items that come to the player and are caught; the other member's fire takes the server's life on through the life states to 0, and the boss dies.
 	/// </summary>
 	[Theory]
 	[InlineData( 0, "map001_dome_gorilla" )]
@@ -57,6 +57,7 @@ public sealed class Boss01Tests : ServerTest
 
 			PlayerControl player = StageStatic.instance.GetLocalPlayer();
 			Assert.True( BattleInput.WaitForControl() );
+			BattleInput.Stick( new Vector2( 0f, 1f ), 75 );
 			bool dropped = false;
 			Wait( () => {
 				BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 );
@@ -65,6 +66,8 @@ public sealed class Boss01Tests : ServerTest
 				return status.NowLife < status.MaxLife && dropped;
 			}, 20, "the player's fire" );
 			BattleInput.Lift();
+			// the items come down toward the player, into its catch area
+			Assert.True( EngineLoop.RunUntil( () => StageStatic.localItemElementCount > 0, 300 ) );
 
 			foreach ( BossStatus.LifeState state in new[] { BossStatus.LifeState.Middle, BossStatus.LifeState.Pinch } ) {
 				float rate = state == BossStatus.LifeState.Middle ? BossStatus.MIDDLE_RATE : BossStatus.PINCH_RATE;
