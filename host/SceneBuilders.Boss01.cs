@@ -13,6 +13,8 @@ public static partial class SceneBuilders
 	const string BOSS01_GAREKI_PATH = "Effect/Boss/BossWeapon/Bullet/Gareki";
 	const string BOSS01_ROCKET_PUNCH_L_PATH = "Effect/Boss/BossWeapon/Bullet/RocketPunch_L";
 	const string BOSS01_ROCKET_PUNCH_R_PATH = "Effect/Boss/BossWeapon/Bullet/RocketPunch_R";
+	/// <summary>The missile the missile weapon fires (bullet type 1; weapons fire only bullets that carry ShotBullet).</summary>
+	const string BOSS01_MISSILE_PATH = "Effect/Boss/BossWeapon/Bullet/Missile";
 
 	/// <summary>Floors of the map gimmick (one lift sound each: SE_BS001_LIFT_UP_DOWN_1..8), on a ring round the dome.</summary>
 	const int BOSS01_GIMMICK_COUNT = 8;
@@ -67,6 +69,8 @@ public static partial class SceneBuilders
 				Node( node, model );
 			}
 		}
+
+		BossBullet( BOSS01_MISSILE_PATH );
 
 		// the falling rubble (with one rubble piece) and the two fists
 		GameObject gareki = ResourceLoadUtil.Load( BOSS01_GAREKI_PATH );

@@ -16,6 +16,9 @@ public static partial class SceneBuilders
 
 	/// <summary>The thunder bullet boss03Attack instantiates (BossWepParamCollection bullet type 9).</summary>
 	const string BOSS03_THUNDER_PATH = "Effect/Boss/BossWeapon/Bullet/Thunder";
+	/// <summary>The worm's beam and the tiger's plasma bomb (bullet types 5 and 7: weapons fire only bullets that carry ShotBullet).</summary>
+	const string BOSS02_BEAM_PATH = "Effect/Boss/BossWeapon/Bullet/Boss002Beam";
+	const string BOSS03_PLASMA_BOMB_PATH = "Effect/Boss/BossWeapon/Bullet/PlasmaBomb";
 
 	/// <summary>The areas round the desert (BossComm reads nine), the child units' three search paths, the tiger's bushes.</summary>
 	const int BOSS02_AREA_COUNT = 9;
@@ -99,6 +102,7 @@ public static partial class SceneBuilders
 		// the head just out of the sand (the worm's lock object is made on it while it is above the ground)
 		Boss0203Model( BOSS02_MODEL_PATH, BOSS02_MODEL_NODES ).transform.FindChild( BOSS02_MODEL_NODES[0] ).localPosition = Vector3.up * BOSS02_HEAD_HEIGHT;
 		Boss0203Model( BOSS02CH_MODEL_PATH, BOSS02CH_MODEL_NODES );
+		BossBullet( BOSS02_BEAM_PATH );
 
 		// the core bomb: its own character controller and the blast's hit sphere
 		GameObject coreBomb = EngineLoop.CreatePrefab( "boss02CoreBomb", typeof( CharacterController ), typeof( boss02CoreBomb ) );
@@ -178,6 +182,7 @@ public static partial class SceneBuilders
 		bushRoot.AddComponent<BossMoveNodeCollection>().m_NodeArray = bushes;
 
 		Boss0203Model( BOSS03_MODEL_PATH, BOSS03_MODEL_NODES );
+		BossBullet( BOSS03_PLASMA_BOMB_PATH );
 		GameObject thunder = ResourceLoadUtil.Load( BOSS03_THUNDER_PATH );
 		if ( thunder.GetComponent<boss03Thunder>() == null ) {
 			thunder.AddComponent<SphereCollider>();

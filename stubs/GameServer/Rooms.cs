@@ -58,6 +58,9 @@ namespace GameServer
 			public int initPos;
 			public float[] position = new float[3];
 			public int result;
+			public int action;
+			public int actionCount;
+			public readonly bool[] actionUpdate = new bool[4];
 
 			public int count
 			{
@@ -458,8 +461,8 @@ namespace GameServer
 				int pos = 4;
 				int id = Int(_p, ref pos), damage = Int(_p, ref pos), lifeDamage = Int(_p, ref pos);
 				float x = Float(_p, ref pos), y = Float(_p, ref pos), z = Float(_p, ref pos);
-				Int(_p, ref pos);				// action request: the stand-in runs no boss AI
-				Float(_p, ref pos);				// distance to the player
+				bool actionRequest = Int(_p, ref pos) == Tables.ActionRequestCode;
+				float distance = Float(_p, ref pos);
 				float hp = Float(_p, ref pos);
 				float lastAttack = Float(_p, ref pos);
 				Int(_p, ref pos);				// boss unique info id: the stand-in runs no per-boss gimmicks
@@ -480,6 +483,16 @@ namespace GameServer
 					}
 					_m.lastAttackRate = lastAttack;
 					_m.initPos = initPos;
+					// the target's request for the boss's next action: the next of the boss's actions at the target's
+					// distance, to every member
+					int[][] actions = Tables.BossActions[Math.Min(Math.Max(_m.bossType, 0), Tables.BossActions.Length - 1)];
+					if (actionRequest && actions != null) {
+						int[] band = actions[Tables.BossActionRange(distance)];
+						_m.action = band[_m.actionCount++ % band.Length];
+						for (int i = 0; i < 4; i++) {
+							_m.actionUpdate[i] = true;
+						}
+					}
 				}
 				if (bind > 0f || down != 0) {
 					_m.bindTime = bind;
@@ -574,12 +587,13 @@ namespace GameServer
 			i32(_m.lastAttackRate >= 0f && hp <= _m.maxLife * _m.lastAttackRate ? 1 : 0);
 			i32(_m.downPending[_slot] ? 1 : 0);
 			i32(_m.initPos);
-			i32(0);
+			i32(_m.action);
 			f32(_m.bindPending[_slot] ? _m.bindTime : 0f);
 			f32(_m.position[0]);
 			f32(_m.position[1]);
 			f32(_m.position[2]);
-			p.Add(0);
+			p.Add((byte)(_m.actionUpdate[_slot] ? 1 : 0));
+			_m.actionUpdate[_slot] = false;
 			_m.bindPending[_slot] = false;
 			_m.downPending[_slot] = false;
 			i32(_m.result);

@@ -194,6 +194,29 @@ namespace GameServer
 			return -1;
 		}
 
+		/// <summary>SendGameInfo's action request ("ACTR" in the action field of the game info).</summary>
+		public const int ActionRequestCode = 0x41435452;
+
+		/// <summary>
+		/// The actions the game server hands out in turn on the target's requests, per boss type (GameConst.BossType
+		/// 1..8) and distance band of the target (BossActionDecide: under SHORT_DIST 200, under MIDDLE_DIST 400, farther):
+		/// the state numbers of the client's first-life-state action tables, most likely first (boss01ActionList,
+		/// boss02ActionList, boss03ActionList at rank 1); none for the others.
+		/// </summary>
+		public static readonly int[][][] BossActions = {
+			null,
+			new[] { new[] { 2, 6, 12 }, new[] { 3, 6, 7, 12 }, new[] { 7, 8, 12 } },
+			new[] { new[] { 1, 9, 12 }, new[] { 1, 9, 3, 12 }, new[] { 3, 1, 9, 12 } },
+			new[] { new[] { 3, 1, 2, 8 }, new[] { 4, 6, 5, 9 }, new[] { 5, 6, 9 } },
+			null, null, null, null, null,
+		};
+
+		/// <summary>The distance band of BossActions for the distance a target reports (-1: none, as far).</summary>
+		public static int BossActionRange(float _distance)
+		{
+			return (_distance >= 0f && _distance < 200f) ? 0 : (_distance >= 0f && _distance < 400f) ? 1 : 2;
+		}
+
 		/// <summary>Boss life at rank 0 per boss type (GameConst.BossType 1..8); rank n multiplies it by n+1.</summary>
 		public static readonly int[] BossLife = { 0, 30000, 36000, 32000, 40000, 45000, 30000, 42000, 48000 };
 

@@ -40,9 +40,10 @@ public sealed class Boss01Tests : ServerTest
 	}
 
 	/// <summary>
-	/// Each boss of 01-03 fought in a launched room: its life is the game server's; the player, steered on the HUD,
-	/// walks up to it, locks on and fires, the bullets hit its body and the server's life falls, and its damage drops
-	/// items that come to the player and are caught; the other member's fire takes the server's life on through the life states to 0, and the boss dies.
+	/// Each boss of 01-03 fought in a launched room: its life is the game server's and it runs the server's actions;
+	/// the player, steered on the HUD, walks up to it, locks on and fires, the bullets hit its body and the server's
+	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire takes
+	/// the server's life on through the life states to 0, and the boss dies.
 	/// </summary>
 	[Theory]
 	[InlineData( 0, "map001_dome_gorilla" )]
@@ -57,13 +58,15 @@ public sealed class Boss01Tests : ServerTest
 
 			PlayerControl player = StageStatic.instance.GetLocalPlayer();
 			Assert.True( BattleInput.WaitForControl() );
-			BattleInput.Stick( new Vector2( 0f, 1f ), 75 );
-			bool dropped = false;
+			BattleInput.Stick( new Vector2( 0f, 1f ), 45 );
+			// the boss runs the actions the server hands out on its requests
+			Wait( () => status.GetComponent<BossComm>().ActionNo > 0, 10, "the server's action" );
+			bool locked = false, dropped = false;
 			Wait( () => {
 				BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 );
-				Assert.True( player.m_lockOn.isLock && status.GetComponentsInChildren<CameraLockObject>().Contains( player.m_lockOn.lockObject ) );
+				locked |= player.m_lockOn.isLock && status.GetComponentsInChildren<CameraLockObject>().Contains( player.m_lockOn.lockObject );
 				dropped |= EngineLoop.FindAll<BossItem>().Any();
-				return status.NowLife < status.MaxLife && dropped;
+				return locked && dropped && status.NowLife < status.MaxLife;
 			}, 20, "the player's fire" );
 			BattleInput.Lift();
 			// the items come down toward the player, into its catch area
