@@ -149,7 +149,7 @@ public sealed class MyRoomTests : ServerTest
 	}
 
 	/// <summary>My room (as the lobby's button opens it), then its button _handler that opens the screen _level.</summary>
-	private static T OpenRoom<T>( string _handler, string _level ) where T : Component
+	internal static T OpenRoom<T>( string _handler, string _level ) where T : Component
 	{
 		SceneManager.instance.PushRoom();
 		Wait( () => Find<MyRoomRootScene>() != null, 10, "my room" );
@@ -159,7 +159,7 @@ public sealed class MyRoomTests : ServerTest
 		return Find<T>();
 	}
 
-	private static ItemBoxIcon IconHolding( ItemBoxContainer _box, ItemParam.ID _id )
+	internal static ItemBoxIcon IconHolding( ItemBoxContainer _box, ItemParam.ID _id )
 	{
 		foreach ( ItemBoxIcon icon in _box.GetComponentsInChildren<ItemBoxIcon>() ) {
 			if ( icon.itemSingle != null && icon.itemSingle.id == (int)_id && !icon.itemSingle.isEmpty ) {
@@ -196,7 +196,7 @@ public sealed class MyRoomTests : ServerTest
 	/// NGUI's drag of _dragged onto _target: press, drag, held past the push time, the touch moved over _target
 	/// (what UICamera's raycast found: lastHit), release there; then the server's answer.
 	/// </summary>
-	private static void Drag( Component _dragged, Collider _target )
+	internal static void Drag( Component _dragged, Collider _target )
 	{
 		GameObject dragged = _dragged.gameObject;
 		dragged.SendMessage( "OnPress", true );

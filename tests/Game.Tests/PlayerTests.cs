@@ -35,6 +35,67 @@ public sealed class PlayerTests : ServerTest
 	}
 
 	/// <summary>
+	/// A heal item bought in the shop and taken out into the bag in my room shows in the HUD's item pad; after boss
+	/// hits, its icon tapped on the pad uses it (tapped again when a hit breaks the use off): one fewer, and the
+	/// life restored in the frame it is used (its share of the life is more than the hits took).
+	/// </summary>
+	[Fact]
+	public void AnItemTakenIntoTheBagIsUsedFromThePadAndHeals()
+	{
+		PlayerControl player = PlayerScene.Launch( PlayerBaseParam.Job.Vanguard, () => {
+			ShopTests.BuyItem( ShopTests.OpenShop() );
+			MyRoomRootSceneItem room = MyRoomTests.OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
+			MyRoomTests.Drag( MyRoomTests.IconHolding( room.m_guiItemBox, ItemParam.ID.CONSUMABLES_HEAL_HP1 ), room.m_takeOutFromItemBoxButtonRoot.collider );
+		} );
+		int order = PlayerData.instance.ActiveCharacterData.itemPalette.ExistIndex( ItemParam.ID.CONSUMABLES_HEAL_HP1 );
+		PlayerItemPaletteSingle heal = player.playerItemPalette.GetItemSingle( order );
+		Assert.Equal( 1, heal.count );
+
+		BattleInput.Stick( new Vector2( 0f, -1f ), 30 );
+		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 900 ), "not hit" );
+		// a hit breaks the use off (the boss fires in volleys): the user taps it again
+		float before = 0f;
+		for ( int i = 0; i < 5 && heal.count > 0; ++i ) {
+			BattleInput.UseItem( order );
+			EngineLoop.RunUntil( () => {
+				if ( heal.count > 0 ) {
+					before = player.hitPoint;
+				}
+				return heal.count == 0 || !( player.action is PlayerActionItemUse );
+			}, 60 );
+		}
+		Assert.Equal( 0, heal.count );
+		Assert.True( before < player.hitPointMax );
+		Assert.Equal( player.hitPointMax, player.hitPoint );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
+	/// <summary>
+	/// A weapon bought in the shop and set in slot 1 in my room is the HUD's second weapon: the weapon change
+	/// window's slot 1 makes it the active weapon.
+	/// </summary>
+	[Fact]
+	public void AWeaponSetInMyRoomIsChangedToOnTheHud()
+	{
+		PlayerControl player = PlayerScene.Launch( PlayerBaseParam.Job.Vanguard, () => {
+			ShopTests.BuyWeapon( ShopTests.OpenShop(), 29 );
+			MyRoomWeaponScene scene = MyRoomTests.OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
+			Wait( () => scene.m_weaponSlot[1].enableDrag, 5, "slots draggable" );
+			ItemBoxIcon icon = Array.Find( scene.m_itemBoxGUI.GetComponentsInChildren<ItemBoxIcon>(), _icon => !_icon.weaponSingle.isEmpty );
+			MyRoomTests.Drag( icon, scene.m_weaponSlot[1].collider );
+		} );
+		PlayerWeaponManager weapons = player.weaponManager;
+		Assert.Equal( 0, weapons.activeWeaponIndex );
+		Assert.NotNull( weapons.GetWeapon( 1 ) );
+
+		BattleInput.ChangeWeapon( 1 );
+		EngineLoop.Run( 2 );
+		Assert.Equal( 1, weapons.activeWeaponIndex );
+		Assert.Equal( WeaponParam.WeaponType.SNIPER_RIFLE, weapons.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT1 ).weaponType );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
+	/// <summary>
 	/// A tap on the jump panel while the keys hold right: a step aside, farther than walking in the same time,
 	/// paid from the over boost gauge.
 	/// </summary>
@@ -217,12 +278,15 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// As the user launches alone: from the lobby (through the title and character select, with a made character
-	/// of _job), a room created, the mission room's start button, the count-down, start again; through the loading
+	/// of _job; _inLobby then plays what the user does from there first), a room created, the mission room's start button, the count-down, start again; through the loading
 	/// scene into the gorilla's map, run until the HUD has control. Returns the local player.
 	/// </summary>
-	public static PlayerControl Launch( PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard )
+	public static PlayerControl Launch( PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard, Action _inLobby = null )
 	{
 		OpenLobby( "Launcher", _job );
+		if ( _inLobby != null ) {
+			_inLobby();
+		}
 		CreateRoom();
 		SceneManager.instance.PushMissionRoom();
 		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "mission room" );

@@ -256,7 +256,7 @@ public sealed class ShopTests : ServerTest
 		Assert.True( Until( () => PlayerData.instance.isCommEnd && PlayerData.instance.ActiveCharacterData != null, 10 ) );
 	}
 
-	private static ShopScene OpenShop()
+	internal static ShopScene OpenShop()
 	{
 		SceneManager.instance.PushShop();
 		Assert.True( Until( () => Application.loadedLevelName == "menuShop" && Find<ShopScene>() != null, 10 ) );
@@ -266,7 +266,7 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>Item → Buy → the first item → buy → OK, and the closing message's OK.</summary>
-	private static ShopBuyWeaponMenu BuyItem( ShopScene _shop )
+	internal static ShopBuyWeaponMenu BuyItem( ShopScene _shop )
 	{
 		ShopBuyWeaponMenu buy = OpenBuy( _shop, "OnPushButtonItem" );
 		Buy( buy, buy.m_itemListRootItem.GetComponentsInChildren<ShopBuyWeaponButton>()[0] );
@@ -274,7 +274,7 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>Weapon → Buy (unless the weapon list is open) → weapon _id's button → buy → OK, OK.</summary>
-	private static void BuyWeapon( ShopScene _shop, int _id )
+	internal static void BuyWeapon( ShopScene _shop, int _id )
 	{
 		ShopBuyWeaponMenu buy = _shop.m_buyWeaponMenu;
 		if ( _shop.m_state != ShopScene.State.BuyWeapon ) {
