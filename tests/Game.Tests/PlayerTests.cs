@@ -201,6 +201,22 @@ public sealed class PlayerTests : ServerTest
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
+	/// <summary>
+	/// A flick up-left on the attack panel fires the weapon's special attack (ACT2) at the enemy ahead.
+	/// </summary>
+	[Fact]
+	public void AFlickUpLeftFiresTheSpecialAttack()
+	{
+		GameObject target = null;
+		PlayerControl player = PlayerScene.Start( root => target = PlayerScene.Enemy( root ) );
+		target.transform.position = player.attachTransform.position + PlayerScene.AHEAD;
+
+		WeaponParam special = player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT2 );
+		BattleInput.SpecialAttack();
+		Assert.True( EngineLoop.RunUntil( () => Fired( special ), 30 ), special.weaponType + " fired nothing" );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
 	static bool Fired( WeaponParam _param )
 	{
 		foreach ( ShotBullet bullet in EngineLoop.FindAll<ShotBullet>() ) {
