@@ -18,7 +18,7 @@ public static partial class SceneBuilders
 	};
 
 	/// <summary>Layer of the player's hit body (ShotBullet HIT_MASK_TARGET_PLAYER).</summary>
-	public const int PLAYER_HIT_LAYER = 15;
+	const int PLAYER_HIT_LAYER = 15;
 
 	/// <summary>
 	/// A child of a prefab: outside the scene like its parent (no callbacks until it is instantiated).
@@ -204,30 +204,22 @@ public static partial class SceneBuilders
 		return localOnly;
 	}
 
-	/// <summary>Sprite-screen centre (960 x 640, origin at the middle) of the move stick's touch circle.</summary>
-	public static readonly Vector3 HUD_MOVE_STICK = new Vector3( -340f, -180f, 0f );
-	/// <summary>Centre of the attack panel (touch circle of GUIPlayerController's attack range).</summary>
-	public static readonly Vector3 HUD_ATTACK_PANEL = new Vector3( 320f, -170f, 0f );
-	/// <summary>Centre of the jump (step) panel; a slide from it toward HUD_OVER_BOOST_GOAL starts the over boost.</summary>
-	public static readonly Vector3 HUD_JUMP_PANEL = new Vector3( 410f, 40f, 0f );
-	/// <summary>Where the over boost slide points, from the jump panel.</summary>
-	public static readonly Vector2 HUD_OVER_BOOST_GOAL = new Vector2( 410f, 240f );
-
 	/// <summary>Icon textures of the item pad: one per icon index the consumables of ItemListParamCollection name.</summary>
 	const int HUD_PAD_ICON_TEXTURES = 13;
 
 	/// <summary>
-	/// The HUD's touch parts GUIPlayerController's Awake/Start look up, placed on the 960 x 640 sprite screen: the
-	/// mission start animation that hands over control, the move stick, the jump, attack, reload and item buttons,
-	/// the weapon change window, the escape button, the item pad and the cockpit alert.
+	/// The HUD's touch parts GUIPlayerController's Awake/Start look up, placed on the 960 x 640 sprite screen (origin
+	/// in the middle): the mission start animation that hands over control, the move stick (lower left), the
+	/// attack panel (lower right), the jump panel (right; a slide up from it is the over boost), the reload and item
+	/// buttons, the weapon change window (top right), the escape button (top left), the item pad and the alert.
 	/// </summary>
 	static void PlayerHudControls( GUIPlayerController _controller )
 	{
 		GameObject hud = _controller.gameObject;
-		_controller.m_spriteMoveStickPosition = HUD_MOVE_STICK;
-		_controller.m_spriteAttackPanelPosition = HUD_ATTACK_PANEL;
-		_controller.m_spriteJumpPanelCenterPosition = HUD_JUMP_PANEL;
-		_controller.m_overBoostGoal = HUD_OVER_BOOST_GOAL;
+		_controller.m_spriteMoveStickPosition = new Vector3( -340f, -180f, 0f );
+		_controller.m_spriteAttackPanelPosition = new Vector3( 320f, -170f, 0f );
+		_controller.m_spriteJumpPanelCenterPosition = new Vector3( 410f, 40f, 0f );
+		_controller.m_overBoostGoal = new Vector2( 410f, 240f );
 		_controller.m_spriteReloadPosition = new Vector3( 180f, -270f, 0f );
 		_controller.m_reloadCircleSize = 30f;
 		_controller.m_spriteItemUseButtonPosition = new Vector3( -420f, 60f, 0f );

@@ -266,8 +266,9 @@ public sealed class PlayerTests : ServerTest
 }
 
 /// <summary>
-/// A mission map through SceneBuilders.BuildMission, reached as the game reaches one: logged in (with the scene
-/// tables the title leaves), a made character of the job, a room with the first mission.
+/// The player's maps: a mission map through SceneBuilders.BuildMission, reached as the game reaches one (logged in
+/// with the scene tables the title leaves, a made character of the job, a room with the first mission), or launched
+/// through the screens; and the enemies the tests put before the player.
 /// </summary>
 internal static class PlayerScene
 {
@@ -294,8 +295,9 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// As the user launches alone: from the lobby (through the title and character select, with a made character
-	/// of _job; _inLobby then plays what the user does from there first), a room created, the mission room's start button, the count-down, start again; through the loading
-	/// scene into the gorilla's map, run until the HUD has control. Returns the local player.
+	/// of _job; _inLobby then plays what the user does from there first), a room created, the mission room's start
+	/// button, the count-down, start again; through the loading scene into the gorilla's map, run until the HUD has
+	/// control. Returns the local player.
 	/// </summary>
 	public static PlayerControl Launch( PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard, Action _inLobby = null )
 	{
