@@ -19,7 +19,7 @@ public sealed class MyRoomTests : ServerTest
 	[Fact]
 	public void AnItemTakenOutOfTheBoxGoesIntoTheBagAndBack()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Roomer" );
 		BuyItem( HEAL );
 		MyRoomRootSceneItem room = OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
 		PlayerDataItemPalette bag = PlayerData.instance.ActiveCharacterData.itemPalette;
@@ -44,7 +44,7 @@ public sealed class MyRoomTests : ServerTest
 	[Fact]
 	public void AMaterialDroppedOnTheTakeOutButtonStaysInTheBoxWithAWarning()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Roomer" );
 		// materials come from missions: one in the first box slot as the server stores it (id, count)
 		OnlineBehaviour online = OnlineBehaviour.Instance();
 		new byte[] { (byte)ItemParam.ID.MATERIAL_1, 0, 1 }.CopyTo( online.getGameData( category_gamedata.ITEMBOX0 ), 0 );
@@ -69,7 +69,7 @@ public sealed class MyRoomTests : ServerTest
 	[Fact]
 	public void DraggingABoxIconOntoAnotherSlotSwapsThemOnTheServer()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Roomer" );
 		BuyItem( HEAL );
 		int from = PlayerData.instance.itemBox.GetItemSingleIndex( HEAL );
 		MyRoomRootSceneItem room = OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
@@ -134,13 +134,6 @@ public sealed class MyRoomTests : ServerTest
 
 	//------------------------------------------------------------------
 
-	private static void LogInWithCharacter()
-	{
-		TestScenes.LogInWithCharacter( "Roomer" );
-		PlayerData.instance.CharacterSelectRequest( 0 );
-		Wait( () => PlayerData.instance.isCommEnd && PlayerData.instance.ActiveCharacterData != null, 10, "character" );
-	}
-
 	/// <summary>Buys item _id into the warehouse box.</summary>
 	private static void BuyItem( ItemParam.ID _id )
 	{
@@ -148,10 +141,10 @@ public sealed class MyRoomTests : ServerTest
 		Wait( () => buy.isEnd, 10, "item buy" );
 	}
 
-	/// <summary>My room (as the lobby's button opens it), then its button _handler that opens the screen _level.</summary>
+	/// <summary>My room by the lobby's button, then its button _handler that opens the screen _level.</summary>
 	private static T OpenRoom<T>( string _handler, string _level ) where T : Component
 	{
-		SceneManager.instance.PushRoom();
+		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonMyRoom", null );
 		Wait( () => Find<MyRoomRootScene>() != null, 10, "my room" );
 		Find<MyRoomRootScene>().gameObject.SendMessage( _handler, null );
 		Wait( () => Application.loadedLevelName == _level && Find<T>() != null, 10, _level );
@@ -180,7 +173,7 @@ public sealed class MyRoomTests : ServerTest
 	/// </summary>
 	private static ItemBoxIcon ShowSpec( out MyRoomWeaponScene _scene )
 	{
-		LogInWithCharacter();
+		OpenLobby( "Roomer" );
 		ShopCommBuy buy = ShopCommBuy.StartWeaponBuy( 29 );
 		Wait( () => buy.isEnd, 10, "weapon buy" );
 		MyRoomWeaponScene scene = OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
