@@ -19,7 +19,7 @@ public sealed class ShopTests : ServerTest
 	[Fact]
 	public void BuyingAnItemSpendsItemElementAndPutsItInTheBox()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Shopper" );
 		ShopScene shop = OpenShop();
 		int ieBefore = PlayerData.instance.ActiveCharacterData.itemElement;
 
@@ -37,7 +37,7 @@ public sealed class ShopTests : ServerTest
 	[Fact]
 	public void SellingTheBoughtItemBackGivesItsSellPriceAndEmptiesTheSlot()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Shopper" );
 		ShopScene shop = OpenShop();
 		BuyItem( shop );
 		ItemParam.ID bought = FirstItemOnSale();
@@ -69,7 +69,7 @@ public sealed class ShopTests : ServerTest
 	[Fact]
 	public void BuyingARecipeSpendsItsPriceAndMakesItDevelopable()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Shopper" );
 		ShopScene shop = OpenShop();
 		int ieBefore = PlayerData.instance.ActiveCharacterData.itemElement;
 		Assert.False( PlayerData.instance.ActiveCharacterData.CanDevelopRecipeNo( 1 ) );
@@ -92,7 +92,7 @@ public sealed class ShopTests : ServerTest
 	[Fact]
 	public void ACreateIsRefusedWithoutMaterialsMadeWithThemAndReceivedInTheOpenView()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Shopper" );
 		ShopScene shop = OpenShop();
 		BuyRecipe( shop, 1 );
 		WeaponRecipe recipe = RecipeCollection.Get( 1 );
@@ -152,7 +152,7 @@ public sealed class ShopTests : ServerTest
 	[Fact]
 	public void ReinforcingAWeaponParameterRaisesItsCountAndIsRefusedWithoutItsPrice()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Shopper" );
 		ShopScene shop = OpenShop();
 		ShopReinforce reinforce = shop.m_upgradeMenu;
 		ShopUpgradeParamButton first = OpenReinforceParams( shop );
@@ -187,7 +187,7 @@ public sealed class ShopTests : ServerTest
 	[Fact]
 	public void ACustomTakesThePriceShownAndStoresThePartShown()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Shopper" );
 		SetItemElement( 30000 );
 		ShopScene shop = OpenShop();
 		ShopWeaponCustom custom = OpenCombine( shop );
@@ -228,7 +228,7 @@ public sealed class ShopTests : ServerTest
 	[Fact]
 	public void ACustomWithoutItsPriceIsRefusedAndKeepsBothWeapons()
 	{
-		LogInWithCharacter();
+		OpenLobby( "Shopper" );
 		ShopScene shop = OpenShop();
 		ShopWeaponCustom custom = OpenCombine( shop );
 		int ie = PlayerData.instance.ActiveCharacterData.itemElement;
@@ -249,16 +249,9 @@ public sealed class ShopTests : ServerTest
 
 	//------------------------------------------------------------------
 
-	private static void LogInWithCharacter()
-	{
-		TestScenes.LogInWithCharacter( "Shopper" );
-		PlayerData.instance.CharacterSelectRequest( 0 );
-		Assert.True( Until( () => PlayerData.instance.isCommEnd && PlayerData.instance.ActiveCharacterData != null, 10 ) );
-	}
-
 	private static ShopScene OpenShop()
 	{
-		SceneManager.instance.PushShop();
+		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonShop", null );
 		Assert.True( Until( () => Application.loadedLevelName == "menuShop" && Find<ShopScene>() != null, 10 ) );
 		ShopScene shop = Find<ShopScene>();
 		Assert.True( Until( () => shop.m_state == ShopScene.State.CategorySelect, 5 ) );
