@@ -43,7 +43,7 @@ public sealed class PlayerTests : ServerTest
 	public void AnItemTakenIntoTheBagIsUsedFromThePadAndHeals()
 	{
 		PlayerControl player = PlayerScene.Launch( PlayerBaseParam.Job.Vanguard, () => {
-			ShopTests.BuyItem( ShopTests.OpenShop() );
+			PlayerScene.Shop( _shop => ShopTests.BuyItem( _shop ) );
 			MyRoomRootSceneItem room = MyRoomTests.OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
 			MyRoomTests.Drag( MyRoomTests.IconHolding( room.m_guiItemBox, ItemParam.ID.CONSUMABLES_HEAL_HP1 ), room.m_takeOutFromItemBoxButtonRoot.collider );
 		} );
@@ -78,7 +78,7 @@ public sealed class PlayerTests : ServerTest
 	public void AWeaponSetInMyRoomIsChangedToOnTheHud()
 	{
 		PlayerControl player = PlayerScene.Launch( PlayerBaseParam.Job.Vanguard, () => {
-			ShopTests.BuyWeapon( ShopTests.OpenShop(), 29 );
+			PlayerScene.Shop( _shop => ShopTests.BuyWeapon( _shop, 29 ) );
 			MyRoomWeaponScene scene = MyRoomTests.OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
 			Wait( () => scene.m_weaponSlot[1].enableDrag, 5, "slots draggable" );
 			ItemBoxIcon icon = Array.Find( scene.m_itemBoxGUI.GetComponentsInChildren<ItemBoxIcon>(), _icon => !_icon.weaponSingle.isEmpty );
@@ -317,6 +317,19 @@ internal static class PlayerScene
 			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
 		Assert.True( BattleInput.WaitForControl() );
 		return StageStatic.instance.playerCollection[0];
+	}
+
+	/// <summary>
+	/// The shop from the lobby's button, _buy done there, then back through its categories to the lobby.
+	/// </summary>
+	public static void Shop( Action<ShopScene> _buy )
+	{
+		ShopScene shop = ShopTests.OpenShop();
+		_buy( shop );
+		ShopTests.BackToCategories( shop );
+		shop.gameObject.SendMessage( "OnPushButtonBack", null );
+		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, "lobby" );
+		EngineLoop.Run( 2 );
 	}
 
 	/// <summary>Where a test puts its enemy, from the player: ahead, inside the view camera's sight.</summary>
