@@ -111,7 +111,7 @@ public static partial class SceneBuilders
 
 	/// <summary>
 	/// The player prefab's PlayerBaseParam as the maps use it (life, heal, over boost, and each job's life rate,
-	/// move speed, step distance and step gauge rate, graded by the job's ranks).
+	/// natural heal, move speed, step distance and step gauge rate, graded by the job's ranks).
 	/// </summary>
 	public static PlayerBaseParam PlayerBaseParamDefault()
 	{
@@ -120,6 +120,9 @@ public static partial class SceneBuilders
 		param.m_lifeRate = 1f;
 		param.m_lifeRateVanguard = param.m_lifeRateJaganote = param.m_lifeRateScout = param.m_lifeRateStrider = 1f;
 		param.m_healBase = 10f;
+		// each job's natural heal: from 5 s after a hit, at the heal rate 1 (PlayerBaseParam's values for no job)
+		param.m_healStartVanguard = param.m_healStartJaganote = param.m_healStartScout = param.m_healStartStrider = 5f;
+		param.m_healRateVanguard = param.m_healRateJaganote = param.m_healRateScout = param.m_healRateStrider = 1f;
 		param.m_healDevide = 1f;
 		param.m_healIntervalSecond = 1f;
 		param.m_actionHealStartTime = 0f;

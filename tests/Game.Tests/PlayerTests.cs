@@ -30,7 +30,8 @@ public sealed class PlayerTests : ServerTest
 		Vector3 start = player.attachTransform.position;
 		BattleInput.Stick( new Vector2( 0f, -1f ), 30 );
 		Assert.InRange( ( start - player.attachTransform.position ).z, _speed - 15f, _speed + 15f );
-		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 300 ), "not hit" );
+		PlayerScene.StandOff( player );
+		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 900 ), "not hit" );
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
@@ -51,7 +52,7 @@ public sealed class PlayerTests : ServerTest
 		PlayerItemPaletteSingle heal = player.playerItemPalette.GetItemSingle( order );
 		Assert.Equal( 1, heal.count );
 
-		BattleInput.Stick( new Vector2( 0f, -1f ), 30 );
+		PlayerScene.StandOff( player );
 		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 900 ), "not hit" );
 		// a hit breaks the use off (the boss fires in volleys): the user taps it again
 		float before = 0f;
@@ -331,6 +332,22 @@ internal static class PlayerScene
 		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, "lobby" );
 		EngineLoop.Run( 2 );
 	}
+
+	/// <summary>
+	/// Walks the player (the direction keys, along the view) to stand STAND_OFF in front of the map's boss, in
+	/// reach of its guns.
+	/// </summary>
+	public static void StandOff( PlayerControl _player )
+	{
+		Transform boss = Find<BossStatus>().transform;
+		Func<float> ahead = () => boss.position.z - _player.attachTransform.position.z;
+		BattleInput.Walk( new Vector2( 0f, ahead() > STAND_OFF ? 1f : -1f ) );
+		Assert.True( EngineLoop.RunUntil( () => Mathf.Abs( ahead() - STAND_OFF ) < 20f, 300 ), "stand-off " + ahead() );
+		BattleInput.Walk( Vector2.zero );
+	}
+
+	/// <summary>How far in front of the boss StandOff puts the player.</summary>
+	const float STAND_OFF = 600f;
 
 	/// <summary>Where a test puts its enemy, from the player: ahead, inside the view camera's sight.</summary>
 	public static readonly Vector3 AHEAD = new Vector3( 0f, 0f, 300f );
