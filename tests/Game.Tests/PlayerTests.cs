@@ -14,22 +14,31 @@ public sealed class PlayerTests : ServerTest
 {
 	/// <summary>
 	/// Launched alone from a mission room (from the lobby with a character of each job) through the loading scene
-	/// into the gorilla's map: the stick walks the player back from the boss at the speed its job's Move rank gives,
-	/// and the boss's bullets, flying at the player, hit its Hit body and take its life.
+	/// into the gorilla's map: the stick walks the player back at the speed its job's Move rank gives.
 	/// </summary>
 	[Theory]
 	[InlineData( PlayerBaseParam.Job.Vanguard, 300f )]
 	[InlineData( PlayerBaseParam.Job.Jaganote, 240f )]
 	[InlineData( PlayerBaseParam.Job.Scout, 360f )]
 	[InlineData( PlayerBaseParam.Job.Strider, 270f )]
-	public void LaunchedFromTheRoomEachJobWalksAtItsPaceAndTheBossBulletsHitIt( PlayerBaseParam.Job _job, float _speed )
+	public void LaunchedFromTheRoomEachJobWalksAtItsPace( PlayerBaseParam.Job _job, float _speed )
 	{
 		PlayerControl player = PlayerScene.Launch( _job );
-		Assert.Equal( player.hitPointMax, player.hitPoint );
-
 		Vector3 start = player.attachTransform.position;
 		BattleInput.Stick( new Vector2( 0f, -1f ), 30 );
 		Assert.InRange( ( start - player.attachTransform.position ).z, _speed - 15f, _speed + 15f );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
+	/// <summary>
+	/// In the gorilla's map, standing off in front of the boss: its bullets, flying at the player, hit the player's
+	/// Hit body and take its life.
+	/// </summary>
+	[Fact]
+	public void TheBossBulletsHitThePlayersBodyAndTakeItsLife()
+	{
+		PlayerControl player = PlayerScene.StartWithBoss();
+		Assert.Equal( player.hitPointMax, player.hitPoint );
 		PlayerScene.StandOff( player );
 		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 900 ), "not hit" );
 		PlayerScene.AssertNoPlayerErrors();
@@ -43,7 +52,7 @@ public sealed class PlayerTests : ServerTest
 	[Fact]
 	public void AnItemTakenIntoTheBagIsUsedFromThePadAndHeals()
 	{
-		PlayerControl player = PlayerScene.Launch( PlayerBaseParam.Job.Vanguard, () => {
+		PlayerControl player = PlayerScene.StartWithBoss( () => {
 			PlayerScene.Shop( _shop => ShopTests.BuyItem( _shop ) );
 			MyRoomRootSceneItem room = MyRoomTests.OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
 			MyRoomTests.Drag( MyRoomTests.IconHolding( room.m_guiItemBox, ItemParam.ID.CONSUMABLES_HEAL_HP1 ), room.m_takeOutFromItemBoxButtonRoot.collider );
@@ -314,6 +323,26 @@ internal static class PlayerScene
 		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
 		Wait( () => MissionWaitSessionComm.instance.needCountDown, 10, "count-down" );
 		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
+		Wait( () => Application.loadedLevelName == "map001_dome_gorilla" && StageStatic.instance != null
+			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
+		Assert.True( BattleInput.WaitForControl() );
+		return StageStatic.instance.playerCollection[0];
+	}
+
+	/// <summary>
+	/// The gorilla's map as the title's test start reaches a map (no loading scene, no game server: the boss decides
+	/// its own actions): from the lobby (with a made Vanguard; _inLobby first) and a room, run until the HUD has
+	/// control. Returns the local player.
+	/// </summary>
+	public static PlayerControl StartWithBoss( Action _inLobby = null )
+	{
+		OpenLobby( "Fighter" );
+		if ( _inLobby != null ) {
+			_inLobby();
+		}
+		CreateRoom();
+		SceneManager.instance.missionType = SceneManager.MissionType.DomeGorilla;
+		SceneManager.instance.OnTitleEnd();
 		Wait( () => Application.loadedLevelName == "map001_dome_gorilla" && StageStatic.instance != null
 			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
 		Assert.True( BattleInput.WaitForControl() );
