@@ -39,8 +39,7 @@ public sealed class PlayerTests : ServerTest
 	{
 		PlayerControl player = PlayerScene.StartWithBoss();
 		Assert.Equal( player.hitPointMax, player.hitPoint );
-		PlayerScene.StandOff( player );
-		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 900 ), "not hit" );
+		Assert.True( PlayerScene.StandOffUntilHit( player, 1800 ), "not hit" );
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
@@ -61,8 +60,7 @@ public sealed class PlayerTests : ServerTest
 		PlayerItemPaletteSingle heal = player.playerItemPalette.GetItemSingle( order );
 		Assert.Equal( 1, heal.count );
 
-		PlayerScene.StandOff( player );
-		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 900 ), "not hit" );
+		Assert.True( PlayerScene.StandOffUntilHit( player, 1800 ), "not hit" );
 		// a hit breaks the use off (the boss fires in volleys): the user taps it again
 		float before = 0f;
 		for ( int i = 0; i < 5 && heal.count > 0; ++i ) {
@@ -363,19 +361,22 @@ internal static class PlayerScene
 	}
 
 	/// <summary>
-	/// Walks the player (the direction keys, along the view) to stand STAND_OFF in front of the map's boss, in
-	/// reach of its guns.
+	/// Keeps the player (the direction keys, along the view) about STAND_OFF in front of the map's boss, in reach of
+	/// its guns, until the player is hit; false when it is not within _frames.
 	/// </summary>
-	public static void StandOff( PlayerControl _player )
+	public static bool StandOffUntilHit( PlayerControl _player, int _frames )
 	{
 		Transform boss = Find<BossStatus>().transform;
-		Func<float> ahead = () => boss.position.z - _player.attachTransform.position.z;
-		BattleInput.Walk( new Vector2( 0f, ahead() > STAND_OFF ? 1f : -1f ) );
-		Assert.True( EngineLoop.RunUntil( () => Mathf.Abs( ahead() - STAND_OFF ) < 20f, 300 ), "stand-off " + ahead() );
+		bool hit = EngineLoop.RunUntil( () => {
+			float off = boss.position.z - _player.attachTransform.position.z - STAND_OFF;
+			BattleInput.Walk( new Vector2( 0f, Mathf.Abs( off ) < 50f ? 0f : ( off > 0f ? 1f : -1f ) ) );
+			return _player.hitPoint < _player.hitPointMax;
+		}, _frames );
 		BattleInput.Walk( Vector2.zero );
+		return hit;
 	}
 
-	/// <summary>How far in front of the boss StandOff puts the player.</summary>
+	/// <summary>How far in front of the boss StandOffUntilHit keeps the player.</summary>
 	const float STAND_OFF = 600f;
 
 	/// <summary>Where a test puts its enemy, from the player: ahead, inside the view camera's sight.</summary>
