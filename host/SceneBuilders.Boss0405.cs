@@ -36,6 +36,10 @@ public static partial class SceneBuilders
 		boss04Control.BOUND_MOVEN_L, 2, 1, boss04Control.BOUND_MOVEN_R, 2, 0,
 	};
 	const int BOSS04_ROUTE_NODES = 25;
+	/// <summary>The dinosaur starts ahead of the players' start (the map's centre, facing +z), inside its gimmicks' ring.</summary>
+	static readonly Vector3 BOSS05_START_POS = new Vector3( 0.0f, 0.0f, 400.0f );
+	/// <summary>Radius of a boss's shot target: the body the player's bullets hit.</summary>
+	const float BOSS_HIT_RADIUS = 40.0f;
 	const int BOSS05_GIMMICK_COUNT = 3;
 
 	static void RegisterBoss0405()
@@ -83,6 +87,9 @@ public static partial class SceneBuilders
 		}
 
 		BossModel( BOSS04_MODEL_PATH );
+		// the clips the stick beam (fires 1.45 s - 2.6 s in) and the tail stamp (1.44 s) wait in
+		BossClip( BOSS04_MODEL_PATH, "bs004_atk_laser_st", 3.0f, WrapMode.Default );
+		BossClip( BOSS04_MODEL_PATH, "bs004_atk_stamp", 2.0f, WrapMode.Default );
 		GameObject boss = BossNode( "boss004", _root, typeof( boss04Control ) );
 		boss04Control control = boss.GetComponent<boss04Control>();
 		control.m_targetSelect = boss.GetComponent<BossTargetSelect>();
@@ -92,6 +99,7 @@ public static partial class SceneBuilders
 		control.m_bossAttackData = boss.GetComponent<BossAttackData>();
 		control.m_stateBlock = boss.GetComponent<BossStateBlock>();
 		FlowPlace( control, "m_LockObject", "m_ShotTarget[8]", "m_NoEnter[12]" );
+		BossTargets( boss, control.m_LockObject, control.m_ShotTarget );
 
 		boss04StateDecide decide = boss.AddComponent<boss04StateDecide>();
 		decide.m_control = control;
@@ -156,6 +164,7 @@ public static partial class SceneBuilders
 		control.m_bossAttackData = boss.GetComponent<BossAttackData>();
 		control.m_stateBlock = boss.GetComponent<BossStateBlock>();
 		FlowPlace( control, "m_LockObject", "m_ShotTarget[5]", "m_NoEnter[2]" );
+		BossTargets( boss, control.m_LockObject, control.m_ShotTarget );
 
 		boss05StateDecide decide = boss.AddComponent<boss05StateDecide>();
 		decide.m_control = control;
@@ -173,6 +182,8 @@ public static partial class SceneBuilders
 		attack.m_PlasmaWeapon = BossWeapon( "PlasmaWeapon", boss );
 		attack.m_MissileWeapon = BossWeapon( "MissileWeapon", boss );
 		control.m_Attack = attack;
+		// placed once its parts are made (they keep the places they are made at)
+		boss.transform.position = BOSS05_START_POS;
 	}
 
 	/// <summary>The model a boss controller instantiates: an Animation and the node its bones are collected from.</summary>
@@ -183,6 +194,17 @@ public static partial class SceneBuilders
 			model.AddComponent<Animation>();
 			Node( "boss_node_top", model );
 		}
+	}
+
+	/// <summary>
+	/// A clip of a boss model with the length (seconds) and wrap mode its art carries, where the boss code waits for a
+	/// time inside it or for its loops.
+	/// </summary>
+	static void BossClip( string _model, string _clip, float _length, WrapMode _wrap )
+	{
+		AnimationClip clip = new AnimationClip( _clip, _length );
+		clip.wrapMode = _wrap;
+		ResourceLoadUtil.Load( _model ).GetComponent<Animation>().AddClip( clip, _clip );
 	}
 
 	/// <summary>
@@ -212,6 +234,21 @@ public static partial class SceneBuilders
 		damage.m_BossComm = comm;
 		damage.m_ItemGenerater = Node( "ItemGenerator", _boss, typeof( BossItemGenerator ) ).GetComponent<BossItemGenerator>();
 		return comm;
+	}
+
+	/// <summary>
+	/// The parts of a boss the player's fire and lock-on find (the controller attaches them to the model's bones): each
+	/// shot target a sphere on the enemy layer whose AttackHit passes the bullets' hits to the boss, the lock object
+	/// the boss's CameraLockObject of type Enemy.
+	/// </summary>
+	static void BossTargets( GameObject _boss, GameObject _lockObject, params GameObject[] _shotTargets )
+	{
+		_lockObject.AddComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
+		foreach ( GameObject target in _shotTargets ) {
+			target.layer = UnityLayer.LAYER_NO_ENEMY_HIT;
+			target.AddComponent<SphereCollider>().radius = BOSS_HIT_RADIUS;
+			target.AddComponent<AttackHit>().m_HitObj = _boss;
+		}
 	}
 
 	/// <summary>

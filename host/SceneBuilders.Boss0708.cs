@@ -11,16 +11,19 @@ public static partial class SceneBuilders
 	static readonly string[] BOSS07_MODEL_NODES = { "asi_L_wepon", "asi_R_wepon", "hane_L_wepon", "hane_R_wepon", "nc_b_asiL1", "nc_b_asiL2",
 		"nc_b_asiR1", "nc_b_atama", "nc_b_haneL_2", "nc_b_haneR_1", "nc_b_haneR_2", "nc_b_kataL", "nc_b_kosi", "nc_b_mune", "nc_b_sippo",
 		"nc_b_wakiL_3", "nc_b_wakiR_3" };
-	/// <summary>Boss 07 hovers at this height (boss07Control.InitPosY is where the map places it).</summary>
-	const float BOSS07_FLY_HEIGHT = 300.0f;
+	/// <summary>Boss 07 hovers at this height (boss07Control.InitPosY is where the map places it), ahead of the players' start.</summary>
+	static readonly Vector3 BOSS07_START_POS = new Vector3( 0.0f, 300.0f, 500.0f );
 
 	/// <summary>Boss 08's model: the nodes boss08Control.BunbleInit and its tasks look up.</summary>
 	const string BOSS08_MODEL_PATH = "Model/Boss/Boss008/boss008";
 	static readonly string[] BOSS08_MODEL_NODES = { "b08_g01", "b08_g02", "b08_g03", "b08_g04", "b08_g05", "boss_node_top", "nc_b_L_wing",
 		"nc_b_R_fang", "nc_b_R_wing", "nc_b_abd", "nc_b_body", "nc_b_gene", "nc_b_head", "nl_cannon01", "nl_cannon02", "nl_cannon03",
 		"nl_cannon04", "nl_cannon05", "nl_cannon06", "nl_missile" };
-	/// <summary>Boss 08 starts at the far side of the map, floating at boss08Control.m_InitY's height.</summary>
-	static readonly Vector3 BOSS08_START_POS = new Vector3( 0.0f, 45.0f, -1000.0f );
+	/// <summary>Boss 08 starts at the far side of the map ahead of the players' start, floating at boss08Control.m_InitY's height.</summary>
+	static readonly Vector3 BOSS08_START_POS = new Vector3( 0.0f, 45.0f, 1000.0f );
+	/// <summary>The flash bomb the bee's flash bomb attack drops over each player, and the bullet its bombs fire.</summary>
+	const string BOSS08_FLASH_BOMB_PATH = "Effect/Boss/BossWeapon/Bullet/boss008FlashBomb";
+	const string BOSS08_FLASH_BOMB_BULLET_PATH = "Effect/Boss/BossWeapon/Bullet/boss008FlashBombBlt";
 	/// <summary>Generator formations boss08Control chooses from (FIRST/MIDDLE_FORMATION numbers 0..5).</summary>
 	const int BOSS08_FORMATION_COUNT = 6;
 
@@ -41,7 +44,6 @@ public static partial class SceneBuilders
 
 		GameObject boss = BossNode( "boss007", _root, typeof( boss07Control ) );
 		boss.AddComponent<BossMotionLinkUtility>();
-		boss.transform.position = Vector3.up * BOSS07_FLY_HEIGHT;
 		boss07Control control = boss.GetComponent<boss07Control>();
 		control.m_Status = boss.GetComponent<BossStatus>();
 		control.m_BossComm = BossJoin( boss );
@@ -50,7 +52,14 @@ public static partial class SceneBuilders
 		control.m_AttackData = boss.GetComponent<BossAttackData>();
 		control.m_StateBlock = boss.GetComponent<BossStateBlock>();
 		control.m_LinkUtil = boss.GetComponent<BossMotionLinkUtility>();
-		control.m_ObjAttachInfo = new boss07Control.ObjectAttachInfo[0];
+		// the shot target and the lock object, on the chest
+		control.m_ObjAttachInfo = new boss07Control.ObjectAttachInfo[] { new boss07Control.ObjectAttachInfo(), new boss07Control.ObjectAttachInfo() };
+		control.m_ObjAttachInfo[0].gameObject = Node( "ShotTarget", boss );
+		control.m_ObjAttachInfo[1].gameObject = Node( "LockObject", boss );
+		foreach ( boss07Control.ObjectAttachInfo info in control.m_ObjAttachInfo ) {
+			info.boneName = "nc_b_mune";
+		}
+		BossTargets( boss, control.m_ObjAttachInfo[1].gameObject, control.m_ObjAttachInfo[0].gameObject );
 
 		boss07StateDecide decide = boss.AddComponent<boss07StateDecide>();
 		decide.m_Control = control;
@@ -70,6 +79,8 @@ public static partial class SceneBuilders
 		cyclone.m_TrAtkColCycloneLarge = attack.m_AtkColCycloneLarge.transform;
 		Weapons( attack, boss );
 		control.m_Attack = attack;
+		// placed once its parts are made (they keep the places they are made at)
+		boss.transform.position = BOSS07_START_POS;
 	}
 
 	/// <summary>
@@ -82,9 +93,28 @@ public static partial class SceneBuilders
 		Node( "BossWepParamCollection", _root, typeof( BossWepParamCollection ) );
 		Node( "boss08Collection", _root, typeof( boss08Collection ) );
 		GameObject model = BossModel( BOSS08_MODEL_PATH, BOSS08_MODEL_NODES );
+		// the clips the tasks wait in: the generator set / taken at 1.4 s, the rise after a fall from 1.5 s, the last
+		// attack fired 0.6 s - 1.4 s in; the flash bomb charges for three turns of its loop
+		BossClip( BOSS08_MODEL_PATH, "bs008_generator_recovery", 2.0f, WrapMode.Default );
+		BossClip( BOSS08_MODEL_PATH, "bs008_down_ed", 2.5f, WrapMode.Default );
+		BossClip( BOSS08_MODEL_PATH, "bs008_finish_st", 2.0f, WrapMode.Default );
+		BossClip( BOSS08_MODEL_PATH, "bs008_atk_missile_lp", 1.0f, WrapMode.Loop );
+
+		// the flash bomb: it fires its bombs with its own attack
+		BossBullet( BOSS08_FLASH_BOMB_BULLET_PATH );
+		GameObject flashBomb = ResourceLoadUtil.Load( BOSS08_FLASH_BOMB_PATH );
+		if ( flashBomb.GetComponent<boss08FlashBomb>() == null ) {
+			flashBomb.AddComponent<BossAttackData>();
+			boss08FlashBombAttack flashAttack = flashBomb.AddComponent<boss08FlashBombAttack>();
+			flashAttack.m_attackData = flashBomb.GetComponent<BossAttackData>();
+			flashAttack.m_bombFireWeapon = BossWeapon( "BombFireWeapon", flashBomb );
+			flashAttack.m_bombFireWideWeapon1 = BossWeapon( "BombFireWideWeapon1", flashBomb );
+			flashAttack.m_bombFireWideWeapon2 = BossWeapon( "BombFireWideWeapon2", flashBomb );
+			flashAttack.m_bombFireWideWeapon3 = BossWeapon( "BombFireWideWeapon3", flashBomb );
+			flashBomb.AddComponent<boss08FlashBomb>().m_attack = flashAttack;
+		}
 
 		GameObject boss = BossNode( "boss008", _root );
-		boss.transform.position = BOSS08_START_POS;
 		boss08Control control = boss.AddComponent<boss08Control>();
 		control.m_CharacterController = boss.GetComponent<CharacterController>();
 		control.m_BossComm = BossJoin( boss );
@@ -99,6 +129,7 @@ public static partial class SceneBuilders
 		control.m_LockObject = Node( "LockObject", boss );
 		control.m_ShotTarget = Node( "ShotTarget", boss );
 		control.m_NoEnter = new GameObject[] { Node( "NoEnterBody", boss ), Node( "NoEnterGene", boss ) };
+		BossTargets( boss, control.m_LockObject, control.m_ShotTarget );
 		control.m_GeneratorPrefab = new GameObject[BOSS08_FORMATION_COUNT];
 		for ( int i = 0; i < BOSS08_FORMATION_COUNT; ++i ) {
 			control.m_GeneratorPrefab[i] = EngineLoop.CreatePrefab( "boss08Generator" + i, typeof( boss08GenCreate ) );
@@ -115,6 +146,7 @@ public static partial class SceneBuilders
 		control.m_Attack = attack;
 
 		boss.AddComponent<Boss0708ModelJoin>().m_Model = model;
+		boss.transform.position = BOSS08_START_POS;
 	}
 
 	/// <summary>The boss model prefab the controller loads: an Animation and the named nodes its scripts look up.</summary>

@@ -174,6 +174,8 @@ public static partial class SceneBuilders
 		control.m_cameraLockOn.m_camera = PrefabPart<Camera>( "Camera", control.m_cameraLockOn.gameObject );
 		control.m_cameraBossDestroy = PrefabPart<CameraBossDestroy>( "CameraBossDestroy", camera );
 		PrefabPart<Camera>( "Camera", control.m_cameraBossDestroy.gameObject );
+		// the camera move it plays round the shot-down boss (an animated object)
+		control.m_cameraBossDestroy.m_moveObject = EngineLoop.CreatePrefab( "CameraBossDestroyMove", typeof( Animation ) );
 		control.m_effectCamera = PrefabPart<EffectCameraControl>( "EffectCamera", camera );
 		PrefabPart<Camera>( "Camera", control.m_effectCamera.gameObject );
 		PrefabNode( "CameraShake", camera, typeof( CameraShake ) );

@@ -32,6 +32,9 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Milliseconds between two server infos to a member.</summary>
+		private const long ServerInfoInterval = 100;
+
 		/// <summary>The mission a room launched, on the game-server port.</summary>
 		private sealed class Mission
 		{
@@ -46,6 +49,7 @@ namespace GameServer
 			public readonly EndPoint[] endPoints = new EndPoint[4];
 			public readonly bool[] started = new bool[4];
 			public readonly float[] playerHp = { -2f, -2f, -2f, -2f };
+			public readonly long[] infoSent = new long[4];
 			public readonly int[] damage = new int[4];
 			public readonly bool[] bindPending = new bool[4];
 			public readonly bool[] downPending = new bool[4];
@@ -427,8 +431,13 @@ namespace GameServer
 					}
 				}
 				GameInfo(m, slot, payload);
-				byte[] info = ServerInfo(m, slot);
-				SendUdp(_from, 0, 1, info, info.Length);
+				// the server info goes out at a pace the client's UDP thread reads (one datagram per 35 ms), not once
+				// per packet, which would queue up and come later and later
+				if (Environment.TickCount64 - m.infoSent[slot] >= ServerInfoInterval) {
+					m.infoSent[slot] = Environment.TickCount64;
+					byte[] info = ServerInfo(m, slot);
+					SendUdp(_from, 0, 1, info, info.Length);
+				}
 				break;
 			case 4:
 				m.started[slot] = true;

@@ -19,6 +19,7 @@ namespace UnityEngine
 		internal const float PlaceholderLength = 1f;
 
 		private readonly float m_length;
+		private WrapMode m_wrapMode = WrapMode.Default;
 
 		/// <summary>Stand-in only: a blank clip of the given length, as a scene builder gives the clips the real art would carry.</summary>
 		public AnimationClip(string clipName, float length)
@@ -30,6 +31,13 @@ namespace UnityEngine
 		public float length
 		{
 			get { return m_length; }
+		}
+
+		/// <summary>The wrap mode a state of this clip starts with.</summary>
+		public WrapMode wrapMode
+		{
+			get { return m_wrapMode; }
+			set { m_wrapMode = value; }
 		}
 	}
 
@@ -52,6 +60,7 @@ namespace UnityEngine
 		{
 			m_name = stateName;
 			m_clip = clip;
+			m_wrapMode = clip.wrapMode;
 		}
 
 		public string name
@@ -263,10 +272,20 @@ namespace UnityEngine
 				if (state.name == newName)
 				{
 					state.clip = clip;
+					state.wrapMode = clip.wrapMode;
 					return;
 				}
 			}
 			m_states.Add(new AnimationState(newName, clip));
+		}
+
+		/// <summary>An instantiated copy gets the clips of its original (as Unity's Instantiate copies them), rewound.</summary>
+		internal void CopyClips(Animation original)
+		{
+			foreach (AnimationState state in original.m_states)
+			{
+				m_states.Add(new AnimationState(state.name, state.clip));
+			}
 		}
 
 		public IEnumerator GetEnumerator()

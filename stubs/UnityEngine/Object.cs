@@ -133,6 +133,7 @@ namespace UnityEngine
 		/// <summary>Copies what Unity serializes: public and [SerializeField] fields of scripts; the plain state of engine components.</summary>
 		private static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
 		{
+			if (src is Animation) ((Animation)dst).CopyClips((Animation)src);
 			for (Type t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != null; t = t.BaseType)
 			{
 				bool engine = t.Assembly == s_engineAssembly;

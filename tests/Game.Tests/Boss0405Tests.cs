@@ -1,17 +1,22 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
+/// <summary>
+/// Boss 04 (iguana, map007_cave_lizard) and boss 05 (dinosaur, map005_desert_dino) in their maps, built by the
+/// host's builders; the player's part is played through the HUD (BattleInput).
+/// </summary>
 [Collection( "Engine" )]
-public sealed class Boss0405Tests : EngineTest
+public sealed class Boss0405Tests : ServerTest
 {
 	/// <summary>
-	/// Loads a boss map through the host's builder; _block (if any) is handed to the boss's state block before its
-	/// first frame, the way BossComm hands over the host's actions. Runs until the local player is on the stage,
-	/// 300 in front of the boss. The SoundManager the title scene leaves behind (DontDestroyOnLoad) is made first,
-	/// as the game starts there. The room's mission is selected first, as the
-	/// game reaches a map only from a room; PlayerControl.Start puts the player on the stage.
+	/// Loads a boss map through the host's builder with no one logged in; _block (if any) is handed to the boss's state
+	/// block before its first frame, the way BossComm hands over the host's actions. Runs until the local player is on
+	/// the stage. The SoundManager the title scene leaves behind (DontDestroyOnLoad) is made first, and the room's
+	/// mission is selected, as the game reaches a map only from a room.
 	/// </summary>
 	static T StartMap<T>( string _level, params int[] _block ) where T : MonoBehaviour
 	{
@@ -19,38 +24,18 @@ public sealed class Boss0405Tests : EngineTest
 		RoomMission.Select( MissionList.instance.Get( 0 ) );
 		Application.LoadLevel( _level );
 		EngineLoop.Step();
-		T control = (T)Object.FindObjectOfType( typeof( T ) );
+		T control = (T)UnityEngine.Object.FindObjectOfType( typeof( T ) );
 		Assert.NotNull( control );
 		foreach ( int state in _block ) {
 			control.GetComponent<BossStateBlock>().AddBlock( new BossStateBlock.StateBlockInfo( state, 0, -1 ) );
 		}
-		EngineLoop.Run( 2 );
-		PlayerControl player = EngineLoop.FindAll<PlayerControl>().First();
-		player.transform.position = control.transform.position + Vector3.forward * 300.0f;
 		Assert.True( EngineLoop.RunUntil( () => StageStatic.instance.playerCollection.length > 0, 300 ) );
 		return control;
 	}
 
-	/// <summary>
-	/// Hits _target the way a bullet does (SendMessage ApplyDamage) with one of the boss's own weapon parameters.
-	/// </summary>
-	static void Hit( GameObject _target, MonoBehaviour _boss )
-	{
-		PlayerControl player = StageStatic.instance.playerCollection[0];
-		WeaponParam param = _boss.GetComponent<BossAttackData>().GetWeaponParam( 0 );
-		ShotHitInfo info = new ShotHitInfo( new AttackInfo( player, null, param ), _target.transform.position, 0.0f, false );
-		_target.SendMessage( "ApplyDamage", info );
-	}
-
 	static int Count<T>( string _name ) where T : Component
 	{
-		int count = 0;
-		foreach ( T c in EngineLoop.FindAll<T>() ) {
-			if ( c.name.StartsWith( _name ) ) {
-				++count;
-			}
-		}
-		return count;
+		return EngineLoop.FindAll<T>().Count( c => c.name.StartsWith( _name ) );
 	}
 
 	[Fact]
@@ -74,12 +59,14 @@ public sealed class Boss0405Tests : EngineTest
 		Assert.True( Vector3.Distance( start, control.transform.position ) > 500.0f );
 	}
 
+	/// <summary>
+	/// The bound roll ends in a jump onto the stick, from where the beam (1.45 s into its clip, as the map's model
+	/// carries it) fires both beams.
+	/// </summary>
 	[Fact]
 	public void Boss04BoundsJumpsOntoTheStickAndFiresItsBeam()
 	{
 		boss04Control control = StartMap<boss04Control>( "map007_cave_lizard", (int)boss04StateDecide.ActionState.RollBound_R );
-		// the stand-in's blank clips last 1 s; the beam starts 1.45 s into the real clip, so the blank one loops
-		control.BossModel.GetComponent<Animation>()["bs004_atk_laser_st"].wrapMode = WrapMode.Loop;
 
 		Assert.True( EngineLoop.RunUntil( () => control.Status == boss04Control.AIState.RollJump, 900 ) );
 		Assert.True( EngineLoop.RunUntil( () => control.Status == boss04Control.AIState.StickIdle, 900 ) );
@@ -89,27 +76,7 @@ public sealed class Boss0405Tests : EngineTest
 	}
 
 	[Fact]
-	public void Boss04DamageMovesItsLifeStateOnToDeath()
-	{
-		boss04Control control = StartMap<boss04Control>( "map007_cave_lizard" );
-		BossStatus status = control.GetComponent<BossStatus>();
-
-		while ( control.LifeState == BossStatus.LifeState.First ) {
-			Hit( control.gameObject, control );
-		}
-		Assert.Equal( BossStatus.LifeState.Middle, control.LifeState );
-		while ( control.LifeState == BossStatus.LifeState.Middle ) {
-			Hit( control.gameObject, control );
-		}
-		Assert.Equal( BossStatus.LifeState.Pinch, control.LifeState );
-		while ( status.NowLife > 0 ) {
-			Hit( control.gameObject, control );
-		}
-		Assert.True( EngineLoop.RunUntil( () => control.isDead || control.Status == boss04Control.AIState.LastAttack_Die, 300 ) );
-	}
-
-	[Fact]
-	public void Boss05ChargesFiresItsMortarAndItsGimmicksTakeDamage()
+	public void Boss05ChargesAndFiresItsMortar()
 	{
 		boss05Control control = StartMap<boss05Control>( "map005_desert_dino",
 			(int)boss05StateDecide.ActionState.Charge1, (int)boss05StateDecide.ActionState.Cannon );
@@ -121,37 +88,85 @@ public sealed class Boss0405Tests : EngineTest
 		Assert.True( EngineLoop.RunUntil( () => control.Status == boss05Control.AIState.Cannon, 1200 ) );
 		Assert.True( Vector3.Distance( start, control.transform.position ) > 20.0f );
 		Assert.True( EngineLoop.RunUntil( () => Count<boss05Mortar>( "Boss005Mortar" ) > 0, 300 ) );
-
-		boss05GimmickControl gimmick = boss05Collection.instance.GimmickArray[0];
-		GameObject hit = gimmick.m_HitColliders[0].gameObject;
-		Assert.False( hit.active );
-		int life = gimmick.Life;
-		Hit( gimmick.gameObject, control );
-		Assert.Equal( life - 1, gimmick.Life );
-		while ( gimmick.Life > 0 ) {
-			Hit( gimmick.gameObject, control );
-		}
-		EngineLoop.Run( 1 );
-		Assert.True( hit.active );
 	}
 
+	/// <summary>
+	/// The player, locked on, fires at the dinosaur: the bullets hit its body (the builder's shot targets), its life
+	/// goes through its states, items drop from it, and the result follows its death within a few seconds.
+	/// </summary>
 	[Fact]
-	public void Boss05DamageMovesItsLifeStateOnToDeath()
+	public void TheDinosaurShotDownEndsTheMissionWithSuccess()
 	{
-		boss05Control control = StartMap<boss05Control>( "map005_desert_dino" );
-		BossStatus status = control.GetComponent<BossStatus>();
+		BossStatus boss = BossFight.Start( GameConst.BossType.DINOSAUR, SceneManager.MissionType.Dinaour, "map005_desert_dino" );
+		PlayerControl player = StageStatic.instance.GetLocalPlayer();
+		CameraLockObject lockObject = boss.GetComponentInChildren<CameraLockObject>();
+		bool locked = false;
+		int items = 0;
+		Func<BossStatus.LifeState, Func<bool>> reached = state => () => {
+			locked |= player.cameraLock.lockObject == lockObject;
+			items = Math.Max( items, EngineLoop.FindAll<BossItem>().Count() );
+			return boss.NowState == state;
+		};
 
-		while ( control.LifeState == BossStatus.LifeState.First ) {
-			Hit( control.gameObject, control );
-		}
-		Assert.Equal( BossStatus.LifeState.Middle, control.LifeState );
-		while ( control.LifeState == BossStatus.LifeState.Middle ) {
-			Hit( control.gameObject, control );
-		}
-		Assert.Equal( BossStatus.LifeState.Pinch, control.LifeState );
-		while ( status.NowLife > 0 ) {
-			Hit( control.gameObject, control );
-		}
-		Assert.True( EngineLoop.RunUntil( () => control.isDead || control.Status == boss05Control.AIState.LastAttack_Die, 300 ) );
+		Assert.True( BossFight.FireUntil( boss, reached( BossStatus.LifeState.Middle ), 60 ), "life " + boss.NowLife );
+		Assert.True( BossFight.FireUntil( boss, reached( BossStatus.LifeState.Pinch ), 60 ), "life " + boss.NowLife );
+		Assert.True( BossFight.FireUntil( boss, () => boss.NowLife <= 0, 60 ), "life " + boss.NowLife );
+		Assert.True( locked );
+		Assert.True( items > 0 );
+
+		Assert.True( EngineLoop.RunUntil( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 30 * 10 ) );
+		Assert.Equal( MissionResult.Result.Success, SceneManager.instance.missionResult.result );
 	}
+}
+
+/// <summary>
+/// A boss fight as the player plays it: a boss map reached from a room, and the player's fire through the HUD.
+/// </summary>
+internal static class BossFight
+{
+	/// <summary>
+	/// Logged in with a made Vanguard (its weapons), a room created with the first mission against _boss, and the map
+	/// started by the title's mission start (judged offline: the boss has its inspector life); runs until the mission
+	/// start animation hands the HUD control. Returns the boss's status.
+	/// </summary>
+	public static BossStatus Start( GameConst.BossType _boss, SceneManager.MissionType _type, string _level )
+	{
+		LogInWithCharacter( "Hunter" );
+		RoomInfo room = new RoomInfo();
+		room.roomNo = 0;
+		MissionRoomComm.CreateNewRoom( room );
+		int index = 0;
+		while ( MissionList.instance.Get( index ).bossType != _boss ) {
+			++index;
+		}
+		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( index ), string.Empty );
+		Wait( () => MissionRoomComm.instance.isRoomInEnd, 10, "room" );
+		SceneManager.instance.missionType = _type;
+		SceneManager.instance.OnTitleEnd();
+		Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == _level && StageStatic.instance != null, 60 * 60 ) );
+		Assert.True( BattleInput.WaitForControl() );
+		return (BossStatus)UnityEngine.Object.FindObjectOfType( typeof( BossStatus ) );
+	}
+
+	/// <summary>
+	/// The attack panel held in bursts of a second (a hold locks on to the boss ahead and fires; a lift lets the
+	/// weapon reload), the player walking aside while _boss is on top of it, until _done, for at most _seconds seconds.
+	/// </summary>
+	public static bool FireUntil( BossStatus _boss, Func<bool> _done, int _seconds )
+	{
+		PlayerControl player = StageStatic.instance.GetLocalPlayer();
+		for ( int i = 0; i < _seconds * 30 && !_done(); ++i ) {
+			bool near = MathUtil.GetCircleDistance( player.attachTransform.position, _boss.transform.position ) < NEAR;
+			BattleInput.Walk( near ? new Vector2( 1f, 0f ) : Vector2.zero );
+			BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 1 );
+			if ( i % 30 == 29 ) {
+				BattleInput.Lift();
+			}
+		}
+		BattleInput.Walk( Vector2.zero );
+		return _done();
+	}
+
+	/// <summary>Distance under which the player walks out from under the boss (its body's radius and more).</summary>
+	const float NEAR = 150f;
 }

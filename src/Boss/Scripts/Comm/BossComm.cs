@@ -95,7 +95,8 @@ public class BossComm : MonoBehaviour {
 			if( m_send_game_info == null ){
 				m_send_game_info = SendGameInfo.GetInstance();
 			}
-			
+			// 最初のUpdateからサーバーのライフを持つ(コントローラーがこれより先に読んでも-1で死なないように)
+			if( isLobby ){ GetComm(); }
 		}
 
         void Update()
