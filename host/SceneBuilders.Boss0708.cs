@@ -12,7 +12,7 @@ public static partial class SceneBuilders
 		"nc_b_asiR1", "nc_b_atama", "nc_b_haneL_2", "nc_b_haneR_1", "nc_b_haneR_2", "nc_b_kataL", "nc_b_kosi", "nc_b_mune", "nc_b_sippo",
 		"nc_b_wakiL_3", "nc_b_wakiR_3" };
 	/// <summary>Boss 07 hovers at this height (boss07Control.InitPosY is where the map places it), ahead of the players' start.</summary>
-	static readonly Vector3 BOSS07_START_POS = new Vector3( 0.0f, 300.0f, 500.0f );
+	static readonly Vector3 BOSS07_START_POS = new Vector3( 0.0f, 300.0f, 1000.0f );
 
 	/// <summary>Boss 08's model: the nodes boss08Control.BunbleInit and its tasks look up.</summary>
 	const string BOSS08_MODEL_PATH = "Model/Boss/Boss008/boss008";

@@ -32,6 +32,9 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Draws the bosses' last attacks.</summary>
+		private static readonly Random s_random = new Random();
+
 		/// <summary>Milliseconds between two server infos to a member.</summary>
 		private const long ServerInfoInterval = 100;
 
@@ -57,7 +60,7 @@ namespace GameServer
 			public readonly HashSet<int> damageIds = new HashSet<int>();
 			public int maxLife;
 			public int lifeDamage;
-			public float lastAttackRate = -1f;
+			public int lastAttack = -1;
 			public float bindTime;
 			public int initPos;
 			public float[] position = new float[3];
@@ -487,7 +490,10 @@ namespace GameServer
 						_m.position[1] = y;
 						_m.position[2] = z;
 					}
-					_m.lastAttackRate = lastAttack;
+					// the rate is the boss's chance (percent) of its last attack: drawn once, so every member sees the same
+					if (lastAttack >= 0f && _m.lastAttack < 0) {
+						_m.lastAttack = s_random.Next(100) < lastAttack ? 1 : 0;
+					}
 					_m.initPos = initPos;
 				}
 				if (bind > 0f || down != 0) {
@@ -579,8 +585,7 @@ namespace GameServer
 			i32(_m.maxLife);
 			i32(Math.Max(0, _m.maxLife - _m.lifeDamage));
 			i32(_m.target);
-			int hp = _m.maxLife - _m.totalDamage;
-			i32(_m.lastAttackRate >= 0f && hp <= _m.maxLife * _m.lastAttackRate ? 1 : 0);
+			i32(Math.Max(0, _m.lastAttack));
 			i32(_m.downPending[_slot] ? 1 : 0);
 			i32(_m.initPos);
 			i32(0);

@@ -117,6 +117,34 @@ public sealed class Boss0405Tests : ServerTest
 		Assert.True( EngineLoop.RunUntil( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 30 * 10 ) );
 		Assert.Equal( MissionResult.Result.Success, SceneManager.instance.missionResult.result );
 	}
+
+	/// <summary>
+	/// Launched from a room through the screens (start, count-down, start; loading) the mission runs on the game
+	/// server: the dinosaur is joined to it (BossComm), has the server's life for the room's boss and rank, and the
+	/// player's fire takes that life there.
+	/// </summary>
+	[Fact]
+	public void InARoomsMissionTheDinosaurHasTheServersLifeAndTheFireTakesIt()
+	{
+		LogInWithCharacter( "Hunter" );
+		SceneManager.instance.PushMissionRoomSelect();
+		Wait( () => Application.loadedLevelName == "missionSelect" && Find<MissionSelectScene>() != null, 10, "mission select" );
+		BossFight.CreateRoom( GameConst.BossType.DINOSAUR );
+		SceneManager.instance.PushMissionRoom();
+		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "room" );
+		MissionRoomScene room = Find<MissionRoomScene>();
+		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
+		Wait( () => MissionWaitSessionComm.instance.needCountDown, 10, "count-down" );
+		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
+		Wait( () => Application.loadedLevelName == "map005_desert_dino" && StageStatic.instance != null
+			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
+		Assert.True( BattleInput.WaitForControl() );
+		BossStatus boss = (BossStatus)UnityEngine.Object.FindObjectOfType( typeof( BossStatus ) );
+
+		Assert.True( boss.isLobby );
+		Assert.Equal( GameServer.Tables.BossMaxLife( (int)GameConst.BossType.DINOSAUR, MissionRoomComm.selectMission.rank ), boss.MaxLife );
+		Assert.True( BossFight.FireUntil( boss, () => boss.NowLife < boss.MaxLife, 60 ), "life " + boss.NowLife );
+	}
 }
 
 /// <summary>
@@ -132,6 +160,19 @@ internal static class BossFight
 	public static BossStatus Start( GameConst.BossType _boss, SceneManager.MissionType _type, string _level )
 	{
 		LogInWithCharacter( "Hunter" );
+		CreateRoom( _boss );
+		SceneManager.instance.missionType = _type;
+		SceneManager.instance.OnTitleEnd();
+		Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == _level && StageStatic.instance != null, 60 * 60 ) );
+		Assert.True( BattleInput.WaitForControl() );
+		return (BossStatus)UnityEngine.Object.FindObjectOfType( typeof( BossStatus ) );
+	}
+
+	/// <summary>
+	/// A new room with the first mission against _boss, as the create-room window makes it.
+	/// </summary>
+	public static void CreateRoom( GameConst.BossType _boss )
+	{
 		RoomInfo room = new RoomInfo();
 		room.roomNo = 0;
 		MissionRoomComm.CreateNewRoom( room );
@@ -141,11 +182,6 @@ internal static class BossFight
 		}
 		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( index ), string.Empty );
 		Wait( () => MissionRoomComm.instance.isRoomInEnd, 10, "room" );
-		SceneManager.instance.missionType = _type;
-		SceneManager.instance.OnTitleEnd();
-		Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == _level && StageStatic.instance != null, 60 * 60 ) );
-		Assert.True( BattleInput.WaitForControl() );
-		return (BossStatus)UnityEngine.Object.FindObjectOfType( typeof( BossStatus ) );
 	}
 
 	/// <summary>
@@ -156,7 +192,7 @@ internal static class BossFight
 	{
 		PlayerControl player = StageStatic.instance.GetLocalPlayer();
 		for ( int i = 0; i < _seconds * 30 && !_done(); ++i ) {
-			bool near = MathUtil.GetCircleDistance( player.attachTransform.position, _boss.transform.position ) < NEAR;
+			bool near = Vector3.Distance( player.attachTransform.position, _boss.transform.position ) < NEAR;
 			BattleInput.Walk( near ? new Vector2( 1f, 0f ) : Vector2.zero );
 			BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 1 );
 			if ( i % 30 == 29 ) {
@@ -164,6 +200,7 @@ internal static class BossFight
 			}
 		}
 		BattleInput.Walk( Vector2.zero );
+		BattleInput.Lift();
 		return _done();
 	}
 
