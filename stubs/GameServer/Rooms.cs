@@ -32,6 +32,12 @@ namespace GameServer
 			}
 		}
 
+		/// <summary>Draws the bosses' last attacks.</summary>
+		private static readonly Random s_random = new Random();
+
+		/// <summary>Milliseconds between two server infos to a member.</summary>
+		private const long ServerInfoInterval = 100;
+
 		/// <summary>The mission a room launched, on the game-server port.</summary>
 		private sealed class Mission
 		{
@@ -46,6 +52,7 @@ namespace GameServer
 			public readonly EndPoint[] endPoints = new EndPoint[4];
 			public readonly bool[] started = new bool[4];
 			public readonly float[] playerHp = { -2f, -2f, -2f, -2f };
+			public readonly long[] infoSent = new long[4];
 			public readonly int[] damage = new int[4];
 			public readonly bool[] bindPending = new bool[4];
 			public readonly bool[] downPending = new bool[4];
@@ -53,7 +60,7 @@ namespace GameServer
 			public readonly HashSet<int> damageIds = new HashSet<int>();
 			public int maxLife;
 			public int lifeDamage;
-			public float lastAttackRate = -1f;
+			public int lastAttack = -1;
 			public float bindTime;
 			public int initPos;
 			public float[] position = new float[3];
@@ -427,8 +434,13 @@ namespace GameServer
 					}
 				}
 				GameInfo(m, slot, payload);
-				byte[] info = ServerInfo(m, slot);
-				SendUdp(_from, 0, 1, info, info.Length);
+				// the server info goes out at a pace the client's UDP thread reads (one datagram per 35 ms), not once
+				// per packet, which would queue up and come later and later
+				if (Environment.TickCount64 - m.infoSent[slot] >= ServerInfoInterval) {
+					m.infoSent[slot] = Environment.TickCount64;
+					byte[] info = ServerInfo(m, slot);
+					SendUdp(_from, 0, 1, info, info.Length);
+				}
 				break;
 			case 4:
 				m.started[slot] = true;
@@ -478,7 +490,10 @@ namespace GameServer
 						_m.position[1] = y;
 						_m.position[2] = z;
 					}
-					_m.lastAttackRate = lastAttack;
+					// the rate is the boss's chance (percent) of its last attack: drawn once, so every member sees the same
+					if (lastAttack >= 0f && _m.lastAttack < 0) {
+						_m.lastAttack = s_random.Next(100) < lastAttack ? 1 : 0;
+					}
 					_m.initPos = initPos;
 				}
 				if (bind > 0f || down != 0) {
@@ -570,8 +585,7 @@ namespace GameServer
 			i32(_m.maxLife);
 			i32(Math.Max(0, _m.maxLife - _m.lifeDamage));
 			i32(_m.target);
-			int hp = _m.maxLife - _m.totalDamage;
-			i32(_m.lastAttackRate >= 0f && hp <= _m.maxLife * _m.lastAttackRate ? 1 : 0);
+			i32(Math.Max(0, _m.lastAttack));
 			i32(_m.downPending[_slot] ? 1 : 0);
 			i32(_m.initPos);
 			i32(0);
