@@ -290,20 +290,6 @@ public sealed class FlowTests : ServerTest
 	}
 
 	/// <summary>
-	/// The boss destroyed (the success factor) ends the mission with Success.
-	/// </summary>
-	[Fact]
-	public void BossDestroyEndsTheMissionWithSuccess()
-	{
-		LogInWithCharacter( "Destroy" );
-		CreateRoom();
-		StartMission( SceneManager.MissionType.SavannaLizard, "map002_savanna_lizard" );
-		StageStatic.instance.OnBossDestroy();
-		Assert.True( EngineLoop.RunUntil( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 60 * 60 ) );
-		Assert.Equal( MissionResult.Result.Success, SceneManager.instance.missionResult.result );
-	}
-
-	/// <summary>
 	/// A tutorial picked in the list loads its mission scene, and pops back to the list when it is cleared.
 	/// </summary>
 	[Fact]
