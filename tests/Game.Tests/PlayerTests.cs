@@ -14,23 +14,92 @@ public sealed class PlayerTests : ServerTest
 {
 	/// <summary>
 	/// Launched alone from a mission room (from the lobby with a character of each job) through the loading scene
-	/// into the gorilla's map: the stick walks the player back from the boss at the speed its job's Move rank gives,
-	/// and the boss's bullets, flying at the player, hit its Hit body and take its life.
+	/// into the gorilla's map: the stick walks the player back at the speed its job's Move rank gives.
 	/// </summary>
 	[Theory]
 	[InlineData( PlayerBaseParam.Job.Vanguard, 300f )]
 	[InlineData( PlayerBaseParam.Job.Jaganote, 240f )]
 	[InlineData( PlayerBaseParam.Job.Scout, 360f )]
 	[InlineData( PlayerBaseParam.Job.Strider, 270f )]
-	public void LaunchedFromTheRoomEachJobWalksAtItsPaceAndTheBossBulletsHitIt( PlayerBaseParam.Job _job, float _speed )
+	public void LaunchedFromTheRoomEachJobWalksAtItsPace( PlayerBaseParam.Job _job, float _speed )
 	{
 		PlayerControl player = PlayerScene.Launch( _job );
-		Assert.Equal( player.hitPointMax, player.hitPoint );
-
 		Vector3 start = player.attachTransform.position;
 		BattleInput.Stick( new Vector2( 0f, -1f ), 30 );
 		Assert.InRange( ( start - player.attachTransform.position ).z, _speed - 15f, _speed + 15f );
-		Assert.True( EngineLoop.RunUntil( () => player.hitPoint < player.hitPointMax, 300 ), "not hit" );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
+	/// <summary>
+	/// In the gorilla's map, standing off in front of the boss: its bullets, flying at the player, hit the player's
+	/// Hit body and take its life.
+	/// </summary>
+	[Fact]
+	public void TheBossBulletsHitThePlayersBodyAndTakeItsLife()
+	{
+		PlayerControl player = PlayerScene.StartWithBoss();
+		Assert.Equal( player.hitPointMax, player.hitPoint );
+		Assert.True( PlayerScene.StandOffUntilHit( player, 1800 ), "not hit" );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
+	/// <summary>
+	/// A heal item bought in the shop and taken out into the bag in my room shows in the HUD's item pad; after boss
+	/// hits, its icon tapped on the pad uses it (tapped again when a hit breaks the use off): one fewer, and the
+	/// life restored in the frame it is used (its share of the life is more than the hits took).
+	/// </summary>
+	[Fact]
+	public void AnItemTakenIntoTheBagIsUsedFromThePadAndHeals()
+	{
+		PlayerControl player = PlayerScene.StartWithBoss( () => {
+			PlayerScene.Shop( _shop => ShopTests.BuyItem( _shop ) );
+			MyRoomRootSceneItem room = MyRoomTests.OpenRoom<MyRoomRootSceneItem>( "OnButtonItemSettinPush", "myRoomItem" );
+			MyRoomTests.Drag( MyRoomTests.IconHolding( room.m_guiItemBox, ItemParam.ID.CONSUMABLES_HEAL_HP1 ), room.m_takeOutFromItemBoxButtonRoot.collider );
+		} );
+		int order = PlayerData.instance.ActiveCharacterData.itemPalette.ExistIndex( ItemParam.ID.CONSUMABLES_HEAL_HP1 );
+		PlayerItemPaletteSingle heal = player.playerItemPalette.GetItemSingle( order );
+		Assert.Equal( 1, heal.count );
+
+		Assert.True( PlayerScene.StandOffUntilHit( player, 1800 ), "not hit" );
+		// a hit breaks the use off (the boss fires in volleys): the user taps it again
+		float before = 0f;
+		for ( int i = 0; i < 5 && heal.count > 0; ++i ) {
+			BattleInput.UseItem( order );
+			EngineLoop.RunUntil( () => {
+				if ( heal.count > 0 ) {
+					before = player.hitPoint;
+				}
+				return heal.count == 0 || !( player.action is PlayerActionItemUse );
+			}, 60 );
+		}
+		Assert.Equal( 0, heal.count );
+		Assert.True( before < player.hitPointMax );
+		Assert.Equal( player.hitPointMax, player.hitPoint );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
+	/// <summary>
+	/// A weapon bought in the shop and set in slot 1 in my room is the HUD's second weapon: the weapon change
+	/// window's slot 1 makes it the active weapon.
+	/// </summary>
+	[Fact]
+	public void AWeaponSetInMyRoomIsChangedToOnTheHud()
+	{
+		PlayerControl player = PlayerScene.Launch( PlayerBaseParam.Job.Vanguard, () => {
+			PlayerScene.Shop( _shop => ShopTests.BuyWeapon( _shop, 29 ) );
+			MyRoomWeaponScene scene = MyRoomTests.OpenRoom<MyRoomWeaponScene>( "OnButtonWeaponSettingPush", "myRoomWeapon" );
+			Wait( () => scene.m_weaponSlot[1].enableDrag, 5, "slots draggable" );
+			ItemBoxIcon icon = Array.Find( scene.m_itemBoxGUI.GetComponentsInChildren<ItemBoxIcon>(), _icon => !_icon.weaponSingle.isEmpty );
+			MyRoomTests.Drag( icon, scene.m_weaponSlot[1].collider );
+		} );
+		PlayerWeaponManager weapons = player.weaponManager;
+		Assert.Equal( 0, weapons.activeWeaponIndex );
+		Assert.NotNull( weapons.GetWeapon( 1 ) );
+
+		BattleInput.ChangeWeapon( 1 );
+		EngineLoop.Run( 2 );
+		Assert.Equal( 1, weapons.activeWeaponIndex );
+		Assert.Equal( WeaponParam.WeaponType.SNIPER_RIFLE, weapons.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT1 ).weaponType );
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
@@ -140,6 +209,22 @@ public sealed class PlayerTests : ServerTest
 		PlayerScene.AssertNoPlayerErrors();
 	}
 
+	/// <summary>
+	/// A flick up-left on the attack panel fires the weapon's special attack (ACT2) at the enemy ahead.
+	/// </summary>
+	[Fact]
+	public void AFlickUpLeftFiresTheSpecialAttack()
+	{
+		GameObject target = null;
+		PlayerControl player = PlayerScene.Start( root => target = PlayerScene.Enemy( root ) );
+		target.transform.position = player.attachTransform.position + PlayerScene.AHEAD;
+
+		WeaponParam special = player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT2 );
+		BattleInput.SpecialAttack();
+		Assert.True( EngineLoop.RunUntil( () => Fired( special ), 30 ), special.weaponType + " fired nothing" );
+		PlayerScene.AssertNoPlayerErrors();
+	}
+
 	static bool Fired( WeaponParam _param )
 	{
 		foreach ( ShotBullet bullet in EngineLoop.FindAll<ShotBullet>() ) {
@@ -189,8 +274,9 @@ public sealed class PlayerTests : ServerTest
 }
 
 /// <summary>
-/// A mission map through SceneBuilders.BuildMission, reached as the game reaches one: logged in (with the scene
-/// tables the title leaves), a made character of the job, a room with the first mission.
+/// The player's maps: a mission map through SceneBuilders.BuildMission, reached as the game reaches one (logged in
+/// with the scene tables the title leaves, a made character of the job, a room with the first mission), or launched
+/// through the screens; and the enemies the tests put before the player.
 /// </summary>
 internal static class PlayerScene
 {
@@ -217,12 +303,16 @@ internal static class PlayerScene
 
 	/// <summary>
 	/// As the user launches alone: from the lobby (through the title and character select, with a made character
-	/// of _job), a room created, the mission room's start button, the count-down, start again; through the loading
-	/// scene into the gorilla's map, run until the HUD has control. Returns the local player.
+	/// of _job; _inLobby then plays what the user does from there first), a room created, the mission room's start
+	/// button, the count-down, start again; through the loading scene into the gorilla's map, run until the HUD has
+	/// control. Returns the local player.
 	/// </summary>
-	public static PlayerControl Launch( PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard )
+	public static PlayerControl Launch( PlayerBaseParam.Job _job = PlayerBaseParam.Job.Vanguard, Action _inLobby = null )
 	{
 		OpenLobby( "Launcher", _job );
+		if ( _inLobby != null ) {
+			_inLobby();
+		}
 		CreateRoom();
 		SceneManager.instance.PushMissionRoom();
 		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "mission room" );
@@ -236,6 +326,58 @@ internal static class PlayerScene
 		Assert.True( BattleInput.WaitForControl() );
 		return StageStatic.instance.playerCollection[0];
 	}
+
+	/// <summary>
+	/// The gorilla's map as the title's test start reaches a map (no loading scene, no game server: the boss decides
+	/// its own actions): from the lobby (with a made Vanguard; _inLobby first) and a room, run until the HUD has
+	/// control. Returns the local player.
+	/// </summary>
+	public static PlayerControl StartWithBoss( Action _inLobby = null )
+	{
+		OpenLobby( "Fighter" );
+		if ( _inLobby != null ) {
+			_inLobby();
+		}
+		CreateRoom();
+		SceneManager.instance.missionType = SceneManager.MissionType.DomeGorilla;
+		SceneManager.instance.OnTitleEnd();
+		Wait( () => Application.loadedLevelName == "map001_dome_gorilla" && StageStatic.instance != null
+			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
+		Assert.True( BattleInput.WaitForControl() );
+		return StageStatic.instance.playerCollection[0];
+	}
+
+	/// <summary>
+	/// The shop from the lobby's button, _buy done there, then back through its categories to the lobby.
+	/// </summary>
+	public static void Shop( Action<ShopScene> _buy )
+	{
+		ShopScene shop = ShopTests.OpenShop();
+		_buy( shop );
+		ShopTests.BackToCategories( shop );
+		shop.gameObject.SendMessage( "OnPushButtonBack", null );
+		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, "lobby" );
+		EngineLoop.Run( 2 );
+	}
+
+	/// <summary>
+	/// Keeps the player (the direction keys, along the view) about STAND_OFF in front of the map's boss, in reach of
+	/// its guns, until the player is hit; false when it is not within _frames.
+	/// </summary>
+	public static bool StandOffUntilHit( PlayerControl _player, int _frames )
+	{
+		Transform boss = Find<BossStatus>().transform;
+		bool hit = EngineLoop.RunUntil( () => {
+			float off = boss.position.z - _player.attachTransform.position.z - STAND_OFF;
+			BattleInput.Walk( new Vector2( 0f, Mathf.Abs( off ) < 50f ? 0f : ( off > 0f ? 1f : -1f ) ) );
+			return _player.hitPoint < _player.hitPointMax;
+		}, _frames );
+		BattleInput.Walk( Vector2.zero );
+		return hit;
+	}
+
+	/// <summary>How far in front of the boss StandOffUntilHit keeps the player.</summary>
+	const float STAND_OFF = 600f;
 
 	/// <summary>Where a test puts its enemy, from the player: ahead, inside the view camera's sight.</summary>
 	public static readonly Vector3 AHEAD = new Vector3( 0f, 0f, 300f );
