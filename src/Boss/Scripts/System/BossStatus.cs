@@ -34,8 +34,7 @@ public class BossStatus : MonoBehaviour
 	private int		m_ReleaseDamage = 0;		//!< 解放判定用のダメージ累計.
 
 	public int MaxLife { get { return m_MaxLife; } }
-	/// <summary>現在のライフ. 負の値(サーバーのライフが未受信)では変えない.</summary>
-	public int NowLife { get { return m_NowLife; } set { if( value >= 0 ){ m_NowLife = value; } } }
+	public int NowLife { get { return m_NowLife; } set { m_NowLife = value; } }
 	public int TempLife { get { return m_TempLife; } set { m_TempLife = value; } }
 
 	/// <summary>ボスのライフゲージに表示するか.</summary>
