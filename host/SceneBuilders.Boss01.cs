@@ -21,6 +21,9 @@ public static partial class SceneBuilders
 	const float BOSS01_GIMMICK_RADIUS = 800.0f;
 	const float BOSS01_GIMMICK_DEPTH = -300.0f;
 
+	/// <summary>Where the gorilla stands at the start: just ahead of the players' start.</summary>
+	static readonly Vector3 BOSS01_START_POS = new Vector3( 0.0f, 0.0f, 300.0f );
+
 	/// <summary>The radius of the boss's body, the sphere the player's bullets hit (centred that high above its feet).</summary>
 	const float BOSS01_BODY_RADIUS = 100.0f;
 
@@ -118,7 +121,7 @@ public static partial class SceneBuilders
 		attack.m_LastPunchRWeapon = BossWeapon( "LastPunchRWeapon", boss );
 		control.m_Attack = attack;
 		// placed once its parts are made (a new child stays where it is made, at the origin)
-		boss.transform.position = BOSS_START_POS;
+		boss.transform.position = BOSS01_START_POS;
 	}
 
 	/// <summary>

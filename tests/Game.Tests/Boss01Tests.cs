@@ -58,7 +58,10 @@ public sealed class Boss01Tests : ServerTest
 
 			PlayerControl player = StageStatic.instance.GetLocalPlayer();
 			Assert.True( BattleInput.WaitForControl() );
-			BattleInput.Stick( new Vector2( 0f, 1f ), 45 );
+			// up to a few hundred in front of the boss
+			if ( status.transform.position.z - player.transform.position.z > 600.0f ) {
+				BattleInput.Stick( new Vector2( 0f, 1f ), 45 );
+			}
 			// the boss runs the actions the server hands out on its requests
 			Wait( () => status.GetComponent<BossComm>().ActionNo > 0, 10, "the server's action" );
 			bool locked = false, dropped = false;
