@@ -43,7 +43,7 @@ public sealed class Boss01Tests : ServerTest
 	/// Each boss of 01-03 fought in a launched room: its life is the game server's and it runs the server's actions;
 	/// the player, steered on the HUD, walks up to it, locks on and fires, the bullets hit its body and the server's
 	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire takes
-	/// the server's life on through the life states to 0, and the boss dies.
+	/// the server's life on through the life states to 0, the boss dies, and the result follows (back to the lobby).
 	/// </summary>
 	[Theory]
 	[InlineData( 0, "map001_dome_gorilla" )]
@@ -82,6 +82,10 @@ public sealed class Boss01Tests : ServerTest
 			}
 			room.MemberFire( status.NowLife );
 			Wait( () => StageStatic.instance.isBossDestroy, 20, "boss destroy" );
+			// the result follows, and its screen leads back to the lobby
+			Wait( () => SceneManager.instance.missionResult.result == MissionResult.Result.Success
+				&& Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 20, "result" );
+			FlowTests.ForwardToTheLobby();
 		}
 	}
 

@@ -194,7 +194,7 @@ public sealed class FlowTests : ServerTest
 	/// <summary>
 	/// Presses the result screen's forward button until it leads back to the lobby.
 	/// </summary>
-	private static void ForwardToTheLobby()
+	internal static void ForwardToTheLobby()
 	{
 		ResultScene result = Find<ResultScene>();
 		Assert.True( Until( () => {
