@@ -364,12 +364,7 @@ public static partial class SceneBuilders
 		scene.m_failedFactor1 = new MissionFactor[0];
 		scene.m_failedFactor2 = new MissionFactor[0];
 		scene.m_failedFactor3 = new MissionFactor[0];
-		if ( _level == "tutorial_004" ) {
-			root.AddComponent<TutorialFlowWeaponChange>();
-			scene.m_successFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.TUTORIAL_CLEAR, 0f ) };
-		} else if ( _tutorial ) {
-			scene.m_successFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.TUTORIAL_TARGET_BREAK, 0f ) };
-		} else {
+		if ( !_tutorial ) {
 			scene.m_successFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.BOSS_DESTROY, 0f ) };
 			scene.m_failedFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.PLAYER_ALL_DEAD, 0f ) };
 			scene.m_failedFactor2 = new MissionFactor[] { Factor( MissionFactor.FactorType.TIME_UP_SECOND, 600f ) };
@@ -377,10 +372,6 @@ public static partial class SceneBuilders
 
 		// the game info the mission sends to the game server (a scene object: MissionScene and BossComm look it up)
 		Node( "SendGameInfo", root, typeof( SendGameInfo ) );
-		if ( _tutorial ) {
-			Node( "TutorialTargetManager", root, typeof( TutorialTargetManager ) );
-			Node( "TutorialGUI", root, typeof( TutorialGUI ) );
-		}
 
 		// the weapon table (with the bullet prefabs its Awake hands to the weapon parameters) and the item table the
 		// player's weapons, avatar and items read
@@ -417,6 +408,9 @@ public static partial class SceneBuilders
 			init.m_prefabLocalOnly = localOnly;
 			init.m_prefabCommController = commController;
 		}
+		if ( _tutorial ) {
+			FlowTutorial( _level, root );
+		}
 
 		Action<GameObject> setup;
 		if ( MissionSetups.TryGetValue( _level, out setup ) ) {
@@ -443,5 +437,116 @@ public static partial class SceneBuilders
 		factor.m_factorType = _type;
 		factor.m_param1 = _param;
 		return factor;
+	}
+
+	/// <summary>
+	/// Where a tutorial places its targets: ahead of the player's start, in the view its lock-on reaches.
+	/// </summary>
+	static readonly Vector3[] FLOW_TUTORIAL_TARGETS = {
+		new Vector3( -400f, 100f, 1000f ), new Vector3( 0f, 100f, 1000f ), new Vector3( 400f, 100f, 1000f ),
+	};
+
+	/// <summary>The layer of what the players' bullets hit as enemies (ShotBullet's HIT_MASK_TARGET_ENEMY).</summary>
+	const int FLOW_LAYER_TARGET_ENEMY = 16;
+
+	/// <summary>The rifle every tutorial hands the player first (WeaponListParamCollection).</summary>
+	const int FLOW_TUTORIAL_RIFLE = 2;
+
+	/// <summary>
+	/// A tutorial map's own parts: its end rule, the weapons its PlayerInitializer hands the player (m_tutorialSetting:
+	/// body, burst part, charge part per slot), its gauge settings, TutorialTargetManager and the targets,
+	/// TutorialFlowWeaponChange in the weapon change tutorial, and TutorialGUI with the sprites of what it teaches.
+	/// </summary>
+	static void FlowTutorial( string _level, GameObject _root )
+	{
+		PlayerInitializer init = _root.GetComponentsInChildren<PlayerInitializer>( true )[0];
+		Node( "TutorialTargetManager", _root, typeof( TutorialTargetManager ) );
+		TutorialGUI gui = Node( "TutorialGUI", _root, typeof( TutorialGUI ) ).GetComponent<TutorialGUI>();
+		MissionFactor end = Factor( MissionFactor.FactorType.TUTORIAL_TARGET_BREAK, 0f );
+		TutorialTarget.Type type = TutorialTarget.Type.Normal;
+		int[][] weapons = { new int[] { FLOW_TUTORIAL_RIFLE, 0, 0 } };
+		Vector3[] targets = FLOW_TUTORIAL_TARGETS;
+		switch ( _level ) {
+		case "tutorial_002":
+			// the burst part (ACT2) breaks what the rifle's shots do not
+			weapons[0][1] = 102;
+			type = TutorialTarget.Type.BurstChargeOnly;
+			FlowPlace( gui, "m_burstSprite" );
+			break;
+		case "tutorial_003":
+			// the multi-lock missile charge (ACT3): one charge, one target
+			weapons[0][2] = 201;
+			type = TutorialTarget.Type.BurstChargeOnly;
+			targets = new Vector3[] { FLOW_TUTORIAL_TARGETS[1] };
+			FlowPlace( gui, "m_chargeSprite" );
+			break;
+		case "tutorial_004":
+			// the rifle's targets, then (the flow's second phase) targets only the second weapon, the sniper rifle, breaks
+			weapons = new int[][] { weapons[0], new int[] { 29, 0, 0 } };
+			end = Factor( MissionFactor.FactorType.TUTORIAL_CLEAR, 0f );
+			TutorialFlowWeaponChange flow = _root.AddComponent<TutorialFlowWeaponChange>();
+			flow.m_initializer = init;
+			flow.m_targetPrefab = FlowTutorialTarget( TutorialTarget.Type.Normal );
+			FlowPlace( flow, "m_secondPhasePosition[2]" );
+			flow.m_secondPhasePosition[0].transform.position = FLOW_TUTORIAL_TARGETS[0];
+			flow.m_secondPhasePosition[1].transform.position = FLOW_TUTORIAL_TARGETS[2];
+			FlowPlace( gui, "m_weaponChangeSprite" );
+			break;
+		case "tutorial_005":
+			// a target that fires at the player, who steps aside until the time is up; the step gauge heals faster
+			end = Factor( MissionFactor.FactorType.TIME_UP_SECOND, 30f );
+			type = TutorialTarget.Type.Attacker;
+			targets = new Vector3[] { FLOW_TUTORIAL_TARGETS[1] };
+			init.m_tutorialBoostChange = true;
+			init.m_tutorialBoostValue = 5f;
+			FlowPlace( gui, "m_stepSprite" );
+			break;
+		case "tutorial_006":
+			// targets only the over boost's shots break, the gauge full from the start
+			type = TutorialTarget.Type.OverBoostOnly;
+			init.m_tutorialBoostFull = true;
+			FlowPlace( gui, "m_overBoostSprite" );
+			break;
+		default:
+			// move, attack, reload
+			FlowPlace( gui, "m_moveSprite", "m_attackSprite", "m_reloadSprite" );
+			break;
+		}
+		_root.GetComponent<MissionScene>().m_successFactor1 = new MissionFactor[] { end };
+		for ( int i = 0; i < init.m_tutorialSetting.Length; ++i ) {
+			init.m_tutorialSetting[i] = new PlayerWeaponSetting();
+			if ( i < weapons.Length ) {
+				init.m_tutorialSetting[i].uniqueNo = weapons[i];
+			}
+		}
+		TutorialTarget prefab = FlowTutorialTarget( type );
+		foreach ( Vector3 position in targets ) {
+			UnityEngine.Object.Instantiate( prefab, position, Quaternion.identity );
+		}
+	}
+
+	/// <summary>
+	/// A TutorialTarget prefab of _type: its hit part (TutorialTargetHit with a collider on the layer the players'
+	/// bullets hit) and the lock-on object the player aims at; an Attacker also holds the rifle it fires at the player
+	/// with its own lock-on.
+	/// </summary>
+	static TutorialTarget FlowTutorialTarget( TutorialTarget.Type _type )
+	{
+		TutorialTarget target = FlowPrefab<TutorialTarget>( "TutorialTarget" );
+		target.m_type = _type;
+		target.gameObject.AddComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
+		target.m_hit = PrefabPart<TutorialTargetHit>( "Hit", target.gameObject );
+		target.m_hit.gameObject.layer = FLOW_LAYER_TARGET_ENEMY;
+		target.m_hit.gameObject.AddComponent<SphereCollider>().radius = 150f;
+		if ( _type == TutorialTarget.Type.Attacker ) {
+			target.m_lockOwner = target.gameObject.AddComponent<LockOnOwner>();
+			target.m_lockSystem = PrefabPart<PlayerLockOn>( "LockOn", target.gameObject );
+			target.m_lockSystem.m_lockType = CameraLockObject.Type.Player;
+			target.m_weapon = PrefabPart<PlayerWeapon>( "Weapon", target.gameObject );
+			target.m_weapon.m_owner = target.m_weapon.gameObject;
+			target.m_weaponData = new WeaponData();
+			target.m_weaponData.m_act1 = WeaponParamCollection.instance.GetData( FLOW_TUTORIAL_RIFLE, WeaponData.ActionType.ACT1 );
+		}
+		return target;
 	}
 }

@@ -74,7 +74,9 @@ public static partial class SceneBuilders
 		}
 
 		control.m_shadow = PrefabNode( "Shadow", obj );
-		PrefabPart<CameraLockObject>( "LockTarget", obj ).m_type = CameraLockObject.Type.Player;
+		CameraLockObject lockTarget = PrefabPart<CameraLockObject>( "LockTarget", obj );
+		lockTarget.m_type = CameraLockObject.Type.Player;
+		control.m_myLockTarget = lockTarget.gameObject;
 
 		// the avatar: PlayerAvatar with the model's Animation and its bones
 		GameObject avatar = EngineLoop.CreatePrefab( "Avatar", typeof( PlayerAvatar ) );

@@ -40,7 +40,7 @@ public sealed class PlayerStartPosition : MonoBehaviour
 
 		MissionList.MissionInfo	currentMission = MissionRoomComm.selectMission;
 
-		int	bossLevel = currentMission.rank;
+		int	bossLevel = currentMission != null ? currentMission.rank : -1;
 
 		// ボスレベル指定でスタート地点検索
 		foreach( var start in StageStatic.instance.playerStartPosition )
