@@ -443,7 +443,7 @@ public static partial class SceneBuilders
 	/// Where a tutorial places its targets: ahead of the player's start, in the view its lock-on reaches.
 	/// </summary>
 	static readonly Vector3[] FLOW_TUTORIAL_TARGETS = {
-		new Vector3( -400f, 100f, 1000f ), new Vector3( 0f, 100f, 1000f ), new Vector3( 400f, 100f, 1000f ),
+		new Vector3( -250f, 100f, 1000f ), new Vector3( 0f, 100f, 1000f ), new Vector3( 250f, 100f, 1000f ),
 	};
 
 	/// <summary>The layer of what the players' bullets hit as enemies (ShotBullet's HIT_MASK_TARGET_ENEMY).</summary>
