@@ -440,10 +440,11 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>
-	/// Where a tutorial places its targets: ahead of the player's start, in the view its lock-on reaches.
+	/// Where a tutorial places its targets: ahead of the player's start (the map's origin), low and near enough to stay
+	/// in the view of the camera behind the player, out of which the lock-on lets its target go.
 	/// </summary>
 	static readonly Vector3[] FLOW_TUTORIAL_TARGETS = {
-		new Vector3( -250f, 100f, 1000f ), new Vector3( 0f, 100f, 1000f ), new Vector3( 250f, 100f, 1000f ),
+		new Vector3( -80f, 5f, 300f ), new Vector3( 0f, 5f, 300f ), new Vector3( 80f, 5f, 300f ),
 	};
 
 	/// <summary>The layer of what the players' bullets hit as enemies (ShotBullet's HIT_MASK_TARGET_ENEMY).</summary>
@@ -486,7 +487,7 @@ public static partial class SceneBuilders
 			end = Factor( MissionFactor.FactorType.TUTORIAL_CLEAR, 0f );
 			TutorialFlowWeaponChange flow = _root.AddComponent<TutorialFlowWeaponChange>();
 			flow.m_initializer = init;
-			flow.m_targetPrefab = FlowTutorialTarget( TutorialTarget.Type.Normal );
+			flow.m_targetPrefab = FlowTutorialTarget( TutorialTarget.Type.Normal, null, Vector3.zero );
 			FlowPlace( flow, "m_secondPhasePosition[2]" );
 			flow.m_secondPhasePosition[0].transform.position = FLOW_TUTORIAL_TARGETS[0];
 			flow.m_secondPhasePosition[1].transform.position = FLOW_TUTORIAL_TARGETS[2];
@@ -519,34 +520,46 @@ public static partial class SceneBuilders
 				init.m_tutorialSetting[i].uniqueNo = weapons[i];
 			}
 		}
-		TutorialTarget prefab = FlowTutorialTarget( type );
 		foreach ( Vector3 position in targets ) {
-			UnityEngine.Object.Instantiate( prefab, position, Quaternion.identity );
+			FlowTutorialTarget( type, _root, position );
 		}
 	}
 
 	/// <summary>
-	/// A TutorialTarget prefab of _type: its hit part (TutorialTargetHit with a collider on the layer the players'
-	/// bullets hit) and the lock-on object the player aims at; an Attacker also holds the rifle it fires at the player
-	/// with its own lock-on.
+	/// A TutorialTarget of _type at _position in _root's scene (a prefab when _root is null): its hit part
+	/// (TutorialTargetHit with a collider on the layer the players' bullets hit) and the lock-on object the player aims
+	/// at; an Attacker also holds the rifle it fires at the player with its own lock-on.
 	/// </summary>
-	static TutorialTarget FlowTutorialTarget( TutorialTarget.Type _type )
+	static TutorialTarget FlowTutorialTarget( TutorialTarget.Type _type, GameObject _root, Vector3 _position )
 	{
-		TutorialTarget target = FlowPrefab<TutorialTarget>( "TutorialTarget" );
+		bool prefab = _root == null;
+		Type[] components = { typeof( TutorialTarget ), typeof( CameraLockObject ) };
+		GameObject obj = prefab ? EngineLoop.CreatePrefab( "TutorialTarget", components ) : Node( "TutorialTarget", _root, components );
+		TutorialTarget target = obj.GetComponent<TutorialTarget>();
 		target.m_type = _type;
-		target.gameObject.AddComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
-		target.m_hit = PrefabPart<TutorialTargetHit>( "Hit", target.gameObject );
+		obj.GetComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
+		target.m_hit = (TutorialTargetHit)FlowPart( "Hit", obj, typeof( TutorialTargetHit ), prefab );
 		target.m_hit.gameObject.layer = FLOW_LAYER_TARGET_ENEMY;
-		target.m_hit.gameObject.AddComponent<SphereCollider>().radius = 150f;
+		target.m_hit.gameObject.AddComponent<SphereCollider>().radius = 30f;
 		if ( _type == TutorialTarget.Type.Attacker ) {
-			target.m_lockOwner = target.gameObject.AddComponent<LockOnOwner>();
-			target.m_lockSystem = PrefabPart<PlayerLockOn>( "LockOn", target.gameObject );
+			target.m_lockOwner = obj.AddComponent<LockOnOwner>();
+			target.m_lockSystem = (PlayerLockOn)FlowPart( "LockOn", obj, typeof( PlayerLockOn ), prefab );
 			target.m_lockSystem.m_lockType = CameraLockObject.Type.Player;
-			target.m_weapon = PrefabPart<PlayerWeapon>( "Weapon", target.gameObject );
+			target.m_weapon = (PlayerWeapon)FlowPart( "Weapon", obj, typeof( PlayerWeapon ), prefab );
 			target.m_weapon.m_owner = target.m_weapon.gameObject;
 			target.m_weaponData = new WeaponData();
 			target.m_weaponData.m_act1 = WeaponParamCollection.instance.GetData( FLOW_TUTORIAL_RIFLE, WeaponData.ActionType.ACT1 );
 		}
+		// placed last: its parts, made at the origin, move along
+		obj.transform.position = _position;
 		return target;
+	}
+
+	/// <summary>
+	/// A child of _parent carrying _type: a prefab's part (no callbacks until it is instantiated) or a scene object's.
+	/// </summary>
+	static Component FlowPart( string _name, GameObject _parent, Type _type, bool _prefab )
+	{
+		return ( _prefab ? PrefabNode( _name, _parent, _type ) : Node( _name, _parent, _type ) ).GetComponent( _type );
 	}
 }

@@ -234,31 +234,6 @@ public sealed class FlowTests : ServerTest
 	}
 
 	/// <summary>
-	/// A tutorial picked in the list loads its mission scene, and pops back to the list when it is cleared.
-	/// </summary>
-	[Fact]
-	public void TutorialPickedInTheListRunsAndPopsBackToTheList()
-	{
-		LogInWithCharacter( "Tutor" );
-		SceneManager.instance.PushTutorial();
-		Assert.True( Until( () => Application.loadedLevelName == "tutorial_list" && Find<TutorialSelectScene>() != null, 10 ) );
-		EngineLoop.Run( 2 );
-
-		// the fourth entry (weapon change): its explanation, read to the end, then "to the mission"
-		Push( GameObject.Find( "buttonList4" ).GetComponent<MenuDragButton>() );
-		for ( int i = 0; i < 3; ++i ) {
-			Push( GameObject.Find( "buttonNext" ).GetComponent<MenuDragButton>() );
-		}
-		Push( GameObject.Find( "DetailNextList1Button" ).GetComponent<MenuDragButton>() );
-		Assert.True( Until( () => Application.loadedLevelName == "tutorial_004" && MissionScene.instance != null, 10 ) );
-		Assert.True( MissionScene.instance.m_isTutorial );
-		EngineLoop.Run( 5 );
-
-		MissionScene.instance.tutorialClear = true;
-		Assert.True( Until( () => Application.loadedLevelName == "tutorial_list" && Find<TutorialSelectScene>() != null, 10 ) );
-	}
-
-	/// <summary>
 	/// Ranking shows the scores the server sent: growth the server credited to the character (sent here by a
 	/// second connection of the same player) is listed with its name on the ranking screen.
 	/// </summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestScenes;
@@ -37,6 +38,74 @@ public sealed class TutorialTests : ServerTest
 		Assert.Equal( MissionResult.Result.Invalid, SceneManager.instance.missionResult.result );
 		BattleInput.ChangeWeapon( 1 );
 		AttackUntil( () => TargetCount() == 0 );
+		BackToTheList();
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// Targets only one attack breaks stand the rifle's plain shots, and break under that attack, which ends the
+	/// tutorial: the burst (002: a flick up-left on the attack panel), the charge (003: a flick down-right held, then
+	/// let go), the over boost (006: its gauge full from the start, a slide from the jump panel, then the rifle).
+	/// </summary>
+	[Theory]
+	[InlineData( 2, 4, "burst" )]
+	[InlineData( 3, 4, "charge" )]
+	[InlineData( 6, 6, "overBoost" )]
+	public void TargetsOnlyOneAttackBreaksStandTheRifleAndBreakUnderThatAttack( int _entry, int _lines, string _attack )
+	{
+		ToTheList();
+		Pick( _entry, _lines );
+		int targets = TargetCount();
+		BattleInput.Attack( 300 );
+		Assert.Equal( targets, TargetCount() );
+		// the burst: the attack panel held until the target is locked, then the finger flicked up-left
+		Action attack = () => { BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 ); BattleInput.SpecialAttack(); };
+		if ( _attack == "charge" ) {
+			attack = () => BattleInput.ChargeAttack( 90 );
+		} else if ( _attack == "overBoost" ) {
+			attack = () => { BattleInput.OverBoost(); BattleInput.Attack( 90 ); };
+		}
+		AttackUntil( () => TargetCount() == 0, attack );
+		BackToTheList();
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// The step tutorial (005): its target stands every shot and fires at the player every few seconds; the player
+	/// steps aside, and the tutorial ends when its time is up.
+	/// </summary>
+	[Fact]
+	public void TheStepTutorialsTargetFiresAtThePlayerUntilTheTimeIsUp()
+	{
+		ToTheList();
+		Pick( 5, 3 );
+		PlayerControl player = StageStatic.instance.GetLocalPlayer();
+		Assert.True( EngineLoop.RunUntil( () => EngineLoop.FindAll<ShotBullet>().Any( b => b.target == player.myLockTarget ), 30 * 5 ),
+			"no shot at the player" );
+		Assert.True( EngineLoop.RunUntil( () => player.enoughStepActionGauge, 30 * 10 ) );
+		Vector3 before = player.attachTransform.position;
+		BattleInput.Walk( new Vector2( 1f, 0f ) );
+		BattleInput.Step();
+		EngineLoop.Run( 10 );
+		BattleInput.Walk( Vector2.zero );
+		Assert.True( player.attachTransform.position.x - before.x > 50f, "stepped to " + player.attachTransform.position );
+		BattleInput.Attack( 300 );
+		Assert.Equal( 1, TargetCount() );
+		BackToTheList();
+		AssertNoException();
+	}
+
+	/// <summary>
+	/// The HUD's escape button, confirmed in its window, leaves a tutorial before its end: back to the list.
+	/// </summary>
+	[Fact]
+	public void TheEscapeButtonLeavesATutorialForTheList()
+	{
+		ToTheList();
+		Pick( 1, 5 );
+		MessageWindowNGUI window = BattleInput.Escape();
+		Assert.NotNull( window );
+		window.gameObject.SendMessage( "OnOk", null );
 		BackToTheList();
 		AssertNoException();
 	}
@@ -82,13 +151,17 @@ public sealed class TutorialTests : ServerTest
 	}
 
 	/// <summary>
-	/// The attack panel held (locking on, firing) and let go for a while (an empty magazine reloads), again and again
-	/// until _cond holds.
+	/// _attack (else the attack panel held, locking on and firing) and a while let go (an empty magazine reloads),
+	/// again and again until _cond holds.
 	/// </summary>
-	static void AttackUntil( Func<bool> _cond )
+	static void AttackUntil( Func<bool> _cond, Action _attack = null )
 	{
 		for ( int i = 0; i < 20 && !_cond(); ++i ) {
-			BattleInput.Attack( 90 );
+			if ( _attack != null ) {
+				_attack();
+			} else {
+				BattleInput.Attack( 90 );
+			}
 			EngineLoop.Run( 90 );
 		}
 		Assert.True( _cond(), Last( 15 ) );
@@ -96,7 +169,7 @@ public sealed class TutorialTests : ServerTest
 
 	static int TargetCount()
 	{
-		return new System.Collections.Generic.List<TutorialTarget>( EngineLoop.FindAll<TutorialTarget>() ).Count;
+		return EngineLoop.FindAll<TutorialTarget>().Count();
 	}
 
 	static void AssertNoException()

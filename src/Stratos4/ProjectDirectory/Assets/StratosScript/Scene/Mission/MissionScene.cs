@@ -296,12 +296,12 @@ public sealed class MissionScene : MonoBehaviour
 					SetLocalJudgeResult( MissionResult.Result.Success );
 				}
 			}
-			if( GameComm.instance == null )
+			if( GameComm.instance == null && m_escapeRequest == false )
 			{
 				return;
 			}
 			//! ネットワークから結果受信
-			if( GameComm.instance.receiveMissionResultEnable == true )
+			if( GameComm.instance != null && GameComm.instance.receiveMissionResultEnable == true )
 			{
 				GameComm.MissionResultInfo resultInfo	= GameComm.instance.receiveMissionResult;
 				MissionResult.Result	result = (MissionResult.Result)resultInfo.missionResult;
