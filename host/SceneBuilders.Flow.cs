@@ -444,7 +444,7 @@ public static partial class SceneBuilders
 	/// in the view of the camera behind the player, out of which the lock-on lets its target go.
 	/// </summary>
 	static readonly Vector3[] FLOW_TUTORIAL_TARGETS = {
-		new Vector3( -80f, 5f, 300f ), new Vector3( 0f, 5f, 300f ), new Vector3( 80f, 5f, 300f ),
+		new Vector3( -70f, 5f, 150f ), new Vector3( 0f, 5f, 150f ), new Vector3( 70f, 5f, 150f ),
 	};
 
 	/// <summary>The layer of what the players' bullets hit as enemies (ShotBullet's HIT_MASK_TARGET_ENEMY).</summary>

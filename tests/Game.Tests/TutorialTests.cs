@@ -44,8 +44,9 @@ public sealed class TutorialTests : ServerTest
 
 	/// <summary>
 	/// Targets only one attack breaks stand the rifle's plain shots, and break under that attack, which ends the
-	/// tutorial: the burst (002: a flick up-left on the attack panel), the charge (003: a flick down-right held, then
-	/// let go), the over boost (006: its gauge full from the start, a slide from the jump panel, then the rifle).
+	/// tutorial: the burst (002: the attack panel held until the target is locked, then a flick up-left), the charge
+	/// (003: a flick down-right held, then let go), the over boost (006: its gauge full from the start, a slide from
+	/// the jump panel, then the rifle).
 	/// </summary>
 	[Theory]
 	[InlineData( 2, 4, "burst" )]
@@ -58,7 +59,6 @@ public sealed class TutorialTests : ServerTest
 		int targets = TargetCount();
 		BattleInput.Attack( 300 );
 		Assert.Equal( targets, TargetCount() );
-		// the burst: the attack panel held until the target is locked, then the finger flicked up-left
 		Action attack = () => { BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 ); BattleInput.SpecialAttack(); };
 		if ( _attack == "charge" ) {
 			attack = () => BattleInput.ChargeAttack( 90 );
@@ -113,12 +113,15 @@ public sealed class TutorialTests : ServerTest
 	//------------------------------------------------------------------
 
 	/// <summary>
-	/// Logged in with a character, in the lobby (as character select's log-in leaves it), its Tutorial button pressed.
+	/// A player with a character: title, start, character select's log-in to the lobby, its Tutorial button pressed.
 	/// </summary>
 	static void ToTheList()
 	{
-		LogInWithCharacter( "Tutor" );
-		SceneManager.instance.ChangeLobby();
+		LogInToInformation();
+		MakeCharacter( "Tutor", PlayerBaseParam.Job.Vanguard, true );
+		PushGameStart();
+		Wait( () => Find<CharaSelectScene>() != null && Find<CharaSelectScene>().m_state == CharaSelectScene.State.CharaSelect, 10, "character select" );
+		Find<CharaSelectScene>().gameObject.SendMessage( "OnButtonLogInPush", null );
 		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, "lobby" );
 		EngineLoop.Run( 2 );
 		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonTutorial", null );
@@ -151,12 +154,13 @@ public sealed class TutorialTests : ServerTest
 	}
 
 	/// <summary>
-	/// _attack (else the attack panel held, locking on and firing) and a while let go (an empty magazine reloads),
-	/// again and again until _cond holds.
+	/// Turned to a target if none is on screen, _attack (else the attack panel held, locking on and firing) and a
+	/// while let go (an empty magazine reloads), again and again until _cond holds.
 	/// </summary>
 	static void AttackUntil( Func<bool> _cond, Action _attack = null )
 	{
 		for ( int i = 0; i < 20 && !_cond(); ++i ) {
+			TurnToATarget();
 			if ( _attack != null ) {
 				_attack();
 			} else {
@@ -165,6 +169,22 @@ public sealed class TutorialTests : ServerTest
 			EngineLoop.Run( 90 );
 		}
 		Assert.True( _cond(), Last( 15 ) );
+	}
+
+	/// <summary>
+	/// When no target is on screen, the stick pushed toward one for a moment: the player turns to it, the camera
+	/// behind it.
+	/// </summary>
+	static void TurnToATarget()
+	{
+		Camera camera = BattleInput.hud.m_cameraControl.activeCamera;
+		TutorialTarget[] targets = EngineLoop.FindAll<TutorialTarget>().ToArray();
+		if ( targets.Length == 0 || targets.Any( t => Mathf.Abs( camera.WorldToViewportPoint( t.transform.position ).x - 0.5f ) < 0.4f ) ) {
+			return;
+		}
+		Vector3 to = targets[0].transform.position - camera.transform.position;
+		Vector3 right = camera.transform.right;
+		BattleInput.Stick( new Vector2( Vector3.Dot( to, right ), Vector3.Dot( to, Vector3.Cross( right, Vector3.up ) ) ), 10 );
 	}
 
 	static int TargetCount()
