@@ -18,7 +18,7 @@ public static partial class SceneBuilders
 	};
 
 	/// <summary>Layer of the player's hit body (ShotBullet HIT_MASK_TARGET_PLAYER).</summary>
-	public const int PLAYER_HIT_LAYER = 15;
+	const int PLAYER_HIT_LAYER = 15;
 
 	/// <summary>
 	/// A child of a prefab: outside the scene like its parent (no callbacks until it is instantiated).
@@ -106,16 +106,25 @@ public static partial class SceneBuilders
 		return playerBase;
 	}
 
+	/// <summary>Move speed and step distance of a job by its Move rank (PlayerBaseParam.GetJobAbility, A..D).</summary>
+	static readonly float[] PLAYER_MOVE_BY_RANK = { 360f, 300f, 270f, 240f };
+	/// <summary>Gauge a job's step uses by its Action rank (A..D).</summary>
+	static readonly float[] PLAYER_STEP_RATE_BY_RANK = { 0.2f, 0.25f, 0.3f, 0.35f };
+
 	/// <summary>
-	/// The player prefab's PlayerBaseParam as the maps use it (life, heal, over boost, Vanguard's move and step).
+	/// The player prefab's PlayerBaseParam as the maps use it (life, heal, over boost, and each job's life rate,
+	/// natural heal, move speed, step distance and step gauge rate, graded by the job's ranks).
 	/// </summary>
 	public static PlayerBaseParam PlayerBaseParamDefault()
 	{
 		PlayerBaseParam param = new PlayerBaseParam();
 		param.m_lifeBase = 1000f;
 		param.m_lifeRate = 1f;
-		param.m_lifeRateVanguard = 1f;
+		param.m_lifeRateVanguard = param.m_lifeRateJaganote = param.m_lifeRateScout = param.m_lifeRateStrider = 1f;
 		param.m_healBase = 10f;
+		// each job's natural heal: from 5 s after a hit, at the heal rate 1 (PlayerBaseParam's values for no job)
+		param.m_healStartVanguard = param.m_healStartJaganote = param.m_healStartScout = param.m_healStartStrider = 5f;
+		param.m_healRateVanguard = param.m_healRateJaganote = param.m_healRateScout = param.m_healRateStrider = 1f;
 		param.m_healDevide = 1f;
 		param.m_healIntervalSecond = 1f;
 		param.m_actionHealStartTime = 0f;
@@ -123,9 +132,14 @@ public static partial class SceneBuilders
 		param.m_actionHealRate = 0f;
 		param.m_overBoostBase = 3f;
 		param.m_overBoostRate = 1f;
-		param.m_moveSpeedVanguard = 300f;
-		param.m_stepMoveDistanceVanguard = 300f;
-		param.m_stepActionRateVanguard = 0.3f;
+		param.m_moveSpeedVanguard = param.m_stepMoveDistanceVanguard = PlayerMove( PlayerBaseParam.Job.Vanguard );
+		param.m_moveSpeedJaganote = param.m_stepMoveDistanceJaganote = PlayerMove( PlayerBaseParam.Job.Jaganote );
+		param.m_moveSpeedScout = param.m_stepMoveDistanceScout = PlayerMove( PlayerBaseParam.Job.Scout );
+		param.m_moveSpeedStrider = param.m_stepMoveDistanceStrider = PlayerMove( PlayerBaseParam.Job.Strider );
+		param.m_stepActionRateVanguard = PlayerStepRate( PlayerBaseParam.Job.Vanguard );
+		param.m_stepActionRateJaganote = PlayerStepRate( PlayerBaseParam.Job.Jaganote );
+		param.m_stepActionRateScout = PlayerStepRate( PlayerBaseParam.Job.Scout );
+		param.m_stepActionRateStrider = PlayerStepRate( PlayerBaseParam.Job.Strider );
 		param.m_stepTimeBase = 0.5f;
 		param.m_stepTimeMin = 0.2f;
 		param.m_overBoostMoveRateBase = 1.5f;
@@ -133,6 +147,16 @@ public static partial class SceneBuilders
 		param.m_attackAnimRotMax = 30f;
 		param.m_attackAnimRotLockMax = 30f;
 		return param;
+	}
+
+	static float PlayerMove( PlayerBaseParam.Job _job )
+	{
+		return PLAYER_MOVE_BY_RANK[(int)PlayerBaseParam.GetJobAbility( _job, PlayerBaseParam.JobAbility.Move )];
+	}
+
+	static float PlayerStepRate( PlayerBaseParam.Job _job )
+	{
+		return PLAYER_STEP_RATE_BY_RANK[(int)PlayerBaseParam.GetJobAbility( _job, PlayerBaseParam.JobAbility.Action )];
 	}
 
 	/// <summary>
@@ -185,30 +209,22 @@ public static partial class SceneBuilders
 		return localOnly;
 	}
 
-	/// <summary>Sprite-screen centre (960 x 640, origin at the middle) of the move stick's touch circle.</summary>
-	public static readonly Vector3 HUD_MOVE_STICK = new Vector3( -340f, -180f, 0f );
-	/// <summary>Centre of the attack panel (touch circle of GUIPlayerController's attack range).</summary>
-	public static readonly Vector3 HUD_ATTACK_PANEL = new Vector3( 320f, -170f, 0f );
-	/// <summary>Centre of the jump (step) panel; a slide from it toward HUD_OVER_BOOST_GOAL starts the over boost.</summary>
-	public static readonly Vector3 HUD_JUMP_PANEL = new Vector3( 410f, 40f, 0f );
-	/// <summary>Where the over boost slide points, from the jump panel.</summary>
-	public static readonly Vector2 HUD_OVER_BOOST_GOAL = new Vector2( 410f, 240f );
-
 	/// <summary>Icon textures of the item pad: one per icon index the consumables of ItemListParamCollection name.</summary>
 	const int HUD_PAD_ICON_TEXTURES = 13;
 
 	/// <summary>
-	/// The HUD's touch parts GUIPlayerController's Awake/Start look up, placed on the 960 x 640 sprite screen: the
-	/// mission start animation that hands over control, the move stick, the jump, attack, reload and item buttons,
-	/// the weapon change window, the escape button, the item pad and the cockpit alert.
+	/// The HUD's touch parts GUIPlayerController's Awake/Start look up, placed on the 960 x 640 sprite screen (origin
+	/// in the middle): the mission start animation that hands over control, the move stick (lower left), the
+	/// attack panel (lower right), the jump panel (right; a slide up from it is the over boost), the reload and item
+	/// buttons, the weapon change window (top right), the escape button (top left), the item pad and the alert.
 	/// </summary>
 	static void PlayerHudControls( GUIPlayerController _controller )
 	{
 		GameObject hud = _controller.gameObject;
-		_controller.m_spriteMoveStickPosition = HUD_MOVE_STICK;
-		_controller.m_spriteAttackPanelPosition = HUD_ATTACK_PANEL;
-		_controller.m_spriteJumpPanelCenterPosition = HUD_JUMP_PANEL;
-		_controller.m_overBoostGoal = HUD_OVER_BOOST_GOAL;
+		_controller.m_spriteMoveStickPosition = new Vector3( -340f, -180f, 0f );
+		_controller.m_spriteAttackPanelPosition = new Vector3( 320f, -170f, 0f );
+		_controller.m_spriteJumpPanelCenterPosition = new Vector3( 410f, 40f, 0f );
+		_controller.m_overBoostGoal = new Vector2( 410f, 240f );
 		_controller.m_spriteReloadPosition = new Vector3( 180f, -270f, 0f );
 		_controller.m_reloadCircleSize = 30f;
 		_controller.m_spriteItemUseButtonPosition = new Vector3( -420f, 60f, 0f );
