@@ -117,13 +117,7 @@ public sealed class TutorialTests : ServerTest
 	/// </summary>
 	static void ToTheList()
 	{
-		LogInToInformation();
-		MakeCharacter( "Tutor", PlayerBaseParam.Job.Vanguard, true );
-		PushGameStart();
-		Wait( () => Find<CharaSelectScene>() != null && Find<CharaSelectScene>().m_state == CharaSelectScene.State.CharaSelect, 10, "character select" );
-		Find<CharaSelectScene>().gameObject.SendMessage( "OnButtonLogInPush", null );
-		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, "lobby" );
-		EngineLoop.Run( 2 );
+		OpenLobby( "Tutor" );
 		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonTutorial", null );
 		BackToTheList();
 	}
