@@ -39,7 +39,7 @@ public sealed class TutorialTests : ServerTest
 		BattleInput.ChangeWeapon( 1 );
 		AttackUntil( () => TargetCount() == 0 );
 		BackToTheList();
-		AssertNoException();
+		PlayerScene.AssertNoPlayerErrors();
 	}
 
 	/// <summary>
@@ -67,7 +67,7 @@ public sealed class TutorialTests : ServerTest
 		}
 		AttackUntil( () => TargetCount() == 0, attack );
 		BackToTheList();
-		AssertNoException();
+		PlayerScene.AssertNoPlayerErrors();
 	}
 
 	/// <summary>
@@ -92,7 +92,7 @@ public sealed class TutorialTests : ServerTest
 		BattleInput.Attack( 300 );
 		Assert.Equal( 1, TargetCount() );
 		BackToTheList();
-		AssertNoException();
+		PlayerScene.AssertNoPlayerErrors();
 	}
 
 	/// <summary>
@@ -107,7 +107,7 @@ public sealed class TutorialTests : ServerTest
 		Assert.NotNull( window );
 		window.gameObject.SendMessage( "OnOk", null );
 		BackToTheList();
-		AssertNoException();
+		PlayerScene.AssertNoPlayerErrors();
 	}
 
 	//------------------------------------------------------------------
@@ -184,11 +184,5 @@ public sealed class TutorialTests : ServerTest
 	static int TargetCount()
 	{
 		return EngineLoop.FindAll<TutorialTarget>().Count();
-	}
-
-	static void AssertNoException()
-	{
-		string[] exceptions = Array.FindAll( UnityEngine.Debug.Messages, m => m.StartsWith( "Exception" ) );
-		Assert.True( exceptions.Length == 0, string.Join( "\n", exceptions ) );
 	}
 }
