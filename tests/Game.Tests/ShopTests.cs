@@ -249,7 +249,7 @@ public sealed class ShopTests : ServerTest
 
 	//------------------------------------------------------------------
 
-	private static ShopScene OpenShop()
+	internal static ShopScene OpenShop()
 	{
 		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonShop", null );
 		Assert.True( Until( () => Application.loadedLevelName == "menuShop" && Find<ShopScene>() != null, 10 ) );
@@ -259,7 +259,7 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>Item → Buy → the first item → buy → OK, and the closing message's OK.</summary>
-	private static ShopBuyWeaponMenu BuyItem( ShopScene _shop )
+	internal static ShopBuyWeaponMenu BuyItem( ShopScene _shop )
 	{
 		ShopBuyWeaponMenu buy = OpenBuy( _shop, "OnPushButtonItem" );
 		Buy( buy, buy.m_itemListRootItem.GetComponentsInChildren<ShopBuyWeaponButton>()[0] );
@@ -267,7 +267,7 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>Weapon → Buy (unless the weapon list is open) → weapon _id's button → buy → OK, OK.</summary>
-	private static void BuyWeapon( ShopScene _shop, int _id )
+	internal static void BuyWeapon( ShopScene _shop, int _id )
 	{
 		ShopBuyWeaponMenu buy = _shop.m_buyWeaponMenu;
 		if ( _shop.m_state != ShopScene.State.BuyWeapon ) {
@@ -299,7 +299,7 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>From the buy list back to the buy/sell choice and the categories.</summary>
-	private static void BackToCategories( ShopScene _shop )
+	internal static void BackToCategories( ShopScene _shop )
 	{
 		_shop.m_buyWeaponMenu.gameObject.SendMessage( "OnPushButtonBack", null );
 		Wait( () => _shop.m_state == ShopScene.State.BuySellSelect, 5, "buy/sell choice" );
