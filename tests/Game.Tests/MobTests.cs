@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>
 /// A mob of the boss maps (EnemyLoopAvoidMob, spawned by EnemyLoopAvoidMobRespawn as a boss map places it) in a
 /// mission scene with the local player (PlayerScene): it takes the player as its target, closes in, fires on its
-/// attack timer, and takes damage through the BossDamage of its hit part until it dies.
+/// attack timer, and the player's fire takes its life through the BossDamage of its hit part until it dies.
 /// </summary>
 [Collection( "Engine" )]
 public sealed class MobTests : ServerTest
@@ -41,15 +41,15 @@ public sealed class MobTests : ServerTest
 		bool wasAttack = false;
 		Assert.True( EngineLoop.RunUntil( () => { wasAttack |= mob.m_Attack.isAttack; return Shot( player ) != null; }, 900 ), "attacked " + wasAttack + " lock " + mob.m_Attack.LockObject + " bullets " + new System.Collections.Generic.List<ShotBullet>( EngineLoop.FindAll<ShotBullet>() ).Count + " param " + mob.m_Attack.GetParam( 1 ) + PlayerScene.Errors() + TestScenes.Last( 10 ) );
 
-		// the player's rifle hits its hit part: BossDamage takes the life off its BossStatus until it dies
-		BossDamage hit = mob.GetComponentInChildren<BossDamage>();
-		WeaponParam rifle = player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT1 );
-		int life = mob.GetComponent<BossStatus>().NowLife;
-		hit.SendMessage( "ApplyDamage", new ShotHitInfo( new AttackInfo( player, null, rifle ), hit.transform.position, 0f, false ) );
-		Assert.True( mob.GetComponent<BossStatus>().NowLife < life );
-		for ( int i = 0; i < 1000 && mob != null && !mob.isDead; ++i ) {
-			hit.SendMessage( "ApplyDamage", new ShotHitInfo( new AttackInfo( player, null, rifle ), hit.transform.position, 0f, false ) );
-			EngineLoop.Step();
+		// the player's fire, locked on to it, hits its hit part: BossDamage takes the life off its BossStatus until it dies
+		BossStatus status = mob.GetComponent<BossStatus>();
+		int life = status.NowLife;
+		for ( int i = 0; i < 40 && Mob() != null && status.NowLife == life; ++i ) {
+			BattleInput.Attack( 15 );
+		}
+		Assert.True( status.NowLife < life, PlayerScene.Errors() );
+		for ( int i = 0; i < 200 && Mob() != null && !mob.isDead; ++i ) {
+			BattleInput.Attack( 15 );
 		}
 		EngineLoop.Run( 2 );
 		Assert.Null( Mob() );
@@ -105,7 +105,11 @@ public sealed class MobTests : ServerTest
 		GameObject lockObj = SceneBuilders.PrefabNode( "LockObj", obj, typeof( CameraLockObject ) );
 		lockObj.GetComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
 		mob.m_lockObj = lockObj;
-		SceneBuilders.PrefabNode( "Hit", obj, typeof( BossDamage ) ).GetComponent<BossDamage>().m_Status = mob.m_Status;
+		GameObject hit = SceneBuilders.PrefabNode( "Hit", obj, typeof( BossDamage ), typeof( SphereCollider ), typeof( AttackHit ) );
+		hit.GetComponent<BossDamage>().m_Status = mob.m_Status;
+		hit.GetComponent<AttackHit>().m_HitObj = hit;
+		hit.GetComponent<SphereCollider>().radius = 30f;
+		hit.layer = UnityLayer.LAYER_NO_ENEMY_HIT;
 		return obj;
 	}
 
