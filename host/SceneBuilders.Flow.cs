@@ -364,12 +364,7 @@ public static partial class SceneBuilders
 		scene.m_failedFactor1 = new MissionFactor[0];
 		scene.m_failedFactor2 = new MissionFactor[0];
 		scene.m_failedFactor3 = new MissionFactor[0];
-		if ( _level == "tutorial_004" ) {
-			root.AddComponent<TutorialFlowWeaponChange>();
-			scene.m_successFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.TUTORIAL_CLEAR, 0f ) };
-		} else if ( _tutorial ) {
-			scene.m_successFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.TUTORIAL_TARGET_BREAK, 0f ) };
-		} else {
+		if ( !_tutorial ) {
 			scene.m_successFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.BOSS_DESTROY, 0f ) };
 			scene.m_failedFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.PLAYER_ALL_DEAD, 0f ) };
 			scene.m_failedFactor2 = new MissionFactor[] { Factor( MissionFactor.FactorType.TIME_UP_SECOND, 600f ) };
@@ -378,10 +373,6 @@ public static partial class SceneBuilders
 
 		// the game info the mission sends to the game server (a scene object: MissionScene and BossComm look it up)
 		Node( "SendGameInfo", root, typeof( SendGameInfo ) );
-		if ( _tutorial ) {
-			Node( "TutorialTargetManager", root, typeof( TutorialTargetManager ) );
-			Node( "TutorialGUI", root, typeof( TutorialGUI ) );
-		}
 
 		// the weapon table (with the bullet prefabs its Awake hands to the weapon parameters) and the item table the
 		// player's weapons, avatar and items read
@@ -418,6 +409,9 @@ public static partial class SceneBuilders
 			init.m_prefabLocalOnly = localOnly;
 			init.m_prefabCommController = commController;
 		}
+		if ( _tutorial ) {
+			FlowTutorial( _level, root );
+		}
 
 		Action<GameObject> setup;
 		if ( MissionSetups.TryGetValue( _level, out setup ) ) {
@@ -444,5 +438,129 @@ public static partial class SceneBuilders
 		factor.m_factorType = _type;
 		factor.m_param1 = _param;
 		return factor;
+	}
+
+	/// <summary>
+	/// Where a tutorial places its targets: ahead of the player's start (the map's origin), low and near enough to stay
+	/// in the view of the camera behind the player, out of which the lock-on lets its target go.
+	/// </summary>
+	static readonly Vector3[] FLOW_TUTORIAL_TARGETS = {
+		new Vector3( -70f, 5f, 150f ), new Vector3( 0f, 5f, 150f ), new Vector3( 70f, 5f, 150f ),
+	};
+
+	/// <summary>The layer of what the players' bullets hit as enemies (ShotBullet's HIT_MASK_TARGET_ENEMY).</summary>
+	const int FLOW_LAYER_TARGET_ENEMY = 16;
+
+	/// <summary>The rifle every tutorial hands the player first (WeaponListParamCollection).</summary>
+	const int FLOW_TUTORIAL_RIFLE = 2;
+
+	/// <summary>
+	/// A tutorial map's own parts: its end rule, the weapons its PlayerInitializer hands the player (m_tutorialSetting:
+	/// body, burst part, charge part per slot), its gauge settings, TutorialTargetManager and the targets,
+	/// TutorialFlowWeaponChange in the weapon change tutorial, and TutorialGUI with the sprites of what it teaches.
+	/// </summary>
+	static void FlowTutorial( string _level, GameObject _root )
+	{
+		PlayerInitializer init = _root.GetComponentsInChildren<PlayerInitializer>( true )[0];
+		Node( "TutorialTargetManager", _root, typeof( TutorialTargetManager ) );
+		TutorialGUI gui = Node( "TutorialGUI", _root, typeof( TutorialGUI ) ).GetComponent<TutorialGUI>();
+		MissionFactor end = Factor( MissionFactor.FactorType.TUTORIAL_TARGET_BREAK, 0f );
+		TutorialTarget.Type type = TutorialTarget.Type.Normal;
+		int[][] weapons = { new int[] { FLOW_TUTORIAL_RIFLE, 0, 0 } };
+		Vector3[] targets = FLOW_TUTORIAL_TARGETS;
+		switch ( _level ) {
+		case "tutorial_002":
+			// the burst part (ACT2) breaks what the rifle's shots do not
+			weapons[0][1] = 102;
+			type = TutorialTarget.Type.BurstChargeOnly;
+			FlowPlace( gui, "m_burstSprite" );
+			break;
+		case "tutorial_003":
+			// the multi-lock missile charge (ACT3): one charge, one target
+			weapons[0][2] = 201;
+			type = TutorialTarget.Type.BurstChargeOnly;
+			targets = new Vector3[] { FLOW_TUTORIAL_TARGETS[1] };
+			FlowPlace( gui, "m_chargeSprite" );
+			break;
+		case "tutorial_004":
+			// the rifle's targets, then (the flow's second phase) targets only the second weapon, the sniper rifle, breaks
+			weapons = new int[][] { weapons[0], new int[] { 29, 0, 0 } };
+			end = Factor( MissionFactor.FactorType.TUTORIAL_CLEAR, 0f );
+			TutorialFlowWeaponChange flow = _root.AddComponent<TutorialFlowWeaponChange>();
+			flow.m_initializer = init;
+			flow.m_targetPrefab = FlowTutorialTarget( TutorialTarget.Type.Normal, null, Vector3.zero );
+			FlowPlace( flow, "m_secondPhasePosition[2]" );
+			flow.m_secondPhasePosition[0].transform.position = FLOW_TUTORIAL_TARGETS[0];
+			flow.m_secondPhasePosition[1].transform.position = FLOW_TUTORIAL_TARGETS[2];
+			FlowPlace( gui, "m_weaponChangeSprite" );
+			break;
+		case "tutorial_005":
+			// a target that fires at the player, who steps aside until the time is up; the step gauge heals faster
+			end = Factor( MissionFactor.FactorType.TIME_UP_SECOND, 30f );
+			type = TutorialTarget.Type.Attacker;
+			targets = new Vector3[] { FLOW_TUTORIAL_TARGETS[1] };
+			init.m_tutorialBoostChange = true;
+			init.m_tutorialBoostValue = 5f;
+			FlowPlace( gui, "m_stepSprite" );
+			break;
+		case "tutorial_006":
+			// targets only the over boost's shots break, the gauge full from the start
+			type = TutorialTarget.Type.OverBoostOnly;
+			init.m_tutorialBoostFull = true;
+			FlowPlace( gui, "m_overBoostSprite" );
+			break;
+		default:
+			// move, attack, reload
+			FlowPlace( gui, "m_moveSprite", "m_attackSprite", "m_reloadSprite" );
+			break;
+		}
+		_root.GetComponent<MissionScene>().m_successFactor1 = new MissionFactor[] { end };
+		for ( int i = 0; i < init.m_tutorialSetting.Length; ++i ) {
+			init.m_tutorialSetting[i] = new PlayerWeaponSetting();
+			if ( i < weapons.Length ) {
+				init.m_tutorialSetting[i].uniqueNo = weapons[i];
+			}
+		}
+		foreach ( Vector3 position in targets ) {
+			FlowTutorialTarget( type, _root, position );
+		}
+	}
+
+	/// <summary>
+	/// A TutorialTarget of _type at _position in _root's scene (a prefab when _root is null): its hit part
+	/// (TutorialTargetHit with a collider on the layer the players' bullets hit) and the lock-on object the player aims
+	/// at; an Attacker also holds the rifle it fires at the player with its own lock-on.
+	/// </summary>
+	static TutorialTarget FlowTutorialTarget( TutorialTarget.Type _type, GameObject _root, Vector3 _position )
+	{
+		bool prefab = _root == null;
+		Type[] components = { typeof( TutorialTarget ), typeof( CameraLockObject ) };
+		GameObject obj = prefab ? EngineLoop.CreatePrefab( "TutorialTarget", components ) : Node( "TutorialTarget", _root, components );
+		TutorialTarget target = obj.GetComponent<TutorialTarget>();
+		target.m_type = _type;
+		obj.GetComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
+		target.m_hit = (TutorialTargetHit)FlowPart( "Hit", obj, typeof( TutorialTargetHit ), prefab );
+		target.m_hit.gameObject.layer = FLOW_LAYER_TARGET_ENEMY;
+		target.m_hit.gameObject.AddComponent<SphereCollider>().radius = 30f;
+		if ( _type == TutorialTarget.Type.Attacker ) {
+			target.m_lockOwner = obj.AddComponent<LockOnOwner>();
+			target.m_lockSystem = (PlayerLockOn)FlowPart( "LockOn", obj, typeof( PlayerLockOn ), prefab );
+			target.m_lockSystem.m_lockType = CameraLockObject.Type.Player;
+			target.m_weapon = (PlayerWeapon)FlowPart( "Weapon", obj, typeof( PlayerWeapon ), prefab );
+			target.m_weapon.m_owner = target.m_weapon.gameObject;
+			target.m_weaponData = new WeaponData();
+			target.m_weaponData.m_act1 = WeaponParamCollection.instance.GetData( FLOW_TUTORIAL_RIFLE, WeaponData.ActionType.ACT1 );
+		}
+		// placed last: its parts, made at the origin, move along
+		obj.transform.position = _position;
+		return target;
+	}
+
+	/// <summary>
+	/// A child of _parent carrying _type: a prefab's part (no callbacks until it is instantiated) or a scene object's.
+	/// </summary>
+	static Component FlowPart( string _name, GameObject _parent, Type _type, bool _prefab )
+	{
+		return ( _prefab ? PrefabNode( _name, _parent, _type ) : Node( _name, _parent, _type ) ).GetComponent( _type );
 	}
 }
