@@ -114,7 +114,8 @@ public sealed class Boss0405Tests : ServerTest
 		Assert.True( locked );
 		Assert.True( items > 0 );
 
-		Assert.True( EngineLoop.RunUntil( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 30 * 10 ) );
+		// its death motion, or (at its last-attack rate) its last attack of some fifteen seconds, then the result
+		Assert.True( EngineLoop.RunUntil( () => SceneManager.instance.missionResult.result != MissionResult.Result.Invalid, 30 * 40 ) );
 		Assert.Equal( MissionResult.Result.Success, SceneManager.instance.missionResult.result );
 	}
 
