@@ -30,16 +30,16 @@ public sealed class MobTests : ServerTest
 		} );
 
 		// it appears at the respawn point and takes the player as its target
-		Assert.True( EngineLoop.RunUntil( () => Mob() != null, 60 ), PlayerScene.Errors() );
+		Assert.True( EngineLoop.RunUntil( () => Mob() != null, 60 ), TestScenes.Errors() );
 		EnemyLoopAvoidMob mob = Mob();
 		Assert.Same( player, mob.TargetPlayer );
 		float start = Distance( mob, player );
 
 		// it closes in and attacks on its timer: its bullets fly at the player
-		Assert.True( EngineLoop.RunUntil( () => mob.isAttackState, 1800 ), "dist " + start + " -> " + Distance( mob, player ) + " pos " + mob.transform.position + " " + PlayerScene.Errors() + TestScenes.Last( 10 ) );
+		Assert.True( EngineLoop.RunUntil( () => mob.isAttackState, 1800 ), "dist " + start + " -> " + Distance( mob, player ) + " pos " + mob.transform.position + " " + TestScenes.Errors() + TestScenes.Last( 10 ) );
 		Assert.True( Distance( mob, player ) < start );
 		bool wasAttack = false;
-		Assert.True( EngineLoop.RunUntil( () => { wasAttack |= mob.m_Attack.isAttack; return Shot( player ) != null; }, 900 ), "attacked " + wasAttack + " lock " + mob.m_Attack.LockObject + " bullets " + new System.Collections.Generic.List<ShotBullet>( EngineLoop.FindAll<ShotBullet>() ).Count + " param " + mob.m_Attack.GetParam( 1 ) + PlayerScene.Errors() + TestScenes.Last( 10 ) );
+		Assert.True( EngineLoop.RunUntil( () => { wasAttack |= mob.m_Attack.isAttack; return Shot( player ) != null; }, 900 ), "attacked " + wasAttack + " lock " + mob.m_Attack.LockObject + " bullets " + new System.Collections.Generic.List<ShotBullet>( EngineLoop.FindAll<ShotBullet>() ).Count + " param " + mob.m_Attack.GetParam( 1 ) + TestScenes.Errors() + TestScenes.Last( 10 ) );
 
 		// the player's fire, locked on to it, hits its hit part: BossDamage takes the life off its BossStatus until it dies
 		BossStatus status = mob.GetComponent<BossStatus>();
@@ -47,14 +47,14 @@ public sealed class MobTests : ServerTest
 		for ( int i = 0; i < 40 && Mob() != null && status.NowLife == life; ++i ) {
 			BattleInput.Attack( 15 );
 		}
-		Assert.True( status.NowLife < life, PlayerScene.Errors() );
+		Assert.True( status.NowLife < life, TestScenes.Errors() );
 		for ( int i = 0; i < 200 && Mob() != null && !mob.isDead; ++i ) {
 			BattleInput.Attack( 15 );
 		}
 		EngineLoop.Run( 2 );
 		Assert.Null( Mob() );
 		Assert.Null( GameObject.Find( "MobTempTarget" ) );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	static float Distance( EnemyLoopAvoidMob _mob, PlayerControl _player )

@@ -211,9 +211,4 @@ public sealed class MyRoomTests : ServerTest
 		UICamera.lastHit = (RaycastHit)hit;
 	}
 
-	private static void AssertNoException()
-	{
-		string exception = Array.Find( UnityEngine.Debug.Messages, _message => _message.Contains( "Exception:" ) );
-		Assert.True( exception == null, exception );
-	}
 }

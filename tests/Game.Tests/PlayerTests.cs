@@ -27,7 +27,7 @@ public sealed class PlayerTests : ServerTest
 		Vector3 start = player.attachTransform.position;
 		BattleInput.Stick( new Vector2( 0f, -1f ), 30 );
 		Assert.InRange( ( start - player.attachTransform.position ).z, _speed - 15f, _speed + 15f );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -40,7 +40,7 @@ public sealed class PlayerTests : ServerTest
 		PlayerControl player = PlayerScene.StartWithBoss();
 		Assert.Equal( player.hitPointMax, player.hitPoint );
 		Assert.True( PlayerScene.StandOffUntilHit( player, 1800 ), "not hit" );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -75,7 +75,7 @@ public sealed class PlayerTests : ServerTest
 		Assert.Equal( 0, heal.count );
 		Assert.True( before < player.hitPointMax );
 		Assert.Equal( player.hitPointMax, player.hitPoint );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -100,7 +100,7 @@ public sealed class PlayerTests : ServerTest
 		EngineLoop.Run( 2 );
 		Assert.Equal( 1, weapons.activeWeaponIndex );
 		Assert.Equal( WeaponParam.WeaponType.SNIPER_RIFLE, weapons.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT1 ).weaponType );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -125,7 +125,7 @@ public sealed class PlayerTests : ServerTest
 		float stepped = player.attachTransform.position.x - before.x;
 		Assert.True( stepped > walked * 1.5f, "stepped " + stepped + " walked " + walked );
 		Assert.True( player.overBoost.gaugeRate < gauge );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -152,7 +152,7 @@ public sealed class PlayerTests : ServerTest
 		Vector3 line = ( shot.transform.position - from ).normalized;
 		Vector3 toTarget = target.transform.position - from;
 		Assert.True( ( toTarget - line * Vector3.Dot( toTarget, line ) ).magnitude < 50f, "from " + from + " to " + shot.transform.position );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -175,7 +175,7 @@ public sealed class PlayerTests : ServerTest
 		BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 20 );
 		Assert.Same( side.GetComponent<CameraLockObject>(), player.cameraLock.lockObject );
 		BattleInput.Lift();
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	static ShotBullet Aimed( GameObject _target )
@@ -206,7 +206,7 @@ public sealed class PlayerTests : ServerTest
 		WeaponParam charge = player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT3 );
 		BattleInput.ChargeAttack( 45 );
 		Assert.True( EngineLoop.RunUntil( () => Fired( charge ), 30 ), charge.weaponType + " fired nothing" );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -222,7 +222,7 @@ public sealed class PlayerTests : ServerTest
 		WeaponParam special = player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT2 );
 		BattleInput.SpecialAttack();
 		Assert.True( EngineLoop.RunUntil( () => Fired( special ), 30 ), special.weaponType + " fired nothing" );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	static bool Fired( WeaponParam _param )
@@ -256,7 +256,7 @@ public sealed class PlayerTests : ServerTest
 		Assert.True( EngineLoop.RunUntil( () => !boost.isActive, 1800 ) );
 		Assert.True( boost.overHeat );
 		Assert.True( EngineLoop.RunUntil( () => !boost.overHeat, 300 ) );
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -402,28 +402,5 @@ internal static class PlayerScene
 		MissionRoomComm.CreateNewRoom( room );
 		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( 0 ), string.Empty );
 		Wait( () => MissionRoomComm.instance.m_state == MissionRoomComm.State.Active, 10, "room" );
-	}
-
-	/// <summary>
-	/// No exception was logged.
-	/// </summary>
-	public static void AssertNoPlayerErrors()
-	{
-		string errors = Errors();
-		Assert.True( errors == "", errors );
-	}
-
-	/// <summary>
-	/// The exceptions the game logged (the loop logs them and goes on).
-	/// </summary>
-	public static string Errors()
-	{
-		List<string> errors = new List<string>();
-		foreach ( string line in UnityEngine.Debug.Messages ) {
-			if ( line.Contains( "Exception" ) ) {
-				errors.Add( line.Length > 600 ? line.Substring( 0, 600 ) : line );
-			}
-		}
-		return string.Join( "\n----\n", errors.GetRange( 0, Math.Min( 5, errors.Count ) ) );
 	}
 }

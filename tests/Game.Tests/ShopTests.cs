@@ -434,11 +434,6 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>No screen job logged an exception.</summary>
-	private static void AssertNoException()
-	{
-		string[] exceptions = UnityEngine.Debug.Messages.Where( m => m.StartsWith( "Exception:" ) ).Distinct().Take( 3 ).ToArray();
-		Assert.True( exceptions.Length == 0, string.Join( "\n", exceptions ) );
-	}
 
 	/// <summary>The first item the buy list shows (ItemParam.ID order, shopEnable).</summary>
 	private static ItemParam.ID FirstItemOnSale()

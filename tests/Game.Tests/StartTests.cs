@@ -152,7 +152,7 @@ public sealed class StartTests : ServerTest
 		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonLogOut", null );
 		Wait( () => Application.loadedLevelName == "menuTitle", 10, "log out" );
 		EngineLoop.Run( 5 );
-		Assert.DoesNotContain( UnityEngine.Debug.Messages, m => m.StartsWith( "Exception" ) );
+		AssertNoException();
 	}
 
 	/// <summary>
@@ -221,7 +221,7 @@ public sealed class StartTests : ServerTest
 		Assert.Equal( new[] { "11", "23", "23", "47" },							// a Scout's phase 1 caps
 			new[] { status.m_fontMaxHPMax.text, status.m_fontHealMax.text, status.m_fontActionMax.text, status.m_fontAgilityMax.text } );
 		Assert.NotEqual( string.Empty, status.m_fontMaxHPGrowth.text );
-		Assert.DoesNotContain( UnityEngine.Debug.Messages, m => m.StartsWith( "Exception" ) );
+		AssertNoException();
 	}
 
 	/// <summary>
@@ -236,7 +236,7 @@ public sealed class StartTests : ServerTest
 		EnterName( "Hello all" );
 		Wait( () => EngineLoop.FindAll<UILabel>().Any( _label => _label.transform.parent == Find<GUIChatWindowNGUI>().m_table.transform
 			&& _label.text.StartsWith( "Talker" ) && _label.text.EndsWith( "Hello all" ) ), 10, "chat line" );
-		Assert.DoesNotContain( UnityEngine.Debug.Messages, m => m.StartsWith( "Exception" ) );
+		AssertNoException();
 	}
 
 	//------------------------------------------------------------------

@@ -55,6 +55,29 @@ internal static class TestScenes
 		return string.Join( "\n", log, Math.Max( 0, log.Length - _count ), Math.Min( _count, log.Length ) );
 	}
 
+	/// <summary>
+	/// No exception was logged.
+	/// </summary>
+	public static void AssertNoException()
+	{
+		string errors = Errors();
+		Assert.True( errors == "", errors );
+	}
+
+	/// <summary>
+	/// The exceptions the game logged (the loop logs them and goes on).
+	/// </summary>
+	public static string Errors()
+	{
+		System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+		foreach ( string line in UnityEngine.Debug.Messages ) {
+			if ( line.Contains( "Exception" ) ) {
+				errors.Add( line.Length > 600 ? line.Substring( 0, 600 ) : line );
+			}
+		}
+		return string.Join( "\n----\n", errors.GetRange( 0, Math.Min( 5, errors.Count ) ) );
+	}
+
 	public static T Find<T>() where T : Component
 	{
 		foreach ( T t in EngineLoop.FindAll<T>() ) {

@@ -39,7 +39,7 @@ public sealed class TutorialTests : ServerTest
 		BattleInput.ChangeWeapon( 1 );
 		AttackUntil( () => TargetCount() == 0 );
 		BackToTheList();
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -67,7 +67,7 @@ public sealed class TutorialTests : ServerTest
 		}
 		AttackUntil( () => TargetCount() == 0, attack );
 		BackToTheList();
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -92,7 +92,7 @@ public sealed class TutorialTests : ServerTest
 		BattleInput.Attack( 300 );
 		Assert.Equal( 1, TargetCount() );
 		BackToTheList();
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	/// <summary>
@@ -107,7 +107,7 @@ public sealed class TutorialTests : ServerTest
 		Assert.NotNull( window );
 		window.gameObject.SendMessage( "OnOk", null );
 		BackToTheList();
-		PlayerScene.AssertNoPlayerErrors();
+		TestScenes.AssertNoException();
 	}
 
 	//------------------------------------------------------------------
