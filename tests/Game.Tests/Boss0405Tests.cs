@@ -130,7 +130,7 @@ public sealed class Boss0405Tests : ServerTest
 		LogInWithCharacter( "Hunter" );
 		SceneManager.instance.PushMissionRoomSelect();
 		Wait( () => Application.loadedLevelName == "missionSelect" && Find<MissionSelectScene>() != null, 10, "mission select" );
-		BossFight.CreateRoom( GameConst.BossType.DINOSAUR );
+		CreateRoom( GameConst.BossType.DINOSAUR );
 		SceneManager.instance.PushMissionRoom();
 		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "room" );
 		MissionRoomScene room = Find<MissionRoomScene>();
@@ -167,22 +167,6 @@ internal static class BossFight
 		Assert.True( EngineLoop.RunUntil( () => Application.loadedLevelName == _level && StageStatic.instance != null, 60 * 60 ) );
 		Assert.True( BattleInput.WaitForControl() );
 		return (BossStatus)UnityEngine.Object.FindObjectOfType( typeof( BossStatus ) );
-	}
-
-	/// <summary>
-	/// A new room with the first mission against _boss, as the create-room window makes it.
-	/// </summary>
-	public static void CreateRoom( GameConst.BossType _boss )
-	{
-		RoomInfo room = new RoomInfo();
-		room.roomNo = 0;
-		MissionRoomComm.CreateNewRoom( room );
-		int index = 0;
-		while ( MissionList.instance.Get( index ).bossType != _boss ) {
-			++index;
-		}
-		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( index ), string.Empty );
-		Wait( () => MissionRoomComm.instance.isRoomInEnd, 10, "room" );
 	}
 
 	/// <summary>

@@ -345,19 +345,6 @@ public sealed class FlowTests : ServerTest
 	}
 
 	//------------------------------------------------------------------
-
-	/// <summary>
-	/// A new room with the first mission chosen, as the create-room window does.
-	/// </summary>
-	private static void CreateRoom()
-	{
-		RoomInfo room = new RoomInfo();
-		room.roomNo = 0;
-		MissionRoomComm.CreateNewRoom( room );
-		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( 0 ), string.Empty );
-		Assert.True( Until( () => MissionRoomComm.instance.isRoomInEnd, 10 ) );
-		Assert.Equal( MissionRoomComm.RoomInResult.Success, MissionRoomComm.instance.roomInResult );
-	}
 }
 
 /// <summary>

@@ -391,16 +391,4 @@ internal static class PlayerScene
 		target.GetComponent<CameraLockObject>().m_type = CameraLockObject.Type.Enemy;
 		return target;
 	}
-
-	/// <summary>
-	/// A new room with the first mission (the gorilla's), as the create-room window does.
-	/// </summary>
-	public static void CreateRoom()
-	{
-		RoomInfo room = new RoomInfo();
-		room.roomNo = 0;
-		MissionRoomComm.CreateNewRoom( room );
-		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( 0 ), string.Empty );
-		Wait( () => MissionRoomComm.instance.m_state == MissionRoomComm.State.Active, 10, "room" );
-	}
 }

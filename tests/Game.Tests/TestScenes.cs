@@ -191,6 +191,23 @@ internal static class TestScenes
 	}
 
 	/// <summary>
+	/// A new room with the first mission against _boss (the gorilla's: the list's first), as the create-room window makes it.
+	/// </summary>
+	public static void CreateRoom( GameConst.BossType _boss = GameConst.BossType.GORILLA )
+	{
+		RoomInfo room = new RoomInfo();
+		room.roomNo = 0;
+		MissionRoomComm.CreateNewRoom( room );
+		int index = 0;
+		while ( MissionList.instance.Get( index ).bossType != _boss ) {
+			++index;
+		}
+		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( index ), string.Empty );
+		Wait( () => MissionRoomComm.instance.isRoomInEnd, 10, "room" );
+		Assert.Equal( MissionRoomComm.RoomInResult.Success, MissionRoomComm.instance.roomInResult );
+	}
+
+	/// <summary>
 	/// Logs in through the title and stores a male Vanguard named _name.
 	/// </summary>
 	public static void LogInWithCharacter( string _name )
