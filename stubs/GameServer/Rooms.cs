@@ -500,9 +500,10 @@ namespace GameServer
 					_m.initPos = initPos;
 					// the target's request for the boss's next action: the next of the boss's actions at the target's
 					// distance, to every member
-					int[][] actions = Tables.BossActions[Math.Min(Math.Max(_m.bossType, 0), Tables.BossActions.Length - 1)];
+					int[][][] actions = Tables.BossActions[Math.Min(Math.Max(_m.bossType, 0), Tables.BossActions.Length - 1)];
 					if (actionRequest && actions != null) {
-						int[] band = actions[Tables.BossActionRange(distance)];
+						int state = Tables.BossLifeState(_m.maxLife - _m.totalDamage, _m.maxLife);
+						int[] band = actions[Math.Min(state, actions.Length - 1)][Tables.BossActionRange(distance)];
 						_m.action = band[_m.actionCount++ % band.Length];
 						for (int i = 0; i < 4; i++) {
 							_m.actionUpdate[i] = true;

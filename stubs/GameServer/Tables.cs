@@ -199,17 +199,30 @@ namespace GameServer
 
 		/// <summary>
 		/// The actions the game server hands out in turn on the target's requests, per boss type (GameConst.BossType
-		/// 1..8) and distance band of the target (BossActionDecide: under SHORT_DIST 200, under MIDDLE_DIST 400, farther):
-		/// the state numbers of the client's first-life-state action tables, most likely first (boss01ActionList,
-		/// boss02ActionList, boss03ActionList at rank 1); none for the others.
+		/// 1..8), life state of the server's life (BossStatus: first, middle at MIDDLE_RATE, pinch at PINCH_RATE; the
+		/// last listed serves the later ones) and distance band of the target (BossActionDecide: under SHORT_DIST 200,
+		/// under MIDDLE_DIST 400, farther): the state numbers of the client's action tables, most likely first
+		/// (boss01ActionList, boss02ActionList, boss03ActionList first life state, boss08ActionList at rank 1); none for the others.
 		/// </summary>
-		public static readonly int[][][] BossActions = {
+		public static readonly int[][][][] BossActions = {
 			null,
-			new[] { new[] { 2, 6, 12 }, new[] { 3, 6, 7, 12 }, new[] { 7, 8, 12 } },
-			new[] { new[] { 1, 9, 12 }, new[] { 1, 9, 3, 12 }, new[] { 3, 1, 9, 12 } },
-			new[] { new[] { 3, 1, 2, 8 }, new[] { 4, 6, 5, 9 }, new[] { 5, 6, 9 } },
-			null, null, null, null, null,
+			new[] { new[] { new[] { 2, 6, 12 }, new[] { 3, 6, 7, 12 }, new[] { 7, 8, 12 } } },
+			new[] { new[] { new[] { 1, 9, 12 }, new[] { 1, 9, 3, 12 }, new[] { 3, 1, 9, 12 } } },
+			new[] { new[] { new[] { 3, 1, 2, 8 }, new[] { 4, 6, 5, 9 }, new[] { 5, 6, 9 } } },
+			null, null, null, null,
+			new[] {
+				new[] { new[] { 11, 9, 8, 10 }, new[] { 8, 11, 9, 10 }, new[] { 11, 9, 10 } },
+				new[] { new[] { 11, 9, 8, 10 }, new[] { 11, 8, 12, 10 }, new[] { 11, 10, 9, 12 } },
+				new[] { new[] { 11, 10, 8, 9 }, new[] { 11, 8, 10, 12 }, new[] { 11, 10, 10, 12 } },
+			},
 		};
+
+		/// <summary>The life state (0 first, 1 middle, 2 pinch) of _life of _maxLife, as BossStatus judges it.</summary>
+		public static int BossLifeState(int _life, int _maxLife)
+		{
+			float rate = _maxLife > 0 ? (float)_life / _maxLife : 1f;
+			return rate <= 0.25f ? 2 : rate <= 0.5f ? 1 : 0;
+		}
 
 		/// <summary>The distance band of BossActions for the distance a target reports (-1: none, as far).</summary>
 		public static int BossActionRange(float _distance)

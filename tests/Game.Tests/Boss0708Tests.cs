@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScenes;
 
 /// <summary>
 /// Boss 07 (eagle, map003_mountain_eagle) and boss 08 (bee, map003_ruincity_bee) in their maps, built by the host's
@@ -40,5 +41,26 @@ public sealed class Boss0708Tests : ServerTest
 		Assert.True( EngineLoop.RunUntil( () => boss08Collection.instance.GeneratorArray.Length > 0, 30 * 60 ) );
 		Assert.True( EngineLoop.RunUntil( () => bee.Motion.NowRequestState == (int)boss08Motion.AnimeRequestState.CollectGenerator_St, 30 * 90 ) );
 		Assert.True( EngineLoop.RunUntil( () => boss08Collection.instance.GeneratorArray.Length == 0, 30 * 5 ) );
+	}
+
+	/// <summary>
+	/// The bee fought in a room: the other member's fire takes the server's life to half, where the server's actions
+	/// include the flash bomb; the bee charges it (three turns of its loop) and fires its bombs, which start their attack.
+	/// </summary>
+	[Fact]
+	public void AtHalfLifeTheBeeChargesAndFiresItsFlashBomb()
+	{
+		int mission = 0;
+		while ( MissionList.instance.Get( mission ).bossType != GameConst.BossType.BEE ) {
+			++mission;
+		}
+		using ( BossRoom room = new BossRoom( mission, "map003_ruincity_bee" ) ) {
+			BossStatus status = room.boss;
+			Assert.Empty( EngineLoop.FindAll<boss08FlashBomb>() );
+			Wait( () => status.isLobby && status.MaxLife > 1000, 10, "server life" );
+			room.MemberFire( status.MaxLife / 2 );
+			Wait( () => status.NowState == BossStatus.LifeState.Middle, 10, "half life" );
+			Wait( () => EngineLoop.FindAll<boss08FlashBomb>().Any( b => b.m_attack.isAttack ), 120, "flash bomb" );
+		}
 	}
 }
