@@ -111,6 +111,7 @@ public static partial class SceneBuilders
 			flashAttack.m_bombFireWideWeapon1 = BossWeapon( "BombFireWideWeapon1", flashBomb );
 			flashAttack.m_bombFireWideWeapon2 = BossWeapon( "BombFireWideWeapon2", flashBomb );
 			flashAttack.m_bombFireWideWeapon3 = BossWeapon( "BombFireWideWeapon3", flashBomb );
+			BossLockOn( flashAttack, flashBomb );
 			flashBomb.AddComponent<boss08FlashBomb>().m_attack = flashAttack;
 		}
 

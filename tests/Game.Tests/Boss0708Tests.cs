@@ -61,6 +61,8 @@ public sealed class Boss0708Tests : ServerTest
 			room.MemberFire( status.MaxLife / 2 );
 			Wait( () => status.NowState == BossStatus.LifeState.Middle, 10, "half life" );
 			Wait( () => EngineLoop.FindAll<boss08FlashBomb>().Any( b => b.m_attack.isAttack ), 120, "flash bomb" );
+			// the bomb fires its own bullets
+			Wait( () => EngineLoop.FindAll<ShotBullet>().Any( b => b.name.Contains( "FlashBombBlt" ) ), 10, "flash bomb bullets" );
 		}
 	}
 }
