@@ -44,19 +44,6 @@ public static partial class SceneBuilders
 		MissionSetups["map001_dome_tiger"] = SetupBoss03;
 	}
 
-	/// <summary>A placeholder model (Resources) given an Animation and the named nodes, once.</summary>
-	static GameObject Boss0203Model( string _path, string[] _nodes )
-	{
-		GameObject model = ResourceLoadUtil.Load( _path );
-		if ( model.GetComponent<Animation>() == null ) {
-			model.AddComponent<Animation>();
-			foreach ( string node in _nodes ) {
-				Node( node, model );
-			}
-		}
-		return model;
-	}
-
 	static Vector3 Boss0203Ring( int _i, int _count, float _radius )
 	{
 		return Quaternion.Euler( 0.0f, 360.0f * _i / _count, 0.0f ) * Vector3.forward * _radius;
@@ -100,8 +87,8 @@ public static partial class SceneBuilders
 		pathRoot.AddComponent<BossMoveNodeCollection>().m_NodeArray = paths;
 
 		// the head just out of the sand (the worm's lock object is made on it while it is above the ground)
-		Boss0203Model( BOSS02_MODEL_PATH, BOSS02_MODEL_NODES ).transform.FindChild( BOSS02_MODEL_NODES[0] ).localPosition = Vector3.up * BOSS02_HEAD_HEIGHT;
-		Boss0203Model( BOSS02CH_MODEL_PATH, BOSS02CH_MODEL_NODES );
+		BossModel( BOSS02_MODEL_PATH, BOSS02_MODEL_NODES ).transform.FindChild( BOSS02_MODEL_NODES[0] ).localPosition = Vector3.up * BOSS02_HEAD_HEIGHT;
+		BossModel( BOSS02CH_MODEL_PATH, BOSS02CH_MODEL_NODES );
 		BossBullet( BOSS02_BEAM_PATH );
 
 		// the core bomb: its own character controller and the blast's hit sphere
@@ -181,7 +168,7 @@ public static partial class SceneBuilders
 		}
 		bushRoot.AddComponent<BossMoveNodeCollection>().m_NodeArray = bushes;
 
-		Boss0203Model( BOSS03_MODEL_PATH, BOSS03_MODEL_NODES );
+		BossModel( BOSS03_MODEL_PATH, BOSS03_MODEL_NODES );
 		BossBullet( BOSS03_PLASMA_BOMB_PATH );
 		GameObject thunder = ResourceLoadUtil.Load( BOSS03_THUNDER_PATH );
 		if ( thunder.GetComponent<boss03Thunder>() == null ) {
