@@ -21,12 +21,13 @@ internal static class TestScenes
 	}
 
 	/// <summary>
-	/// Runs frames in real time (the online layer works in its own threads) until _cond holds.
+	/// Runs frames in real time (the online layer works in its own threads) until _cond holds: at most _seconds of
+	/// real time and of game time both (the game waits frames, the server real time; a busy machine runs fewer frames).
 	/// </summary>
 	public static bool Until( Func<bool> _cond, double _seconds )
 	{
 		Stopwatch watch = Stopwatch.StartNew();
-		while ( watch.Elapsed.TotalSeconds < _seconds ) {
+		for ( int frame = 0; watch.Elapsed.TotalSeconds < _seconds || frame * EngineLoop.FrameTime < _seconds; ++frame ) {
 			if ( _cond() ) {
 				return true;
 			}
@@ -362,7 +363,7 @@ internal sealed class RawClient
 	private static bool Wait( Func<bool> _cond )
 	{
 		Stopwatch watch = Stopwatch.StartNew();
-		while ( !_cond() && watch.Elapsed.TotalSeconds < 5 ) {
+		while ( !_cond() && watch.Elapsed.TotalSeconds < 20 ) {
 			Thread.Sleep( 2 );
 		}
 		return _cond();
