@@ -132,7 +132,48 @@ public sealed class MyRoomTests : ServerTest
 		AssertNoException();
 	}
 
+	/// <summary>
+	/// My room armor: a head armor bought into the box and dropped on the head slot is worn; after the lobby's log out
+	/// and a new log-in through the title the character still wears it (the server kept it).
+	/// </summary>
+	[Fact]
+	public void AHeadArmorSetInMyRoomIsStillWornAfterLoggingOutAndIn()
+	{
+		const ItemParam.ID HEAD = ItemParam.ID.ARMOR_HEAD_002;
+		OpenLobby( "Roomer" );
+		BuyItem( HEAD );
+		MyRoomArmor room = OpenRoom<MyRoomArmor>( "OnButtonArmorSettingPush", "Scene/Menu/myRoomArmor" );
+		MenuDragButton icon = room.m_guiItemBox.itemIcon[PlayerData.instance.itemBox.GetItemSingleIndex( HEAD )].dragButton;
+		Drop( icon, room.transform.FindChild( "ButtonHead" ).GetComponent<MenuDragButton>() );
+		Assert.Equal( (int)HEAD, PlayerData.instance.ActiveCharacterData.avatarHead );
+
+		// back through my room to the lobby, log out, and in again through the title
+		Push( room.m_backButton );
+		Wait( () => Application.loadedLevelName == "myRoom" && Find<MyRoomRootScene>() != null, 10, "my room" );
+		Find<MyRoomRootScene>().gameObject.SendMessage( "OnButtonBackPush", null );
+		Wait( () => Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null, 10, "lobby" );
+		EngineLoop.Run( 2 );
+		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonLogOut", null );
+		Wait( () => Application.loadedLevelName == "menuTitle", 10, "log out" );
+		EngineLoop.Run( 2 );
+		Wait( () => GameObject.Find( "FontInfomationMessage" ).GetComponent<SystemFont>().enabled, 20, "information" );
+		OpenLobby();
+		Assert.Equal( (int)HEAD, PlayerData.instance.ActiveCharacterData.avatarHead );
+		AssertNoException();
+	}
+
 	//------------------------------------------------------------------
+
+	/// <summary>
+	/// The old UI's drop of _dragged on _target, as MenuDragButton's drag does when it ends over the target: the
+	/// target's drop event; then the server's answer.
+	/// </summary>
+	private static void Drop( MenuDragButton _dragged, MenuDragButton _target )
+	{
+		_target.dragReceiver.onDrag( _target.dragReceiver, _dragged );
+		Wait( () => OnlineBehaviour.Instance().getCommQueue() == 0, 5, "store" );
+		EngineLoop.Run( 2 );
+	}
 
 	/// <summary>Buys item _id into the warehouse box.</summary>
 	private static void BuyItem( ItemParam.ID _id )

@@ -804,12 +804,15 @@ public sealed class CharacterData
         switch ( kind ) {
             case ArmorSlotKind.HEAD:
             m_avatarHead = single.id;
+            SendArmorSlot( category_gamedata.HEAD, m_avatarHead, _onlineBehaviour );
             break;
             case ArmorSlotKind.BODY:
             m_avatarBody = single.id;
+            SendArmorSlot( category_gamedata.BODY, m_avatarBody, _onlineBehaviour );
             break;
             case ArmorSlotKind.LEG:
             m_avatarLeg = single.id;
+            SendArmorSlot( category_gamedata.LEGS, m_avatarLeg, _onlineBehaviour );
             break;
             default:
             return ArmorSetResult.ERROR_POSITION;
@@ -835,16 +838,33 @@ public sealed class CharacterData
         switch ( kind ) {
             case ArmorSlotKind.HEAD:
             m_avatarHead = 0;
+            SendArmorSlot( category_gamedata.HEAD, m_avatarHead, _onlineBehaviour );
             break;
             case ArmorSlotKind.BODY:
             m_avatarBody = 0;
+            SendArmorSlot( category_gamedata.BODY, m_avatarBody, _onlineBehaviour );
             break;
             case ArmorSlotKind.LEG:
             m_avatarLeg = 0;
+            SendArmorSlot( category_gamedata.LEGS, m_avatarLeg, _onlineBehaviour );
             break;
         }
 
         return ArmorSetResult.SUCCESS;
+    }
+
+    /// <summary>
+    /// 防具スロットの防具をサーバに送る
+    /// </summary>
+    void SendArmorSlot( category_gamedata _category, int _id, OnlineBehaviour _onlineBehaviour )
+    {
+        // ネットワーク同期
+        if ( _onlineBehaviour != null ) {
+            byte[] _byteArray = _onlineBehaviour.getGameData( _category );
+            int _index = 0;
+            Bytecalc._int_to_byte( _id, ref _byteArray, ref _index );
+            _onlineBehaviour.setGameDataWriteRequest( _category );
+        }
     }
 
     public ItemParam GetArmorSlotParam( ArmorSlotKind _slotKind )
