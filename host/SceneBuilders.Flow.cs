@@ -24,6 +24,11 @@ public static partial class SceneBuilders
 	const int FLOW_MISSIONS_PER_OPERATION = 3;
 
 	/// <summary>
+	/// The result scene's full attack score (its inspector value, as the time, speed and skill scores' 2,500,000).
+	/// </summary>
+	const int FLOW_SCORE_ATTACK_FULL = 2500000;
+
+	/// <summary>
 	/// Extra setup per map scene name, run on the scene root before it is activated (boss objects of that map).
 	/// </summary>
 	public static readonly Dictionary<string, Action<GameObject>> MissionSetups = new Dictionary<string, Action<GameObject>>();
@@ -256,6 +261,7 @@ public static partial class SceneBuilders
 			scene.m_resultScoreDispAttack, scene.m_resultScoreDispSkill, scene.m_resultScoreDispTotal } ) {
 			FlowPlace( score, "m_socre[8]" );
 		}
+		scene.m_scoreAttackFull = FLOW_SCORE_ATTACK_FULL;
 		root.active = true;
 	}
 

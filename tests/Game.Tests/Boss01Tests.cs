@@ -82,9 +82,10 @@ public sealed class Boss01Tests : ServerTest
 			}
 			room.MemberFire( status.NowLife );
 			Wait( () => StageStatic.instance.isBossDestroy, 20, "boss destroy" );
-			// the result follows, and its screen leads back to the lobby
+			// the result follows, scoring the player's part of the damage, and its screen leads back to the lobby
 			Wait( () => SceneManager.instance.missionResult.result == MissionResult.Result.Success
 				&& Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 20, "result" );
+			Assert.True( Find<ResultScene>().m_resultScoreDispAttack.m_setScore > 0 );
 			FlowTests.ForwardToTheLobby();
 		}
 	}
