@@ -358,7 +358,8 @@ public static partial class SceneBuilders
 
 	/// <summary>
 	/// A mission map or tutorial: MissionScene (with its success / failure factors) and StageStatic, and one
-	/// PlayerInitializer per player (the local one, then the others once GameComm reports enough members).
+	/// PlayerInitializer per player (the local one, then the others once GameComm reports enough members); a map has
+	/// the boss's item drops and the mobs.
 	/// _extra (or the MissionSetups entry of the level) adds the map's own objects before the root is activated.
 	/// </summary>
 	public static void BuildMission( string _level, bool _tutorial, Action<GameObject> _extra )
@@ -375,6 +376,7 @@ public static partial class SceneBuilders
 			scene.m_failedFactor1 = new MissionFactor[] { Factor( MissionFactor.FactorType.PLAYER_ALL_DEAD, 0f ) };
 			scene.m_failedFactor2 = new MissionFactor[] { Factor( MissionFactor.FactorType.TIME_UP_SECOND, 600f ) };
 			BossItemRelease( root );
+			MobRespawn( root );
 		}
 
 		// the game info the mission sends to the game server (a scene object: MissionScene and BossComm look it up)

@@ -127,19 +127,7 @@ public sealed class Boss0405Tests : ServerTest
 	[Fact]
 	public void InARoomsMissionTheDinosaurHasTheServersLifeAndTheFireTakesIt()
 	{
-		LogInWithCharacter( "Hunter" );
-		SceneManager.instance.PushMissionRoomSelect();
-		Wait( () => Application.loadedLevelName == "missionSelect" && Find<MissionSelectScene>() != null, 10, "mission select" );
-		CreateRoom( GameConst.BossType.DINOSAUR );
-		SceneManager.instance.PushMissionRoom();
-		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "room" );
-		MissionRoomScene room = Find<MissionRoomScene>();
-		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
-		Wait( () => MissionWaitSessionComm.instance.needCountDown, 10, "count-down" );
-		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
-		Wait( () => Application.loadedLevelName == "map005_desert_dino" && StageStatic.instance != null
-			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
-		Assert.True( BattleInput.WaitForControl() );
+		LaunchRoom( GameConst.BossType.DINOSAUR, "map005_desert_dino" );
 		BossStatus boss = (BossStatus)UnityEngine.Object.FindObjectOfType( typeof( BossStatus ) );
 
 		Assert.True( boss.isLobby );

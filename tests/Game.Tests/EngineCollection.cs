@@ -19,6 +19,8 @@ public abstract class EngineTest : IDisposable
 	{
 		EngineLoop.Reset();
 		ResetSingletons();
+		// the boss rank a room's loading sets stays for later maps; a new run of the program starts at rank 1
+		BossWepParamCollection.BossRank = 1;
 		SceneBuilders.Register();
 	}
 

@@ -191,20 +191,43 @@ internal static class TestScenes
 	}
 
 	/// <summary>
-	/// A new room with the first mission against _boss (the gorilla's: the list's first), as the create-room window makes it.
+	/// A new room with the first mission of rank _rank against _boss (the gorilla's: the list's first), as the
+	/// create-room window makes it.
 	/// </summary>
-	public static void CreateRoom( GameConst.BossType _boss = GameConst.BossType.GORILLA )
+	public static void CreateRoom( GameConst.BossType _boss = GameConst.BossType.GORILLA, int _rank = 1 )
 	{
 		RoomInfo room = new RoomInfo();
 		room.roomNo = 0;
 		MissionRoomComm.CreateNewRoom( room );
 		int index = 0;
-		while ( MissionList.instance.Get( index ).bossType != _boss ) {
+		while ( MissionList.instance.Get( index ).bossType != _boss || MissionList.instance.Get( index ).rank != _rank ) {
 			++index;
 		}
 		MissionRoomComm.MissionSettingNewRoom( MissionList.instance.Get( index ), string.Empty );
 		Wait( () => MissionRoomComm.instance.isRoomInEnd, 10, "room" );
 		Assert.Equal( MissionRoomComm.RoomInResult.Success, MissionRoomComm.instance.roomInResult );
+	}
+
+	/// <summary>
+	/// Logged in with a made Vanguard, a room created through mission select with the first mission of rank _rank
+	/// against _boss, and the room's mission launched through the screens (start, count-down, start; loading) into its
+	/// map _level, where the mission start animation hands the HUD control.
+	/// </summary>
+	public static void LaunchRoom( GameConst.BossType _boss, string _level, int _rank = 1 )
+	{
+		LogInWithCharacter( "Hunter" );
+		SceneManager.instance.PushMissionRoomSelect();
+		Wait( () => Application.loadedLevelName == "missionSelect" && Find<MissionSelectScene>() != null, 10, "mission select" );
+		CreateRoom( _boss, _rank );
+		SceneManager.instance.PushMissionRoom();
+		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "room" );
+		MissionRoomScene room = Find<MissionRoomScene>();
+		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
+		Wait( () => MissionWaitSessionComm.instance.needCountDown, 10, "count-down" );
+		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
+		Wait( () => Application.loadedLevelName == _level && StageStatic.instance != null
+			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
+		Assert.True( BattleInput.WaitForControl() );
 	}
 
 	/// <summary>
