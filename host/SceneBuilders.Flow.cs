@@ -380,7 +380,7 @@ public static partial class SceneBuilders
 		GameObject bullet = EngineLoop.CreatePrefab( "Bullet", typeof( ShotBullet ) );
 		weapons.m_bulletPrefabNormal = bullet;
 		weapons.m_bulletPrefabNormal1 = bullet;
-		weapons.m_bulletPrefabNormal2 = bullet;
+		weapons.m_bulletPrefabNormal2 = TrapPrefab();
 		weapons.m_bulletPrefabNormal3 = bullet;
 		weapons.m_bulletPrefabNormal4 = bullet;
 		weapons.m_bulletPrefabNormal5 = bullet;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -102,6 +103,12 @@ public static partial class SceneBuilders
 				node = child != null ? child.gameObject : PrefabNode( name, node );
 			}
 		}
+		// the trap setting motion of the trap weapons (motion type MOTION_TRAP, clip names headed "trap"; PlayerTrapSet
+		// plays it over the job's trap set time)
+		foreach ( PlayerAnimationControl.AnimationType type in PLAYER_TRAP_SET_CLIPS.Keys ) {
+			string name = PlayerAnimationControl.GetAnimationAllBodyName( type, "trap" );
+			model.GetComponent<Animation>().AddClip( new AnimationClip( name, PLAYER_TRAP_SET_CLIPS[type] ), name );
+		}
 		control.m_avatarPrefab = avatar;
 		control.m_baseModelPrefab = EngineLoop.CreatePrefab( "BaseModel" );
 		return playerBase;
@@ -113,10 +120,24 @@ public static partial class SceneBuilders
 	static readonly float[] PLAYER_MOVE_BY_RANK = { 360f, 300f, 270f, 240f };
 	/// <summary>Gauge a job's step uses by its Action rank (A..D).</summary>
 	static readonly float[] PLAYER_STEP_RATE_BY_RANK = { 0.2f, 0.25f, 0.3f, 0.35f };
+	/// <summary>
+	/// Seconds a job takes to set a trap by its Trap rank (A..D, and None: the Jaganote, which can't, keeps
+	/// PlayerBaseParam's time for no job).
+	/// </summary>
+	static readonly float[] PLAYER_TRAP_SET_TIME_BY_RANK = { 2f, 2.5f, 3f, 3.5f, 3f };
+	/// <summary>
+	/// Lengths (seconds) of the trap setting clips: crouching, the hands on the ground (the trap is set at its end),
+	/// standing up. PlayerTrapSet plays them at the speed that fits them into the job's trap set time.
+	/// </summary>
+	static readonly Dictionary<PlayerAnimationControl.AnimationType, float> PLAYER_TRAP_SET_CLIPS = new Dictionary<PlayerAnimationControl.AnimationType, float> {
+		{ PlayerAnimationControl.AnimationType.TrapSetStart, 0.5f },
+		{ PlayerAnimationControl.AnimationType.TrapSetLoop, 1f },
+		{ PlayerAnimationControl.AnimationType.TrapSetEnd, 0.5f },
+	};
 
 	/// <summary>
 	/// The player prefab's PlayerBaseParam as the maps use it (life, heal, over boost, and each job's life rate,
-	/// natural heal, move speed, step distance and step gauge rate, graded by the job's ranks).
+	/// natural heal, move speed, step distance, step gauge rate and trap set time, graded by the job's ranks).
 	/// </summary>
 	public static PlayerBaseParam PlayerBaseParamDefault()
 	{
@@ -144,6 +165,10 @@ public static partial class SceneBuilders
 		param.m_stepActionRateJaganote = PlayerStepRate( PlayerBaseParam.Job.Jaganote );
 		param.m_stepActionRateScout = PlayerStepRate( PlayerBaseParam.Job.Scout );
 		param.m_stepActionRateStrider = PlayerStepRate( PlayerBaseParam.Job.Strider );
+		param.m_trapTimeAreaVanguard = PlayerTrapSetTime( PlayerBaseParam.Job.Vanguard );
+		param.m_trapTimeAreaJaganote = PlayerTrapSetTime( PlayerBaseParam.Job.Jaganote );
+		param.m_trapTimeAreaScout = PlayerTrapSetTime( PlayerBaseParam.Job.Scout );
+		param.m_trapTimeAreaStrider = PlayerTrapSetTime( PlayerBaseParam.Job.Strider );
 		param.m_stepTimeBase = 0.5f;
 		param.m_stepTimeMin = 0.2f;
 		param.m_overBoostMoveRateBase = 1.5f;
@@ -161,6 +186,34 @@ public static partial class SceneBuilders
 	static float PlayerStepRate( PlayerBaseParam.Job _job )
 	{
 		return PLAYER_STEP_RATE_BY_RANK[(int)PlayerBaseParam.GetJobAbility( _job, PlayerBaseParam.JobAbility.Action )];
+	}
+
+	static float PlayerTrapSetTime( PlayerBaseParam.Job _job )
+	{
+		return PLAYER_TRAP_SET_TIME_BY_RANK[(int)PlayerBaseParam.GetJobAbility( _job, PlayerBaseParam.JobAbility.Trap )];
+	}
+
+	/// <summary>Radius of a trap's blast: the sphere round where it is set whose colliders its run hits.</summary>
+	const float TRAP_RADIUS = 200f;
+	/// <summary>Layer of a trap's blast, which (in the project's layer collision matrix) meets only the enemies' hit bodies.</summary>
+	const int TRAP_HIT_LAYER = 23;
+
+	/// <summary>
+	/// The trap the trap weapons set (their bullet prefab, WeaponParamCollection bullet type 2): Trap, with the
+	/// trigger sphere (TrapHit) that gathers what is in its blast.
+	/// </summary>
+	public static GameObject TrapPrefab()
+	{
+		GameObject trap = EngineLoop.CreatePrefab( "Trap", typeof( Trap ) );
+		GameObject hit = PrefabNode( "TrapHit", trap, typeof( SphereCollider ), typeof( TrapHit ) );
+		hit.GetComponent<SphereCollider>().isTrigger = true;
+		hit.GetComponent<SphereCollider>().radius = TRAP_RADIUS;
+		hit.layer = TRAP_HIT_LAYER;
+		for ( int layer = 0; layer < 32; ++layer ) {
+			Physics.IgnoreLayerCollision( TRAP_HIT_LAYER, layer, layer != UnityLayer.LAYER_NO_ENEMY_HIT );
+		}
+		trap.GetComponent<Trap>().m_hitObject = hit;
+		return trap;
 	}
 
 	/// <summary>

@@ -325,11 +325,19 @@ namespace UnityEngine
 	public static class Physics
 	{
 		private static HashSet<KeyValuePair<Collider, Collider>> s_touching = new HashSet<KeyValuePair<Collider, Collider>>();
+		/// <summary>The layer collision matrix of the project's physics settings: the pairs of layers that never meet.</summary>
+		private static readonly bool[,] s_ignoreLayers = new bool[32, 32];
+
+		/// <summary>Sets whether colliders on layer1 and layer2 never meet (the layer collision matrix; all meet unless set).</summary>
+		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true)
+		{
+			s_ignoreLayers[layer1, layer2] = s_ignoreLayers[layer2, layer1] = ignore;
+		}
 
 		/// <summary>
 		/// The frame's trigger events, as Unity's physics step sends them: for each pair of enabled colliders on running
-		/// objects, one of them a trigger, whose bounds began to overlap, OnTriggerEnter to each object with the other
-		/// collider; for each pair that stopped, OnTriggerExit.
+		/// objects, one of them a trigger, on layers that meet, whose bounds began to overlap, OnTriggerEnter to each object
+		/// with the other collider; for each pair that stopped, OnTriggerExit.
 		/// </summary>
 		internal static void UpdateTriggers()
 		{
@@ -347,6 +355,7 @@ namespace UnityEngine
 				{
 					Bounds b = other.bounds;
 					if (other == trigger || other.gameObject == trigger.gameObject || (other.isTrigger && touching.Contains(new KeyValuePair<Collider, Collider>(other, trigger)))) continue;
+					if (s_ignoreLayers[trigger.gameObject.layer, other.gameObject.layer]) continue;
 					if (a.min.x <= b.max.x && b.min.x <= a.max.x && a.min.y <= b.max.y && b.min.y <= a.max.y && a.min.z <= b.max.z && b.min.z <= a.max.z)
 					{
 						touching.Add(new KeyValuePair<Collider, Collider>(trigger, other));

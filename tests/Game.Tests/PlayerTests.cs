@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestScenes;
@@ -190,13 +191,13 @@ public sealed class PlayerTests : ServerTest
 
 	/// <summary>
 	/// Each job's weapon fires its charge attack (ACT3: a flick down-right on the attack panel, held to charge,
-	/// released to fire) at the enemy ahead: the Vanguard's and Strider's missiles, the Jaganote's and Scout's laser.
+	/// released to fire) at the enemy ahead: the Vanguard's missiles, the Jaganote's and Scout's laser (the Strider's
+	/// trap weapon sets off its traps there).
 	/// </summary>
 	[Theory]
 	[InlineData( PlayerBaseParam.Job.Vanguard )]
 	[InlineData( PlayerBaseParam.Job.Jaganote )]
 	[InlineData( PlayerBaseParam.Job.Scout )]
-	[InlineData( PlayerBaseParam.Job.Strider )]
 	public void EachJobFiresItsChargeAttack( PlayerBaseParam.Job _job )
 	{
 		GameObject target = null;
@@ -206,6 +207,42 @@ public sealed class PlayerTests : ServerTest
 		WeaponParam charge = player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT3 );
 		BattleInput.ChargeAttack( 45 );
 		Assert.True( EngineLoop.RunUntil( () => Fired( charge ), 30 ), charge.weaponType + " fired nothing" );
+		TestScenes.AssertNoException();
+	}
+
+	/// <summary>
+	/// The Strider's starter bomb trap, launched from a room through the screens into the gorilla's map: walked up to
+	/// the boss, the special flick (ACT2) sets a trap where the player stands once the job's trap set time is over;
+	/// with the boss in its blast the charge flick (ACT3) sets it off: it takes the server's life of the boss, not the
+	/// player's. A flick that the boss's fire breaks off (the player flinching) is flicked again.
+	/// </summary>
+	[Fact]
+	public void TheStridersTrapSetByTheSpecialFlickAndSetOffByTheChargeFlickTakesTheBossLife()
+	{
+		PlayerControl player = PlayerScene.Launch( PlayerBaseParam.Job.Strider );
+		BossStatus boss = EngineLoop.FindAll<BossStatus>().First( s => s.GetComponent<BossDamage>() != null );
+		BattleInput.Walk( new Vector2( 0f, 1f ) );
+		Assert.True( EngineLoop.RunUntil( () => Vector3.Distance( boss.transform.position, player.attachTransform.position ) < 200f, 150 ) );
+		BattleInput.Walk( Vector2.zero );
+		for ( int i = 0; i < 20 && !EngineLoop.FindAll<Trap>().Any(); ++i ) {
+			BattleInput.SpecialAttack();
+			EngineLoop.RunUntil( () => player.action == null, 150 );
+		}
+		Assert.True( EngineLoop.FindAll<Trap>().Any(), "no trap set" );
+		Vector3 trap = EngineLoop.FindAll<Trap>().First().transform.position;
+		Assert.True( EngineLoop.RunUntil( () => Vector3.Distance( boss.transform.position, trap ) < 250f, 300 ), "the boss keeps off" );
+
+		int life = boss.NowLife;
+		float playerLife = 0f;
+		for ( int i = 0; i < 100 && EngineLoop.FindAll<Trap>().Any(); ++i ) {
+			EngineLoop.RunUntil( () => player.action == null, 60 );
+			playerLife = player.hitPoint;
+			BattleInput.ChargeAttack( 1 );
+		}
+		Assert.False( EngineLoop.FindAll<Trap>().Any(), "not set off" );
+		// its blast would take the trap's attack power from the player too
+		Assert.True( player.hitPoint > playerLife - player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT2 ).attackPower );
+		Wait( () => boss.NowLife < life, 10, "the boss's life" );
 		TestScenes.AssertNoException();
 	}
 
