@@ -503,7 +503,8 @@ namespace GameServer
 					int[][][] actions = Tables.BossActions[Math.Min(Math.Max(_m.bossType, 0), Tables.BossActions.Length - 1)];
 					if (actionRequest && actions != null) {
 						int state = Tables.BossLifeState(_m.maxLife - _m.totalDamage, _m.maxLife);
-						int[] band = actions[Math.Min(state, actions.Length - 1)][Tables.BossActionRange(distance)];
+						int[][] bands = actions[state];
+						int[] band = bands[Math.Min(Tables.BossActionRange(_m.bossType, distance), bands.Length - 1)];
 						_m.action = band[_m.actionCount++ % band.Length];
 						for (int i = 0; i < 4; i++) {
 							_m.actionUpdate[i] = true;

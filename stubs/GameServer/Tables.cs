@@ -199,17 +199,47 @@ namespace GameServer
 
 		/// <summary>
 		/// The actions the game server hands out in turn on the target's requests, per boss type (GameConst.BossType
-		/// 1..8), life state of the server's life (BossStatus: first, middle at MIDDLE_RATE, pinch at PINCH_RATE; the
-		/// last listed serves the later ones) and distance band of the target (BossActionDecide: under SHORT_DIST 200,
-		/// under MIDDLE_DIST 400, farther): the state numbers of the client's action tables, most likely first
-		/// (boss01ActionList, boss02ActionList, boss03ActionList first life state, boss08ActionList at rank 1); none for the others.
+		/// 1..8), life state of the server's life (BossStatus: first, middle at MIDDLE_RATE, pinch at PINCH_RATE) and
+		/// distance band of the target (BossActionRange): the state numbers of the client's tables, the same at every
+		/// rank (the eagle's has rank 1 only). Tables of single states (boss01/02/03/08ActionList, state pattern 0)
+		/// most likely first; tables of action lists (boss04ActionList, boss05ActionList from
+		/// Boss005StateListCollection, boss07ActionList from Boss007StateListCollection) list by list, each list's
+		/// states in the order the boss runs them (its invalid 0 left out). The iguana takes its near lists at any
+		/// distance (boss04StateDecide), so it has one band.
 		/// </summary>
 		public static readonly int[][][][] BossActions = {
 			null,
-			new[] { new[] { new[] { 2, 6, 12 }, new[] { 3, 6, 7, 12 }, new[] { 7, 8, 12 } } },
-			new[] { new[] { new[] { 1, 9, 12 }, new[] { 1, 9, 3, 12 }, new[] { 3, 1, 9, 12 } } },
-			new[] { new[] { new[] { 3, 1, 2, 8 }, new[] { 4, 6, 5, 9 }, new[] { 5, 6, 9 } } },
-			null, null, null, null,
+			new[] {
+				new[] { new[] { 2, 6, 12 }, new[] { 3, 6, 7, 12 }, new[] { 7, 8, 12 } },
+				new[] { new[] { 2, 6, 4, 12 }, new[] { 3, 8, 6, 4 }, new[] { 7, 4, 12 } },
+				new[] { new[] { 6, 2, 4, 12 }, new[] { 3, 6, 4, 12 }, new[] { 4, 7, 8 } },
+			},
+			new[] {
+				new[] { new[] { 1, 9, 12 }, new[] { 1, 9, 3, 12 }, new[] { 3, 1, 9, 12 } },
+				new[] { new[] { 1, 12, 9 }, new[] { 1, 5, 9, 12 }, new[] { 12, 9, 8, 1 } },
+				new[] { new[] { 1, 3 }, new[] { 5, 2, 6 }, new[] { 8, 7 } },
+			},
+			new[] {
+				new[] { new[] { 3, 1, 2, 8 }, new[] { 4, 6, 5, 9 }, new[] { 5, 6, 9 } },
+				new[] { new[] { 3, 1, 2, 7 }, new[] { 4, 6, 5, 7 }, new[] { 5, 9, 7 } },
+				new[] { new[] { 3, 2, 1, 7 }, new[] { 5, 4, 6, 7 }, new[] { 5, 7, 9 } },
+			},
+			new[] {
+				new[] { new[] { 3, 2, 4, 1, 7 } },
+				new[] { new[] { 5, 2, 6, 3, 1 } },
+				new[] { new[] { 7, 4, 2 } },
+			},
+			new[] {
+				new[] { new[] { 1, 5 }, new[] { 7, 1, 6, 7, 1 }, new[] { 6, 4, 6, 4, 6, 6, 4, 7, 6 } },
+				new[] { new[] { 6, 2, 2, 5, 5, 2 }, new[] { 7, 6, 6, 7, 7 }, new[] { 6, 4, 6, 4, 7, 2, 4, 6, 6 } },
+				new[] { new[] { 6, 3, 5, 3, 3, 5 }, new[] { 7, 6, 3, 6, 7, 5, 7 }, new[] { 6, 4, 6, 4, 7, 3 } },
+			},
+			null,
+			new[] {
+				new[] { new[] { 2, 7, 8 }, new[] { 3, 8 }, new[] { 4, 8 } },
+				new[] { new[] { 2, 3, 8 }, new[] { 7, 4, 8 }, new[] { 4, 8, 3 } },
+				new[] { new[] { 7, 8, 5 }, new[] { 4, 8, 5 }, new[] { 8, 5, 4 } },
+			},
 			new[] {
 				new[] { new[] { 11, 9, 8, 10 }, new[] { 8, 11, 9, 10 }, new[] { 11, 9, 10 } },
 				new[] { new[] { 11, 9, 8, 10 }, new[] { 11, 8, 12, 10 }, new[] { 11, 10, 9, 12 } },
@@ -224,14 +254,24 @@ namespace GameServer
 			return rate <= 0.25f ? 2 : rate <= 0.5f ? 1 : 0;
 		}
 
-		/// <summary>The distance band of BossActions for the distance a target reports (-1: none, as far).</summary>
-		public static int BossActionRange(float _distance)
+		/// <summary>
+		/// The distance band of BossActions for the distance a target reports (-1: none, as far): near under 200 and
+		/// middle under 400 (BossActionDecide), the dinosaur's middle under 600 (boss05StateDecide), the eagle's near
+		/// under 300 and middle under 700 (boss07StateDecide).
+		/// </summary>
+		public static int BossActionRange(int _bossType, float _distance)
 		{
-			return (_distance >= 0f && _distance < 200f) ? 0 : (_distance >= 0f && _distance < 400f) ? 1 : 2;
+			float near = _bossType == 7 ? 300f : 200f, middle = _bossType == 5 ? 600f : _bossType == 7 ? 700f : 400f;
+			return (_distance >= 0f && _distance < near) ? 0 : (_distance >= 0f && _distance < middle) ? 1 : 2;
 		}
 
-		/// <summary>Boss life at rank 0 per boss type (GameConst.BossType 1..8); rank n multiplies it by n+1.</summary>
-		public static readonly int[] BossLife = { 0, 30000, 36000, 32000, 40000, 45000, 30000, 42000, 48000 };
+		/// <summary>
+		/// Boss life at rank 0 per boss type (GameConst.BossType 1..8); rank n multiplies it by n+1. The client holds
+		/// no boss life (BossStatus's inspector life is only the offline one), so these are the stand-in's: one
+		/// player's fire through the HUD (some 20-40 life a second) takes a rank-1 boss in two to three minutes of
+		/// the map's 600 s time-up; a room of four takes the higher ranks.
+		/// </summary>
+		public static readonly int[] BossLife = { 0, 2400, 2600, 2400, 2800, 3000, 2400, 2800, 3100 };
 
 		public static int BossMaxLife(int _bossType, int _rank)
 		{

@@ -42,14 +42,16 @@ public sealed class Boss01Tests : ServerTest
 	/// <summary>
 	/// Each boss of 01-03 fought in a launched room: its life is the game server's and it runs the server's actions;
 	/// the player, steered on the HUD, walks up to it, locks on and fires, the bullets hit its body and the server's
-	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire takes
-	/// the server's life on through the life states to 0, the boss dies, and the result follows (back to the lobby).
+	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire (or,
+	/// _alone, the player's own) takes the server's life on through the life states to 0, in each later state the
+	/// boss runs actions its first state's table (the client's) has not, it dies, and the result follows (back to
+	/// the lobby); alone, the player takes the rank-1 boss within the map's time-up.
 	/// </summary>
 	[Theory]
-	[InlineData( 0, "map001_dome_gorilla" )]
-	[InlineData( 2, "map005_desert" )]
-	[InlineData( 1, "map001_dome_tiger" )]
-	public void TheRoomsFireTakesTheServersLifeThroughItsStatesToTheBossDeath( int _mission, string _level )
+	[InlineData( 0, "map001_dome_gorilla", false )]
+	[InlineData( 2, "map005_desert", false )]
+	[InlineData( 1, "map001_dome_tiger", true )]
+	public void TheRoomsFireTakesTheServersLifeThroughItsStatesToTheBossDeath( int _mission, string _level, bool _alone )
 	{
 		using ( BossRoom room = new BossRoom( _mission, _level ) ) {
 			BossStatus status = room.boss;
@@ -75,17 +77,38 @@ public sealed class Boss01Tests : ServerTest
 			// the items come down toward the player, into its catch area
 			Assert.True( EngineLoop.RunUntil( () => StageStatic.localItemElementCount > 0, 300 ) );
 
+			BossActionList list = mission.bossType == GameConst.BossType.GORILLA ? new boss01ActionList( mission.rank )
+				: mission.bossType == GameConst.BossType.WORM ? new boss02ActionList( mission.rank ) : new boss03ActionList( mission.rank );
+			BossComm comm = status.GetComponent<BossComm>();
 			foreach ( BossStatus.LifeState state in new[] { BossStatus.LifeState.Middle, BossStatus.LifeState.Pinch } ) {
 				float rate = state == BossStatus.LifeState.Middle ? BossStatus.MIDDLE_RATE : BossStatus.PINCH_RATE;
-				room.MemberFire( status.NowLife - (int)( status.MaxLife * rate ) );
-				Wait( () => status.NowState == state, 10, state.ToString() );
+				Fire( room, _alone, state.ToString(), () => status.NowState == state, status.NowLife - (int)( status.MaxLife * rate ) );
+				int before = comm.ActionNo;
+				bool next = false;
+				Fire( room, _alone, state + " action", () => ( next |= comm.ActionNo != before )
+					&& !list.FirstAction.Any( range => range.Any( act => act.StateNo == comm.ActionNo ) ), 0 );
 			}
-			room.MemberFire( status.NowLife );
-			Wait( () => StageStatic.instance.isBossDestroy, 20, "boss destroy" );
+			Fire( room, _alone, "boss destroy", () => StageStatic.instance.isBossDestroy, status.NowLife );
 			// the result follows, and its screen leads back to the lobby
 			Wait( () => SceneManager.instance.missionResult.result == MissionResult.Result.Success
 				&& Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 20, "result" );
 			FlowTests.ForwardToTheLobby();
+		}
+	}
+
+	/// <summary>
+	/// Until _done: the other member's fire of _damage, or _alone, the player's fire through the HUD (for at most the
+	/// map's time-up of 600 s).
+	/// </summary>
+	static void Fire( BossRoom _room, bool _alone, string _what, Func<bool> _done, int _damage )
+	{
+		if ( _alone ) {
+			Assert.True( BossFight.FireUntil( _room.boss, _done, 600 ), _what );
+		} else {
+			if ( _damage > 0 ) {
+				_room.MemberFire( _damage );
+			}
+			Wait( _done, 20, _what );
 		}
 	}
 

@@ -121,30 +121,43 @@ public sealed class Boss0405Tests : ServerTest
 
 	/// <summary>
 	/// Launched from a room through the screens (start, count-down, start; loading) the mission runs on the game
-	/// server: the dinosaur is joined to it (BossComm), has the server's life for the room's boss and rank, and the
-	/// player's fire takes that life there.
+	/// server: the boss is joined to it (BossComm), has the server's life for the room's boss and rank, the player's
+	/// fire takes that life there, and the boss runs the server's actions: the iguana stamps its tail and fires its
+	/// stick beam, the dinosaur charges and fires its mortar.
 	/// </summary>
-	[Fact]
-	public void InARoomsMissionTheDinosaurHasTheServersLifeAndTheFireTakesIt()
+	[Theory]
+	[InlineData( GameConst.BossType.IGUANA, "map007_cave_lizard" )]
+	[InlineData( GameConst.BossType.DINOSAUR, "map005_desert_dino" )]
+	public void InARoomsMissionTheBossHasTheServersLifeAndActionsAndTheFireTakesIt( GameConst.BossType _boss, string _level )
 	{
 		LogInWithCharacter( "Hunter" );
 		SceneManager.instance.PushMissionRoomSelect();
 		Wait( () => Application.loadedLevelName == "missionSelect" && Find<MissionSelectScene>() != null, 10, "mission select" );
-		CreateRoom( GameConst.BossType.DINOSAUR );
+		CreateRoom( _boss );
 		SceneManager.instance.PushMissionRoom();
 		Wait( () => Application.loadedLevelName == "missionRoom" && Find<MissionRoomScene>() != null, 10, "room" );
 		MissionRoomScene room = Find<MissionRoomScene>();
 		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
 		Wait( () => MissionWaitSessionComm.instance.needCountDown, 10, "count-down" );
 		room.gameObject.SendMessage( "OnPushButtonStart", room.gameObject );
-		Wait( () => Application.loadedLevelName == "map005_desert_dino" && StageStatic.instance != null
+		Wait( () => Application.loadedLevelName == _level && StageStatic.instance != null
 			&& StageStatic.instance.playerCollection.length > 0, 30, "map" );
 		Assert.True( BattleInput.WaitForControl() );
 		BossStatus boss = (BossStatus)UnityEngine.Object.FindObjectOfType( typeof( BossStatus ) );
 
 		Assert.True( boss.isLobby );
-		Assert.Equal( GameServer.Tables.BossMaxLife( (int)GameConst.BossType.DINOSAUR, MissionRoomComm.selectMission.rank ), boss.MaxLife );
+		Assert.Equal( GameServer.Tables.BossMaxLife( (int)_boss, MissionRoomComm.selectMission.rank ), boss.MaxLife );
 		Assert.True( BossFight.FireUntil( boss, () => boss.NowLife < boss.MaxLife, 60 ), "life " + boss.NowLife );
+
+		boss04Control iguana = boss.GetComponent<boss04Control>();
+		boss05Control dinosaur = boss.GetComponent<boss05Control>();
+		bool move = false, shot = false;
+		Assert.True( EngineLoop.RunUntil( () => {
+			move |= iguana != null ? iguana.Status == boss04Control.AIState.TailStamp
+				: dinosaur.Status >= boss05Control.AIState.Charge1 && dinosaur.Status <= boss05Control.AIState.Charge3;
+			shot |= iguana != null ? Count<ShotBullet>( "Boss004BeamBlt" ) > 0 : Count<boss05Mortar>( "Boss005Mortar" ) > 0;
+			return move && shot;
+		}, 30 * 300 ), "tail stamp or charge " + move + ", beam or mortar " + shot );
 	}
 }
 

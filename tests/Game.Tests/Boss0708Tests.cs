@@ -44,25 +44,39 @@ public sealed class Boss0708Tests : ServerTest
 	}
 
 	/// <summary>
-	/// The bee fought in a room: the other member's fire takes the server's life to half, where the server's actions
-	/// include the flash bomb; the bee charges it (three turns of its loop) and fires its bombs, which start their attack.
+	/// The eagle and the bee fought in a room: the other member's fire takes the server's life to half, and the boss
+	/// runs the server's actions: the eagle flies off from where it hovered and dives; the bee, whose actions at half
+	/// life include the flash bomb, charges it (three turns of its loop) and fires its bombs, which start their attack.
 	/// </summary>
-	[Fact]
-	public void AtHalfLifeTheBeeChargesAndFiresItsFlashBomb()
+	[Theory]
+	[InlineData( GameConst.BossType.EAGLE, "map003_mountain_eagle" )]
+	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee" )]
+	public void InARoomAtHalfLifeTheBossRunsTheServersActions( GameConst.BossType _boss, string _level )
 	{
 		int mission = 0;
-		while ( MissionList.instance.Get( mission ).bossType != GameConst.BossType.BEE ) {
+		while ( MissionList.instance.Get( mission ).bossType != _boss ) {
 			++mission;
 		}
-		using ( BossRoom room = new BossRoom( mission, "map003_ruincity_bee" ) ) {
+		using ( BossRoom room = new BossRoom( mission, _level ) ) {
 			BossStatus status = room.boss;
 			Assert.Empty( EngineLoop.FindAll<boss08FlashBomb>() );
 			Wait( () => status.isLobby && status.MaxLife > 1000, 10, "server life" );
+			boss07Control eagle = status.GetComponent<boss07Control>();
+			Vector3 start = status.transform.position;
 			room.MemberFire( status.MaxLife / 2 );
 			Wait( () => status.NowState == BossStatus.LifeState.Middle, 10, "half life" );
-			Wait( () => EngineLoop.FindAll<boss08FlashBomb>().Any( b => b.m_attack.isAttack ), 120, "flash bomb" );
-			// the bomb fires its own bullets
-			Wait( () => EngineLoop.FindAll<ShotBullet>().Any( b => b.name.Contains( "FlashBombBlt" ) ), 10, "flash bomb bullets" );
+			if ( eagle != null ) {
+				bool flown = false, dived = false;
+				Wait( () => {
+					flown |= MathUtil.GetCircleDistance( start, eagle.transform.position ) > 300f;
+					dived |= eagle.Motion.NowRequestState == (int)boss07Motion.AnimeRequestState.Dive_St;
+					return flown && dived;
+				}, 120, "flight and dive" );
+			} else {
+				Wait( () => EngineLoop.FindAll<boss08FlashBomb>().Any( b => b.m_attack.isAttack ), 120, "flash bomb" );
+				// the bomb fires its own bullets
+				Wait( () => EngineLoop.FindAll<ShotBullet>().Any( b => b.name.Contains( "FlashBombBlt" ) ), 10, "flash bomb bullets" );
+			}
 		}
 	}
 }
