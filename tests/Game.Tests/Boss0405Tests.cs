@@ -122,8 +122,8 @@ public sealed class Boss0405Tests : ServerTest
 	/// <summary>
 	/// Launched from a room through the screens (start, count-down, start; loading) the mission runs on the game
 	/// server: the boss is joined to it (BossComm), has the server's life for the room's boss and rank, the player's
-	/// fire takes that life there, and the boss runs the server's actions: the iguana stamps its tail and fires its
-	/// stick beam, the dinosaur charges and fires its mortar.
+	/// fire takes that life there, and as the player fights on, the boss runs the server's actions: the iguana stamps
+	/// its tail and fires its stick beam, the dinosaur charges and (with the player out from under it) fires its mortar.
 	/// </summary>
 	[Theory]
 	[InlineData( GameConst.BossType.IGUANA, "map007_cave_lizard" )]
@@ -152,12 +152,12 @@ public sealed class Boss0405Tests : ServerTest
 		boss04Control iguana = boss.GetComponent<boss04Control>();
 		boss05Control dinosaur = boss.GetComponent<boss05Control>();
 		bool move = false, shot = false;
-		Assert.True( EngineLoop.RunUntil( () => {
+		Assert.True( BossFight.FireUntil( boss, () => {
 			move |= iguana != null ? iguana.Status == boss04Control.AIState.TailStamp
 				: dinosaur.Status >= boss05Control.AIState.Charge1 && dinosaur.Status <= boss05Control.AIState.Charge3;
 			shot |= iguana != null ? Count<ShotBullet>( "Boss004BeamBlt" ) > 0 : Count<boss05Mortar>( "Boss005Mortar" ) > 0;
 			return move && shot;
-		}, 30 * 300 ), "tail stamp or charge " + move + ", beam or mortar " + shot );
+		}, 300 ), "tail stamp or charge " + move + ", beam or mortar " + shot );
 	}
 }
 
