@@ -39,7 +39,7 @@ namespace GameServer
 		private const long ServerInfoInterval = 100;
 
 		/// <summary>The mission a room launched, on the game-server port.</summary>
-		private sealed class Mission
+		private sealed partial class Mission
 		{
 			public int room;
 			public int bossType;
@@ -477,12 +477,13 @@ namespace GameServer
 				float distance = Float(_p, ref pos);
 				float hp = Float(_p, ref pos);
 				float lastAttack = Float(_p, ref pos);
-				Int(_p, ref pos);				// boss unique info id: the stand-in runs no per-boss gimmicks
+				int unique = Int(_p, ref pos);
 				int result = Int(_p, ref pos);
 				float bind = Float(_p, ref pos);
 				int down = Int(_p, ref pos);
 				pos += 9 * 4 * 2;				// area info
 				int initPos = Int(_p, ref pos);
+				ReadUnique(_m, _slot, unique, _p, pos);
 				AddDamage(_m, _slot, id, damage, lifeDamage);
 				if (hp != -2f) {
 					_m.playerHp[_slot] = hp;
@@ -573,7 +574,8 @@ namespace GameServer
 		/// <summary>
 		/// Server info for one member (kind 1, sender 0), read by GameComm:
 		/// int 16 | members: n, id[4], damage[4], boss type, rank, max life | boss: hp, max, current life max, target,
-		/// last attack, down, init pos, action; float bind; float x,y,z; byte action update | result: int result, factor.
+		/// last attack, down, init pos, action; float bind; float x,y,z; byte action update | result: int result, factor |
+		/// boss unique info (WriteUnique).
 		/// </summary>
 		private byte[] ServerInfo(Mission _m, int _slot)
 		{
@@ -613,6 +615,7 @@ namespace GameServer
 			_m.downPending[_slot] = false;
 			i32(_m.result);
 			i32(0);
+			WriteUnique(_m, _slot, p);
 			return p.ToArray();
 		}
 	}

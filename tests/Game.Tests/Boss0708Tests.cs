@@ -44,8 +44,9 @@ public sealed class Boss0708Tests : ServerTest
 	}
 
 	/// <summary>
-	/// The bee fought in a room: the other member's fire takes the server's life to half, where the server's actions
-	/// include the flash bomb; the bee charges it (three turns of its loop) and fires its bombs, which start their attack.
+	/// The bee fought in a room: on the server's instruction it sets a formation of generators and collects them when
+	/// their time is up; the other member's fire takes the server's life to half, where the server's actions include the
+	/// flash bomb; the bee charges it (three turns of its loop) and fires its bombs, which start their attack.
 	/// </summary>
 	[Fact]
 	public void AtHalfLifeTheBeeChargesAndFiresItsFlashBomb()
@@ -56,11 +57,24 @@ public sealed class Boss0708Tests : ServerTest
 		}
 		using ( BossRoom room = new BossRoom( mission, "map003_ruincity_bee" ) ) {
 			BossStatus status = room.boss;
+			boss08Control bee = status.GetComponent<boss08Control>();
 			Assert.Empty( EngineLoop.FindAll<boss08FlashBomb>() );
 			Wait( () => status.isLobby && status.MaxLife > 1000, 10, "server life" );
+			// while no generator stands, the server instructs the bee to set a formation of them
+			Wait( () => boss08Collection.instance.GeneratorArray.Length > 0, 30, "generators set" );
 			room.MemberFire( status.MaxLife / 2 );
 			Wait( () => status.NowState == BossStatus.LifeState.Middle, 10, "half life" );
-			Wait( () => EngineLoop.FindAll<boss08FlashBomb>().Any( b => b.m_attack.isAttack ), 120, "flash bomb" );
+			// it collects them when their time is up
+			Wait( () => bee.Motion.NowRequestState == (int)boss08Motion.AnimeRequestState.CollectGenerator_St, 60, "generators collected" );
+			Wait( () => boss08Collection.instance.GeneratorArray.Length == 0, 10, "generators gone" );
+			// (the flash bomb is among its actions from 200 away: the player steps back whenever it comes over them)
+			PlayerControl player = StageStatic.instance.GetLocalPlayer();
+			Wait( () => {
+				if ( Vector3.Distance( status.transform.position, player.transform.position ) < 150f ) {
+					BattleInput.Stick( new Vector2( 0f, -1f ), 20 );
+				}
+				return EngineLoop.FindAll<boss08FlashBomb>().Any( b => b.m_attack.isAttack );
+			}, 120, "flash bomb" );
 			// the bomb fires its own bullets
 			Wait( () => EngineLoop.FindAll<ShotBullet>().Any( b => b.name.Contains( "FlashBombBlt" ) ), 10, "flash bomb bullets" );
 		}

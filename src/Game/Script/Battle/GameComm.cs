@@ -381,7 +381,7 @@ public sealed class GameComm : MonoBehaviour
 	}
 
 	/// <summary>
-	/// サーバ情報: メンバー、ボス、ミッション結果(書式は stubs/GameServer の ServerInfo と同じ)
+	/// サーバ情報: メンバー、ボス、ミッション結果、ボス固有情報(書式は stubs/GameServer の ServerInfo と同じ)
 	/// </summary>
 	private void ReadServerInfo( CommSerializer _s )
 	{
@@ -417,6 +417,13 @@ public sealed class GameComm : MonoBehaviour
 		MissionResultInfo result = new MissionResultInfo();
 		_s.SerializeInt32( ref result.missionResult );
 		_s.SerializeInt32( ref result.missionFactor );
+
+		// ボス固有情報: ボス固有ID(0 なら無し)に続いてそのボスの BossUnq*Recv
+		int uniqueID = 0;
+		_s.SerializeInt32( ref uniqueID );
+		BossRecvUnique unique = new BossRecvUnique();
+		unique.Serialize( (GameConst.BossType)uniqueID, _s );
+		boss.boss_unq_info = unique.BossUnqElem();
 
 		m_memberInfo = member;
 		m_memberInfoEnable = true;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// ボス08が設置するゲネレータ(陣形プレファブの根). 生成で boss08Collection に登録され, 消えると登録を外す.
-/// 設置から m_CollectTime 秒たつと回収できる.
+/// 設置から m_CollectTime 秒たつと回収できる. 通信中は立っている間それをサーバへ送る.
 /// </summary>
 public class boss08GenCreate : MonoBehaviour
 {
@@ -30,6 +30,12 @@ public class boss08GenCreate : MonoBehaviour
 	void Update()
 	{
 		m_Timer += Time.deltaTime;
+
+		// 通信中は立っていることをサーバへ送る(番号は登録順, ホストなら生存)
+		BossCommBee comm = ( m_BossComm != null ) ? m_BossComm.CommUnq as BossCommBee : null;
+		if( comm != null && GameComm.instance != null && boss08Collection.instance != null ){
+			comm.SendBeeGeneratorAlive( boss08Collection.instance.GeneratorArray.Find( this ), GameComm.instance.IsHost() );
+		}
 	}
 
 	void OnDestroy()
