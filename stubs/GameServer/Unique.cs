@@ -156,7 +156,7 @@ namespace GameServer
 					_m.beeFormation = s_random.Next(range[0], range[1]);
 				}
 				i32(BEE);
-				for (int i = 0; i < BeeGenerators; i++) {
+				for (int i = 0; i < BeeGenerators; i++) {	// the generators' life: they have none
 					i32(-1);
 					i32(-1);
 				}
@@ -170,15 +170,17 @@ namespace GameServer
 				i32(0);
 				i32(0);
 				i32(0);
+				// each unit: its target, where the target sees it, its life (none while it is not there), whether its
+				// target is within its search, its action
 				foreach (WormChild c in _m.wormChildren) {
-					i32(_m.ChildTarget(c));
+					int target = _m.ChildTarget(c), slot = 255 - target;
+					i32(target);
 					f32(c.position[0]);
 					f32(c.position[1]);
 					f32(c.position[2]);
 					i32(c.alive ? Math.Max(0, WormChildLife - c.damage) : -1);
-					int near = 255 - _m.ChildTarget(c);
-					bool found = near >= 0 && near < 4 && c.distance[near] >= 0f
-						&& c.distance[near] < (c.searchWait ? WormChildSearchWait : WormChildSearch);
+					bool found = slot >= 0 && slot < 4 && c.distance[slot] >= 0f
+						&& c.distance[slot] < (c.searchWait ? WormChildSearchWait : WormChildSearch);
 					i32(found ? 1 : 0);
 					i32(c.action);
 				}

@@ -43,7 +43,8 @@ public sealed class Boss01Tests : ServerTest
 	/// Each boss of 01-03 fought in a launched room: its life is the game server's and it runs the server's actions;
 	/// the player, steered on the HUD, walks up to it, locks on and fires, the bullets hit its body and the server's
 	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire takes
-	/// the server's life on through the life states to 0, the boss dies, and the result follows (back to the lobby).
+	/// the server's life on through the life states to 0 (the worm's child units, set in the middle state, go for the
+	/// player and shoot), the boss dies, and the result follows (back to the lobby).
 	/// </summary>
 	[Theory]
 	[InlineData( 0, "map001_dome_gorilla" )]
@@ -79,6 +80,11 @@ public sealed class Boss01Tests : ServerTest
 				float rate = state == BossStatus.LifeState.Middle ? BossStatus.MIDDLE_RATE : BossStatus.PINCH_RATE;
 				room.MemberFire( status.NowLife - (int)( status.MaxLife * rate ) );
 				Wait( () => status.NowState == state, 10, state.ToString() );
+				// the worm sets its child units in the middle state: they go for the member the server names and shoot at it
+				if ( state == BossStatus.LifeState.Middle && status.GetComponent<boss02Control>() != null ) {
+					Wait( () => EngineLoop.FindAll<boss02chControl>().Count() == 3, 30, "child units" );
+					Wait( () => EngineLoop.FindAll<boss02chControl>().Any( c => c.TargetPlayer == player && c.GetComponent<boss02chAttack>().isAttack ), 60, "a child unit's shot" );
+				}
 			}
 			room.MemberFire( status.NowLife );
 			Wait( () => StageStatic.instance.isBossDestroy, 20, "boss destroy" );
