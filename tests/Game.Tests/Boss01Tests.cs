@@ -44,8 +44,9 @@ public sealed class Boss01Tests : ServerTest
 	/// the player, steered on the HUD, walks up to it, locks on and fires, the bullets hit its body and the server's
 	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire (or,
 	/// _alone, the player's own) takes the server's life on through the life states to 0, in each later state the
-	/// boss runs actions its first state's table (the client's) has not, it dies, and the result follows (back to
-	/// the lobby); alone, the player takes the rank-1 boss within the map's time-up.
+	/// boss runs actions its first state's table (the client's) has not (the worm's child units, set in the middle
+	/// state, go for the player and shoot), it dies, and the result follows (back to the lobby); alone, the player
+	/// takes the rank-1 boss within the map's time-up.
 	/// </summary>
 	[Theory]
 	[InlineData( 0, "map001_dome_gorilla", false )]
@@ -68,6 +69,8 @@ public sealed class Boss01Tests : ServerTest
 			Wait( () => status.GetComponent<BossComm>().ActionNo > 0, 10, "the server's action" );
 			bool locked = false, dropped = false;
 			Wait( () => {
+				// (a tap on the boss locks it rather than a child unit nearer the player)
+				BattleInput.TapAt( status.transform.position );
 				BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 );
 				locked |= player.m_lockOn.isLock && status.GetComponentsInChildren<CameraLockObject>().Contains( player.m_lockOn.lockObject );
 				dropped |= EngineLoop.FindAll<BossItem>().Any();
@@ -87,6 +90,11 @@ public sealed class Boss01Tests : ServerTest
 				bool next = false;
 				Fire( room, _alone, state + " action", () => ( next |= comm.ActionNo != before )
 					&& !list.FirstAction.Any( range => range.Any( act => act.StateNo == comm.ActionNo ) ), 0 );
+				// the worm sets its child units in the middle state: they go for the member the server names and shoot at it
+				if ( state == BossStatus.LifeState.Middle && status.GetComponent<boss02Control>() != null ) {
+					Wait( () => EngineLoop.FindAll<boss02chControl>().Count() == 3, 30, "child units" );
+					Wait( () => EngineLoop.FindAll<boss02chControl>().Any( c => c.TargetPlayer == player && c.GetComponent<boss02chAttack>().isAttack ), 60, "a child unit's shot" );
+				}
 			}
 			Fire( room, _alone, "boss destroy", () => StageStatic.instance.isBossDestroy, status.NowLife );
 			// the result follows, scoring the player's part of the damage, and its screen leads back to the lobby

@@ -45,8 +45,9 @@ public sealed class Boss0708Tests : ServerTest
 
 	/// <summary>
 	/// The eagle and the bee fought in a room: the other member's fire takes the server's life to half, and the boss
-	/// runs the server's actions: the eagle flies off from where it hovered and dives; the bee, whose actions at half
-	/// life include the flash bomb, charges it (three turns of its loop) and fires its bombs, which start their attack.
+	/// runs the server's actions: the eagle flies off from where it hovered and dives; the bee sets its generators on
+	/// the server's instruction and collects them when their time is up, and at half life, where its actions include
+	/// the flash bomb, charges it (three turns of its loop) and fires its bombs, which start their attack.
 	/// </summary>
 	[Theory]
 	[InlineData( GameConst.BossType.EAGLE, "map003_mountain_eagle" )]
@@ -62,7 +63,12 @@ public sealed class Boss0708Tests : ServerTest
 			Assert.Empty( EngineLoop.FindAll<boss08FlashBomb>() );
 			Wait( () => status.isLobby && status.MaxLife > 1000, 10, "server life" );
 			boss07Control eagle = status.GetComponent<boss07Control>();
+			boss08Control bee = status.GetComponent<boss08Control>();
 			Vector3 start = status.transform.position;
+			if ( bee != null ) {
+				// while no generator stands, the server instructs the bee to set a formation of them
+				Wait( () => boss08Collection.instance.GeneratorArray.Length > 0, 30, "generators set" );
+			}
 			room.MemberFire( status.MaxLife / 2 );
 			Wait( () => status.NowState == BossStatus.LifeState.Middle, 10, "half life" );
 			if ( eagle != null ) {
@@ -73,7 +79,17 @@ public sealed class Boss0708Tests : ServerTest
 					return flown && dived;
 				}, 120, "flight and dive" );
 			} else {
-				Wait( () => EngineLoop.FindAll<boss08FlashBomb>().Any( b => b.m_attack.isAttack ), 120, "flash bomb" );
+				// it collects them when their time is up
+				Wait( () => bee.Motion.NowRequestState == (int)boss08Motion.AnimeRequestState.CollectGenerator_St, 60, "generators collected" );
+				Wait( () => boss08Collection.instance.GeneratorArray.Length == 0, 10, "generators gone" );
+				// (the flash bomb is among its actions from 200 away: the player steps back whenever it comes over them)
+				PlayerControl player = StageStatic.instance.GetLocalPlayer();
+				Wait( () => {
+					if ( Vector3.Distance( status.transform.position, player.transform.position ) < 150f ) {
+						BattleInput.Stick( new Vector2( 0f, -1f ), 20 );
+					}
+					return EngineLoop.FindAll<boss08FlashBomb>().Any( b => b.m_attack.isAttack );
+				}, 300, "flash bomb" );
 				// the bomb fires its own bullets
 				Wait( () => EngineLoop.FindAll<ShotBullet>().Any( b => b.name.Contains( "FlashBombBlt" ) ), 10, "flash bomb bullets" );
 			}
