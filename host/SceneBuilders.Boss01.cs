@@ -26,6 +26,13 @@ public static partial class SceneBuilders
 
 	/// <summary>The radius of the boss's body, the sphere the player's bullets hit (centred that high above its feet).</summary>
 	const float BOSS01_BODY_RADIUS = 100.0f;
+	/// <summary>
+	/// The fists' attack colliders: how far ahead of the boss they land (boss01Control punches from 120 away) and their
+	/// radius; the radius of the ground round the boss its landings hit.
+	/// </summary>
+	const float BOSS01_FIST_REACH = 100.0f;
+	const float BOSS01_FIST_RADIUS = 60.0f;
+	const float BOSS01_AREA_RADIUS = 300.0f;
 
 	static void RegisterBoss01()
 	{
@@ -103,15 +110,12 @@ public static partial class SceneBuilders
 		decide.m_control = control;
 		control.m_StateDecide = decide;
 
-		// the attack colliders: both fists, the chest (body press), the ground round the boss
+		// the attack colliders: both fists (where they land, ahead of the boss), the chest (body press), the ground round the boss
 		boss01Attack attack = boss.AddComponent<boss01Attack>();
 		attack.m_control = control;
-		attack.m_attackColider = new BossAttackHitCollection();
-		attack.m_attackColider.m_Colider = new BossAttackHit[4];
-		string[] hits = { "AttackHitHandL", "AttackHitHandR", "AttackHitBody", "AttackHitArea" };
-		for ( int i = 0; i < hits.Length; ++i ) {
-			attack.m_attackColider.m_Colider[i] = Node( hits[i], boss, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
-		}
+		attack.m_attackColider = BossHits( BossHit( "AttackHitHandL", boss, BOSS01_FIST_RADIUS ), BossHit( "AttackHitHandR", boss, BOSS01_FIST_RADIUS ),
+			BossHit( "AttackHitBody", boss, BOSS01_BODY_RADIUS ), BossHit( "AttackHitArea", boss, BOSS01_AREA_RADIUS ) );
+		attack.m_attackColider[0].transform.localPosition = attack.m_attackColider[1].transform.localPosition = Vector3.forward * BOSS01_FIST_REACH;
 		BossLockOn( attack, boss );
 		BossBody( boss, BOSS01_BODY_RADIUS, true );
 		control.m_BossComm = BossJoin( boss );

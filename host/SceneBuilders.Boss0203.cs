@@ -37,6 +37,13 @@ public static partial class SceneBuilders
 	const float BOSS02_HEAD_HEIGHT = 10.0f;
 	const float BOSS02CH_BODY_RADIUS = 50.0f;
 	const float BOSS03_BODY_RADIUS = 80.0f;
+	/// <summary>
+	/// The tiger's attack colliders: the tail's sweep round its body (it lashes from 200 away), the claw's reach ahead
+	/// (it claws from 150 away) and radius.
+	/// </summary>
+	const float BOSS03_TAIL_RADIUS = 150.0f;
+	const float BOSS03_CLAW_REACH = 100.0f;
+	const float BOSS03_CLAW_RADIUS = 60.0f;
 
 	static void RegisterBoss0203()
 	{
@@ -190,12 +197,10 @@ public static partial class SceneBuilders
 
 		boss03Attack attack = boss.GetComponent<boss03Attack>();
 		attack.m_control = control;
-		attack.m_attackColider = new BossAttackHitCollection();
-		string[] hits = { "AttackHitTail", "AttackHitDiv", "AttackHitClaw" };
-		attack.m_attackColider.m_Colider = new BossAttackHit[hits.Length];
-		for ( int i = 0; i < hits.Length; ++i ) {
-			attack.m_attackColider.m_Colider[i] = Node( hits[i], boss, typeof( SphereCollider ), typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
-		}
+		// the attack colliders: the tail (its sweep round the body), the mouth (the pounce), the claw (where it lands, ahead)
+		attack.m_attackColider = BossHits( BossHit( "AttackHitTail", boss, BOSS03_TAIL_RADIUS ), BossHit( "AttackHitDiv", boss, BOSS03_BODY_RADIUS ),
+			BossHit( "AttackHitClaw", boss, BOSS03_CLAW_RADIUS ) );
+		attack.m_attackColider[2].transform.localPosition = Vector3.forward * BOSS03_CLAW_REACH;
 		attack.m_plasmaBombWeapon = Node( "PlasmaBombWeapon", boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>();
 		attack.m_plasmaWeapon = new PlayerWeapon[] {
 			Node( "PlasmaWeaponL", boss, typeof( PlayerWeapon ) ).GetComponent<PlayerWeapon>(),

@@ -40,6 +40,16 @@ public static partial class SceneBuilders
 	static readonly Vector3 BOSS05_START_POS = new Vector3( 0.0f, 0.0f, 400.0f );
 	/// <summary>Radius of a boss's shot target: the body the player's bullets hit.</summary>
 	const float BOSS_HIT_RADIUS = 40.0f;
+	/// <summary>Layer of the bosses' attack colliders (UnityLayer.HIT_MASK_BOSS_ATTACK).</summary>
+	const int BOSS_ATTACK_LAYER = 21;
+	/// <summary>
+	/// Radii of the iguana's and the dinosaur's attack colliders: the rolling / charging body, and the tail's sweep round
+	/// the body (its stamp, its turn).
+	/// </summary>
+	const float BOSS04_BODY_HIT_RADIUS = 80.0f;
+	const float BOSS04_TAIL_HIT_RADIUS = 150.0f;
+	const float BOSS05_BODY_HIT_RADIUS = 100.0f;
+	const float BOSS05_TAIL_HIT_RADIUS = 150.0f;
 	const int BOSS05_GIMMICK_COUNT = 3;
 
 	static void RegisterBoss0405()
@@ -106,10 +116,10 @@ public static partial class SceneBuilders
 		decide.m_stateBlock = control.m_stateBlock;
 		control.m_StateDecide = decide;
 
-		// the attack colliders: the rolling body and the tail; the breath and the two stick beams
+		// the attack colliders: the rolling body and the tail (its sweep round the body); the breath and the two stick beams
 		boss04Attack attack = boss.AddComponent<boss04Attack>();
 		attack.m_control = control;
-		attack.m_attackColider = BossHits( boss, "AttackHitBody", "AttackHitTail" );
+		attack.m_attackColider = BossHits( BossHit( "AttackHitBody", boss, BOSS04_BODY_HIT_RADIUS ), BossHit( "AttackHitTail", boss, BOSS04_TAIL_HIT_RADIUS ) );
 		BossLockOn( attack, boss );
 		attack.m_BreathWeapon = BossWeapon( "BreathWeapon", boss );
 		attack.m_LaserLWeapon = BossWeapon( "LaserLWeapon", boss );
@@ -171,10 +181,11 @@ public static partial class SceneBuilders
 		decide.m_stateBlock = control.m_stateBlock;
 		control.m_StateDecide = decide;
 
-		// the attack colliders: the charging body and the tail; the two lasers, the flame, plasma and missiles
+		// the attack colliders: the charging body and the tail (its sweep round the body as it turns); the two lasers,
+		// the flame, plasma and missiles
 		boss05Attack attack = boss.AddComponent<boss05Attack>();
 		attack.m_control = control;
-		attack.m_attackColider = BossHits( boss, "AttackHitBody", "AttackHitTail" );
+		attack.m_attackColider = BossHits( BossHit( "AttackHitBody", boss, BOSS05_BODY_HIT_RADIUS ), BossHit( "AttackHitTail", boss, BOSS05_TAIL_HIT_RADIUS ) );
 		BossLockOn( attack, boss );
 		attack.m_LaserWeaponL = BossWeapon( "LaserWeaponL", boss );
 		attack.m_LaserWeaponR = BossWeapon( "LaserWeaponR", boss );
@@ -288,14 +299,29 @@ public static partial class SceneBuilders
 		_attack.m_lockOnSystem.m_lockType = CameraLockObject.Type.Player;
 	}
 
-	static BossAttackHitCollection BossHits( GameObject _boss, params string[] _names )
+	/// <summary>The attack colliders of a boss prefab (BossAttackHitCollection), in the order its attack script numbers them.</summary>
+	static BossAttackHitCollection BossHits( params BossAttackHit[] _hits )
 	{
 		BossAttackHitCollection hits = new BossAttackHitCollection();
-		hits.m_Colider = new BossAttackHit[_names.Length];
-		for ( int i = 0; i < _names.Length; ++i ) {
-			hits.m_Colider[i] = Node( _names[i], _boss, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
-		}
+		hits.m_Colider = _hits;
 		return hits;
+	}
+
+	/// <summary>
+	/// One attack collider of a boss prefab: a BossAttackHit with a trigger sphere of _radius on the boss-attack layer
+	/// (off the layers the bullets' rays hit), at its parent's place until the attack script attaches it to a bone of
+	/// the model; while its attack activates it, its OnTriggerEnter with the player's Hit body (tag PlayerHit) hands the
+	/// attack's damage to the player.
+	/// </summary>
+	static BossAttackHit BossHit( string _name, GameObject _parent, float _radius )
+	{
+		GameObject hit = Node( _name, _parent, typeof( SphereCollider ), typeof( BossAttackHit ) );
+		hit.layer = BOSS_ATTACK_LAYER;
+		hit.transform.localPosition = Vector3.zero;
+		SphereCollider sphere = hit.GetComponent<SphereCollider>();
+		sphere.isTrigger = true;
+		sphere.radius = _radius;
+		return hit.GetComponent<BossAttackHit>();
 	}
 
 	/// <summary>A boss weapon that fires from its own object.</summary>

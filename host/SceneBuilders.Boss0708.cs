@@ -13,6 +13,10 @@ public static partial class SceneBuilders
 		"nc_b_wakiL_3", "nc_b_wakiR_3" };
 	/// <summary>Boss 07 hovers at this height (boss07Control.InitPosY is where the map places it), ahead of the players' start.</summary>
 	static readonly Vector3 BOSS07_START_POS = new Vector3( 0.0f, 300.0f, 1000.0f );
+	/// <summary>Radii of the eagle's attack colliders: its body as it dives, its cyclone and its last attack's larger cyclone.</summary>
+	const float BOSS07_DIVE_HIT_RADIUS = 100.0f;
+	const float BOSS07_CYCLONE_RADIUS = 200.0f;
+	const float BOSS07_CYCLONE_LARGE_RADIUS = 400.0f;
 
 	/// <summary>Boss 08's model: the nodes boss08Control.BunbleInit and its tasks look up.</summary>
 	const string BOSS08_MODEL_PATH = "Model/Boss/Boss008/boss008";
@@ -21,6 +25,8 @@ public static partial class SceneBuilders
 		"nl_cannon04", "nl_cannon05", "nl_cannon06", "nl_missile" };
 	/// <summary>Boss 08 starts at the far side of the map ahead of the players' start, floating at boss08Control.m_InitY's height.</summary>
 	static readonly Vector3 BOSS08_START_POS = new Vector3( 0.0f, 45.0f, 1000.0f );
+	/// <summary>Radius of the bee's needle attack colliders (on its abdomen, nc_b_gene).</summary>
+	const float BOSS08_NEEDLE_HIT_RADIUS = 80.0f;
 	/// <summary>The flash bomb the bee's flash bomb attack drops over each player, and the bullet its bombs fire.</summary>
 	const string BOSS08_FLASH_BOMB_PATH = "Effect/Boss/BossWeapon/Bullet/boss008FlashBomb";
 	const string BOSS08_FLASH_BOMB_BULLET_PATH = "Effect/Boss/BossWeapon/Bullet/boss008FlashBombBlt";
@@ -65,16 +71,18 @@ public static partial class SceneBuilders
 		decide.m_Control = control;
 		control.m_StateDecide = decide;
 
-		// the cyclone and its two attack colliders
+		// the cyclone (its radii, the last attack's the larger) and its two attack colliders of those radii
 		boss07CycloneObject cyclone = Node( "CycloneObject", _root, typeof( boss07CycloneObject ) ).GetComponent<boss07CycloneObject>();
 		cyclone.m_Control = control;
+		cyclone.m_CycloneParamRadius = BOSS07_CYCLONE_RADIUS;
+		cyclone.m_CycloneLargeParamRadius = BOSS07_CYCLONE_LARGE_RADIUS;
 		control.m_CycloneObject = cyclone;
 
 		boss07Attack attack = boss.AddComponent<boss07Attack>();
 		attack.m_Control = control;
-		attack.m_AttackColider = AttackHits( boss, "AttackHitDive" );
-		attack.m_AtkColCyclone = Node( "AtkColCyclone", cyclone.gameObject, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
-		attack.m_AtkColCycloneLarge = Node( "AtkColCycloneLarge", cyclone.gameObject, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
+		attack.m_AttackColider = BossHits( BossHit( "AttackHitDive", boss, BOSS07_DIVE_HIT_RADIUS ) );
+		attack.m_AtkColCyclone = BossHit( "AtkColCyclone", cyclone.gameObject, BOSS07_CYCLONE_RADIUS );
+		attack.m_AtkColCycloneLarge = BossHit( "AtkColCycloneLarge", cyclone.gameObject, BOSS07_CYCLONE_LARGE_RADIUS );
 		cyclone.m_TrAtkColCyclone = attack.m_AtkColCyclone.transform;
 		cyclone.m_TrAtkColCycloneLarge = attack.m_AtkColCycloneLarge.transform;
 		Weapons( attack, boss );
@@ -124,7 +132,7 @@ public static partial class SceneBuilders
 		control.m_BossDamage = boss.GetComponent<BossDamage>();
 		control.m_bossAttackData = boss.GetComponent<BossAttackData>();
 		control.m_LinkUtil = boss.GetComponent<BossMotionLinkUtility>();
-		control.m_NeedleCollider = Node( "NeedleCollider", boss, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
+		control.m_NeedleCollider = BossHit( "NeedleCollider", boss, BOSS08_NEEDLE_HIT_RADIUS );
 		control.m_HoveringEffectPos = Node( "HoveringEffectPos", boss ).transform;
 		control.m_NeedleEffectPos = Node( "NeedleEffectPos", boss ).transform;
 		control.m_LockObject = Node( "LockObject", boss );
@@ -142,7 +150,7 @@ public static partial class SceneBuilders
 
 		boss08Attack attack = boss.AddComponent<boss08Attack>();
 		attack.m_control = control;
-		attack.m_attackColider = AttackHits( boss, "AttackHitNeedle" );
+		attack.m_attackColider = BossHits( BossHit( "AttackHitNeedle", boss, BOSS08_NEEDLE_HIT_RADIUS ) );
 		Weapons( attack, boss );
 		control.m_Attack = attack;
 
@@ -172,14 +180,6 @@ public static partial class SceneBuilders
 		damage.m_Status = boss.GetComponent<BossStatus>();
 		damage.m_targetSelect = boss.GetComponent<BossTargetSelect>();
 		return boss;
-	}
-
-	/// <summary>An attack collider collection with one BossAttackHit.</summary>
-	static BossAttackHitCollection AttackHits( GameObject _boss, string _name )
-	{
-		BossAttackHitCollection hits = new BossAttackHitCollection();
-		hits.m_Colider = new BossAttackHit[] { Node( _name, _boss, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>() };
-		return hits;
 	}
 
 	/// <summary>One PlayerWeapon child per PlayerWeapon field of the attack script, and the lock-on they aim with.</summary>
