@@ -36,6 +36,8 @@ public static partial class SceneBuilders
 		boss04Control.BOUND_MOVEN_L, 2, 1, boss04Control.BOUND_MOVEN_R, 2, 0,
 	};
 	const int BOSS04_ROUTE_NODES = 25;
+	/// <summary>The iguana starts ahead of the players' start (the cave's centre, facing +z), inside its roll course.</summary>
+	static readonly Vector3 BOSS04_START_POS = new Vector3( 0.0f, 0.0f, 400.0f );
 	/// <summary>The dinosaur starts ahead of the players' start (the map's centre, facing +z), inside its gimmicks' ring.</summary>
 	static readonly Vector3 BOSS05_START_POS = new Vector3( 0.0f, 0.0f, 400.0f );
 	/// <summary>Radius of a boss's shot target: the body the player's bullets hit.</summary>
@@ -125,6 +127,8 @@ public static partial class SceneBuilders
 		attack.m_LaserLWeapon = BossWeapon( "LaserLWeapon", boss );
 		attack.m_LaserRWeapon = BossWeapon( "LaserRWeapon", boss );
 		control.m_Attack = attack;
+		// placed once its parts are made (they keep the places they are made at)
+		boss.transform.position = BOSS04_START_POS;
 	}
 
 	/// <summary>

@@ -152,6 +152,16 @@ internal sealed class BossRoom : IDisposable
 			&& StageStatic.instance.GetLocalPlayer() != null, 30, "map" );
 	}
 
+	/// <summary>The number of the first mission against _boss (MissionList).</summary>
+	public static int Mission( GameConst.BossType _boss )
+	{
+		int mission = 0;
+		while ( MissionList.instance.Get( mission ).bossType != _boss ) {
+			++mission;
+		}
+		return mission;
+	}
+
 	/// <summary>
 	/// The member's fire: _damage to the boss reported to the game server.
 	/// </summary>

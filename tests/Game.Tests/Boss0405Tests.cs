@@ -75,6 +75,26 @@ public sealed class Boss0405Tests : ServerTest
 		Assert.True( EngineLoop.RunUntil( () => Count<ShotBullet>( "Boss004BeamBlt" ) == 2, 120 ) );
 	}
 
+	/// <summary>
+	/// The iguana's fight in a room starts with the boss ahead of the player, off the player's start (from inside its
+	/// hit spheres the player's bullets would miss them): the first burst from the start, locked on to it, takes the
+	/// server's life.
+	/// </summary>
+	[Fact]
+	public void TheIguanaStartsAheadAndTheFirstBurstFromTheStartTakesItsLife()
+	{
+		using ( BossRoom room = new BossRoom( BossRoom.Mission( GameConst.BossType.IGUANA ), "map007_cave_lizard" ) ) {
+			BossStatus boss = room.boss;
+			PlayerControl player = StageStatic.instance.GetLocalPlayer();
+			Wait( () => boss.isLobby && boss.MaxLife > 1000, 10, "server life" );
+			Assert.True( BattleInput.WaitForControl() );
+			Assert.InRange( boss.transform.position.z - player.attachTransform.position.z, 200f, 600f );
+
+			BattleInput.Attack( 30 );
+			Wait( () => boss.NowLife < boss.MaxLife, 10, "the burst's damage" );
+		}
+	}
+
 	[Fact]
 	public void Boss05ChargesAndFiresItsMortar()
 	{

@@ -50,11 +50,7 @@ public sealed class Boss0708Tests : ServerTest
 	[Fact]
 	public void AtHalfLifeTheBeeChargesAndFiresItsFlashBomb()
 	{
-		int mission = 0;
-		while ( MissionList.instance.Get( mission ).bossType != GameConst.BossType.BEE ) {
-			++mission;
-		}
-		using ( BossRoom room = new BossRoom( mission, "map003_ruincity_bee" ) ) {
+		using ( BossRoom room = new BossRoom( BossRoom.Mission( GameConst.BossType.BEE ), "map003_ruincity_bee" ) ) {
 			BossStatus status = room.boss;
 			Assert.Empty( EngineLoop.FindAll<boss08FlashBomb>() );
 			Wait( () => status.isLobby && status.MaxLife > 1000, 10, "server life" );
