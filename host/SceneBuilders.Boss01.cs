@@ -33,6 +33,8 @@ public static partial class SceneBuilders
 	const float BOSS01_FIST_REACH = 100.0f;
 	const float BOSS01_FIST_RADIUS = 60.0f;
 	const float BOSS01_AREA_RADIUS = 300.0f;
+	/// <summary>The radius of the falling rubble's hit sphere, round the player's place it falls on.</summary>
+	const float BOSS01_GAREKI_RADIUS = 100.0f;
 
 	static void RegisterBoss01()
 	{
@@ -85,16 +87,18 @@ public static partial class SceneBuilders
 		// the falling rubble (with one rubble piece) and the two fists
 		GameObject gareki = ResourceLoadUtil.Load( BOSS01_GAREKI_PATH );
 		if ( gareki.GetComponent<boss01Gareki>() == null ) {
-			gareki.AddComponent<SphereCollider>();
+			BossAttackCollider( gareki, BOSS01_GAREKI_RADIUS );
 			gareki.AddComponent<boss01Gareki>().m_GarekiObjPrefab = new GameObject[] {
 				EngineLoop.CreatePrefab( "GarekiObj", typeof( boss01GarekiObj ) ) };
 		}
 		GameObject punchL = ResourceLoadUtil.Load( BOSS01_ROCKET_PUNCH_L_PATH );
 		if ( punchL.GetComponent<boss01RocketPunch>() == null ) {
+			BossAttackCollider( punchL, BOSS01_FIST_RADIUS );
 			punchL.AddComponent<boss01RocketPunch>().m_model_type = boss01RocketPunch.MODEL_TYPE.MODEL_L;
 		}
 		GameObject punchR = ResourceLoadUtil.Load( BOSS01_ROCKET_PUNCH_R_PATH );
 		if ( punchR.GetComponent<boss01RocketPunch>() == null ) {
+			BossAttackCollider( punchR, BOSS01_FIST_RADIUS );
 			punchR.AddComponent<boss01RocketPunch>().m_model_type = boss01RocketPunch.MODEL_TYPE.MODEL_R;
 		}
 

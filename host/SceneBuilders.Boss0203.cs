@@ -44,6 +44,8 @@ public static partial class SceneBuilders
 	const float BOSS03_TAIL_RADIUS = 150.0f;
 	const float BOSS03_CLAW_REACH = 100.0f;
 	const float BOSS03_CLAW_RADIUS = 60.0f;
+	/// <summary>The radius of the thunder's strike round the player's place it falls on.</summary>
+	const float BOSS03_THUNDER_RADIUS = 100.0f;
 
 	static void RegisterBoss0203()
 	{
@@ -100,7 +102,10 @@ public static partial class SceneBuilders
 
 		// the core bomb: its own character controller and the blast's hit sphere
 		GameObject coreBomb = EngineLoop.CreatePrefab( "boss02CoreBomb", typeof( CharacterController ), typeof( boss02CoreBomb ) );
-		GameObject coreHit = Node( "AttackHit", coreBomb, typeof( SphereCollider ), typeof( BossAttackHit ) );
+		// the blast's sphere grows from Unity's default radius (boss02CoreBomb widens it)
+		GameObject coreHit = Node( "AttackHit", coreBomb );
+		BossAttackCollider( coreHit, 0.5f );
+		coreHit.AddComponent<BossAttackHit>();
 		boss02CoreBomb bomb = coreBomb.GetComponent<boss02CoreBomb>();
 		bomb.m_CharacterController = coreBomb.GetComponent<CharacterController>();
 		bomb.m_attackHit = coreHit.GetComponent<BossAttackHit>();
@@ -126,7 +131,7 @@ public static partial class SceneBuilders
 		childControl.m_ItemGenerater = child.AddComponent<BossItemGenerator>();
 
 		GameObject boss = Node( "boss002", _root, typeof( boss02Control ), typeof( CharacterController ), typeof( BossStatus ),
-			typeof( BossTargetSelect ), typeof( BossDamage ), typeof( boss02StateDecide ), typeof( boss02WalkSmoke ) );
+			typeof( BossTargetSelect ), typeof( BossDamage ), typeof( BossAttackData ), typeof( boss02StateDecide ), typeof( boss02WalkSmoke ) );
 		boss02Control control = boss.GetComponent<boss02Control>();
 		control.m_CharacterController = boss.GetComponent<CharacterController>();
 		control.m_Status = boss.GetComponent<BossStatus>();
@@ -143,6 +148,16 @@ public static partial class SceneBuilders
 		control.m_CoreBombPos = Node( "CoreBombPos", boss ).transform;
 		BossBody( boss, BOSS02_BODY_RADIUS, false );
 		control.m_BossComm = BossJoin( boss );
+
+		// the attack: the body's collider (the tackle), the gatling and the beam, aimed by the boss's lock-on
+		boss02Attack attack = boss.AddComponent<boss02Attack>();
+		attack.m_control = control;
+		attack.m_attackData = boss.GetComponent<BossAttackData>();
+		attack.m_attackColider = BossHits( BossHit( "AttackHitBody", boss, BOSS02_BODY_RADIUS ) );
+		BossLockOn( attack, boss );
+		attack.m_GatlingWeapon = BossWeapon( "GatlingWeapon", boss );
+		attack.m_BeamWeapon = BossWeapon( "BeamWeapon", boss );
+		control.m_Attack = attack;
 
 		// the head can be locked on while it is above the ground
 		boss02LockObjCreate lockCreate = Node( "LockObjCreate", boss, typeof( boss02LockObjCreate ) ).GetComponent<boss02LockObjCreate>();
@@ -179,7 +194,7 @@ public static partial class SceneBuilders
 		BossBullet( BOSS03_PLASMA_BOMB_PATH );
 		GameObject thunder = ResourceLoadUtil.Load( BOSS03_THUNDER_PATH );
 		if ( thunder.GetComponent<boss03Thunder>() == null ) {
-			thunder.AddComponent<SphereCollider>();
+			BossAttackCollider( thunder, BOSS03_THUNDER_RADIUS );
 			thunder.AddComponent<boss03Thunder>();
 		}
 

@@ -319,13 +319,23 @@ public static partial class SceneBuilders
 	/// </summary>
 	static BossAttackHit BossHit( string _name, GameObject _parent, float _radius )
 	{
-		GameObject hit = Node( _name, _parent, typeof( SphereCollider ), typeof( BossAttackHit ) );
-		hit.layer = BOSS_ATTACK_LAYER;
+		GameObject hit = Node( _name, _parent );
 		hit.transform.localPosition = Vector3.zero;
-		SphereCollider sphere = hit.GetComponent<SphereCollider>();
+		BossAttackCollider( hit, _radius );
+		return hit.AddComponent<BossAttackHit>();
+	}
+
+	/// <summary>
+	/// The collider an attack object of a boss carries (an attack collider, a falling rock, a thunder, a fist): a trigger
+	/// sphere of _radius on the boss-attack layer, whose OnTriggerEnter with the player's Hit body lets its
+	/// BossColliderHit hand the damage to the player.
+	/// </summary>
+	static void BossAttackCollider( GameObject _obj, float _radius )
+	{
+		_obj.layer = BOSS_ATTACK_LAYER;
+		SphereCollider sphere = _obj.AddComponent<SphereCollider>();
 		sphere.isTrigger = true;
 		sphere.radius = _radius;
-		return hit.GetComponent<BossAttackHit>();
 	}
 
 	/// <summary>A boss weapon that fires from its own object.</summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -89,6 +90,24 @@ public sealed class Boss01Tests : ServerTest
 		}
 	}
 
+	/// <summary>
+	/// Each boss fought in a room, on the server's actions, the player standing at its start: the boss comes for it, and
+	/// the attack named (an attack collider or a bullet of the boss) reaches the player's Hit body and takes its life.
+	/// </summary>
+	[Theory]
+	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", "AttackHitBody" )]
+	[InlineData( GameConst.BossType.WORM, "map005_desert", "AttackHitBody" )]
+	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", "Thunder" )]
+	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", "AttackHitNeedle" )]
+	public void InARoomTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, string _level, string _attack )
+	{
+		using ( BossRoom room = new BossRoom( BossRoom.Mission( _boss ), _level ) ) {
+			PlayerControl player = StageStatic.instance.GetLocalPlayer();
+			Assert.True( BattleInput.WaitForControl() );
+			Assert.Contains( _attack, BossAttack.Hitter( player, 60 ) );
+		}
+	}
+
 	[Fact]
 	public void ActionListsKeepTheRubbleOutOfTheFirstStateAndTheGimmickApart()
 	{
@@ -174,5 +193,36 @@ internal sealed class BossRoom : IDisposable
 	{
 		m_memberGame.Close();
 		m_member.Close();
+	}
+}
+
+/// <summary>
+/// What of a boss's attacks hits the player: its attack colliders (BossColliderHit: an attack's BossAttackHit while
+/// active, a thunder, a rock) and its bullets (ShotBullet, gone as they hit).
+/// </summary>
+internal static class BossAttack
+{
+	/// <summary>
+	/// Runs frames (in real time: the boss acts on the server's actions) until the player's life falls, for at most
+	/// _seconds seconds, and names what of the boss's attack was there in that frame: the attack colliders there and
+	/// the bullets that went in it (empty when not hit).
+	/// </summary>
+	public static string Hitter( PlayerControl _player, double _seconds )
+	{
+		string hitter = string.Empty;
+		float life = _player.hitPoint;
+		List<ShotBullet> bullets = new List<ShotBullet>();
+		TestScenes.Until( () => {
+			if ( _player.hitPoint < life ) {
+				IEnumerable<string> hits = EngineLoop.FindAll<BossColliderHit>().Where( h => h.collider.enabled ).Select( h => h.name );
+				IEnumerable<ShotBullet> gone = bullets.Except( EngineLoop.FindAll<ShotBullet>() );
+				hitter = string.Join( ",", hits.Concat( gone.Select( b => b.name ) ) );
+				return true;
+			}
+			life = _player.hitPoint;
+			bullets = EngineLoop.FindAll<ShotBullet>().ToList();
+			return false;
+		}, _seconds );
+		return hitter;
 	}
 }

@@ -68,6 +68,8 @@ public class boss02Control : MonoBehaviour
 
 	//ボス状態決定
 	public boss02StateDecide m_StateDecide;
+	//ボス攻撃
+	public boss02Attack m_Attack;
 
 	public float m_moveSpeed = 100.0f;
 	public float m_tackleSpeed = 400.0f;
@@ -351,6 +353,8 @@ public class boss02Control : MonoBehaviour
 
 	private void SetAIState(AIState _state, boss02Motion.AnimeRequestState _anime)
 	{
+		//前の攻撃は終わる
+		if( m_Attack != null && m_Attack.isAttack ){ m_Attack.AttackEnd(); }
 		m_timer = 0.0f;
 		m_aiState = _state;
 		m_Motion.SetAnimation((int)_anime);
@@ -441,6 +445,7 @@ public class boss02Control : MonoBehaviour
 		case AIState.Attack_Tackle1:
 		case AIState.Attack_Tackle2:
 			SetAIState(next, boss02Motion.AnimeRequestState.Tackle);
+			StartAttack(boss02Attack.AttackType.Tackle);
 			break;
 		case AIState.Attack_Gatling1:
 		case AIState.Attack_Gatling2:
@@ -448,9 +453,11 @@ public class boss02Control : MonoBehaviour
 		case AIState.Attack_Gatling4:
 		case AIState.Attack_Gatling5:
 			SetAIState(next, boss02Motion.AnimeRequestState.Gatling_St);
+			StartAttack(boss02Attack.AttackType.Gatling);
 			break;
 		case AIState.Attack_Beam:
 			SetAIState(next, boss02Motion.AnimeRequestState.Beam_St);
+			StartAttack(boss02Attack.AttackType.Beam);
 			break;
 		case AIState.Wait:
 			SetAIState(next, boss02Motion.AnimeRequestState.WaitUp_St);
@@ -467,6 +474,12 @@ public class boss02Control : MonoBehaviour
 			SetAIState(AIState.Idle, boss02Motion.AnimeRequestState.Idle);
 			break;
 		}
+	}
+
+	//攻撃開始(決まった行動の武器グループで)
+	private void StartAttack(boss02Attack.AttackType _type)
+	{
+		if( m_Attack != null ){ m_Attack.AttackStart((int)_type, WeaponGroupNo); }
 	}
 
 	//!体当たり
