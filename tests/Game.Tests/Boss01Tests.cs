@@ -91,19 +91,26 @@ public sealed class Boss01Tests : ServerTest
 	}
 
 	/// <summary>
-	/// Each boss fought in a room, on the server's actions, the player standing at its start: the boss comes for it, and
-	/// the attack named (an attack collider or a bullet of the boss) reaches the player's Hit body and takes its life.
+	/// Each boss fought in a room, on the server's actions, the player at its start or walked up (by the direction keys)
+	/// to _reach from it: the boss comes for it, and the attack named (an attack collider or a bullet of the boss)
+	/// reaches the player's Hit body and takes its life.
 	/// </summary>
 	[Theory]
-	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", "AttackHitBody" )]
-	[InlineData( GameConst.BossType.WORM, "map005_desert", "AttackHitBody" )]
-	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", "Thunder" )]
-	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", "AttackHitNeedle" )]
-	public void InARoomTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, string _level, string _attack )
+	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", 0f, "AttackHitBody" )]
+	[InlineData( GameConst.BossType.WORM, "map005_desert", 250f, "efe_blt_normal" )]
+	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", 0f, "Thunder" )]
+	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", 0f, "AttackHitNeedle" )]
+	public void InARoomTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, string _level, float _reach, string _attack )
 	{
 		using ( BossRoom room = new BossRoom( BossRoom.Mission( _boss ), _level ) ) {
 			PlayerControl player = StageStatic.instance.GetLocalPlayer();
+			Transform boss = room.boss.transform;
 			Assert.True( BattleInput.WaitForControl() );
+			if ( _reach > 0f ) {
+				BattleInput.Walk( new Vector2( 0f, 1f ) );
+				Wait( () => Vector3.Distance( boss.position, player.attachTransform.position ) < _reach, 20, "walk up" );
+				BattleInput.Walk( Vector2.zero );
+			}
 			Assert.Contains( _attack, BossAttack.Hitter( player, 60 ) );
 		}
 	}
@@ -204,23 +211,23 @@ internal static class BossAttack
 {
 	/// <summary>
 	/// Runs frames (in real time: the boss acts on the server's actions) until the player's life falls, for at most
-	/// _seconds seconds, and names what of the boss's attack was there in that frame: the attack colliders there and
-	/// the bullets that went in it (empty when not hit).
+	/// _seconds seconds, and names what of the boss's attack hit in that frame: the attack colliders there as it began
+	/// and the bullets that went in it (empty when not hit).
 	/// </summary>
 	public static string Hitter( PlayerControl _player, double _seconds )
 	{
 		string hitter = string.Empty;
 		float life = _player.hitPoint;
-		List<ShotBullet> bullets = new List<ShotBullet>();
+		List<string> colliders = new List<string>();
+		Dictionary<ShotBullet, string> bullets = new Dictionary<ShotBullet, string>();
 		TestScenes.Until( () => {
 			if ( _player.hitPoint < life ) {
-				IEnumerable<string> hits = EngineLoop.FindAll<BossColliderHit>().Where( h => h.collider.enabled ).Select( h => h.name );
-				IEnumerable<ShotBullet> gone = bullets.Except( EngineLoop.FindAll<ShotBullet>() );
-				hitter = string.Join( ",", hits.Concat( gone.Select( b => b.name ) ) );
+				hitter = string.Join( ",", colliders.Concat( bullets.Where( b => b.Key == null ).Select( b => b.Value ) ) );
 				return true;
 			}
 			life = _player.hitPoint;
-			bullets = EngineLoop.FindAll<ShotBullet>().ToList();
+			colliders = EngineLoop.FindAll<BossColliderHit>().Where( h => h.collider.enabled ).Select( h => h.name ).ToList();
+			bullets = EngineLoop.FindAll<ShotBullet>().ToDictionary( b => b, b => b.name );
 			return false;
 		}, _seconds );
 		return hitter;
