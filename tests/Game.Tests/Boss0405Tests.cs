@@ -95,6 +95,20 @@ public sealed class Boss0405Tests : ServerTest
 		}
 	}
 
+	/// <summary>
+	/// The bosses that decide their own actions off line (their actions in a room are not served yet), fought from the
+	/// player's start: the boss comes for the player, and the attack named (an attack collider or a bullet of the boss)
+	/// reaches the player's Hit body and takes its life.
+	/// </summary>
+	[Theory]
+	[InlineData( GameConst.BossType.DINOSAUR, SceneManager.MissionType.Dinaour, "map005_desert_dino", "AttackHitBody" )]
+	[InlineData( GameConst.BossType.EAGLE, SceneManager.MissionType.Eagle, "map003_mountain_eagle", "AttackHitDive" )]
+	public void OffLineTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, SceneManager.MissionType _type, string _level, string _attack )
+	{
+		BossFight.Start( _boss, _type, _level );
+		Assert.Contains( _attack, BossAttack.Hitter( StageStatic.instance.GetLocalPlayer(), 60 ) );
+	}
+
 	[Fact]
 	public void Boss05ChargesAndFiresItsMortar()
 	{
