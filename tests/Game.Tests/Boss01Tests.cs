@@ -73,8 +73,15 @@ public sealed class Boss01Tests : ServerTest
 				return locked && dropped && status.NowLife < status.MaxLife;
 			}, 20, "the player's fire" );
 			BattleInput.Lift();
-			// the items come down toward the player, into its catch area
-			Assert.True( EngineLoop.RunUntil( () => StageStatic.localItemElementCount > 0, 300 ) );
+			// the items come down toward the player, into its catch area (the player walks up to them where the boss's
+			// attacks have knocked it off them)
+			Wait( () => {
+				BossItem item = EngineLoop.FindAll<BossItem>().FirstOrDefault();
+				Vector3 to = item != null ? item.transform.position - player.attachTransform.position : Vector3.zero;
+				BattleInput.Walk( new Vector2( to.x, to.z ).normalized );
+				return StageStatic.localItemElementCount > 0;
+			}, 20, "a caught item" );
+			BattleInput.Walk( Vector2.zero );
 
 			foreach ( BossStatus.LifeState state in new[] { BossStatus.LifeState.Middle, BossStatus.LifeState.Pinch } ) {
 				float rate = state == BossStatus.LifeState.Middle ? BossStatus.MIDDLE_RATE : BossStatus.PINCH_RATE;
