@@ -14,6 +14,9 @@ public static partial class SceneBuilders
 	/// <summary>The bullet prefabs the attacks instantiate: the falling stones and the mortar.</summary>
 	const string BOSS04_STONE_PATH = "Effect/Boss/BossWeapon/Bullet/Boss004Stone";
 	const string BOSS05_MORTAR_PATH = "Effect/Boss/BossWeapon/Bullet/Boss005Mortar";
+	/// <summary>The stone each falling stone drops (the stone row's bullet 28), and the reach of its fall.</summary>
+	const string BOSS04_STONE_BLT_PATH = "Effect/Boss/BossWeapon/Bullet/Boss004StoneBlt";
+	const float BOSS04_STONE_BLT_RADIUS = 50.0f;
 	/// <summary>The beam bullets the stick beam and the lasers fire (weapons fire only bullets that carry ShotBullet).</summary>
 	const string BOSS04_BEAM_PATH = "Effect/Boss/BossWeapon/Bullet/Boss004BeamBlt";
 	const string BOSS05_BEAM_PATH = "Effect/Boss/BossWeapon/Bullet/Boss005Beam";
@@ -36,10 +39,22 @@ public static partial class SceneBuilders
 		boss04Control.BOUND_MOVEN_L, 2, 1, boss04Control.BOUND_MOVEN_R, 2, 0,
 	};
 	const int BOSS04_ROUTE_NODES = 25;
+	/// <summary>The iguana starts ahead of the players' start (the cave's centre, facing +z), inside its roll course.</summary>
+	static readonly Vector3 BOSS04_START_POS = new Vector3( 0.0f, 0.0f, 400.0f );
 	/// <summary>The dinosaur starts ahead of the players' start (the map's centre, facing +z), inside its gimmicks' ring.</summary>
 	static readonly Vector3 BOSS05_START_POS = new Vector3( 0.0f, 0.0f, 400.0f );
 	/// <summary>Radius of a boss's shot target: the body the player's bullets hit.</summary>
 	const float BOSS_HIT_RADIUS = 40.0f;
+	/// <summary>Layer of the bosses' attack colliders (UnityLayer.HIT_MASK_BOSS_ATTACK).</summary>
+	const int BOSS_ATTACK_LAYER = 21;
+	/// <summary>
+	/// Radii of the iguana's and the dinosaur's attack colliders: the rolling / charging body, and the tail's sweep round
+	/// the body (its stamp, its turn).
+	/// </summary>
+	const float BOSS04_BODY_HIT_RADIUS = 80.0f;
+	const float BOSS04_TAIL_HIT_RADIUS = 150.0f;
+	const float BOSS05_BODY_HIT_RADIUS = 100.0f;
+	const float BOSS05_TAIL_HIT_RADIUS = 150.0f;
 	const int BOSS05_GIMMICK_COUNT = 3;
 
 	static void RegisterBoss0405()
@@ -85,8 +100,14 @@ public static partial class SceneBuilders
 			stone.AddComponent<BossAttackData>();
 			stone.AddComponent<boss04Stone>().m_AttackData = stone.GetComponent<BossAttackData>();
 		}
+		GameObject stoneBlt = ResourceLoadUtil.Load( BOSS04_STONE_BLT_PATH );
+		if ( stoneBlt.GetComponent<boss04StoneBlt>() == null ) {
+			BossAttackCollider( stoneBlt, BOSS04_STONE_BLT_RADIUS );
+			stoneBlt.AddComponent<boss04StoneBlt>();
+		}
 
-		BossModel( BOSS04_MODEL_PATH );
+		// its tail node: where the tail stamp strikes
+		BossModel( BOSS04_MODEL_PATH, new[] { "boss_node_top", "nb_tail" } );
 		// the clips the stick beam (fires 1.45 s - 2.6 s in) and the tail stamp (1.44 s) wait in
 		BossClip( BOSS04_MODEL_PATH, "bs004_atk_laser_st", 3.0f, WrapMode.Default );
 		BossClip( BOSS04_MODEL_PATH, "bs004_atk_stamp", 2.0f, WrapMode.Default );
@@ -106,15 +127,17 @@ public static partial class SceneBuilders
 		decide.m_stateBlock = control.m_stateBlock;
 		control.m_StateDecide = decide;
 
-		// the attack colliders: the rolling body and the tail; the breath and the two stick beams
+		// the attack colliders: the rolling body and the tail (its sweep round the body); the breath and the two stick beams
 		boss04Attack attack = boss.AddComponent<boss04Attack>();
 		attack.m_control = control;
-		attack.m_attackColider = BossHits( boss, "AttackHitBody", "AttackHitTail" );
+		attack.m_attackColider = BossHits( BossHit( "AttackHitBody", boss, BOSS04_BODY_HIT_RADIUS ), BossHit( "AttackHitTail", boss, BOSS04_TAIL_HIT_RADIUS ) );
 		BossLockOn( attack, boss );
 		attack.m_BreathWeapon = BossWeapon( "BreathWeapon", boss );
 		attack.m_LaserLWeapon = BossWeapon( "LaserLWeapon", boss );
 		attack.m_LaserRWeapon = BossWeapon( "LaserRWeapon", boss );
 		control.m_Attack = attack;
+		// placed once its parts are made (they keep the places they are made at)
+		boss.transform.position = BOSS04_START_POS;
 	}
 
 	/// <summary>
@@ -171,10 +194,11 @@ public static partial class SceneBuilders
 		decide.m_stateBlock = control.m_stateBlock;
 		control.m_StateDecide = decide;
 
-		// the attack colliders: the charging body and the tail; the two lasers, the flame, plasma and missiles
+		// the attack colliders: the charging body and the tail (its sweep round the body as it turns); the two lasers,
+		// the flame, plasma and missiles
 		boss05Attack attack = boss.AddComponent<boss05Attack>();
 		attack.m_control = control;
-		attack.m_attackColider = BossHits( boss, "AttackHitBody", "AttackHitTail" );
+		attack.m_attackColider = BossHits( BossHit( "AttackHitBody", boss, BOSS05_BODY_HIT_RADIUS ), BossHit( "AttackHitTail", boss, BOSS05_TAIL_HIT_RADIUS ) );
 		BossLockOn( attack, boss );
 		attack.m_LaserWeaponL = BossWeapon( "LaserWeaponL", boss );
 		attack.m_LaserWeaponR = BossWeapon( "LaserWeaponR", boss );
@@ -288,14 +312,39 @@ public static partial class SceneBuilders
 		_attack.m_lockOnSystem.m_lockType = CameraLockObject.Type.Player;
 	}
 
-	static BossAttackHitCollection BossHits( GameObject _boss, params string[] _names )
+	/// <summary>The attack colliders of a boss prefab (BossAttackHitCollection), in the order its attack script numbers them.</summary>
+	static BossAttackHitCollection BossHits( params BossAttackHit[] _hits )
 	{
 		BossAttackHitCollection hits = new BossAttackHitCollection();
-		hits.m_Colider = new BossAttackHit[_names.Length];
-		for ( int i = 0; i < _names.Length; ++i ) {
-			hits.m_Colider[i] = Node( _names[i], _boss, typeof( BossAttackHit ) ).GetComponent<BossAttackHit>();
-		}
+		hits.m_Colider = _hits;
 		return hits;
+	}
+
+	/// <summary>
+	/// One attack collider of a boss prefab: a BossAttackHit with a trigger sphere of _radius on the boss-attack layer
+	/// (off the layers the bullets' rays hit), at its parent's place until the attack script attaches it to a bone of
+	/// the model; while its attack activates it, its OnTriggerEnter with the player's Hit body (tag PlayerHit) hands the
+	/// attack's damage to the player.
+	/// </summary>
+	static BossAttackHit BossHit( string _name, GameObject _parent, float _radius )
+	{
+		GameObject hit = Node( _name, _parent );
+		hit.transform.localPosition = Vector3.zero;
+		BossAttackCollider( hit, _radius );
+		return hit.AddComponent<BossAttackHit>();
+	}
+
+	/// <summary>
+	/// The collider an attack object of a boss carries (an attack collider, a falling rock, a thunder, a fist): a trigger
+	/// sphere of _radius on the boss-attack layer, whose OnTriggerEnter with the player's Hit body lets its
+	/// BossColliderHit hand the damage to the player.
+	/// </summary>
+	static void BossAttackCollider( GameObject _obj, float _radius )
+	{
+		_obj.layer = BOSS_ATTACK_LAYER;
+		SphereCollider sphere = _obj.AddComponent<SphereCollider>();
+		sphere.isTrigger = true;
+		sphere.radius = _radius;
 	}
 
 	/// <summary>A boss weapon that fires from its own object.</summary>

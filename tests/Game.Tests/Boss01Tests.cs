@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -77,8 +78,15 @@ public sealed class Boss01Tests : ServerTest
 				return locked && dropped && status.NowLife < status.MaxLife;
 			}, 20, "the player's fire" );
 			BattleInput.Lift();
-			// the items come down toward the player, into its catch area
-			Assert.True( EngineLoop.RunUntil( () => StageStatic.localItemElementCount > 0, 300 ) );
+			// the items come down toward the player, into its catch area (the player walks up to them where the boss's
+			// attacks have knocked it off them)
+			Wait( () => {
+				BossItem item = EngineLoop.FindAll<BossItem>().FirstOrDefault();
+				Vector3 to = item != null ? item.transform.position - player.attachTransform.position : Vector3.zero;
+				BattleInput.Walk( new Vector2( to.x, to.z ).normalized );
+				return StageStatic.localItemElementCount > 0;
+			}, 20, "a caught item" );
+			BattleInput.Walk( Vector2.zero );
 
 			BossActionList list = mission.bossType == GameConst.BossType.GORILLA ? new boss01ActionList( mission.rank )
 				: mission.bossType == GameConst.BossType.WORM ? new boss02ActionList( mission.rank ) : new boss03ActionList( mission.rank );
@@ -118,6 +126,31 @@ public sealed class Boss01Tests : ServerTest
 				_room.MemberFire( _damage );
 			}
 			Wait( _done, 20, _what );
+		}
+	}
+
+	/// <summary>
+	/// Each boss fought in a room, on the server's actions, the player at its start or walked up (by the direction keys)
+	/// to _reach from it: the boss comes for it, and the attack named (an attack collider or a bullet of the boss)
+	/// reaches the player's Hit body and takes its life.
+	/// </summary>
+	[Theory]
+	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", 0f, "AttackHitBody" )]
+	[InlineData( GameConst.BossType.WORM, "map005_desert", 250f, "efe_blt_normal" )]
+	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", 0f, "Thunder" )]
+	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", 0f, "AttackHitNeedle" )]
+	public void InARoomTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, string _level, float _reach, string _attack )
+	{
+		using ( BossRoom room = new BossRoom( BossRoom.Mission( _boss ), _level ) ) {
+			PlayerControl player = StageStatic.instance.GetLocalPlayer();
+			Transform boss = room.boss.transform;
+			Assert.True( BattleInput.WaitForControl() );
+			if ( _reach > 0f ) {
+				BattleInput.Walk( new Vector2( 0f, 1f ) );
+				Wait( () => Vector3.Distance( boss.position, player.attachTransform.position ) < _reach, 20, "walk up" );
+				BattleInput.Walk( Vector2.zero );
+			}
+			Assert.Contains( _attack, BossAttack.Hitter( player, 60 ) );
 		}
 	}
 
@@ -184,6 +217,16 @@ internal sealed class BossRoom : IDisposable
 			&& StageStatic.instance.GetLocalPlayer() != null, 30, "map" );
 	}
 
+	/// <summary>The number of the first mission against _boss (MissionList).</summary>
+	public static int Mission( GameConst.BossType _boss )
+	{
+		int mission = 0;
+		while ( MissionList.instance.Get( mission ).bossType != _boss ) {
+			++mission;
+		}
+		return mission;
+	}
+
 	/// <summary>
 	/// The member's fire: _damage to the boss reported to the game server.
 	/// </summary>
@@ -196,5 +239,36 @@ internal sealed class BossRoom : IDisposable
 	{
 		m_memberGame.Close();
 		m_member.Close();
+	}
+}
+
+/// <summary>
+/// What of a boss's attacks hits the player: its attack colliders (BossColliderHit: an attack's BossAttackHit while
+/// active, a thunder, a rock) and its bullets (ShotBullet, gone as they hit).
+/// </summary>
+internal static class BossAttack
+{
+	/// <summary>
+	/// Runs frames (in real time: the boss acts on the server's actions) until the player's life falls, for at most
+	/// _seconds seconds, and names what of the boss's attack hit in that frame: the attack colliders there as it began
+	/// and the bullets that went in it (empty when not hit).
+	/// </summary>
+	public static string Hitter( PlayerControl _player, double _seconds )
+	{
+		string hitter = string.Empty;
+		float life = _player.hitPoint;
+		List<string> colliders = new List<string>();
+		Dictionary<ShotBullet, string> bullets = new Dictionary<ShotBullet, string>();
+		TestScenes.Until( () => {
+			if ( _player.hitPoint < life ) {
+				hitter = string.Join( ",", colliders.Concat( bullets.Where( b => b.Key == null ).Select( b => b.Value ) ) );
+				return true;
+			}
+			life = _player.hitPoint;
+			colliders = EngineLoop.FindAll<BossColliderHit>().Where( h => h.collider.enabled ).Select( h => h.name ).ToList();
+			bullets = EngineLoop.FindAll<ShotBullet>().ToDictionary( b => b, b => b.name );
+			return false;
+		}, _seconds );
+		return hitter;
 	}
 }

@@ -75,6 +75,40 @@ public sealed class Boss0405Tests : ServerTest
 		Assert.True( EngineLoop.RunUntil( () => Count<ShotBullet>( "Boss004BeamBlt" ) == 2, 120 ) );
 	}
 
+	/// <summary>
+	/// The iguana's fight in a room starts with the boss ahead of the player, off the player's start (from inside its
+	/// hit spheres the player's bullets would miss them): the player's fire from the start, locked on to it, takes the
+	/// server's life.
+	/// </summary>
+	[Fact]
+	public void TheIguanaStartsAheadAndThePlayersFireFromTheStartTakesItsLife()
+	{
+		using ( BossRoom room = new BossRoom( BossRoom.Mission( GameConst.BossType.IGUANA ), "map007_cave_lizard" ) ) {
+			BossStatus boss = room.boss;
+			PlayerControl player = StageStatic.instance.GetLocalPlayer();
+			Wait( () => boss.isLobby && boss.MaxLife > 1000, 10, "server life" );
+			Assert.True( BattleInput.WaitForControl() );
+			Assert.InRange( boss.transform.position.z - player.attachTransform.position.z, 200f, 600f );
+
+			// (it rolls off on the server's first action: the fire follows it from the start)
+			Assert.True( BossFight.FireUntil( boss, () => boss.NowLife < boss.MaxLife, 30 ), "the fire's damage" );
+		}
+	}
+
+	/// <summary>
+	/// The bosses that decide their own actions off line (their actions in a room are not served yet), fought from the
+	/// player's start: the boss comes for the player, and the attack named (an attack collider or a bullet of the boss)
+	/// reaches the player's Hit body and takes its life.
+	/// </summary>
+	[Theory]
+	[InlineData( GameConst.BossType.DINOSAUR, SceneManager.MissionType.Dinaour, "map005_desert_dino", "AttackHitBody" )]
+	[InlineData( GameConst.BossType.EAGLE, SceneManager.MissionType.Eagle, "map003_mountain_eagle", "AttackHitDive" )]
+	public void OffLineTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, SceneManager.MissionType _type, string _level, string _attack )
+	{
+		BossFight.Start( _boss, _type, _level );
+		Assert.Contains( _attack, BossAttack.Hitter( StageStatic.instance.GetLocalPlayer(), 60 ) );
+	}
+
 	[Fact]
 	public void Boss05ChargesAndFiresItsMortar()
 	{
@@ -123,7 +157,8 @@ public sealed class Boss0405Tests : ServerTest
 	/// Launched from a room through the screens (start, count-down, start; loading) the mission runs on the game
 	/// server: the boss is joined to it (BossComm), has the server's life for the room's boss and rank, the player's
 	/// fire takes that life there, and as the player fights on, the boss runs the server's actions: the iguana stamps
-	/// its tail and fires its stick beam, the dinosaur charges and (with the player out from under it) fires its mortar.
+	/// its tail or rolls, and fires its stick beam (once a bound roll takes it onto the stick, it stays there until it
+	/// is downed), the dinosaur charges and (with the player out from under it) fires its mortar.
 	/// </summary>
 	[Theory]
 	[InlineData( GameConst.BossType.IGUANA, "map007_cave_lizard" )]
@@ -141,11 +176,11 @@ public sealed class Boss0405Tests : ServerTest
 		boss05Control dinosaur = boss.GetComponent<boss05Control>();
 		bool move = false, shot = false;
 		Assert.True( BossFight.FireUntil( boss, () => {
-			move |= iguana != null ? iguana.Status == boss04Control.AIState.TailStamp
+			move |= iguana != null ? iguana.Status >= boss04Control.AIState.TailStamp && iguana.Status <= boss04Control.AIState.RollBound_R
 				: dinosaur.Status >= boss05Control.AIState.Charge1 && dinosaur.Status <= boss05Control.AIState.Charge3;
 			shot |= iguana != null ? Count<ShotBullet>( "Boss004BeamBlt" ) > 0 : Count<boss05Mortar>( "Boss005Mortar" ) > 0;
 			return move && shot;
-		}, 300 ), "tail stamp or charge " + move + ", beam or mortar " + shot );
+		}, 300 ), "tail stamp, roll or charge " + move + ", beam or mortar " + shot );
 	}
 }
 

@@ -54,11 +54,7 @@ public sealed class Boss0708Tests : ServerTest
 	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee" )]
 	public void InARoomAtHalfLifeTheBossRunsTheServersActions( GameConst.BossType _boss, string _level )
 	{
-		int mission = 0;
-		while ( MissionList.instance.Get( mission ).bossType != _boss ) {
-			++mission;
-		}
-		using ( BossRoom room = new BossRoom( mission, _level ) ) {
+		using ( BossRoom room = new BossRoom( BossRoom.Mission( _boss ), _level ) ) {
 			BossStatus status = room.boss;
 			Assert.Empty( EngineLoop.FindAll<boss08FlashBomb>() );
 			Wait( () => status.isLobby && status.MaxLife > 1000, 10, "server life" );
