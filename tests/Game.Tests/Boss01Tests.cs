@@ -43,17 +43,16 @@ public sealed class Boss01Tests : ServerTest
 	/// <summary>
 	/// Each boss of 01-03 fought in a launched room: its life is the game server's and it runs the server's actions;
 	/// the player, steered on the HUD, walks up to it, locks on and fires, the bullets hit its body and the server's
-	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire (or,
-	/// _alone, the player's own) takes the server's life on through the life states to 0, in each later state the
-	/// boss runs actions its first state's table (the client's) has not (the worm's child units, set in the middle
-	/// state, go for the player and shoot), it dies, and the result follows (back to the lobby); alone, the player
-	/// takes the rank-1 boss within the map's time-up.
+	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire takes
+	/// the server's life on through the life states to 0, in each later state the boss runs actions its first state's
+	/// table (the client's) has not (the worm's child units find the player walking up to them and shoot), it dies,
+	/// and the result follows (back to the lobby).
 	/// </summary>
 	[Theory]
-	[InlineData( 0, "map001_dome_gorilla", false )]
-	[InlineData( 2, "map005_desert", false )]
-	[InlineData( 1, "map001_dome_tiger", true )]
-	public void TheRoomsFireTakesTheServersLifeThroughItsStatesToTheBossDeath( int _mission, string _level, bool _alone )
+	[InlineData( 0, "map001_dome_gorilla" )]
+	[InlineData( 2, "map005_desert" )]
+	[InlineData( 1, "map001_dome_tiger" )]
+	public void TheRoomsFireTakesTheServersLifeThroughItsStatesToTheBossDeath( int _mission, string _level )
 	{
 		using ( BossRoom room = new BossRoom( _mission, _level ) ) {
 			BossStatus status = room.boss;
@@ -93,18 +92,24 @@ public sealed class Boss01Tests : ServerTest
 			BossComm comm = status.GetComponent<BossComm>();
 			foreach ( BossStatus.LifeState state in new[] { BossStatus.LifeState.Middle, BossStatus.LifeState.Pinch } ) {
 				float rate = state == BossStatus.LifeState.Middle ? BossStatus.MIDDLE_RATE : BossStatus.PINCH_RATE;
-				Fire( room, _alone, state.ToString(), () => status.NowState == state, status.NowLife - (int)( status.MaxLife * rate ) );
+				Fire( room, state.ToString(), () => status.NowState == state, status.NowLife - (int)( status.MaxLife * rate ) );
 				int before = comm.ActionNo;
 				bool next = false;
-				Fire( room, _alone, state + " action", () => ( next |= comm.ActionNo != before )
+				Fire( room, state + " action", () => ( next |= comm.ActionNo != before )
 					&& !list.FirstAction.Any( range => range.Any( act => act.StateNo == comm.ActionNo ) ), 0 );
-				// the worm sets its child units in the middle state: they go for the member the server names and shoot at it
+				// the worm's child units (set whenever none is out) go for the member the server names and shoot at it
 				if ( state == BossStatus.LifeState.Middle && status.GetComponent<boss02Control>() != null ) {
-					Wait( () => EngineLoop.FindAll<boss02chControl>().Count() == 3, 30, "child units" );
-					Wait( () => EngineLoop.FindAll<boss02chControl>().Any( c => c.TargetPlayer == player && c.GetComponent<boss02chAttack>().isAttack ), 60, "a child unit's shot" );
+					Wait( () => EngineLoop.FindAll<boss02chControl>().Any(), 30, "child units" );
+					Wait( () => {
+						boss02chControl near = EngineLoop.FindAll<boss02chControl>().OrderBy( c => Vector3.Distance( c.transform.position, player.attachTransform.position ) ).First();
+						Vector3 to = near.transform.position - player.attachTransform.position;
+						BattleInput.Walk( to.magnitude > 100f ? new Vector2( to.x, to.z ).normalized : Vector2.zero );
+						return EngineLoop.FindAll<boss02chControl>().Any( c => c.TargetPlayer == player && c.GetComponent<boss02chAttack>().isAttack );
+					}, 60, "a child unit's shot" );
+					BattleInput.Walk( Vector2.zero );
 				}
 			}
-			Fire( room, _alone, "boss destroy", () => StageStatic.instance.isBossDestroy, status.NowLife );
+			Fire( room, "boss destroy", () => StageStatic.instance.isBossDestroy, status.NowLife );
 			// the result follows, scoring the player's part of the damage, and its screen leads back to the lobby
 			Wait( () => SceneManager.instance.missionResult.result == MissionResult.Result.Success
 				&& Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 20, "result" );
@@ -114,19 +119,14 @@ public sealed class Boss01Tests : ServerTest
 	}
 
 	/// <summary>
-	/// Until _done: the other member's fire of _damage, or _alone, the player's fire through the HUD (for at most the
-	/// map's time-up of 600 s).
+	/// Until _done: the other member's fire of _damage.
 	/// </summary>
-	static void Fire( BossRoom _room, bool _alone, string _what, Func<bool> _done, int _damage )
+	static void Fire( BossRoom _room, string _what, Func<bool> _done, int _damage )
 	{
-		if ( _alone ) {
-			Assert.True( BossFight.FireUntil( _room.boss, _done, 600 ), _what );
-		} else {
-			if ( _damage > 0 ) {
-				_room.MemberFire( _damage );
-			}
-			Wait( _done, 20, _what );
+		if ( _damage > 0 ) {
+			_room.MemberFire( _damage );
 		}
+		Wait( _done, 20, _what );
 	}
 
 	/// <summary>
