@@ -34,6 +34,16 @@ public sealed class MobTests : ServerTest
 		// the player's fire, locked on to it, hits its hit part until it dies
 		BossStatus status = mob.GetComponent<BossStatus>();
 		for ( int i = 0; i < 20 && status.NowLife > 0; ++i ) {
+			// (it circles the player: where it has gone out of the camera's view, the player turns to it, a few
+			// frames' walk its way)
+			Camera camera = BattleInput.hud.m_cameraControl.activeCamera;
+			Vector3 view = camera.WorldToViewportPoint( mob.transform.position );
+			if ( view.z <= 0f || view.x < 0.1f || view.x > 0.9f ) {
+				Vector3 to = mob.transform.position - player.transform.position;
+				BattleInput.Walk( new Vector2( Vector3.Dot( to, camera.transform.right ), Vector3.Dot( to, camera.transform.forward ) ).normalized );
+				EngineLoop.Run( 5 );
+				BattleInput.Walk( Vector2.zero );
+			}
 			BattleInput.TapAt( mob.transform.position );
 			BattleInput.Attack( 10 );
 		}
