@@ -268,10 +268,11 @@ namespace GameServer
 		/// <summary>
 		/// Boss life at rank 0 per boss type (GameConst.BossType 1..8); rank n multiplies it by n+1. The client holds
 		/// no boss life (BossStatus's inspector life is only the offline one), so these are the stand-in's: one
-		/// player's fire through the HUD (some 20-40 life a second) takes a rank-1 boss in two to three minutes of
-		/// the map's 600 s time-up; a room of four takes the higher ranks.
+		/// player's fire through the HUD (some 30 life a second while it hits, 5-10 on average as the boss moves and
+		/// closes in) takes a rank-1 boss in two to four minutes of the map's 600 s time-up; a room of four takes
+		/// the higher ranks.
 		/// </summary>
-		public static readonly int[] BossLife = { 0, 2400, 2600, 2400, 2800, 3000, 2400, 2800, 3100 };
+		public static readonly int[] BossLife = { 0, 600, 650, 600, 700, 750, 600, 700, 775 };
 
 		public static int BossMaxLife(int _bossType, int _rank)
 		{

@@ -119,6 +119,47 @@ public sealed class Boss01Tests : ServerTest
 	}
 
 	/// <summary>
+	/// One player alone in a room, firing through the HUD at a rank-1 tiger (a tap on it locks it, the attack held,
+	/// the player walking up to it where it has leapt far off), takes the server's life to the boss's death and the
+	/// mission to Success within the map's time-up.
+	/// </summary>
+	[Fact]
+	public void OnePlayerAloneFiringThroughTheHUDTakesARank1BossToSuccessWithinTheTimeUp()
+	{
+		LaunchRoom( GameConst.BossType.TIGER, "map001_dome_tiger" );
+		PlayerControl player = StageStatic.instance.GetLocalPlayer();
+		BossStatus status = EngineLoop.FindAll<BossStatus>().First( s => s.GetComponent<BossDamage>() != null );
+		Wait( () => {
+			Vector3 to = status.transform.position - player.transform.position;
+			BattleInput.Walk( to.magnitude > 700f ? new Vector2( to.x, to.z ).normalized : Vector2.zero );
+			BattleInput.TapAt( status.transform.position );
+			BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 );
+			return StageStatic.instance.isBossDestroy;
+		}, 60, "the boss's death" );
+		BattleInput.Lift();
+		BattleInput.Walk( Vector2.zero );
+		Assert.True( StageStatic.instance.stageTime < StageStatic.missionMaxTime, "at " + StageStatic.instance.stageTime );
+		Wait( () => SceneManager.instance.missionResult.result == MissionResult.Result.Success
+			&& Application.loadedLevelName == "menuMissionResult", 20, "result" );
+	}
+
+	/// <summary>
+	/// A player standing at the start of a rank-3 tiger's room, not firing, is hit until its life is gone: it lies
+	/// dead (its dead action, no natural heal), and the server's boss info no longer names it the boss's target.
+	/// </summary>
+	[Fact]
+	public void APlayerLeftStandingIsHitToItsDeathAndLiesDead()
+	{
+		LaunchRoom( GameConst.BossType.TIGER, "map001_dome_tiger", 3 );
+		PlayerControl player = StageStatic.instance.GetLocalPlayer();
+		BossComm comm = Find<BossComm>();
+		Wait( () => player.isDead, 60, "death" );
+		Wait( () => BossUtil.GetCommNoPlayer( comm.TargetNo ) != player, 10, "the server's target leaving it" );
+		Assert.True( player.isDead && player.hitPoint <= 0f, "life " + player.hitPoint );
+		AssertNoException();
+	}
+
+	/// <summary>
 	/// Until _done: the other member's fire of _damage.
 	/// </summary>
 	static void Fire( BossRoom _room, string _what, Func<bool> _done, int _damage )

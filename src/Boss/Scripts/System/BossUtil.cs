@@ -14,11 +14,11 @@ public static class BossUtil
 	}
 
 	/// <summary>
-	/// 通信番号のプレイヤーを取得. いなければ null.
+	/// 通信番号のプレイヤーを取得. いなければ null (サーバのターゲットなしは -1).
 	/// </summary>
 	public static PlayerControl GetCommNoPlayer( int _comm_no )
 	{
-		if( StageStatic.instance == null ){
+		if( StageStatic.instance == null || _comm_no < 0 ){
 			return null;
 		}
 		return StageStatic.instance.GetPlayer( (byte)_comm_no );
