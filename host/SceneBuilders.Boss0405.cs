@@ -17,6 +17,8 @@ public static partial class SceneBuilders
 	/// <summary>The stone each falling stone drops (the stone row's bullet 28), and the reach of its fall.</summary>
 	const string BOSS04_STONE_BLT_PATH = "Effect/Boss/BossWeapon/Bullet/Boss004StoneBlt";
 	const float BOSS04_STONE_BLT_RADIUS = 50.0f;
+	/// <summary>The cave's gravity (StageStatic's, which the falling stones fall by), as the player's own.</summary>
+	const float BOSS04_GRAVITY = -980.0f;
 	/// <summary>The beam bullets the stick beam and the lasers fire (weapons fire only bullets that carry ShotBullet).</summary>
 	const string BOSS04_BEAM_PATH = "Effect/Boss/BossWeapon/Bullet/Boss004BeamBlt";
 	const string BOSS05_BEAM_PATH = "Effect/Boss/BossWeapon/Bullet/Boss005Beam";
@@ -70,6 +72,7 @@ public static partial class SceneBuilders
 	public static void SetupBoss04( GameObject _root )
 	{
 		Node( "BossWepParamCollection", _root, typeof( BossWepParamCollection ) );
+		_root.GetComponent<StageStatic>().m_gravity = BOSS04_GRAVITY;
 
 		// the roll course: one BossMoveNode per route, its nodes named by number, each linked to its neighbours
 		GameObject course = Node( "BossMoveNodeCollection", _root );

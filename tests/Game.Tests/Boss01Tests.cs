@@ -139,6 +139,7 @@ public sealed class Boss01Tests : ServerTest
 	[InlineData( GameConst.BossType.WORM, "map005_desert", 250f, "efe_blt_normal" )]
 	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", 0f, "Thunder" )]
 	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", 0f, "AttackHitNeedle" )]
+	[InlineData( GameConst.BossType.IGUANA, "map007_cave_lizard", 0f, "Boss004StoneBlt" )]
 	public void InARoomTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, string _level, float _reach, string _attack )
 	{
 		using ( BossRoom room = new BossRoom( BossRoom.Mission( _boss ), _level ) ) {

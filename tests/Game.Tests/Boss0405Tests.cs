@@ -156,9 +156,10 @@ public sealed class Boss0405Tests : ServerTest
 	/// <summary>
 	/// Launched from a room through the screens (start, count-down, start; loading) the mission runs on the game
 	/// server: the boss is joined to it (BossComm), has the server's life for the room's boss and rank, the player's
-	/// fire takes that life there, and as the player fights on, the boss runs the server's actions: the iguana stamps
-	/// its tail or rolls, and fires its stick beam (once a bound roll takes it onto the stick, it stays there until it
-	/// is downed), the dinosaur charges and (with the player out from under it) fires its mortar.
+	/// fire takes that life there, and from the start, as the player fights on, the boss runs the server's actions: the
+	/// iguana stamps its tail (handed out before its bound roll) and, once the bound roll has taken it onto the stick
+	/// (where only a down takes it off), fires its stick beam; the dinosaur charges and (with the player out from under
+	/// it) fires its mortar.
 	/// </summary>
 	[Theory]
 	[InlineData( GameConst.BossType.IGUANA, "map007_cave_lizard" )]
@@ -167,20 +168,21 @@ public sealed class Boss0405Tests : ServerTest
 	{
 		LaunchRoom( _boss, _level );
 		BossStatus boss = (BossStatus)UnityEngine.Object.FindObjectOfType( typeof( BossStatus ) );
-
-		Assert.True( boss.isLobby );
-		Assert.Equal( GameServer.Tables.BossMaxLife( (int)_boss, MissionRoomComm.selectMission.rank ), boss.MaxLife );
-		Assert.True( BossFight.FireUntil( boss, () => boss.NowLife < boss.MaxLife, 60 ), "life " + boss.NowLife );
-
 		boss04Control iguana = boss.GetComponent<boss04Control>();
 		boss05Control dinosaur = boss.GetComponent<boss05Control>();
 		bool move = false, shot = false;
-		Assert.True( BossFight.FireUntil( boss, () => {
-			move |= iguana != null ? iguana.Status >= boss04Control.AIState.TailStamp && iguana.Status <= boss04Control.AIState.RollBound_R
+		Func<bool> acted = () => {
+			move |= iguana != null ? iguana.Status == boss04Control.AIState.TailStamp
 				: dinosaur.Status >= boss05Control.AIState.Charge1 && dinosaur.Status <= boss05Control.AIState.Charge3;
-			shot |= iguana != null ? Count<ShotBullet>( "Boss004BeamBlt" ) > 0 : Count<boss05Mortar>( "Boss005Mortar" ) > 0;
+			shot |= iguana != null ? iguana.Status == boss04Control.AIState.StickBeam && Count<ShotBullet>( "Boss004BeamBlt" ) > 0
+				: Count<boss05Mortar>( "Boss005Mortar" ) > 0;
 			return move && shot;
-		}, 300 ), "tail stamp, roll or charge " + move + ", beam or mortar " + shot );
+		};
+
+		Assert.True( boss.isLobby );
+		Assert.Equal( GameServer.Tables.BossMaxLife( (int)_boss, MissionRoomComm.selectMission.rank ), boss.MaxLife );
+		Assert.True( BossFight.FireUntil( boss, () => { acted(); return boss.NowLife < boss.MaxLife; }, 60 ), "life " + boss.NowLife );
+		Assert.True( BossFight.FireUntil( boss, acted, 300 ), "tail stamp or charge " + move + ", stick beam or mortar " + shot );
 	}
 }
 
