@@ -102,6 +102,17 @@ internal static class BattleInput
 	}
 
 	/// <summary>
+	/// The direction keys held toward the world point _world from the player, as the active camera shows the way (until
+	/// Walk( Vector2.zero )).
+	/// </summary>
+	public static void WalkTo( Vector3 _world )
+	{
+		Transform camera = hud.m_cameraControl.activeCamera.transform;
+		Vector3 to = _world - StageStatic.instance.GetLocalPlayer().attachTransform.position;
+		Walk( new Vector2( Vector3.Dot( to, camera.right ), Vector3.Dot( to, camera.forward ) ).normalized );
+	}
+
+	/// <summary>
 	/// The attack panel held for _frames frames, then lifted: fires the active weapon, and a hold locks on to the
 	/// target ahead.
 	/// </summary>

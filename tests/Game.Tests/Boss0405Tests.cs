@@ -156,7 +156,8 @@ public sealed class Boss0405Tests : ServerTest
 	/// <summary>
 	/// Launched from a room through the screens (start, count-down, start; loading) the mission runs on the game
 	/// server: the boss is joined to it (BossComm), has the server's life for the room's boss and rank, the player's
-	/// fire takes that life there, and from the start, as the player fights on, the boss runs the server's actions: the
+	/// fire takes that life there, and from the start, as the player fights on (then only keeps out from under it, so
+	/// that its fire does not take the boss's whole life first), the boss runs the server's actions: the
 	/// iguana stamps its tail (handed out before its bound roll) and, once the bound roll has taken it onto the stick
 	/// (where only a down takes it off), fires its stick beam; the dinosaur charges and (with the player out from under
 	/// it) fires its mortar.
@@ -182,7 +183,7 @@ public sealed class Boss0405Tests : ServerTest
 		Assert.True( boss.isLobby );
 		Assert.Equal( GameServer.Tables.BossMaxLife( (int)_boss, MissionRoomComm.selectMission.rank ), boss.MaxLife );
 		Assert.True( BossFight.FireUntil( boss, () => { acted(); return boss.NowLife < boss.MaxLife; }, 60 ), "life " + boss.NowLife );
-		Assert.True( BossFight.FireUntil( boss, acted, 300 ), "tail stamp or charge " + move + ", stick beam or mortar " + shot );
+		Assert.True( BossFight.FireUntil( boss, acted, 300, false ), "tail stamp or charge " + move + ", stick beam or mortar " + shot );
 	}
 }
 
@@ -209,14 +210,22 @@ internal static class BossFight
 
 	/// <summary>
 	/// The attack panel held in bursts of a second (a hold locks on to the boss ahead and fires; a lift lets the
-	/// weapon reload), the player walking aside while _boss is on top of it, until _done, for at most _seconds seconds.
+	/// weapon reload), the player walking aside while _boss is on top of it and up to it while it is out of the
+	/// weapon's reach, until _done, for at most _seconds seconds (with _fire false, only the walking).
 	/// </summary>
-	public static bool FireUntil( BossStatus _boss, Func<bool> _done, int _seconds )
+	public static bool FireUntil( BossStatus _boss, Func<bool> _done, int _seconds, bool _fire = true )
 	{
 		PlayerControl player = StageStatic.instance.GetLocalPlayer();
 		for ( int i = 0; i < _seconds * 30 && !_done(); ++i ) {
-			bool near = Vector3.Distance( player.attachTransform.position, _boss.transform.position ) < NEAR;
-			BattleInput.Walk( near ? new Vector2( 1f, 0f ) : Vector2.zero );
+			float distance = Vector3.Distance( player.attachTransform.position, _boss.transform.position );
+			BattleInput.Walk( distance < NEAR ? new Vector2( 1f, 0f ) : Vector2.zero );
+			if ( distance > FAR ) {
+				BattleInput.WalkTo( _boss.transform.position );
+			}
+			if ( !_fire ) {
+				EngineLoop.Step();
+				continue;
+			}
 			BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 1 );
 			if ( i % 30 == 29 ) {
 				BattleInput.Lift();
@@ -229,4 +238,7 @@ internal static class BossFight
 
 	/// <summary>Distance under which the player walks out from under the boss (its body's radius and more).</summary>
 	const float NEAR = 150f;
+
+	/// <summary>Distance over which the player walks up to the boss (about the reach of the starter rifle).</summary>
+	const float FAR = 500f;
 }

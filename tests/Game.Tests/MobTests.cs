@@ -36,11 +36,9 @@ public sealed class MobTests : ServerTest
 		for ( int i = 0; i < 20 && status.NowLife > 0; ++i ) {
 			// (it circles the player: where it has gone out of the camera's view, the player turns to it, a few
 			// frames' walk its way)
-			Camera camera = BattleInput.hud.m_cameraControl.activeCamera;
-			Vector3 view = camera.WorldToViewportPoint( mob.transform.position );
+			Vector3 view = BattleInput.hud.m_cameraControl.activeCamera.WorldToViewportPoint( mob.transform.position );
 			if ( view.z <= 0f || view.x < 0.1f || view.x > 0.9f ) {
-				Vector3 to = mob.transform.position - player.transform.position;
-				BattleInput.Walk( new Vector2( Vector3.Dot( to, camera.transform.right ), Vector3.Dot( to, camera.transform.forward ) ).normalized );
+				BattleInput.WalkTo( mob.transform.position );
 				EngineLoop.Run( 5 );
 				BattleInput.Walk( Vector2.zero );
 			}
