@@ -130,12 +130,13 @@ public sealed class Boss01Tests : ServerTest
 	}
 
 	/// <summary>
-	/// Each boss fought in a room, on the server's actions, the player at its start or walked up (by the direction keys)
-	/// to _reach from it: the boss comes for it, and the attack named (an attack collider or a bullet of the boss)
-	/// reaches the player's Hit body and takes its life.
+	/// Each boss fought in a room, on the server's actions, the player at its start, walked up (by the direction keys)
+	/// to _reach from it, or (a negative _reach) keeping away from it beyond -_reach: the boss comes for it, and the
+	/// attack named (an attack collider or a bullet of the boss) reaches the player's Hit body and takes its life.
 	/// </summary>
 	[Theory]
 	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", 0f, "AttackHitBody" )]
+	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", -450f, "Missile" )]
 	[InlineData( GameConst.BossType.WORM, "map005_desert", 250f, "efe_blt_normal" )]
 	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", 0f, "Thunder" )]
 	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", 0f, "AttackHitNeedle" )]
@@ -150,7 +151,10 @@ public sealed class Boss01Tests : ServerTest
 				Wait( () => Vector3.Distance( boss.position, player.attachTransform.position ) < _reach, 20, "walk up" );
 				BattleInput.Walk( Vector2.zero );
 			}
-			Assert.Contains( _attack, BossAttack.Hitter( player, 60 ) );
+			Assert.Contains( _attack, BossAttack.Hitter( player, 60, _reach >= 0f ? null : (Action)( () => {
+				Vector3 away = player.attachTransform.position - boss.position;
+				BattleInput.Walk( away.magnitude < -_reach ? new Vector2( away.x, away.z ).normalized : Vector2.zero );
+			} ) ) );
 		}
 	}
 
@@ -251,9 +255,9 @@ internal static class BossAttack
 	/// <summary>
 	/// Runs frames (in real time: the boss acts on the server's actions) until the player's life falls, for at most
 	/// _seconds seconds, and names what of the boss's attack hit in that frame: the attack colliders there as it began
-	/// and the bullets that went in it (empty when not hit).
+	/// and the bullets that went in it (empty when not hit). _each (if any) is the player's part before each frame.
 	/// </summary>
-	public static string Hitter( PlayerControl _player, double _seconds )
+	public static string Hitter( PlayerControl _player, double _seconds, Action _each = null )
 	{
 		string hitter = string.Empty;
 		float life = _player.hitPoint;
@@ -265,6 +269,9 @@ internal static class BossAttack
 				return true;
 			}
 			life = _player.hitPoint;
+			if ( _each != null ) {
+				_each();
+			}
 			colliders = EngineLoop.FindAll<BossColliderHit>().Where( h => h.collider.enabled ).Select( h => h.name ).ToList();
 			bullets = EngineLoop.FindAll<ShotBullet>().ToDictionary( b => b, b => b.name );
 			return false;
