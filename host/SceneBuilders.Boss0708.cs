@@ -17,6 +17,13 @@ public static partial class SceneBuilders
 	const float BOSS07_DIVE_HIT_RADIUS = 100.0f;
 	const float BOSS07_CYCLONE_RADIUS = 200.0f;
 	const float BOSS07_CYCLONE_LARGE_RADIUS = 400.0f;
+	/// <summary>
+	/// The rocks the cyclone drops onto the players and raises round itself (bullets 22 and 25 of its rows), and the
+	/// radius of their hit spheres.
+	/// </summary>
+	const string BOSS07_FALL_ROCK_PATH = "Effect/Boss/BossWeapon/Bullet/Boss007FallRock";
+	const string BOSS07_RISE_ROCK_PATH = "Effect/Boss/BossWeapon/Bullet/Boss007RiseRock";
+	const float BOSS07_ROCK_RADIUS = 50.0f;
 
 	/// <summary>Boss 08's model: the nodes boss08Control.BunbleInit and its tasks look up.</summary>
 	const string BOSS08_MODEL_PATH = "Model/Boss/Boss008/boss008";
@@ -40,13 +47,25 @@ public static partial class SceneBuilders
 	}
 
 	/// <summary>
-	/// map003_mountain_eagle: the boss weapon parameters and boss 07 (its controller first: its Awake names the boss whose
-	/// weapon table BossAttackData reads) with the components and inspector fields its scripts use.
+	/// map003_mountain_eagle: the boss weapon parameters, the cyclone's rock prefabs and boss 07 (its controller first: its
+	/// Awake names the boss whose weapon table BossAttackData reads) with the components and inspector fields its scripts use.
 	/// </summary>
 	public static void SetupBoss07( GameObject _root )
 	{
 		Node( "BossWepParamCollection", _root, typeof( BossWepParamCollection ) );
 		BossModel( BOSS07_MODEL_PATH, BOSS07_MODEL_NODES );
+
+		// the cyclone's falling and rising rocks
+		GameObject fallRock = ResourceLoadUtil.Load( BOSS07_FALL_ROCK_PATH );
+		if ( fallRock.GetComponent<boss07FallRock>() == null ) {
+			BossAttackCollider( fallRock, BOSS07_ROCK_RADIUS );
+			fallRock.AddComponent<boss07FallRock>();
+		}
+		GameObject riseRock = ResourceLoadUtil.Load( BOSS07_RISE_ROCK_PATH );
+		if ( riseRock.GetComponent<boss07RiseRock>() == null ) {
+			BossAttackCollider( riseRock, BOSS07_ROCK_RADIUS );
+			riseRock.AddComponent<boss07RiseRock>();
+		}
 
 		GameObject boss = BossNode( "boss007", _root, typeof( boss07Control ) );
 		boss.AddComponent<BossMotionLinkUtility>();

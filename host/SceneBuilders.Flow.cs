@@ -365,6 +365,8 @@ public static partial class SceneBuilders
 	public static void BuildMission( string _level, bool _tutorial, Action<GameObject> _extra )
 	{
 		GameObject root = Node( "MissionScene", null, typeof( StageStatic ) );
+		// the maps' gravity (down, in cm/s^2 as BossMoveControl's), which the falling rocks, rubble and items fall by
+		root.GetComponent<StageStatic>().m_gravity = -BossMoveControl.GRAVITY;
 		MissionScene scene = root.AddComponent<MissionScene>();
 		scene.m_isTutorial = _tutorial;
 		scene.m_successFactor1 = new MissionFactor[0];

@@ -130,22 +130,29 @@ public sealed class Boss01Tests : ServerTest
 	}
 
 	/// <summary>
-	/// Each boss fought in a room, on the server's actions, the player at its start, walked up (by the direction keys)
-	/// to _reach from it, or (a negative _reach) keeping away from it beyond -_reach: the boss comes for it, and the
-	/// attack named (an attack collider or a bullet of the boss) reaches the player's Hit body and takes its life.
+	/// Each boss fought in a room, on the server's actions, its life taken by the other member's fire to _life of it
+	/// (the eagle's cyclone comes at half), the player at its start, walked up (by the direction keys) to _reach from
+	/// it, or (a negative _reach) keeping away from it beyond -_reach: the boss comes for it, and the attack named (an
+	/// attack collider or a bullet of the boss) reaches the player's Hit body and takes its life.
 	/// </summary>
 	[Theory]
-	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", 0f, "AttackHitBody" )]
-	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", -450f, "Missile" )]
-	[InlineData( GameConst.BossType.WORM, "map005_desert", 250f, "efe_blt_normal" )]
-	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", 0f, "Thunder" )]
-	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", 0f, "AttackHitNeedle" )]
-	public void InARoomTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, string _level, float _reach, string _attack )
+	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", 1f, 0f, "AttackHitBody" )]
+	[InlineData( GameConst.BossType.GORILLA, "map001_dome_gorilla", 1f, -450f, "Missile" )]
+	[InlineData( GameConst.BossType.WORM, "map005_desert", 1f, 250f, "efe_blt_normal" )]
+	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", 1f, 0f, "Thunder" )]
+	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", 1f, 0f, "AttackHitNeedle" )]
+	[InlineData( GameConst.BossType.EAGLE, "map003_mountain_eagle", 0.5f, -450f, "Boss007FallRock" )]
+	public void InARoomTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, string _level, float _life, float _reach, string _attack )
 	{
 		using ( BossRoom room = new BossRoom( BossRoom.Mission( _boss ), _level ) ) {
 			PlayerControl player = StageStatic.instance.GetLocalPlayer();
-			Transform boss = room.boss.transform;
+			BossStatus status = room.boss;
+			Transform boss = status.transform;
 			Assert.True( BattleInput.WaitForControl() );
+			if ( _life < 1f ) {
+				Wait( () => status.isLobby && status.MaxLife > 1000, 10, "server life" );
+				room.MemberFire( (int)( status.MaxLife * ( 1f - _life ) ) );
+			}
 			if ( _reach > 0f ) {
 				BattleInput.Walk( new Vector2( 0f, 1f ) );
 				Wait( () => Vector3.Distance( boss.position, player.attachTransform.position ) < _reach, 20, "walk up" );
