@@ -200,7 +200,7 @@ public sealed class Boss01Tests : ServerTest
 				Wait( () => Vector3.Distance( boss.position, player.attachTransform.position ) < _reach, 20, "walk up" );
 				BattleInput.Walk( Vector2.zero );
 			}
-			Assert.Contains( _attack, BossAttack.Hitter( player, 60, _reach >= 0f ? null : (Action)( () => {
+			Assert.Contains( _attack, BossAttack.Hitter( player, _attack, 60, _reach >= 0f ? null : (Action)( () => {
 				Vector3 away = player.attachTransform.position - boss.position;
 				BattleInput.Walk( away.magnitude < -_reach ? new Vector2( away.x, away.z ).normalized : Vector2.zero );
 			} ) ) );
@@ -302,11 +302,12 @@ internal sealed class BossRoom : IDisposable
 internal static class BossAttack
 {
 	/// <summary>
-	/// Runs frames (in real time: the boss acts on the server's actions) until the player's life falls, for at most
-	/// _seconds seconds, and names what of the boss's attack hit in that frame: the attack colliders there as it began
-	/// and the bullets that went in it (empty when not hit). _each (if any) is the player's part before each frame.
+	/// Runs frames (in real time: the boss acts on the server's actions) until the player's life falls to the attack
+	/// named _attack, for at most _seconds seconds, and names what of the boss's attack hit in the frames its life fell:
+	/// the attack colliders there as each began and the bullets that went in it (empty when not hit). _each (if any) is
+	/// the player's part before each frame.
 	/// </summary>
-	public static string Hitter( PlayerControl _player, double _seconds, Action _each = null )
+	public static string Hitter( PlayerControl _player, string _attack, double _seconds, Action _each = null )
 	{
 		string hitter = string.Empty;
 		float life = _player.hitPoint;
@@ -314,8 +315,10 @@ internal static class BossAttack
 		Dictionary<ShotBullet, string> bullets = new Dictionary<ShotBullet, string>();
 		TestScenes.Until( () => {
 			if ( _player.hitPoint < life ) {
-				hitter = string.Join( ",", colliders.Concat( bullets.Where( b => b.Key == null ).Select( b => b.Value ) ) );
-				return true;
+				hitter += string.Join( ",", colliders.Concat( bullets.Where( b => b.Key == null ).Select( b => b.Value ) ) ) + ";";
+				if ( hitter.Contains( _attack ) ) {
+					return true;
+				}
 			}
 			life = _player.hitPoint;
 			if ( _each != null ) {

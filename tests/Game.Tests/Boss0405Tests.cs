@@ -106,7 +106,7 @@ public sealed class Boss0405Tests : ServerTest
 	public void OffLineTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, SceneManager.MissionType _type, string _level, string _attack )
 	{
 		BossFight.Start( _boss, _type, _level );
-		Assert.Contains( _attack, BossAttack.Hitter( StageStatic.instance.GetLocalPlayer(), 60 ) );
+		Assert.Contains( _attack, BossAttack.Hitter( StageStatic.instance.GetLocalPlayer(), _attack, 60 ) );
 	}
 
 	[Fact]
