@@ -183,6 +183,7 @@ public sealed class Boss01Tests : ServerTest
 	[InlineData( GameConst.BossType.TIGER, "map001_dome_tiger", 1f, 0f, "Thunder" )]
 	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee", 1f, 0f, "AttackHitNeedle" )]
 	[InlineData( GameConst.BossType.IGUANA, "map007_cave_lizard", 1f, 0f, "Boss004StoneBlt" )]
+	[InlineData( GameConst.BossType.DINOSAUR, "map005_desert_dino", 1f, 0f, "AttackHitBody" )]
 	[InlineData( GameConst.BossType.EAGLE, "map003_mountain_eagle", 0.5f, -450f, "Boss007FallRock" )]
 	public void InARoomTheBossesAttackReachesThePlayersBodyAndTakesItsLife( GameConst.BossType _boss, string _level, float _life, float _reach, string _attack )
 	{

@@ -90,14 +90,14 @@ public sealed class Boss0405Tests : ServerTest
 			Assert.True( BattleInput.WaitForControl() );
 			Assert.InRange( boss.transform.position.z - player.attachTransform.position.z, 200f, 600f );
 
-			// (it rolls off on the server's first action: the fire follows it from the start)
-			Assert.True( BossFight.FireUntil( boss, () => boss.NowLife < boss.MaxLife, 30 ), "the fire's damage" );
+			// (it rolls off on the server's first action: the player follows it, firing, from the start)
+			Assert.True( BossFight.FireUntil( boss, () => boss.NowLife < boss.MaxLife, 30, true, true ), "the fire's damage" );
 		}
 	}
 
 	/// <summary>
-	/// The bosses that decide their own actions off line (their actions in a room are not served yet), fought from the
-	/// player's start: the boss comes for the player, and the attack named (an attack collider or a bullet of the boss)
+	/// The bosses off line, on their own decisions (StateDecide; in a room the server hands out their actions), fought
+	/// from the player's start: the boss comes for the player, and the attack named (an attack collider or a bullet of the boss)
 	/// reaches the player's Hit body and takes its life.
 	/// </summary>
 	[Theory]
@@ -210,16 +210,16 @@ internal static class BossFight
 
 	/// <summary>
 	/// The attack panel held in bursts of a second (a hold locks on to the boss ahead and fires; a lift lets the
-	/// weapon reload), the player walking aside while _boss is on top of it and up to it while it is out of the
-	/// weapon's reach, until _done, for at most _seconds seconds (with _fire false, only the walking).
+	/// weapon reload), the player walking aside while _boss is on top of it (and, with _follow, up to it while it is
+	/// out of the weapon's reach), until _done, for at most _seconds seconds (with _fire false, only the walking).
 	/// </summary>
-	public static bool FireUntil( BossStatus _boss, Func<bool> _done, int _seconds, bool _fire = true )
+	public static bool FireUntil( BossStatus _boss, Func<bool> _done, int _seconds, bool _fire = true, bool _follow = false )
 	{
 		PlayerControl player = StageStatic.instance.GetLocalPlayer();
 		for ( int i = 0; i < _seconds * 30 && !_done(); ++i ) {
 			float distance = Vector3.Distance( player.attachTransform.position, _boss.transform.position );
 			BattleInput.Walk( distance < NEAR ? new Vector2( 1f, 0f ) : Vector2.zero );
-			if ( distance > FAR ) {
+			if ( _follow && distance > FAR ) {
 				BattleInput.WalkTo( _boss.transform.position );
 			}
 			if ( !_fire ) {
