@@ -156,8 +156,8 @@ public sealed class Boss0405Tests : ServerTest
 	/// <summary>
 	/// Launched from a room through the screens (start, count-down, start; loading) the mission runs on the game
 	/// server: the boss is joined to it (BossComm), has the server's life for the room's boss and rank, the player's
-	/// fire takes that life there, and from the start, as the player fights on (then only keeps out from under it, so
-	/// that its fire does not take the boss's whole life first), the boss runs the server's actions: the
+	/// fire takes that life there, and from the start, as the player fights on (then only keeps its distance, walking
+	/// and stepping off it, so that its fire does not take the boss's whole life first), the boss runs the server's actions: the
 	/// iguana stamps its tail (handed out before its bound roll) and, once the bound roll has taken it onto the stick
 	/// (where only a down takes it off), fires its stick beam; the dinosaur charges and (with the player out from under
 	/// it) fires its mortar.
@@ -211,18 +211,28 @@ internal static class BossFight
 	/// <summary>
 	/// The attack panel held in bursts of a second (a hold locks on to the boss ahead and fires; a lift lets the
 	/// weapon reload), the player walking aside while _boss is on top of it (and, with _follow, up to it while it is
-	/// out of the weapon's reach), until _done, for at most _seconds seconds (with _fire false, only the walking).
+	/// out of the weapon's reach), until _done, for at most _seconds seconds (with _fire false, only the walking and
+	/// steps, off the boss beyond KEEP).
 	/// </summary>
 	public static bool FireUntil( BossStatus _boss, Func<bool> _done, int _seconds, bool _fire = true, bool _follow = false )
 	{
 		PlayerControl player = StageStatic.instance.GetLocalPlayer();
 		for ( int i = 0; i < _seconds * 30 && !_done(); ++i ) {
 			float distance = Vector3.Distance( player.attachTransform.position, _boss.transform.position );
-			BattleInput.Walk( distance < NEAR ? new Vector2( 1f, 0f ) : Vector2.zero );
+			BattleInput.Walk( distance < ( _fire ? NEAR : KEEP ) ? new Vector2( 1f, 0f ) : Vector2.zero );
 			if ( _follow && distance > FAR ) {
 				BattleInput.WalkTo( _boss.transform.position );
 			}
 			if ( !_fire ) {
+				// (not firing, it keeps off the boss's near band as a user keeps its distance: away from it, or aside
+				// where it stands on the player, and a step off it twice a second)
+				Vector3 away = player.attachTransform.position - _boss.transform.position;
+				if ( distance < KEEP && new Vector2( away.x, away.z ).magnitude > NEAR / 10f ) {
+					BattleInput.WalkTo( player.attachTransform.position + away );
+				}
+				if ( distance < KEEP && i % 15 == 0 ) {
+					BattleInput.Step();
+				}
 				EngineLoop.Step();
 				continue;
 			}
@@ -241,4 +251,7 @@ internal static class BossFight
 
 	/// <summary>Distance over which the player walks up to the boss (about the reach of the starter rifle).</summary>
 	const float FAR = 500f;
+
+	/// <summary>Distance the player not firing keeps from the boss (past the near band of its actions, 200).</summary>
+	const float KEEP = 300f;
 }
