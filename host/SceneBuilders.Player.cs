@@ -116,6 +116,9 @@ public static partial class SceneBuilders
 
 	/// <summary>Radius of each job's boss item catch area.</summary>
 	const float PLAYER_ITEM_AREA = 150f;
+	/// <summary>The view cameras' distance behind the player and the default camera's height over it.</summary>
+	const float CAMERA_DISTANCE = 400f;
+	const float CAMERA_OFFSET_Y = 150f;
 	/// <summary>Move speed and step distance of a job by its Move rank (PlayerBaseParam.GetJobAbility, A..D).</summary>
 	static readonly float[] PLAYER_MOVE_BY_RANK = { 360f, 300f, 270f, 240f };
 	/// <summary>Gauge a job's step uses by its Action rank (A..D).</summary>
@@ -253,8 +256,12 @@ public static partial class SceneBuilders
 		control.m_camera = PrefabPart<Camera>( "Camera", camera );
 		control.m_cameraDefault = PrefabPart<CameraDefault>( "CameraDefault", camera );
 		control.m_cameraDefault.m_camera = PrefabPart<Camera>( "Camera", control.m_cameraDefault.gameObject );
+		// behind and above the player's body (radius 90, in the maps' centimetres), not inside it
+		control.m_cameraDefault.m_distance = CAMERA_DISTANCE;
+		control.m_cameraDefault.m_cameraOffsetY = CAMERA_OFFSET_Y;
 		control.m_cameraLockOn = PrefabPart<CameraLockOn>( "CameraLockOn", camera );
 		control.m_cameraLockOn.m_camera = PrefabPart<Camera>( "Camera", control.m_cameraLockOn.gameObject );
+		control.m_cameraLockOn.m_distance = CAMERA_DISTANCE;
 		control.m_cameraBossDestroy = PrefabPart<CameraBossDestroy>( "CameraBossDestroy", camera );
 		PrefabPart<Camera>( "Camera", control.m_cameraBossDestroy.gameObject );
 		// the camera move it plays round the shot-down boss (an animated object)

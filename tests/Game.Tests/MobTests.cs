@@ -33,7 +33,7 @@ public sealed class MobTests : ServerTest
 
 		// the player's fire, locked on to it, hits its hit part until it dies
 		BossStatus status = mob.GetComponent<BossStatus>();
-		for ( int i = 0; i < 20 && status.NowLife > 0; ++i ) {
+		for ( int i = 0; i < 20 && mob != null && status.NowLife > 0; ++i ) {
 			// (it circles the player: where it has gone out of the camera's view, the player turns to it, a few
 			// frames' walk its way)
 			Vector3 view = BattleInput.hud.m_cameraControl.activeCamera.WorldToViewportPoint( mob.transform.position );
