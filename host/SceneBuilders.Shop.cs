@@ -164,12 +164,17 @@ public static partial class SceneBuilders
 		ShopTables();
 		GameObject root = Node( "MyRoomArmor", null, typeof( MyRoomArmor ) );
 		MyRoomArmor scene = root.GetComponent<MyRoomArmor>();
-		foreach ( string name in new string[] { "ButtonHead", "ButtonBody", "ButtonLeg", "ButtonBlank" } ) {
-			Node( name, root, typeof( MenuDragButton ) );
+		string[] slots = { "Head", "Body", "Leg" };
+		for ( int i = 0; i < slots.Length; ++i ) {
+			// the slots down the right of the screen, as the prefab lays them out: a worn armor's icon, or the slot's own
+			// (empty) sprite, is where the finger drops a box icon
+			Vector3 at = new Vector3( 380f, 150f - 150f * i, 0f );
+			MenuDragButton slot = StartButton( "Button" + slots[i], root );
+			slot.transform.position = at;
+			slot.m_sprite.m_dispWidth = slot.m_sprite.m_dispHeight = 85f;
+			Node( "SpriteArmorIcon" + slots[i], root, typeof( SpriteObject ) ).transform.position = at;
 		}
-		foreach ( string name in new string[] { "SpriteArmorIconHead", "SpriteArmorIconBody", "SpriteArmorIconLeg" } ) {
-			Node( name, root, typeof( SpriteObject ) );
-		}
+		Node( "ButtonBlank", root, typeof( MenuDragButton ) );
 		scene.m_guiItemBox = ShopArmorItemBox( root );
 		scene.m_iconTexture = ShopNode<GUIMyRoomItemSettingIconTexture>( "IconTexture", root );
 		scene.m_armorSpecWindow = ShopArmorSpecWindow( root );
@@ -188,6 +193,7 @@ public static partial class SceneBuilders
 	static GUIMyRoomItemSetting ShopArmorItemBox( GameObject _root )
 	{
 		GUIMyRoomItemSetting box = ShopNode<GUIMyRoomItemSetting>( "ItemBox", _root );
+		box.m_boxType = GUIMyRoomItemSetting.ItemBoxType.Item;	// the prefab's box type: MyRoomArmor never calls Init
 		GameObject go = box.gameObject;
 		Node( "TextureWeaponSetting", go, typeof( SpriteManager ) );
 		Node( "TextureMenuCommon", go, typeof( SpriteManager ) );
@@ -202,6 +208,9 @@ public static partial class SceneBuilders
 			Node( "ButtonPageSelect" + page, go, typeof( MenuDragButton ) );
 		}
 		box.m_iconTextureHolder = ShopNode<GUIMyRoomItemSettingIconTexture>( "IconTextureHolder", go );
+		// the item box shows counts: the places of the count digits 0-9 on the (blank) count texture
+		box.m_iconTextureHolder.m_textureLeftUpCount = new Vector2[10];
+		box.m_iconTextureHolder.m_textureLeftUpCountMax = new Vector2[10];
 		return box;
 	}
 

@@ -703,6 +703,9 @@ public class LanClient
 		m_checkInNo = _block[2];
 		Array.Copy(_block, 3, CheckInPass, 0, PWsize);
 		CheckInIP = Encoding.ASCII.GetString(_block, 3 + PWsize, _block.Length - 3 - PWsize);
+		if (m_checkInNo != 0) {
+			GameComm.CheckIn();		// a game server's check-in: the next mission's session
+		}
 		CheckOutReq = true;
 	}
 

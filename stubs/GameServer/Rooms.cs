@@ -551,7 +551,7 @@ namespace GameServer
 		}
 
 		/// <summary>Mission success: a material of the boss into every member's item post, its recipe into the recipe
-		/// post, one point for the mission in OPE_GROUP.</summary>
+		/// post, one point for a DESTROY mission in OPE_GROUP (an IE_COUNT mission's point comes with Add_result).</summary>
 		private void Reward(Mission _m)
 		{
 			for (int i = 0; i < 4; i++) {
@@ -565,12 +565,20 @@ namespace GameServer
 				Slot post = new Slot { block = c.Block(Tables.ITEMPOST), offset = 0 };
 				post.SetItem(30 + boss % 4, 1 + _m.rank);
 				c.Block(Tables.RECIPEPOST)[0] = (byte)Tables.Recipes[boss % Tables.Recipes.Length].id;
-				if (_m.missionNo >= 1 && _m.missionNo <= 120) {
-					byte[] points = c.Block(Tables.OPE_GROUP);
-					int p = BitConverter.ToUInt16(points, (_m.missionNo - 1) * 2) + 1;
-					points[(_m.missionNo - 1) * 2] = (byte)p;
-					points[(_m.missionNo - 1) * 2 + 1] = (byte)(p >> 8);
+				if (Array.IndexOf(Tables.IeCountMissions, _m.missionNo) < 0) {
+					AddMissionPoint(c, _m.missionNo, 1);
 				}
+			}
+		}
+
+		/// <summary>Adds _point to mission _missionNo's point in OPE_GROUP.</summary>
+		private static void AddMissionPoint(Character _c, int _missionNo, int _point)
+		{
+			if (_missionNo >= 1 && _missionNo <= 120) {
+				byte[] points = _c.Block(Tables.OPE_GROUP);
+				int p = BitConverter.ToUInt16(points, (_missionNo - 1) * 2) + _point;
+				points[(_missionNo - 1) * 2] = (byte)p;
+				points[(_missionNo - 1) * 2 + 1] = (byte)(p >> 8);
 			}
 		}
 

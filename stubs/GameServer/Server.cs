@@ -509,6 +509,10 @@ namespace GameServer
 			c.SetInt(Tables.GROWTH_POINT, c.GetInt(Tables.GROWTH_POINT) + growth);
 			c.SetInt(Tables.ITEM_ELEMENT, c.GetInt(Tables.ITEM_ELEMENT) + ie);
 			c.score += growth;
+			Mission m = _s.mission;
+			if (m != null && m.result == 1 && Array.IndexOf(Tables.IeCountMissions, m.missionNo) >= 0) {
+				AddMissionPoint(c, m.missionNo, ie);		// an IE_COUNT mission's point: the item element earned in it
+			}
 			Slot post = new Slot { block = c.Block(Tables.ITEMPOST), offset = 0 };
 			if (post.itemId == 0 && post.itemCount == 0) {
 				post.SetItem(0, 1);				// the post answered: nothing here (ResultComm reads id 0 with a count so)

@@ -274,6 +274,10 @@ namespace GameServer
 		/// </summary>
 		public static readonly int[] BossLife = { 0, 600, 650, 600, 700, 750, 600, 700, 775 };
 
+		/// <summary>The missions whose condition is IE_COUNT in the client's MissionList: their point is the item element
+		/// earned in them; every other mission (DESTROY_COUNT, DESTROY_TIME) counts one a success.</summary>
+		public static readonly int[] IeCountMissions = { 2, 5, 8, 11, 13, 16, 19, 22, 25, 28, 31 };
+
 		public static int BossMaxLife(int _bossType, int _rank)
 		{
 			int type = (_bossType >= 1 && _bossType < BossLife.Length) ? _bossType : 1;

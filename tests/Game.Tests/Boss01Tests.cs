@@ -46,7 +46,7 @@ public sealed class Boss01Tests : ServerTest
 	/// life falls, and its damage drops items that come to the player and are caught; the other member's fire takes
 	/// the server's life on through the life states to 0, in each later state the boss runs actions its first state's
 	/// table (the client's) has not (the worm's child units find the player walking up to them and shoot), it dies,
-	/// and the result follows (back to the lobby).
+	/// and the result follows (back to the lobby), counted in the mission's point by the mission's condition.
 	/// </summary>
 	[Theory]
 	[InlineData( 0, "map001_dome_gorilla" )]
@@ -54,7 +54,8 @@ public sealed class Boss01Tests : ServerTest
 	[InlineData( 1, "map001_dome_tiger" )]
 	public void TheRoomsFireTakesTheServersLifeThroughItsStatesToTheBossDeath( int _mission, string _level )
 	{
-		using ( BossRoom room = new BossRoom( _mission, _level ) ) {
+		// the character has mission 1 complete and mission 2 (IE_COUNT, 300) at 299, as earlier missions left them
+		using ( BossRoom room = new BossRoom( _mission, _level, () => ShopTests.Store( category_gamedata.OPE_GROUP, 0, 1, 0, 43, 1 ) ) ) {
 			BossStatus status = room.boss;
 			MissionList.MissionInfo mission = MissionList.instance.Get( _mission );
 			Wait( () => status.isLobby && status.MaxLife == GameServer.Tables.BossMaxLife( (int)mission.bossType, mission.rank ), 10, "server life" );
@@ -114,7 +115,22 @@ public sealed class Boss01Tests : ServerTest
 			Wait( () => SceneManager.instance.missionResult.result == MissionResult.Result.Success
 				&& Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 20, "result" );
 			Assert.True( Find<ResultScene>().m_resultScoreDispAttack.m_setScore > 0 );
+			int earned = StageStatic.localItemElementCount;
 			FlowTests.ForwardToTheLobby();
+
+			// the success counts for the mission by its condition: a destroy mission one, an IE_COUNT mission the IE its
+			// result handed in; mission select's create window (an empty room's button) then offers operation 1-3 once
+			// missions 1 and 2 are complete
+			MissionList.MissionInfo info = MissionList.instance.Get( _mission );
+			bool ie = info.conditions == MissionTargetManager.Factor.IE_COUNT;
+			int stored = new[] { 1, 299, 0 }[_mission];
+			Assert.Equal( stored + ( ie ? earned : 1 ), OnlineBehaviour.Instance().Get_mission_point()[info.missionNo - 1] );
+			SceneManager.instance.PushMissionRoomSelect();
+			Wait( () => Application.loadedLevelName == "missionSelect" && RoomList.instance != null && RoomList.instance.Get( 1 ).receiveEnd, 10, "mission select" );
+			FlowTests.PushRoomButton( 1 );
+			Wait( () => Find<MissionRoomCreate>().m_state == MissionRoomCreate.State.OperationSelect, 10, "the operation list" );
+			Assert.Equal( ie, EngineLoop.FindAll<MissionSelectOperationButton>().Any(
+				b => b.m_operationInfo.phase == 1 && b.m_operationInfo.operationNo == 3 ) );
 		}
 	}
 
@@ -245,10 +261,13 @@ internal sealed class BossRoom : IDisposable
 		get { return EngineLoop.FindAll<BossStatus>().First( s => s.GetComponent<BossDamage>() != null ); }
 	}
 
-	public BossRoom( int _mission, string _level )
+	public BossRoom( int _mission, string _level, Action _inLobby = null )
 	{
 		new GameObject( "SoundManager" ).AddComponent<SoundManager>();
 		LogInWithCharacter( "Fighter" );
+		if ( _inLobby != null ) {
+			_inLobby();
+		}
 		RoomInfo room = new RoomInfo();
 		room.roomNo = 0;
 		MissionRoomComm.CreateNewRoom( room );

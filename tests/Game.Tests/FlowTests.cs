@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
@@ -46,7 +47,7 @@ public sealed class FlowTests : ServerTest
 			Assert.Equal( 1, listed.currentCount );
 
 			// its button in the list, then join in the room window
-			PushFirstRoomButton();
+			PushRoomButton();
 			Assert.True( Until( () => Find<MissionRoomJoin>().m_state == MissionRoomJoin.State.Main, 5 ) );
 			Find<MissionRoomJoin>().gameObject.SendMessage( "OnPushButtonJoin", Find<MissionRoomJoin>().gameObject );
 
@@ -77,16 +78,12 @@ public sealed class FlowTests : ServerTest
 	}
 
 	/// <summary>
-	/// Presses room 0's button in the room list, once the room select waits for it.
+	/// Presses room _room's button in the room list (room 0's by default), once the room select waits for it.
 	/// </summary>
-	private static void PushFirstRoomButton()
+	internal static void PushRoomButton( int _room = 0 )
 	{
-		MissionSelectRoomButtonNGUI button = null;
-		foreach ( MissionSelectRoomButtonNGUI b in EngineLoop.FindAll<MissionSelectRoomButtonNGUI>() ) {
-			if ( b.gameObject.active && b.name != "roomButton" && button == null ) {
-				button = b;
-			}
-		}
+		MissionSelectRoomButtonNGUI button = EngineLoop.FindAll<MissionSelectRoomButtonNGUI>()
+			.Where( b => b.gameObject.active && b.name != "roomButton" ).ElementAt( _room );
 		Assert.True( Until( () => Find<MissionSelectScene>().m_state == MissionSelectScene.State.RoomSelect, 5 ) );
 		button.gameObject.SendMessage( "OnPushButton", button.gameObject );
 	}
@@ -112,14 +109,14 @@ public sealed class FlowTests : ServerTest
 				&& RoomList.instance.Get( 0 ).receiveEnd, 10 ) );
 			Assert.Equal( 4, RoomList.instance.Get( 0 ).currentCount );
 
-			PushFirstRoomButton();
+			PushRoomButton();
 			Assert.True( Until( () => Find<MissionRoomJoin>().m_state == MissionRoomJoin.State.ErrorFull && Find<MessageWindowNGUI>() != null, 5 ) );
 			Find<MessageWindowNGUI>().gameObject.SendMessage( "OnOk", null );
 			Assert.True( Until( () => Find<MissionSelectScene>().m_state == MissionSelectScene.State.RoomSelect, 5 ) );
 
 			Assert.Equal( 127, members[3].Command( setComm_command.C_Rmsel, 0 ) );
 			Assert.True( Until( () => RoomList.instance.Get( 0 ).receiveEnd && RoomList.instance.Get( 0 ).currentCount == 3, 20 ) );
-			PushFirstRoomButton();
+			PushRoomButton();
 			Assert.True( Until( () => Find<MissionRoomJoin>().m_state == MissionRoomJoin.State.Main, 5 ) );
 			Find<MissionRoomJoin>().gameObject.SendMessage( "OnPushButtonClose", Find<MissionRoomJoin>().gameObject );
 			Assert.True( Until( () => Find<MissionSelectScene>().m_state == MissionSelectScene.State.RoomSelect, 5 ) );
@@ -201,7 +198,7 @@ public sealed class FlowTests : ServerTest
 			if ( Find<ResultScene>() != null ) {
 				result.gameObject.SendMessage( "OnPushForwardButton", result.gameObject );
 			}
-			return Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null;
+			return BackInTheLobby();
 		}, 20 ), "no lobby: " + Application.loadedLevelName + "\n" + Errors() );
 	}
 
@@ -250,6 +247,36 @@ public sealed class FlowTests : ServerTest
 		} finally {
 			SceneBuilders.MissionSetups.Remove( "map002_savanna_lizard" );
 		}
+	}
+
+	/// <summary>
+	/// Missions one after another in one session, as a user plays without logging out: a room's mission that ends (time
+	/// up) through its result back to the lobby; then the next room's mission loads its map and plays (the boss on the
+	/// server's actions), and after an escape from it (the HUD's escape button) the third one does too.
+	/// </summary>
+	[Fact]
+	public void TheNextMissionsOfASessionLoadAndPlayAfterAResultAndAfterAnEscape()
+	{
+		Action<GameObject> gorilla = SceneBuilders.MissionSetups["map001_dome_gorilla"];
+		SceneBuilders.MissionSetups["map001_dome_gorilla"] = root => {
+			gorilla( root );
+			root.GetComponent<MissionScene>().m_failedFactor2[0].m_param1 = 1f;
+		};
+		try {
+			LaunchRoom( GameConst.BossType.GORILLA, "map001_dome_gorilla" );
+			Wait( () => Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 30, "result" );
+			Wait( () => ResultComm.instance.isReceiveEnd, 20, "result comm" );
+		} finally {
+			SceneBuilders.MissionSetups["map001_dome_gorilla"] = gorilla;
+		}
+		ForwardToTheLobby();
+		foreach ( GameConst.BossType boss in new[] { GameConst.BossType.TIGER, GameConst.BossType.GORILLA } ) {
+			LaunchFromLobby( boss, boss == GameConst.BossType.TIGER ? "map001_dome_tiger" : "map001_dome_gorilla" );
+			Wait( () => Find<BossComm>().ActionNo > 0, 10, "the server's action" );
+			BattleInput.Escape().gameObject.SendMessage( "OnOk", null );
+			Wait( BackInTheLobby, 20, "lobby" );
+		}
+		AssertNoException();
 	}
 
 	/// <summary>

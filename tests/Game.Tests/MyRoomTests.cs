@@ -133,7 +133,7 @@ public sealed class MyRoomTests : ServerTest
 	}
 
 	/// <summary>
-	/// My room armor: a head armor bought into the box and dropped on the head slot is worn; after the lobby's log out
+	/// My room armor: a head armor bought into the box and dragged by the finger onto the head slot is worn; after the lobby's log out
 	/// and a new log-in through the title the character still wears it (the server kept it).
 	/// </summary>
 	[Fact]
@@ -165,12 +165,14 @@ public sealed class MyRoomTests : ServerTest
 	//------------------------------------------------------------------
 
 	/// <summary>
-	/// The old UI's drop of _dragged on _target, as MenuDragButton's drag does when it ends over the target: the
-	/// target's drop event; then the server's answer.
+	/// The old UI's drag: the finger (the input stand-in's mouse, read by InputTouchProxy) pressed on _dragged's
+	/// sprite, slid onto _target's and lifted there; then the server's answer.
 	/// </summary>
 	private static void Drop( MenuDragButton _dragged, MenuDragButton _target )
 	{
-		_target.dragReceiver.onDrag( _target.dragReceiver, _dragged );
+		Vector2 from = _dragged.spritePosition;
+		BattleInput.Slide( from, (Vector2)_target.spritePosition - from, 10 );
+		BattleInput.Lift();
 		Wait( () => OnlineBehaviour.Instance().getCommQueue() == 0, 5, "store" );
 		EngineLoop.Run( 2 );
 	}

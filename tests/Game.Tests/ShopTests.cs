@@ -416,7 +416,7 @@ public sealed class ShopTests : ServerTest
 	/// The character's block _category holds _bytes from its start (what missions or the post would have put
 	/// there), written to the server as the client writes its blocks, and read back into the client's boxes.
 	/// </summary>
-	private static void Store( category_gamedata _category, int _at, params byte[] _bytes )
+	internal static void Store( category_gamedata _category, int _at, params byte[] _bytes )
 	{
 		OnlineBehaviour online = OnlineBehaviour.Instance();
 		_bytes.CopyTo( online.getGameData( _category ), _at );

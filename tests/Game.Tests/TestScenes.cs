@@ -79,6 +79,16 @@ internal static class TestScenes
 		return string.Join( "\n----\n", errors.GetRange( 0, Math.Min( 5, errors.Count ) ) );
 	}
 
+	/// <summary>
+	/// The lobby scene up and the connection back at the lobby server: the reconnect after a mission's check-out done
+	/// (a test that ended while it ran would tear the client down under the reconnect's thread).
+	/// </summary>
+	public static bool BackInTheLobby()
+	{
+		OnlineBehaviour online = OnlineBehaviour.Instance();
+		return Application.loadedLevelName == "lobby" && Find<LobbySceneNGUI>() != null && online.isLobby() == 1 && online.getComm() >= 2;
+	}
+
 	public static T Find<T>() where T : Component
 	{
 		foreach ( T t in EngineLoop.FindAll<T>() ) {
@@ -217,6 +227,14 @@ internal static class TestScenes
 	public static void LaunchRoom( GameConst.BossType _boss, string _level, int _rank = 1 )
 	{
 		LogInWithCharacter( "Hunter" );
+		LaunchFromLobby( _boss, _level, _rank );
+	}
+
+	/// <summary>
+	/// LaunchRoom's way from the lobby on: the room created through mission select and its mission launched into _level.
+	/// </summary>
+	public static void LaunchFromLobby( GameConst.BossType _boss, string _level, int _rank = 1 )
+	{
 		SceneManager.instance.PushMissionRoomSelect();
 		Wait( () => Application.loadedLevelName == "missionSelect" && Find<MissionSelectScene>() != null, 10, "mission select" );
 		CreateRoom( _boss, _rank );

@@ -251,6 +251,14 @@ public sealed class GameComm : MonoBehaviour
 	}
 
 	/// <summary>
+	/// ゲームサーバへのチェックイン(リダイレクト)で、次のミッションのセッションを作れるようにする
+	/// </summary>
+	public static void CheckIn()
+	{
+		s_destroy = false;
+	}
+
+	/// <summary>
 	/// 自分の通信番号(252～255)
 	/// </summary>
 	public int localCommNo
