@@ -306,7 +306,7 @@ public sealed class PlayerTests : ServerTest
 		MessageWindowNGUI window = BattleInput.Escape();
 		Assert.NotNull( window );
 		window.gameObject.SendMessage( "OnOk", window.gameObject );
-		Assert.True( Until( () => Application.loadedLevelName == "lobby", 20 ), Application.loadedLevelName );
+		Assert.True( Until( BackInTheLobby, 20 ), Application.loadedLevelName );
 	}
 }
 
