@@ -269,8 +269,6 @@ public static partial class SceneBuilders
 		control.m_effectCamera = PrefabPart<EffectCameraControl>( "EffectCamera", camera );
 		PrefabPart<Camera>( "Camera", control.m_effectCamera.gameObject );
 		PrefabNode( "CameraShake", camera, typeof( CameraShake ) );
-		// the HUD steers along the view camera
-		controller.m_camera = control.m_camera;
 		PlayerHudControls( controller );
 		return localOnly;
 	}

@@ -107,9 +107,33 @@ internal static class BattleInput
 	/// </summary>
 	public static void WalkTo( Vector3 _world )
 	{
+		Walk( Toward( _world ) );
+	}
+
+	/// <summary>
+	/// The way on the ground to the world point _world from the player as the active camera shows it (x right, y into
+	/// the screen: along the camera's forward laid flat, as the HUD steers).
+	/// </summary>
+	public static Vector2 Toward( Vector3 _world )
+	{
 		Transform camera = hud.m_cameraControl.activeCamera.transform;
 		Vector3 to = _world - StageStatic.instance.GetLocalPlayer().attachTransform.position;
-		Walk( new Vector2( Vector3.Dot( to, camera.right ), Vector3.Dot( to, camera.forward ) ).normalized );
+		Vector3 forward = new Vector3( camera.forward.x, 0f, camera.forward.z ).normalized;
+		return new Vector2( Vector3.Dot( to, camera.right ), Vector3.Dot( to, forward ) ).normalized;
+	}
+
+	/// <summary>
+	/// A swipe across the screen (above the HUD's panels) turning the view until it faces the world point _world
+	/// (within some 6 degrees), then the finger lifted.
+	/// </summary>
+	public static void TurnTo( Vector3 _world )
+	{
+		Vector2 finger = new Vector2( 0f, 150f );
+		for ( int i = 0; i < 60 && Mathf.Abs( Toward( _world ).x ) > 0.1f; ++i ) {
+			finger.x += Toward( _world ).x > 0f ? 10f : -10f;
+			Hold( finger, 1 );
+		}
+		Lift();
 	}
 
 	/// <summary>

@@ -81,8 +81,7 @@ public sealed class Boss01Tests : ServerTest
 			// attacks have knocked it off them)
 			Wait( () => {
 				BossItem item = EngineLoop.FindAll<BossItem>().FirstOrDefault();
-				Vector3 to = item != null ? item.transform.position - player.attachTransform.position : Vector3.zero;
-				BattleInput.Walk( new Vector2( to.x, to.z ).normalized );
+				BattleInput.Walk( item != null ? BattleInput.Toward( item.transform.position ) : Vector2.zero );
 				return StageStatic.localItemElementCount > 0;
 			}, 20, "a caught item" );
 			BattleInput.Walk( Vector2.zero );
@@ -103,7 +102,7 @@ public sealed class Boss01Tests : ServerTest
 					Wait( () => {
 						boss02chControl near = EngineLoop.FindAll<boss02chControl>().OrderBy( c => Vector3.Distance( c.transform.position, player.attachTransform.position ) ).First();
 						Vector3 to = near.transform.position - player.attachTransform.position;
-						BattleInput.Walk( to.magnitude > 100f ? new Vector2( to.x, to.z ).normalized : Vector2.zero );
+						BattleInput.Walk( to.magnitude > 100f ? BattleInput.Toward( near.transform.position ) : Vector2.zero );
 						return EngineLoop.FindAll<boss02chControl>().Any( c => c.TargetPlayer == player && c.GetComponent<boss02chAttack>().isAttack );
 					}, 60, "a child unit's shot" );
 					BattleInput.Walk( Vector2.zero );
@@ -131,7 +130,7 @@ public sealed class Boss01Tests : ServerTest
 		BossStatus status = EngineLoop.FindAll<BossStatus>().First( s => s.GetComponent<BossDamage>() != null );
 		Wait( () => {
 			Vector3 to = status.transform.position - player.transform.position;
-			BattleInput.Walk( to.magnitude > 700f ? new Vector2( to.x, to.z ).normalized : Vector2.zero );
+			BattleInput.Walk( to.magnitude > 700f ? BattleInput.Toward( status.transform.position ) : Vector2.zero );
 			BattleInput.TapAt( status.transform.position );
 			BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 );
 			return StageStatic.instance.isBossDestroy;
@@ -203,7 +202,7 @@ public sealed class Boss01Tests : ServerTest
 			}
 			Assert.Contains( _attack, BossAttack.Hitter( player, _attack, 60, _reach >= 0f ? null : (Action)( () => {
 				Vector3 away = player.attachTransform.position - boss.position;
-				BattleInput.Walk( away.magnitude < -_reach ? new Vector2( away.x, away.z ).normalized : Vector2.zero );
+				BattleInput.Walk( away.magnitude < -_reach ? BattleInput.Toward( player.attachTransform.position + away ) : Vector2.zero );
 			} ) ) );
 		}
 	}

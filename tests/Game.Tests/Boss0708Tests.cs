@@ -29,6 +29,34 @@ public sealed class Boss0708Tests : ServerTest
 	}
 
 	/// <summary>
+	/// In the eagle's room, the view tilted up by a swipe, the attack held locks the eagle (the lock camera) and the
+	/// player walks in under it, firing; let go there, the lock camera hands back to the default camera with the eagle
+	/// high overhead: the player stepping back, the view still shows it and the attack locks it again.
+	/// </summary>
+	[Fact]
+	public void AfterTheLockCameraHandsBackUnderTheEagleTheAttackStillLocksIt()
+	{
+		LaunchRoom( GameConst.BossType.EAGLE, "map003_mountain_eagle" );
+		PlayerControl player = StageStatic.instance.GetLocalPlayer();
+		Transform eagle = Find<boss07Control>().transform;
+		CameraControl camera = BattleInput.hud.m_cameraControl;
+		BattleInput.Slide( new Vector2( 0f, -100f ), new Vector2( 0f, 200f ), 10 );
+		BattleInput.Lift();
+		for ( int i = 0; i < 900 && MathUtil.GetCircleDistance( eagle.position, player.attachTransform.position ) > 100f; ++i ) {
+			BattleInput.WalkTo( eagle.position );
+			BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 1 );
+		}
+		Assert.Equal( CameraControl.CameraType.Lock, camera.cameraType );
+		BattleInput.Walk( Vector2.zero );
+		BattleInput.Lift();
+		Assert.True( EngineLoop.RunUntil( () => camera.cameraType == CameraControl.CameraType.Main, 30 ) );
+
+		BattleInput.Stick( new Vector2( 0f, -1f ), 60 );
+		bool locked = false;
+		Assert.True( BossFight.FireUntil( eagle.GetComponent<BossStatus>(), () => locked |= player.m_lockOn.isLock, 10 ), "view " + camera.activeCamera.transform.forward );
+	}
+
+	/// <summary>
 	/// The bee flies over, sets a generator down (1.4 s into its clip, as the map's model carries it) and collects it
 	/// when its time is up.
 	/// </summary>

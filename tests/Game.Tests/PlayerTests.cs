@@ -32,6 +32,43 @@ public sealed class PlayerTests : ServerTest
 	}
 
 	/// <summary>
+	/// Launched from a room through the screens, the view turned a quarter round by a swipe across the screen: the stick
+	/// pushed up walks the player into the screen, toward the point the view has turned to (not along the map's +z).
+	/// </summary>
+	[Fact]
+	public void AfterASwipeTurnsTheViewTheStickWalksIntoTheScreen()
+	{
+		PlayerControl player = PlayerScene.Launch();
+		Vector3 start = player.attachTransform.position;
+		Vector3 aside = start + new Vector3( 1000f, 0f, 0f );
+		BattleInput.TurnTo( aside );
+		BattleInput.Stick( new Vector2( 0f, 1f ), 15 );
+		Vector3 walked = player.attachTransform.position - start;
+		Assert.True( walked.magnitude > 100f && Vector3.Angle( walked, aside - start ) < 15f, "walked " + walked );
+		TestScenes.AssertNoException();
+	}
+
+	/// <summary>
+	/// The Jaganote's starter missiles (weapon 40), launched from a room through the screens into the gorilla's map: the
+	/// player walked aside and the view turned to the boss, the attack held locks it and the missiles, leaving toward
+	/// it (not along the map's +z) and homing, take its life while it stands well off the map's +z from the player.
+	/// </summary>
+	[Fact]
+	public void TheJaganotesMissilesTakeTheLifeOfALockedBossOffTheMapsZ()
+	{
+		PlayerControl player = PlayerScene.Launch( PlayerBaseParam.Job.Jaganote );
+		Assert.Equal( WeaponParam.WeaponType.MISSILE, player.weaponManager.activeWeapon.GetWeaponParam( WeaponData.ActionType.ACT1 ).weaponType );
+		BossStatus boss = Find<BossStatus>();
+		BattleInput.Walk( new Vector2( 1f, 0f ) );
+		EngineLoop.Run( 40 );
+		BattleInput.Walk( Vector2.zero );
+		BattleInput.TurnTo( boss.transform.position );
+		Assert.True( BossFight.FireUntil( boss, () => boss.NowLife < boss.MaxLife, 30 ), "life " + boss.NowLife );
+		Vector3 to = boss.transform.position - player.attachTransform.position;
+		Assert.True( Vector3.Angle( Vector3.forward, new Vector3( to.x, 0f, to.z ) ) > 45f, "the boss at " + to );
+	}
+
+	/// <summary>
 	/// In the gorilla's map, standing off in front of the boss: its bullets, flying at the player, hit the player's
 	/// Hit body and take its life.
 	/// </summary>

@@ -690,7 +690,7 @@ public sealed class GUIPlayerController : MonoBehaviour {
 	/// 向きを更新する
 	/// </summary>
 	private void UpdateDirection() {
-		Transform transform = m_camera.transform;
+		Transform transform = m_cameraControl.activeCamera.transform;
 		Vector3	forward = transform.forward;
 
 		m_playerControlInfo.direction = new Vector3( forward.x, 0.0f, forward.z ).normalized;

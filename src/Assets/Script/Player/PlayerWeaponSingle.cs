@@ -1018,7 +1018,7 @@ public sealed class PlayerWeaponSingle : MonoBehaviour {
 			finalpos = CircleSizeCalc( finalpos, _lockObject );
 			
 
-			Object bulletbase = Instantiate( weapon.bulletPrefab, finalpos.startPosition, m_parent.BulletRotate );
+			Object bulletbase = Instantiate( weapon.bulletPrefab, finalpos.startPosition, m_parent.playerControl != null ? Quaternion.LookRotation( finalpos.direction ) : m_parent.BulletRotate );
 			GameObject bulletobj = bulletbase as GameObject;
 			if( bulletobj == null )		return;
 

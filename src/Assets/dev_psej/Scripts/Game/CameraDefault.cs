@@ -289,7 +289,7 @@ public sealed class CameraDefault : MonoBehaviour
 		vecLook = backupVecLook;
 		vecCamera = vecCamera.normalized;
 		vecLook = vecLook.normalized;
-		float angle_x = Mathf.Clamp( Mathf.Asin( vecCamera.y - vecLook.y  ) , -1f , 1f );
+		float angle_x = Mathf.Asin( Mathf.Clamp( vecCamera.y - vecLook.y , -1f , 1f ) );
 		Rotation( new Vector3( angle_x * Mathf.Rad2Deg , 0 , 0 ));
 
 		m_state = State.First;
@@ -355,7 +355,7 @@ public sealed class CameraDefault : MonoBehaviour
 		vecLook = backupVecLook;
 		vecCamera = vecCamera.normalized;
 		vecLook = vecLook.normalized;
-		float angle_x = Mathf.Clamp( Mathf.Asin( vecCamera.y - vecLook.y  ) , -1f , 1f );
+		float angle_x = Mathf.Asin( Mathf.Clamp( vecCamera.y - vecLook.y , -1f , 1f ) );
 		Rotation( new Vector3( angle_x * Mathf.Rad2Deg , 0 , 0 ));
 
 		// 状態を更新.
