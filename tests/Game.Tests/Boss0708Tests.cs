@@ -82,6 +82,9 @@ public sealed class Boss0708Tests : ServerTest
 	[InlineData( GameConst.BossType.BEE, "map003_ruincity_bee" )]
 	public void InARoomAtHalfLifeTheBossRunsTheServersActions( GameConst.BossType _boss, string _level )
 	{
+		// the bee's half-life actions set and collect its generators before a flash bomb comes, at times past the
+		// map's 600 s: its time-up, not what is watched here, is put off
+		SetTimeUp( _level, 1800f );
 		using ( BossRoom room = new BossRoom( BossRoom.Mission( _boss ), _level ) ) {
 			BossStatus status = room.boss;
 			Assert.Empty( EngineLoop.FindAll<boss08FlashBomb>() );

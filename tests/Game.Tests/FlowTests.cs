@@ -257,11 +257,7 @@ public sealed class FlowTests : ServerTest
 	[Fact]
 	public void TheNextMissionsOfASessionLoadAndPlayAfterAResultAndAfterAnEscape()
 	{
-		Action<GameObject> gorilla = SceneBuilders.MissionSetups["map001_dome_gorilla"];
-		SceneBuilders.MissionSetups["map001_dome_gorilla"] = root => {
-			gorilla( root );
-			root.GetComponent<MissionScene>().m_failedFactor2[0].m_param1 = 1f;
-		};
+		Action<GameObject> gorilla = SetTimeUp( "map001_dome_gorilla", 1f );
 		try {
 			LaunchRoom( GameConst.BossType.GORILLA, "map001_dome_gorilla" );
 			Wait( () => Application.loadedLevelName == "menuMissionResult" && Find<ResultScene>() != null, 30, "result" );

@@ -80,6 +80,23 @@ internal static class TestScenes
 	}
 
 	/// <summary>
+	/// Map _level's time-up (its MissionScene's TIME_UP_SECOND failure factor, 600 s as built) at _seconds, over the
+	/// map's own setup; returns that setup (a test that goes on to the map again puts it back).
+	/// </summary>
+	public static Action<GameObject> SetTimeUp( string _level, float _seconds )
+	{
+		Action<GameObject> setup;
+		SceneBuilders.MissionSetups.TryGetValue( _level, out setup );
+		SceneBuilders.MissionSetups[_level] = root => {
+			if ( setup != null ) {
+				setup( root );
+			}
+			root.GetComponent<MissionScene>().m_failedFactor2[0].m_param1 = _seconds;
+		};
+		return setup;
+	}
+
+	/// <summary>
 	/// The lobby scene up and the connection back at the lobby server: the reconnect after a mission's check-out done
 	/// (a test that ended while it ran would tear the client down under the reconnect's thread).
 	/// </summary>
