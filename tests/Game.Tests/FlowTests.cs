@@ -234,7 +234,7 @@ public sealed class FlowTests : ServerTest
 	{
 		LogInWithCharacter( "TimeUp" );
 		CreateRoom();
-		SceneBuilders.MissionSetups["map002_savanna_lizard"] = root => root.GetComponent<MissionScene>().m_failedFactor2[0].m_param1 = 1f;
+		SetTimeUp( "map002_savanna_lizard", 1f );
 		try {
 			StartMission( SceneManager.MissionType.SavannaLizard, "map002_savanna_lizard" );
 			// judged offline on the stage's own clock: counted in frames, however slowly they run
