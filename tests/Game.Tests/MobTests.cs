@@ -40,13 +40,10 @@ public sealed class MobTests : ServerTest
 				EngineLoop.Step();
 			}
 			BattleInput.Walk( Vector2.zero );
-			// (it circles the player: where it has gone out of the camera's view, the player turns to it, a few
-			// frames' walk its way)
+			// (it circles the player: where it has gone out of the camera's view, a swipe turns the view to it)
 			Vector3 view = BattleInput.hud.m_cameraControl.activeCamera.WorldToViewportPoint( mob.transform.position );
 			if ( view.z <= 0f || view.x < 0.1f || view.x > 0.9f ) {
-				BattleInput.WalkTo( mob.transform.position );
-				EngineLoop.Run( 5 );
-				BattleInput.Walk( Vector2.zero );
+				BattleInput.TurnTo( mob.transform.position );
 			}
 			BattleInput.TapAt( mob.transform.position );
 			BattleInput.Attack( 10 );
