@@ -258,6 +258,7 @@ public static partial class SceneBuilders
 				Component child = Node( field.Name, _c.gameObject, components ).GetComponent( type );
 				field.SetValue( _c, child );
 				ShopDetailParts( child as ShopRecipeWeaponDetail );
+				ShopMaterialParts( child as ShopRecipeMaterialList );
 				if ( _depth > 0 && type.Assembly == typeof( ShopScene ).Assembly ) {
 					ShopFill( child, _depth - 1 );
 				}
@@ -288,6 +289,19 @@ public static partial class SceneBuilders
 		}
 		_detail.m_avatar = avatar.AddComponent<PlayerAvatar>();
 		ShopFill( _detail, 1 );
+	}
+
+	/// <summary>The four material places a recipe's material list sets: its none sprite, name, count and icon.</summary>
+	static void ShopMaterialParts( ShopRecipeMaterialList _list )
+	{
+		if ( _list == null ) {
+			return;
+		}
+		GameObject go = _list.gameObject;
+		_list.m_materialNoneSprite = ShopObjects( "MaterialNone", go, 4 );
+		_list.m_materialName = ShopNodes<UILabel>( "MaterialName", go, 4 );
+		_list.m_materialCount = ShopNodes<UILabel>( "MaterialCount", go, 4 );
+		_list.m_materialIcon = ShopNodes<UISprite>( "MaterialIcon", go, 4 );
 	}
 
 	static GameObject[] ShopObjects( string _name, GameObject _parent, int _count )

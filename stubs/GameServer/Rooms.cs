@@ -523,6 +523,11 @@ namespace GameServer
 				}
 				if (result != 0 && _m.result == 0) {
 					_m.result = result;
+					foreach (Session s in _m.members) {
+						if (s != null) {
+							Array.Clear(s.character.Block(Tables.RECIPEPOST), 0, 4);	// the post: only what this result won
+						}
+					}
 					if (result == 1) {
 						Reward(_m);
 					}
@@ -551,7 +556,8 @@ namespace GameServer
 		}
 
 		/// <summary>Mission success: a material of the boss into every member's item post, its recipe into the recipe
-		/// post, one point for a DESTROY mission in OPE_GROUP (an IE_COUNT mission's point comes with Add_result).</summary>
+		/// post and, where not yet held, the recipe box, one point for a DESTROY mission in OPE_GROUP (an IE_COUNT
+		/// mission's point comes with Add_result).</summary>
 		private void Reward(Mission _m)
 		{
 			for (int i = 0; i < 4; i++) {
@@ -564,7 +570,11 @@ namespace GameServer
 				int boss = Math.Max(1, _m.bossType) - 1;
 				Slot post = new Slot { block = c.Block(Tables.ITEMPOST), offset = 0 };
 				post.SetItem(30 + boss % 4, 1 + _m.rank);
-				c.Block(Tables.RECIPEPOST)[0] = (byte)Tables.Recipes[boss % Tables.Recipes.Length].id;
+				int recipe = Tables.Recipes[boss % Tables.Recipes.Length].id;
+				c.Block(Tables.RECIPEPOST)[0] = (byte)recipe;
+				if (c.GetState2(Tables.RECIPEBOX0, recipe) == 0) {
+					c.SetState2(Tables.RECIPEBOX0, recipe, 2);		// held from now on, bought and new (as BuyRecipe)
+				}
 				if (Array.IndexOf(Tables.IeCountMissions, _m.missionNo) < 0) {
 					AddMissionPoint(c, _m.missionNo, 1);
 				}

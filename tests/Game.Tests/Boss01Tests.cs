@@ -136,7 +136,9 @@ public sealed class Boss01Tests : ServerTest
 	/// <summary>
 	/// One player alone in a room, firing through the HUD at a rank-1 tiger (a tap on it locks it, the attack held,
 	/// the player walking up to it where it has leapt far off), takes the server's life to the boss's death and the
-	/// mission to Success within the map's time-up.
+	/// mission to Success within the map's time-up. The result lists the tiger's recipe (the server's third), which the
+	/// shop's create list then offers with its base weapon and materials; the next mission's result, a time-up's
+	/// failure, lists no recipe.
 	/// </summary>
 	[Fact]
 	public void OnePlayerAloneFiringThroughTheHUDTakesARank1BossToSuccessWithinTheTimeUp()
@@ -156,6 +158,31 @@ public sealed class Boss01Tests : ServerTest
 		Assert.True( StageStatic.instance.stageTime < StageStatic.missionMaxTime, "at " + StageStatic.instance.stageTime );
 		Wait( () => SceneManager.instance.missionResult.result == MissionResult.Result.Success
 			&& Application.loadedLevelName == "menuMissionResult", 20, "result" );
+		Wait( () => ResultComm.instance.isReceiveEnd, 20, "result comm" );
+		Assert.Equal( new[] { 3 }, Enumerable.Range( 0, ResultComm.instance.recipeCount ).Select( ResultComm.instance.GetRecipeID ) );
+		FlowTests.ForwardToTheLobby();
+
+		Action<GameObject> tiger = SetTimeUp( "map001_dome_tiger", 1f );
+		try {
+			LaunchFromLobby( GameConst.BossType.TIGER, "map001_dome_tiger" );
+			Wait( () => Application.loadedLevelName == "menuMissionResult" && ResultComm.instance != null
+				&& ResultComm.instance.isReceiveEnd, 30, "the time-up's result" );
+		} finally {
+			SceneBuilders.MissionSetups["map001_dome_tiger"] = tiger;
+		}
+		Assert.Equal( MissionResult.Result.Failed, SceneManager.instance.missionResult.result );
+		Assert.Equal( 0, ResultComm.instance.recipeCount );
+		FlowTests.ForwardToTheLobby();
+
+		WeaponRecipe recipe = RecipeCollection.Get( 3 );
+		ShopCreate create = ShopTests.OpenCreateDetail( ShopTests.OpenShop(), recipe );
+		create.gameObject.SendMessage( "OnPushMaterialListbutton", null );
+		Wait( () => create.m_state == ShopCreate.State.MaterialList, 5, "the material list" );
+		ShopRecipeMaterialList materials = create.m_materialList;
+		Assert.Equal( WeaponParamCollection.instance.GetData( recipe.baseWeaponID, WeaponData.ActionType.ACT1 ).iconName,
+			materials.m_iconMaterialWeapon1.spriteName );
+		Assert.Equal( ItemParamCollection.instance.GetParam( (ItemParam.ID)recipe.material1 ).iconName, materials.m_materialIcon[0].spriteName );
+		AssertNoException();
 	}
 
 	/// <summary>

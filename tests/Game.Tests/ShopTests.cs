@@ -343,7 +343,7 @@ public sealed class ShopTests : ServerTest
 	}
 
 	/// <summary>Custom → Create → the tips → _recipe's label in the create list: its detail is open.</summary>
-	private static ShopCreate OpenCreateDetail( ShopScene _shop, WeaponRecipe _recipe )
+	internal static ShopCreate OpenCreateDetail( ShopScene _shop, WeaponRecipe _recipe )
 	{
 		OpenCustomize( _shop, "OnPushCustomCreate" );
 		ShopCreate create = _shop.m_createMenu;
