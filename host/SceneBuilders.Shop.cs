@@ -299,8 +299,8 @@ public static partial class SceneBuilders
 		}
 		GameObject go = _list.gameObject;
 		_list.m_materialNoneSprite = ShopObjects( "MaterialNone", go, 4 );
-		_list.m_materialName = ShopNodes<UILabel>( "MaterialName", go, 4 );
-		_list.m_materialCount = ShopNodes<UILabel>( "MaterialCount", go, 4 );
+		_list.m_materialName = ShopLabels( "MaterialName", go, 4 );
+		_list.m_materialCount = ShopLabels( "MaterialCount", go, 4 );
 		_list.m_materialIcon = ShopNodes<UISprite>( "MaterialIcon", go, 4 );
 	}
 
