@@ -66,7 +66,7 @@ public sealed class PlayerActionWeaponAttack : PlayerAction
 		
 		switch( m_state ) {
 			case State.Standby:
-				if( !m_weaponSingle.canReloadWalk && m_timer < m_motionTimeAttackStart ) {
+				if( !m_weaponSingle.canAttackWalk && m_timer < m_motionTimeAttackStart ) {
 					return;
 				}
 
