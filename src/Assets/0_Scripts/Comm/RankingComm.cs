@@ -275,7 +275,11 @@ public sealed class RankingComm : MonoBehaviour
 		Score_info	commRank = m_onlineBehaviour.Get_Score_info();
 		int 		count = 0;
 		if(commRank.m_pc == null)
+		{
+			m_menuScoreInfo.singleData = new ScoreSingle[0];
+			m_state = State.Active;
 			return;										// 受け取ったランキング情報に誰も表示できる者がいない(人が来ていませんと表示で終了)
+		}
 		
 		DebugUtil.LogIxravio("Get_Score_Info().Length = " + commRank.m_pc.Length);
 		
