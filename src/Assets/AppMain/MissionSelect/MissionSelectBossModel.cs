@@ -32,6 +32,7 @@ public sealed class MissionSelectBossModel
 		//-------------------
 		// リソースの読み込み
 		//-------------------
+		bool isLoaded = false;
 		for ( int i = 0; i < m_bossCreateBundle.Length; i++ ) {
 			if ( m_bossCreateBundle[i] == null ) {
 				continue;
@@ -45,6 +46,7 @@ public sealed class MissionSelectBossModel
 			
 			m_initEnd[i] = true;
 			m_bossModel[i] = m_bossCreateBundle[i].createObject;
+			isLoaded = true;
 			
 			if ( m_animationName[i] != string.Empty ) {
 				m_bossCreateBundle[i].createObject.animation.Play( m_animationName[i] );
@@ -67,6 +69,7 @@ public sealed class MissionSelectBossModel
 			
 			m_initEnd[i] = true;
 			m_bossModel[i] = m_bossCreatePrefab[i].createObject;
+			isLoaded = true;
 			
 			m_bossModel[i].SetActiveRecursively( false );
 			UnityUtil.SetLayerRelativeGameObject( m_bossModel[i], 25 );
@@ -81,11 +84,11 @@ public sealed class MissionSelectBossModel
 			}
 			
 			bool isVisible = ( i == m_select );
-			bool isChange = ( m_select != m_selectOld );
+			bool isChange = ( m_select != m_selectOld ) || isLoaded;
 
 			if ( isChange ) {
+				m_bossModel[i].SetActiveRecursively( isVisible );
 				if ( m_animationName[i] != string.Empty ) {
-					m_bossModel[i].SetActiveRecursively( isVisible );
 					
 					if ( isVisible ) {
 						m_bossModel[i].animation.Play( m_animationName[i] );
