@@ -138,6 +138,7 @@ public sealed class SpriteObject : MonoBehaviour
 			return m_hide;
 		}
 		set {
+			if(m_sprite == null) m_hide = value;
 			if(!value && m_sprite == null)
 			{	
 				m_hide = value;
