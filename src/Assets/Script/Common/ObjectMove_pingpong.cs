@@ -22,6 +22,7 @@ public class ObjectMove_pingpong : MonoBehaviour {
 		//sin波で指定の間隔繰り返し移動
 		float distance = end_x - start_x;
 		x =start_x + Mathf.Sin(frad * Mathf.PI ) * distance *speed;
+		transform.position = new Vector3(x, transform.position.y, transform.position.z);
 		
 		if ( 2 < frad ) {
 			frad = frad - 2;
