@@ -88,6 +88,18 @@ namespace UnityEngine
 		}
 	}
 
+	/// <summary>A shader; nothing is drawn, so it is its name.</summary>
+	public class Shader : Object
+	{
+		/// <summary>The shader of that name (every built-in shader is there).</summary>
+		public static Shader Find(string name)
+		{
+			Shader shader = new Shader();
+			shader.name = name;
+			return shader;
+		}
+	}
+
 	/// <summary>Shader properties by name: colours, textures and matrices.</summary>
 	public class Material : Object
 	{
@@ -101,6 +113,11 @@ namespace UnityEngine
 		{
 			m_shader = contents;
 			m_colors["_Color"] = Color.white;
+		}
+
+		/// <summary>A material drawn with a shader found by name.</summary>
+		public Material(Shader shader) : this(shader.name)
+		{
 		}
 
 		/// <summary>A copy of another material with all its properties.</summary>

@@ -98,7 +98,7 @@ public sealed class SystemFontTexture : MonoBehaviour
 		spriteObject.layer = gameObject.layer;
 		spriteObject.transform.parent = transform;
 		m_spriteManager = spriteObject.AddComponent<SpriteManager>();
-		m_spriteManager.material = new Material( "Unlit/Transparent" );
+		m_spriteManager.material = new Material( Shader.Find( "Unlit/Transparent" ) );
 		m_spriteManager.material.mainTexture = m_texture;
 	}
 
