@@ -975,6 +975,9 @@ public sealed class PlayerWeaponSingle : MonoBehaviour {
 		AttackInfo attack = m_attackInfo;
 		if( weaponParam.weaponType == WeaponParam.WeaponType.CHARGE_SPREAD ) {
 			fireCount = m_multiSpreadFireCount;
+			if( fireCount <= 1 ) {
+				multiType = MultiFireParam.MultiFireType.SINGLE;
+			}
 		}
 
 		
