@@ -95,7 +95,7 @@ public sealed class ShopRecipeWeaponSpec : MonoBehaviour {
 			name = TextResourceManager.instance.GetString(TextResourceManager.TextGroup.WEAPON_NAME, _param.uniqueNo);
 
 
-			weaponClass = _partsParam.weaponClass;
+			weaponClass = _param.weaponClass;
 			reload		= _partsParam.reloadTime;
 			response	= _partsParam.lockOnTime;
 			critical	= _partsParam.critialRate;
