@@ -391,6 +391,7 @@ public class boss01Attack : BossAttackBase
         {
           m_change_time = weapon.attackInterval;
           bool InitFlag = true;
+          int tryCount = 0;
           do
           {
             m_MisTargetNo = (m_MisTargetNo + 1 + 4) % 4;
@@ -407,7 +408,7 @@ public class boss01Attack : BossAttackBase
               }
             }
           }
-          while (InitFlag);
+          while (InitFlag && ++tryCount < 4);
         }
       }
     }
