@@ -903,7 +903,10 @@ public class boss05Control : MonoBehaviour
 			// まだ決めていない
 			if( m_init_decide == false )
 			{
-				m_BossComm.SendRequestInitPosCnt(init_node.Length);
+				if( m_BossComm != null )
+				{
+					m_BossComm.SendRequestInitPosCnt(init_node.Length);
+				}
 				// 初期配置決める.
 				int	select = -1;
 				if( isLobby == true )

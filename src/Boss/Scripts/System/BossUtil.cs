@@ -165,8 +165,8 @@ public static class BossUtil
 			return true;
 		}
 
-		_comm.SendRequestInitPosCnt( init_pos.Length );
-		int select = _comm.isLobby ? _comm.InitPosNo : Random.Range( 0, init_pos.Length );
+		if( _comm != null ){ _comm.SendRequestInitPosCnt( init_pos.Length ); }
+		int select = ( _comm != null && _comm.isLobby ) ? _comm.InitPosNo : Random.Range( 0, init_pos.Length );
 		if( select < 0 ){
 			return false;
 		}
