@@ -553,12 +553,9 @@ namespace GameServer
 		}
 
 		/// <summary>Growth points raising a parameter from _level cost (MyRoomParamScene.GetNeedGrowthPoint, in its float
-		/// steps); _kind is the category's index from MAXHP; a Vanguard pays nothing.</summary>
+		/// steps); _kind is the category's index from MAXHP.</summary>
 		private static int GrowthCost(int _level, int _kind, int _job)
 		{
-			if (_job == 1) {
-				return 0;
-			}
 			int before = _level - 1;
 			float p1 = (float)before + 1.0f;
 			float p3 = 1.0f + ((0.02f * (float)before) + (0.001f * p1));

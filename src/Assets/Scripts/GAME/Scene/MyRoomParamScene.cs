@@ -383,10 +383,6 @@ public sealed class MyRoomParamScene : MonoBehaviour {
 
 	// 上げるのに必要な成長点を求める実装
 	private uint GetNeedGrowthPoint(uint _nowLevel, GameConst.PlayerParamKind _paramKind, PlayerBaseParam.Job _job) {
-		if (_job == PlayerBaseParam.Job.Vanguard) {
-			return 0;
-		}
-
 		_nowLevel = _nowLevel - 1;
 
 		float 	p1 = ((float)(_nowLevel) + 1.0f);
