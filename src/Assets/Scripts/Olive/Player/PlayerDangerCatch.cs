@@ -143,7 +143,7 @@ public sealed class PlayerDangerCatch : MonoBehaviour {
             Vector3 viewPos;
             Vector3 dir;
             viewPos = mainCamera.WorldToViewportPoint(danger.attachTransform.position);
-            dir = viewPos;
+            dir = viewPos - new Vector3( 0.5f, 0.5f, 0.0f );
             dir.z = 0.0f;
             if( dir != Vector3.zero )
             {
@@ -151,8 +151,8 @@ public sealed class PlayerDangerCatch : MonoBehaviour {
             }
 
             // カメラの視界内だったら
-            if( !( viewPos.x >= 1.0f   || viewPos.x <= -1.0f   ||
-                   viewPos.y >= 1.0f   || viewPos.y <= -1.0f   ||
+            if( !( viewPos.x >= 1.0f   || viewPos.x <= 0.0f   ||
+                   viewPos.y >= 1.0f   || viewPos.y <= 0.0f   ||
                    viewPos.z <= -1.0f ) )
             {
                 continue;
