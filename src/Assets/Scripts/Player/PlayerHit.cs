@@ -51,6 +51,7 @@ public sealed class PlayerHit:MonoBehaviour {
         }
         else
         {
+            m_enableForce = false;
             m_force = Vector3.zero;
         }
     }
