@@ -152,7 +152,7 @@ public sealed class PlayerLife : MonoBehaviour {
             DebugUtil.Log("oldDamage = " + _shot.attackPower + " new Damage = " + pow);
         }
 
-        Damage(pow);
+        Damage(_shot.attackPower);
 
         bool isBoot = false;
         if (m_player != null)
