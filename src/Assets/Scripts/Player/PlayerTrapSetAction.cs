@@ -88,7 +88,7 @@ public sealed class PlayerTrapSet : PlayerAction
 				{
 					m_timer = 0.0f;
 					m_state = State.End;
-					animationAllBody = PlayerAnimationControl.AnimationType.TrapSetLoop;
+					animationAllBody = PlayerAnimationControl.AnimationType.TrapSetEnd;
 
 					// トラップを設置
 					Vector3	trapSetPos = player.attachTransform.position;
