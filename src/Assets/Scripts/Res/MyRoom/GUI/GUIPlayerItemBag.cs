@@ -224,6 +224,7 @@ public sealed class GUIPlayerItemBag : MonoBehaviour
 			{
 				CreateItemIcon();
 				m_state = State.Main;
+				UpdateIcon();
 			}
 			break;
 		default:
