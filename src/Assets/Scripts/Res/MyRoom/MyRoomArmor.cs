@@ -396,6 +396,10 @@ public sealed class MyRoomArmor : MonoBehaviour
 	private void OnDragDropArmorSlot(MenuDragTarget _targetReceiver, MenuDragButton _dragSenderButton)
 	{
 		DebugUtil.LogIxravio( "防具スロットに何かがドラッグされた SlotNo = " + _targetReceiver.itemNo );
+		if( _dragSenderButton.itemNo2 != ITEM_NO2_ITEMBOX )
+		{	// 倉庫アイコン以外からのドラッグなので、何もしない
+			return;
+		}
 		int slotNo = _dragSenderButton.itemNo;
 		PlayerData.instance.ActiveCharacterData.SetArmorSlot( slotNo, PlayerData.instance.itemBox, m_onlineBehaviour );
 		UpdateArmorIcon();
