@@ -267,6 +267,7 @@ public sealed class ShopCreateCheck : MonoBehaviour
 		{
 			m_state = State.Init;	//終了待ち
 			m_tweenWeaponDetail.Play(false);
+			m_tweenBackButton.Play(true);
 		}
 		if(m_pushDetailMaterialList)
 		{
