@@ -480,6 +480,7 @@ public sealed class TitleScene : MonoBehaviour
 				m_serverState = ServerState.BANorMaintenance;
 				DebugUtil.LogWarning( "BANかメンテで接続できません result = " + loginResult );
 			}
+			return;
 		}
 		
 		switch ( commResut ) {
