@@ -83,7 +83,7 @@ public abstract class PlayerActionDownBase : PlayerAction
 
 		// スティックを入れ直すと早く起き上がる
 		Vector2 moveVec = player.controlInfo.moveVec;
-		if( moveVec != Vector2.zero && moveVec != m_lastMoveVec )
+		if( moveVec != Vector2.zero && ( m_lastMoveVec == Vector2.zero || Vector2.Dot( moveVec, m_lastMoveVec ) < 0f ) )
 		{
 			m_downTimer -= DOWN_RECOVER_TIME;
 		}
