@@ -761,12 +761,12 @@ public sealed class PlayerControl : MonoBehaviour
 
 	public bool needDangerAlertLeft
 	{
-		get	{ return m_playerDangerCatch.needDangerAlertLeft || m_forceAlertBottom;}
+		get	{ return m_playerDangerCatch.needDangerAlertLeft || m_forceAlertLeft;}
 	}
 
 	public bool needDangerAlertBottom
 	{
-		get	{ return m_playerDangerCatch.needDangerAlertBottom || m_forceAlertLeft;}
+		get	{ return m_playerDangerCatch.needDangerAlertBottom || m_forceAlertBottom;}
 	}
 
 	public bool needDangerAlertRight
@@ -3322,7 +3322,7 @@ public sealed class PlayerControl : MonoBehaviour
 			GameComm.instance.SendItemUseReturn( anytime.commNo, info.packetID, useEnable );
 			DebugUtil.LogIxravio( "send itemReturn  ItemID = " + (ItemParam.ID)itemID + " isDead = " + isDead + " result = " + useEnable + " myNo = " + commNo);
 
-			if( useEnable )
+			if( useEnable && playerControl != null )
 			{
 				ItemParam param = ItemParamCollection.instance.GetParam( (ItemParam.ID)itemID );
 				
