@@ -187,7 +187,7 @@ public class BossComm : MonoBehaviour {
 					if( info.b_action_update ){
 						m_comm_action = info.action;
 					}
-					b_is_action_update = info.b_updated;
+					b_is_action_update = info.b_action_update;
 				}
 			}
 		}
