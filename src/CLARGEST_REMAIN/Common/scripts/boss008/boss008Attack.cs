@@ -188,6 +188,9 @@ public class boss08Attack : BossAttackBase
 			InitPlayerWeapon(m_CannonWeapon1, wep_param, m_cannon_node[0]);
 			InitPlayerWeapon(m_CannonWeapon2, wep_param, m_cannon_node[1]);
 			InitPlayerWeapon(m_CannonWeapon3, wep_param, m_cannon_node[2]);
+			InitPlayerWeapon(m_CannonWeapon4, wep_param, m_cannon_node[3]);
+			InitPlayerWeapon(m_CannonWeapon5, wep_param, m_cannon_node[4]);
+			InitPlayerWeapon(m_CannonWeapon6, wep_param, m_cannon_node[5]);
 		}
 		else if (_attack_info.AttackNo == (int)AttackType.BACK_MISSILE_1)
 		{
