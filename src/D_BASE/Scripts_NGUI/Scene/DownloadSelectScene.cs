@@ -68,6 +68,11 @@ public sealed class ResultMaterialName : MonoBehaviour
 				continue;
 			}
 
+			if (index >= m_labelName.Length || index >= m_spriteIcon.Length)
+			{
+				break;
+			}
+
 			var recipe = RecipeCollection.Get(recipeID);
 
 			m_labelName[index].text = TextResourceManager.instance.GetString(
@@ -81,12 +86,12 @@ public sealed class ResultMaterialName : MonoBehaviour
 
 		for (int i = 0; i < ResultComm.instance.count; i++)
 		{
-			if (i >= m_labelName.Length)
+			if (index >= m_labelName.Length || index >= m_spriteIcon.Length)
 			{
 				break;
 			}
 
-			if (m_labelName[i] == null)
+			if (m_labelName[index] == null)
 			{
 				continue;
 			}
