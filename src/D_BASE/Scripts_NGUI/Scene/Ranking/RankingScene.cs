@@ -272,8 +272,8 @@ public sealed class RankingScene : MonoBehaviour
 			isRankTypeMyRank = false;
 		}
 
-		m_spriteMyRankJob.visible = isRankTypeMyRank;
-		m_spriteMyRankJobBase.visible = isRankTypeMyRank;
+		if (m_spriteMyRankJob != null) { m_spriteMyRankJob.visible = isRankTypeMyRank; }
+		if (m_spriteMyRankJobBase != null) { m_spriteMyRankJobBase.visible = isRankTypeMyRank; }
 
 		m_jobSelectMyRank.visible = isRankTypeMyRank;
 
