@@ -145,6 +145,7 @@ public sealed class MissionSelectWindow : MonoBehaviour {
 		for (int i = 0; i < MissionList.instance.missionCount; i++)
 		{
 			MissionList.MissionInfo data = MissionList.instance.Get(i);
+			if (data.missionNo <= 0)		{ continue; }
 			if (data.phase != this.m_operationData.phase) { continue; }
 			if (data.operationNo != this.m_operationData.operationNo) { continue; }
 
