@@ -12,6 +12,8 @@ internal class PlayerWeaponAttachment : MonoBehaviour
 
     private MeshRenderer                m_render;
     private Transform                   m_firePoint;
+    private GameObject                  m_attach;
+    private GameObject                  m_attachScene;
     public  string                      m_filePath = string.Empty;
 
     void Start()
@@ -25,6 +27,16 @@ internal class PlayerWeaponAttachment : MonoBehaviour
         {
             Destroy(m_render);
         }
+        if (m_attachScene != null)
+        {
+            Destroy(m_attachScene);
+        }
+        if (m_attach != null)
+        {
+            Destroy(m_attach);
+        }
+        m_attachScene = null;
+        m_attach = null;
         m_render = null;
         m_firePoint = null;
     }
@@ -65,8 +77,11 @@ internal class PlayerWeaponAttachment : MonoBehaviour
         string filePath = ROOT_DIR + "/" + PARTS_A_DIR + "/" + m_filePath;
 
 
+        DestroyModel();
+
         Object obj        = Resources.Load(filePath);
         GameObject attach = Instantiate(obj) as GameObject;
+        m_attach = attach;
 
         // 装着場所
         Transform attachNode = attach.transform.Find( PARTS_JOINT_IN_PARTS );
@@ -88,6 +103,7 @@ internal class PlayerWeaponAttachment : MonoBehaviour
         MeshRenderer render = attach.GetComponentInChildren<MeshRenderer>();
 
         AttachObject.SetParent( scene, _parent);
+        m_attachScene = scene.gameObject;
 
         if (render != null)
         { 
