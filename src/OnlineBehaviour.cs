@@ -396,6 +396,10 @@ public class OnlineBehaviour : MonoBehaviour
                         {
                             if (setComm(SendQueueC[QueuePT], SendQueueD[QueuePT]))
                             {
+                                if (QueuePT < 0)
+                                {
+                                    return;
+                                }
                                 if (DebugEnvironment.mibenex)
                                 {
                                     Debug.Log("--送信キュー実行:" + Errlog.Cmd_string((byte)SendQueueC[QueuePT]) + ", " + SendQueueD[QueuePT]);
