@@ -425,8 +425,7 @@ public sealed class MissionDetailSetting : MonoBehaviour
 	{
 		if( m_stringInput.isEnd == true )
 		{
-			m_password = m_stringInput.result;
-			if( m_password.Length > MAX_LENGTH_PASSWORD )
+			if( m_stringInput.result.Length > MAX_LENGTH_PASSWORD )
 			{
 				//パスワードが長すぎるエラーメッセージを表示
 				string text = TextResourceManager.instance.GetString( TextResourceManager.TextGroup.MENU, 42 );
@@ -439,6 +438,7 @@ public sealed class MissionDetailSetting : MonoBehaviour
 				m_stringInput = null;
 				return;
 			}
+			m_password = m_stringInput.result;
 			m_state = State.MissionDetailSetting;
 			Destroy( m_stringInput.gameObject );
 			m_stringInput = null;
