@@ -31,7 +31,7 @@ public sealed class TargetObject : MonoBehaviour
 		set
 		{
 			m_enableNoDamage = value;
-			m_lockObject.gameObject.active = value;
+			m_lockObject.gameObject.active = !value;
 		}
 	}
 
