@@ -1072,7 +1072,7 @@ public class boss08Control : MonoBehaviour
 	{
 		if (WeaponParam.DamageType.DAMAGE == _info.damageType || WeaponParam.DamageType.TRAP_BOMB == _info.damageType)
 		{
-			if (isOnline && m_flashBomb_charge && Status == AIState.FlashBomb)
+			if (m_flashBomb_charge && Status == AIState.FlashBomb)
 			{
 				m_charge_dmg_cnt ++;
 				if (m_charge_dmg_cnt >= FLASH_BOMB_DOWN_CNT)
