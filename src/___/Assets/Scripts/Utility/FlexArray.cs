@@ -62,7 +62,7 @@ public sealed class FlexArray<Type>
 		}
 		set
 		{
-			if( _i > m_useSize )
+			if( _i >= m_useSize )
 			{
 				m_useSize = _i+1;
 			}
