@@ -360,7 +360,9 @@ public class AssetBundleManager : MonoBehaviour {
 		m_nowLoadwww = null;
 		// ローディングが終わったら
 		if( sceneLoadWWW.error==null ){
-			loadedBundle.Add(assetPath,sceneLoadWWW);
+			if( !loadedBundle.ContainsKey(assetPath) ){
+				loadedBundle.Add(assetPath,sceneLoadWWW);
+			}
 			dst(null, sceneLoadWWW.assetBundle);
 		}else{
 			DebugUtil.Log( "シーンデータファイル読み込み失敗:" + sceneLoadWWW.error );
