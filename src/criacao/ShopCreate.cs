@@ -350,6 +350,7 @@ public sealed class ShopCreate : MonoBehaviour
 			DebugUtil.LogIxravio("開発可能なレシピリストから何かを選択しました");
 			
 			m_recipeList.HideList();
+			m_materialWeapon1 = null;
 			m_state = State.RecipeDetailStart;
 			m_recipeListPhaseSelectTween.Play(false);
 			m_backButtonTween.Play(false); 
@@ -379,13 +380,15 @@ public sealed class ShopCreate : MonoBehaviour
 
 		// 重複がある時は、作成しようとする素材を確定しておく。
 		ItemBoxWeapon itemBoxWeapon = PlayerData.instance.itemBoxWeapon;
-		m_materialWeapon1 = null;
-		foreach (ItemBoxWeaponSingle bw in itemBoxWeapon) {
-			if (bw.idBody != m_recipe.baseWeaponID) {
-				continue;
+		if (m_materialWeapon1 == null || m_materialWeapon1.idBody != m_recipe.baseWeaponID) {
+			m_materialWeapon1 = null;
+			foreach (ItemBoxWeaponSingle bw in itemBoxWeapon) {
+				if (bw.idBody != m_recipe.baseWeaponID) {
+					continue;
+				}
+				m_materialWeapon1 = bw;
+				break;
 			}
-			m_materialWeapon1 = bw;
-			break;
 		}
 
 		// 選択したレシピは開発済にして、NEWフラグをはずす。
