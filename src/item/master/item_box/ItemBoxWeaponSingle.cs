@@ -481,7 +481,7 @@ public class ItemBoxWeaponSingle
 	{
 		float returnVal = 0.0f;
 		
-		float count = 0.0f;
+		float count = GetParamUpCount( UpgradeParam.ATTACK_RANGE, _actionType );
 
 		switch( _actionType )
 		{
