@@ -175,6 +175,7 @@ public class BossAttackBase : MonoBehaviour{
 
 	protected void ChangeRotateTarget(ref int _comm_no) {
 		bool look_again = true;
+		int tries = 0;
 		do {
 			//! -1~2で000,001,010,011
 			_comm_no = (_comm_no + 1 + 4) % 4;
@@ -185,7 +186,7 @@ public class BossAttackBase : MonoBehaviour{
 					look_again = false;
 				}
 			}
-		} while(look_again);
+		} while(look_again && ++tries < 4);
 	}
 	/// <summary>
 	/// No Camera, No Lockの狙う先の計算を行ってくれる関数
