@@ -182,6 +182,7 @@ public class BossAttackHit : BossColliderHit {
 			for(int i = 1; i < m_compound_cnt; i++) {
 				m_compoundColliders[i] = PrefabCreate.Create(m_compoundColliderBase.gameObject, Vector3.zero, Quaternion.identity, true, transform);
 				m_compoundColliders[i].name = orig_name + (i + 1);
+				m_compoundColliders[i].GetComponent<BossAttackHitCompound>().ParentAttackHit = this;
 			}
 		}
 	}
