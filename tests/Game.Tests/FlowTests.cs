@@ -313,13 +313,21 @@ public sealed class FlowTests : ServerTest
 	}
 
 	/// <summary>
-	/// Ranking shows the scores the server sent: growth the server credited to the character (sent here by a
-	/// second connection of the same player) is listed with its name on the ranking screen.
+	/// Ranking shows the scores the server sent. From the lobby's button, a character with no score yet is told so
+	/// by a message whose OK leads back to the lobby; growth the server then credited to the character (sent here by
+	/// a second connection of the same player) is listed with its name on the ranking screen.
 	/// </summary>
 	[Fact]
 	public void RankingShowsTheScoresTheServerSent()
 	{
-		LogInWithCharacter( "Ranker" );
+		OpenLobby( "Ranker" );
+		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonRanking", null );
+		Assert.True( Until( () => Application.loadedLevelName == "ranking" && Find<MessageWindow>() != null, 10 ) );
+		MessageWindow window = Find<MessageWindow>();
+		window.gameObject.SendMessage( "OnPushOK", window.transform.FindChild( "ButtonOK" ).GetComponent<MenuDragButton>() );
+		Assert.True( Until( BackInTheLobby, 10 ) );
+		EngineLoop.Run( 2 );
+
 		RawClient other = new RawClient( OnlineBehaviour.Instance().clientHostName );
 		try {
 			other.client.ADD_GROWTH_POINT = 4321;
@@ -329,7 +337,7 @@ public sealed class FlowTests : ServerTest
 			other.Close();
 		}
 
-		SceneManager.instance.PushRanking();
+		Find<LobbySceneNGUI>().gameObject.SendMessage( "OnPushButtonRanking", null );
 		Assert.True( Until( () => Application.loadedLevelName == "ranking" && Find<RankingScene>() != null, 10 ) );
 		Assert.True( Until( () => {
 			foreach ( RankingLabel label in EngineLoop.FindAll<RankingLabel>() ) {

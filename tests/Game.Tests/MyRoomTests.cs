@@ -133,7 +133,8 @@ public sealed class MyRoomTests : ServerTest
 	}
 
 	/// <summary>
-	/// My room armor: a head armor bought into the box and dragged by the finger onto the head slot is worn; after the lobby's log out
+	/// My room armor: a head armor bought into the box and dragged by the finger onto the head slot is worn (the head
+	/// slot dragged onto the body slot wears nothing, not the head bought first); after the lobby's log out
 	/// and a new log-in through the title the character still wears it (the server kept it).
 	/// </summary>
 	[Fact]
@@ -141,10 +142,16 @@ public sealed class MyRoomTests : ServerTest
 	{
 		const ItemParam.ID HEAD = ItemParam.ID.ARMOR_HEAD_002;
 		OpenLobby( "Roomer" );
+		BuyItem( ItemParam.ID.ARMOR_HEAD_003 );
 		BuyItem( HEAD );
 		MyRoomArmor room = OpenRoom<MyRoomArmor>( "OnButtonArmorSettingPush", "Scene/Menu/myRoomArmor" );
 		MenuDragButton icon = room.m_guiItemBox.itemIcon[PlayerData.instance.itemBox.GetItemSingleIndex( HEAD )].dragButton;
-		Drop( icon, room.transform.FindChild( "ButtonHead" ).GetComponent<MenuDragButton>() );
+		MenuDragButton head = room.transform.FindChild( "ButtonHead" ).GetComponent<MenuDragButton>();
+		Drop( icon, head );
+		Assert.Equal( (int)HEAD, PlayerData.instance.ActiveCharacterData.avatarHead );
+
+		// a slot dragged onto a slot wears nothing: only the box's icons are worn
+		Drop( head, room.transform.FindChild( "ButtonBody" ).GetComponent<MenuDragButton>() );
 		Assert.Equal( (int)HEAD, PlayerData.instance.ActiveCharacterData.avatarHead );
 
 		// back through my room to the lobby, log out, and in again through the title

@@ -156,17 +156,19 @@ public sealed class StartTests : ServerTest
 	}
 
 	/// <summary>
-	/// My room -> Param for a Scout with 12 growth points from its missions: MaxHP's up button and OK take the
-	/// points the screen shows, whether the growth succeeds or not; the next growth, dearer than the points left,
-	/// is refused and takes nothing.
+	/// My room -> Param for a character of _job with _points growth points from its missions: MaxHP's up button
+	/// and OK take the points the screen shows (the job's own rate: a Vanguard pays too), whether the growth succeeds
+	/// or not; the next growth, dearer than the points left, is refused and takes nothing.
 	/// </summary>
-	[Fact]
-	public void AScoutsGrowthCostsWhatTheParamScreenShowsAndIsRefusedWhenPointsAreShort()
+	[Theory]
+	[InlineData( PlayerBaseParam.Job.Scout, 5, 12, 9 )]
+	[InlineData( PlayerBaseParam.Job.Vanguard, 10, 24, 18 )]
+	public void AGrowthCostsWhatTheParamScreenShowsAndIsRefusedWhenPointsAreShort( PlayerBaseParam.Job _job, int _maxHP, int _points, int _need )
 	{
 		LogInToInformation( () => {
-			RawClient maker = new RawClient( OnlineBehaviour.Instance().clientHostName, "Grower", (int)PlayerBaseParam.Job.Scout );
+			RawClient maker = new RawClient( OnlineBehaviour.Instance().clientHostName, "Grower", (int)_job );
 			Assert.Equal( 127, maker.Command( setComm_command.C_Cmake, 0 ) );
-			maker.client.ADD_GROWTH_POINT = 12;
+			maker.client.ADD_GROWTH_POINT = _points;
 			maker.client.ADD_ITEM_ELEMENT = 0;
 			Assert.Equal( 127, maker.Command( setComm_command.C_Add_result, 0 ) );
 			maker.Close();
@@ -181,15 +183,15 @@ public sealed class StartTests : ServerTest
 		MyRoomParamScene scene = Find<MyRoomParamScene>();
 		CharacterData data = PlayerData.instance.ActiveCharacterData;
 		int hp = (int)GameConst.PlayerParamKind.MaxHP;
-		Assert.Equal( "5", scene.m_fontBefore[hp].text );
+		Assert.Equal( _maxHP.ToString(), scene.m_fontBefore[hp].text );
 		int need = int.Parse( scene.m_fontGrowthPoint[hp].text );
-		Assert.Equal( 9, need );
+		Assert.Equal( _need, need );
 		Press<MyRoomParamScene>( "OnButtonUpPushMaxHP" );
 		Answer( "OnOk" );
 		Wait( () => scene.m_state == MyRoomParamScene.State.Main, 15, "growth" );
-		Assert.Equal( 12 - need, data.growthPoint );
+		Assert.Equal( _points - need, data.growthPoint );
 		int level = data.baseStatus.maxHP;
-		Assert.True( level == 5 || level == 6 );					// its rate: 99.5 %
+		Assert.True( level == _maxHP || level == _maxHP + 1 );
 		Assert.Equal( level.ToString(), scene.m_fontBefore[hp].text );
 
 		Assert.True( int.Parse( scene.m_fontGrowthPoint[hp].text ) > data.growthPoint );
@@ -197,7 +199,7 @@ public sealed class StartTests : ServerTest
 		Wait( () => scene.m_state == MyRoomParamScene.State.LevelUpError, 5, "refusal" );
 		Answer( "OnOk" );
 		Wait( () => scene.m_state == MyRoomParamScene.State.Main, 5, "refusal closed" );
-		Assert.Equal( 12 - need, data.growthPoint );
+		Assert.Equal( _points - need, data.growthPoint );
 		Assert.Equal( level, data.baseStatus.maxHP );
 	}
 
