@@ -11,7 +11,7 @@ public sealed class PlayerItemPalette
 	/// </summary>
 	public static int MAX
 	{
-		get	{ return (int)PlayerDataItemPalette.PALETTE_MAX; }
+		get	{ return PlayerDataItemPalette.PALETTE_MAX; }
 	}
 
 	public PlayerItemPalette( PlayerControl _player )

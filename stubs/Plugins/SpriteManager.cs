@@ -61,13 +61,13 @@ public class SpriteManager : MonoBehaviour
 	/// <summary>Converts a size in pixels to a size in UV space.</summary>
 	public Vector2 PixelSpaceToUVSpace(Vector2 xy)
 	{
-		return new Vector2(xy.x / (float)textureWidth, xy.y / (float)textureHeight);
+		return new Vector2(xy.x / textureWidth, xy.y / textureHeight);
 	}
 
 	/// <summary>Converts a pixel position (origin top-left) to a UV position (origin bottom-left).</summary>
 	public Vector2 PixelCoordToUVCoord(int x, int y)
 	{
-		Vector2 p = PixelSpaceToUVSpace(new Vector2((float)x, (float)y));
+		Vector2 p = PixelSpaceToUVSpace(new Vector2(x, y));
 		p.y = 1.0f - p.y;
 		return p;
 	}
@@ -81,7 +81,7 @@ public class SpriteManager : MonoBehaviour
 		Sprite sprite = new Sprite(this, client);
 		m_sprites.Add(sprite);
 
-		sprite.SetUV(PixelCoordToUVCoord(leftPixelX, bottomPixelY), PixelSpaceToUVSpace(new Vector2((float)pixelWidth, (float)pixelHeight)));
+		sprite.SetUV(PixelCoordToUVCoord(leftPixelX, bottomPixelY), PixelSpaceToUVSpace(new Vector2(pixelWidth, pixelHeight)));
 		sprite.SetSizeXY(width, height);
 		UpdateColors(sprite);
 		return sprite;

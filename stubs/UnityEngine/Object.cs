@@ -64,7 +64,7 @@ namespace UnityEngine
 			GameObject source = go != null ? go : comp.gameObject;
 			Dictionary<Object, Object> map;
 			GameObject clone = CloneHierarchy(source, source.transform.position, source.transform.rotation, out map);
-			return go != null ? (Object)clone : map[comp];
+			return go != null ? clone : map[comp];
 		}
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -76,7 +76,7 @@ namespace UnityEngine
 			GameObject source = go != null ? go : comp.gameObject;
 			Dictionary<Object, Object> map;
 			GameObject clone = CloneHierarchy(source, position, rotation, out map);
-			return go != null ? (Object)clone : map[comp];
+			return go != null ? clone : map[comp];
 		}
 
 		/// <summary>Clones source with its children and components, then puts the clone (a root) into the scene.</summary>

@@ -243,7 +243,7 @@ public sealed class Boss01Tests : ServerTest
 				Wait( () => Vector3.Distance( boss.position, player.attachTransform.position ) < _reach, 20, "walk up" );
 				BattleInput.Walk( Vector2.zero );
 			}
-			Assert.Contains( _attack, BossAttack.Hitter( player, _attack, 60, _reach >= 0f ? null : (Action)( () => {
+			Assert.Contains( _attack, BossAttack.Hitter( player, _attack, 60, _reach >= 0f ? null : ( () => {
 				Vector3 away = player.attachTransform.position - boss.position;
 				BattleInput.Walk( away.magnitude < -_reach ? BattleInput.Toward( player.attachTransform.position + away ) : Vector2.zero );
 			} ) ) );

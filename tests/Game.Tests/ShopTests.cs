@@ -139,7 +139,7 @@ public sealed class ShopTests : ServerTest
 		Answer( "OnOk" );
 		check.gameObject.SendMessage( "OnPushButtonDetailOK", null );
 		Wait( () => check.isEnd, 10, "receive" );
-		Assert.Equal( recipe.weaponID, (int)FirstWeapon().idBody );
+		Assert.Equal( recipe.weaponID, FirstWeapon().idBody );
 		Assert.Equal( CharacterData.WeaponCreateStatus.NONE, PlayerData.instance.ActiveCharacterData.weaponCreateStatus );
 		AssertNoException();
 	}
@@ -214,10 +214,10 @@ public sealed class ShopTests : ServerTest
 		PressCustom( custom, custom.m_WeaponSpec.transform.Find( "StateDeveloping/button_receive" ) );
 		Wait( () => custom.IsEnd, 10, "receive" );
 		ItemBoxWeaponSingle made = FirstWeapon();
-		Assert.Equal( 2, (int)made.idBody );
+		Assert.Equal( 2, made.idBody );
 		Assert.Equal( 102, shownPart );
-		Assert.Equal( shownPart, (int)made.idPartsB );
-		Assert.Equal( WeaponParamCollection.instance.GetData( 2, WeaponData.ActionType.ACT1 ).defaultChargeParts, (int)made.idPartsC );
+		Assert.Equal( shownPart, made.idPartsB );
+		Assert.Equal( WeaponParamCollection.instance.GetData( 2, WeaponData.ActionType.ACT1 ).defaultChargeParts, made.idPartsC );
 		AssertNoException();
 	}
 
@@ -242,7 +242,7 @@ public sealed class ShopTests : ServerTest
 		PlayerData.instance.RefreshWeaponBoxAndSlot();
 		PlayerData.instance.RefreshItemElement();
 		Assert.Equal( ie, PlayerData.instance.ActiveCharacterData.itemElement );
-		Assert.Equal( 2, (int)FirstWeapon().idBody );
+		Assert.Equal( 2, FirstWeapon().idBody );
 		Assert.Equal( CharacterData.WeaponCreateStatus.NONE, PlayerData.instance.ActiveCharacterData.weaponCustomStatus );
 		AssertNoException();
 	}
