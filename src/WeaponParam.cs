@@ -301,7 +301,6 @@ public class WeaponParam {
         m_attackPowerAddOnce = _param.Per_attackPower;
         m_attackPowerMax = _param.Per_attackPower * m_reinforceCount + m_attackPower;
 		m_magazineCountAddOnce = _param.Per_magazineCount;
-		m_magazineCountMax = m_magazineCountAddOnce * m_reinforceCount + m_magazineCount;
 		m_fireStartTimeDownOnce = _param.Per_fireStartTime;
 		m_fireStartTimeMin = m_lockOnTime - m_fireStartTimeDownOnce * m_reinforceCount;
 		m_criticalRateAddOnce = _param.Pre_criticalRate * 0.01f;
@@ -392,6 +391,7 @@ public class WeaponParam {
 			m_attckInterval = 0;
 			break;
 		}
+		m_magazineCountMax = m_magazineCountAddOnce * m_reinforceCount + m_magazineCount;
 
 		m_trapSetCount = _param.trapSetCount;
 

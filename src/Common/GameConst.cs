@@ -212,6 +212,8 @@ public sealed class GameConst
                 return TextResourceManager.instance.GetString(TextResourceManager.TextGroup.MENU, 185);
             case GameConst.MapType.DESERT:
                 return TextResourceManager.instance.GetString(TextResourceManager.TextGroup.MENU, 186);
+            case GameConst.MapType.CREATURE_TECHNOLOGY:
+                return TextResourceManager.instance.GetString(TextResourceManager.TextGroup.MENU, 187);
 
             default:
                 DebugUtil.LogWarning("未知のマップ種類：" + _type);
