@@ -42,7 +42,8 @@ public sealed class Boss0708Tests : ServerTest
 		CameraControl camera = BattleInput.hud.m_cameraControl;
 		BattleInput.Slide( new Vector2( 0f, -100f ), new Vector2( 0f, 200f ), 10 );
 		BattleInput.Lift();
-		for ( int i = 0; i < 900 && MathUtil.GetCircleDistance( eagle.position, player.attachTransform.position ) > 100f; ++i ) {
+		for ( int i = 0; i < 900 && ( MathUtil.GetCircleDistance( eagle.position, player.attachTransform.position ) > 100f
+			|| camera.cameraType != CameraControl.CameraType.Lock ); ++i ) {
 			BattleInput.WalkTo( eagle.position );
 			BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 1 );
 		}

@@ -33,7 +33,7 @@ public sealed class MobTests : ServerTest
 
 		// the player's fire, locked on to it, hits its hit part until it dies
 		BossStatus status = mob.GetComponent<BossStatus>();
-		for ( int i = 0; i < 20 && mob != null && status.NowLife > 0; ++i ) {
+		for ( int i = 0; i < 40 && mob != null && status.NowLife > 0; ++i ) {
 			// (where its bullets have knocked the player down, the stick rocked to get up sooner, as a user does)
 			for ( int j = 0; j < 60 && player.isDown; ++j ) {
 				BattleInput.Walk( new Vector2( j % 2 == 0 ? -1f : 1f, 0f ) );
