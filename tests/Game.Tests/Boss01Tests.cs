@@ -327,11 +327,17 @@ internal sealed class BossRoom : IDisposable
 	}
 
 	/// <summary>
-	/// The member's fire: _damage to the boss reported to the game server.
+	/// The member's fire: _damage to the boss reported to the game server. The info goes out a few times over some
+	/// 100 ms, as a member's client sends its info on and on: a datagram can be lost where the local client's info of
+	/// every frame fills the server's buffer, and the server counts each info's number once.
 	/// </summary>
 	public void MemberFire( int _damage )
 	{
-		m_memberGame.SendDamage( ++m_infoNo, _damage );
+		++m_infoNo;
+		for ( int i = 0; i < 5; ++i ) {
+			m_memberGame.SendDamage( m_infoNo, _damage );
+			System.Threading.Thread.Sleep( 20 );
+		}
 	}
 
 	public void Dispose()
