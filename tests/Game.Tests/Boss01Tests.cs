@@ -79,10 +79,15 @@ public sealed class Boss01Tests : ServerTest
 			}, 20, "the player's fire" );
 			BattleInput.Lift();
 			// the items come down toward the player, into its catch area (the player walks up to them where the boss's
-			// attacks have knocked it off them)
+			// attacks have knocked it off them, and fires for more where they were lost before it reached them)
 			Wait( () => {
 				BossItem item = EngineLoop.FindAll<BossItem>().FirstOrDefault();
 				BattleInput.Walk( item != null ? BattleInput.Toward( item.transform.position ) : Vector2.zero );
+				if ( item == null ) {
+					BattleInput.TapAt( status.transform.position );
+					BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 30 );
+					BattleInput.Lift();
+				}
 				return StageStatic.localItemElementCount > 0;
 			}, 20, "a caught item" );
 			BattleInput.Walk( Vector2.zero );
@@ -328,8 +333,8 @@ internal sealed class BossRoom : IDisposable
 
 	/// <summary>
 	/// The member's fire: _damage to the boss reported to the game server. The info goes out a few times over some
-	/// 100 ms, as a member's client sends its info on and on: a datagram can be lost where the local client's info of
-	/// every frame fills the server's buffer, and the server counts each info's number once.
+	/// 100 ms under one number, which the server counts once, as a member's client resends its attacks
+	/// (PlayerAttackSendCommManager): a datagram can be lost.
 	/// </summary>
 	public void MemberFire( int _damage )
 	{

@@ -352,13 +352,15 @@ internal sealed class RawClient
 	}
 
 	/// <summary>
-	/// Sends the START datagram every 0.1 s (as MissionWaitSessionComm does) until the connection is closed.
+	/// Sends the START datagram every 0.1 s (as MissionWaitSessionComm does) until a datagram comes back (its
+	/// Recv_gamestart: the server's START once every member has sent one) or the connection is closed.
 	/// </summary>
 	public void SignalStart()
 	{
 		Thread signal = new Thread( () => {
 			byte[] none = new byte[1];
-			while ( client.child.ThreadRunning ) {
+			UDP_Member extend = new UDP_Member();
+			while ( client.child.ThreadRunning && client.UDPthreadLoop( ref extend ) == 0 ) {
 				client.setUDPSendData( 0, ref none, 4 );
 				Thread.Sleep( 100 );
 			}
