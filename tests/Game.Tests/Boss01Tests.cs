@@ -97,7 +97,8 @@ public sealed class Boss01Tests : ServerTest
 			BossComm comm = status.GetComponent<BossComm>();
 			foreach ( BossStatus.LifeState state in new[] { BossStatus.LifeState.Middle, BossStatus.LifeState.Pinch } ) {
 				float rate = state == BossStatus.LifeState.Middle ? BossStatus.MIDDLE_RATE : BossStatus.PINCH_RATE;
-				Fire( room, state.ToString(), () => status.NowState == state, status.NowLife - (int)( status.MaxLife * rate ) );
+				// (the player's fire still on its way to the server can take the life on past the state)
+				Fire( room, state.ToString(), () => status.NowState >= state, status.NowLife - (int)( status.MaxLife * rate ) );
 				int before = comm.ActionNo;
 				bool next = false;
 				Fire( room, state + " action", () => ( next |= comm.ActionNo != before )
