@@ -234,6 +234,8 @@ internal static class BossFight
 					BattleInput.Step();
 				}
 				EngineLoop.Step();
+				// (in real time, as TestScenes.Until: in a room the server hands out the boss's actions at its own pace)
+				System.Threading.Thread.Sleep( 2 );
 				continue;
 			}
 			BattleInput.Hold( BattleInput.hud.m_spriteAttackPanelPosition, 1 );
