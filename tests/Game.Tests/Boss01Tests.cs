@@ -333,17 +333,11 @@ internal sealed class BossRoom : IDisposable
 	}
 
 	/// <summary>
-	/// The member's fire: _damage to the boss reported to the game server. The info goes out a few times over some
-	/// 100 ms under one number, which the server counts once, as a member's client resends its attacks
-	/// (PlayerAttackSendCommManager): a datagram can be lost.
+	/// The member's fire: _damage to the boss reported to the game server.
 	/// </summary>
 	public void MemberFire( int _damage )
 	{
-		++m_infoNo;
-		for ( int i = 0; i < 5; ++i ) {
-			m_memberGame.SendDamage( m_infoNo, _damage );
-			System.Threading.Thread.Sleep( 20 );
-		}
+		m_memberGame.SendDamage( ++m_infoNo, _damage );
 	}
 
 	public void Dispose()
